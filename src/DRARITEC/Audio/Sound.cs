@@ -1,0 +1,146 @@
+using UnityEngine;
+namespace DRARITEC.Audio
+{
+    /// <summary>
+    /// Values are stored as integers in serialized data, so new sounds belong at the end or after a
+    /// pinned value, never in the middle.
+    /// </summary>
+    public enum Sound
+    {
+		/// <summary>
+		/// None is -1 so the first real sound, Close, is 0 and a field can hold "no sound" without
+		/// using a real id.
+		/// </summary>
+		[HideInInspector]
+		None = -1,
+        Close,
+        PopupHide,
+        PopupShow,
+		Tap,
+		Interaction,
+		CharDrop,
+		ItemDrop,
+		Turnoff,
+		Turnon,
+		CharPanelHide,
+		CharPanelShow,
+		CharPushToPanel,
+
+		BigCharChew,
+		BigCharRefuse,
+		BigCharSleep,
+		ChangeCloth,
+		DoorClose,
+		DoorOpen,
+		SmallCharChew,
+		SmallCharRefuse,
+		SmallCharSatisfied,
+		SmallCharSleep,
+		WaterFill,
+		WaterSplash,
+
+		AlienShipRepare,
+		analyzer,
+		anchor,
+		Balloon_Boom,
+		barrier,
+		barrier_open,
+		batteryToRobot,
+		bell_1,
+		bell_3,
+		boxPaperClose,
+		boxPaperOpen,
+		BrokenBox,
+		bulkheadOpen,
+		burn_01,
+		camera_shot_01,
+		CanonFire,
+		CapsuleClose,
+		CapsuleOpen,
+		carBip,
+		carGas,
+		CharSelect,
+		chest_close,
+		chest_open,
+		ClothOnChar,
+		CraftCloth,
+		DoorCreak,
+		eggCrack,
+		ElectricityOn,
+		engine_working,
+		EngineSpace_working,
+		fire_down_01,
+		fireAlarm,
+		fireExtinguisher,
+		gateway_close_01,
+		gateway_open_01,
+		GatewayLift,
+		gift_machine,
+		hambuerger_machine,
+		HatchClose,
+		HatchOpen,
+
+		hint_appear_01,
+		horn_1,
+		hyperdrive_switch,
+		ice_cut,
+		juice_machine,
+		lamp_switch_01,
+		laserSword,
+		MapToLevel,
+		Monolith,
+		MonsterUU,
+		onehand_machine,
+		paint_mix_01,
+		part_displace,
+		part_place,
+		piano,
+		pigCrack,
+		piratesWheel,
+		plant_grow_01,
+		plant_pick_01,
+		Present_Open,
+		progress_wipe_01,
+		radio,
+		refrigerator_close_01,
+		refrigerator_open_01,
+		rotor_working,
+		sail_working,
+		SantaSledge,
+		satellite,
+		sea,
+		shovel_action_01,
+		shower_work_01,
+		shuttleStart,
+		Slag_Boom,
+		speaker,
+		steam_working,
+		toTrashbin,
+		trampoline_jump,
+		TubeFoodMachine,
+		TurretShoot,
+		TurretSwitch,
+		tv_switch_01,
+		ufo,
+		
+		/// <summary>
+		/// Pinned to 107, and every member after this counts up from it. The implicit values above
+		/// must stay below 107, or two sounds end up with the same number and compare equal.
+		/// </summary>
+		water_fall_01 = 107,
+		water_fill_01,
+		watering_can_action_01,
+		Wheel_working, 
+
+
+		// animals
+		BirdPanic_SFX0057,
+		JellyCalm_SFX0061,
+		JellyPanic_SFX0062,
+		OctopusPanic_SFX0059,
+		tree_leaves_01,
+		ice_broken, 
+		EggCut,
+
+    }
+}

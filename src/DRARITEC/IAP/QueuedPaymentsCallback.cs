@@ -1,0 +1,7 @@
+namespace DRARITEC.IAP
+{
+	/// <summary>
+	/// Callback with no arguments for payments that were queued.
+	/// </summary>
+	internal delegate void QueuedPaymentsCallback();
+}

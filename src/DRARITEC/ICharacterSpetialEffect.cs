@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace DRARITEC
+{
+	public interface ICharacterSpetialEffect
+	{
+		void ApplyEffect(GameObject gameObject);
+	}
+}

@@ -1,0 +1,13 @@
+namespace DRARITEC.Manipulation.Interfaces
+{
+	/// <summary>
+	/// Activates or deactivates an IActivatable from outside; the member name Dectivate is used as
+	/// it stands.
+	/// </summary>
+	public interface IActivating
+	{
+		void Activate(IActivatable activatable, bool active);
+		void Activate(IActivatable activatable);
+		void Dectivate(IActivatable activatable);
+	}
+}

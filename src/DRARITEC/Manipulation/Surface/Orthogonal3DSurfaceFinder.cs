@@ -1,0 +1,14 @@
+using DRARITEC.Manipulation.Controllers;
+using UnityEngine;
+
+namespace DRARITEC.Manipulation.Surface {
+    /// <summary>
+    /// Always reports that no surface was found and gives null surface info.
+    /// </summary>
+    class Orthogonal3DSurfaceFinder : ISurfaceFinder {
+        public SurfaceId FindSurfaceToDrop(MovableObject movableObject, Vector2 screenPos, out SurfaceInfo surfaceInfo) {
+            surfaceInfo = null;
+            return null;
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using System;
+using UnityEngine;
+
+namespace DRARITEC.UI
+{
+    public class CollisionUI : MonoBehaviour
+    {
+        public event Action<GameObject> CollisionEnter;
+        public event Action<GameObject> CollisionExit;
+
+        /// <summary>
+        /// Raises CollisionEnter with the object that entered.
+        /// </summary>
+        private void OnTriggerEnter2D(Collider2D collision)
+        {
+            if (CollisionEnter != null)
+            {
+                CollisionEnter.Invoke(collision.gameObject);
+            }
+        }
+
+        private void OnTriggerExit2D(Collider2D collision)
+        {
+            // CollisionExit always passes null, not the object that left.
+            if (CollisionExit != null)
+            {
+                CollisionExit.Invoke(null);
+            }
+        }
+    }
+}

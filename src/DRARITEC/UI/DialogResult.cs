@@ -1,0 +1,13 @@
+namespace DRARITEC.UI
+{
+	/// <summary>
+	/// Yes, No, Ok and Cancel share one enum, so each dialog handles only the ones it shows.
+	/// </summary>
+	public enum DialogResult
+	{
+		Yes,
+		No,
+		Ok,
+		Cancel
+	}
+}
