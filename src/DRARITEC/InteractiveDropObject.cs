@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using DRARITEC.Audio;
 using DRARITEC.Config;
-using DRARITEC.DI;
 using DRARITEC.Manipulation.Controllers;
 using QuabeVia.Manipulation;
 using UnityDI;

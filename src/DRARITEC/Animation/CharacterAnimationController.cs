@@ -1,4 +1,6 @@
 using DG.Tweening;
+using DRARITEC.Config;
+using DRARITEC.Manipulation;
 using DRARITEC.Manipulation.Controllers;
 using DRARITEC.Manipulation.Drag;
 using DRARITEC.Manipulation.Drop;
@@ -130,7 +132,7 @@ namespace DRARITEC.Animation
 				Handler["LeftHandUp"] = itemInHand;
 				// AttachedMovableObject must be non-null here; on reject it must still refer to
 				// the item being removed.
-				if (slot.AttachedMovableObject.HandState != HandAttachState.OneHanded)
+				if (slot.AttachedMovableObject.HandState != HandState.AnyHand)
 				{
 					Handler["TwoHandedItem"] = itemInHand;
 				}
@@ -143,7 +145,7 @@ namespace DRARITEC.Animation
 			else if (slot == _rightHand)
 			{
 				Handler["RightHandUp"] = itemInHand;
-				if (slot.AttachedMovableObject.HandState != HandAttachState.OneHanded)
+				if (slot.AttachedMovableObject.HandState != HandState.AnyHand)
 				{
 					Handler["TwoHandedItem"] = itemInHand;
 				}

@@ -21,7 +21,7 @@ namespace DRARITEC.Config
         /// With TypeNameHandling.All the JSON chooses which types to instantiate, so only feed this
         /// text from bundled sources.
         /// </summary>
-        public static T GetObjectFromJson<T>(string input, TypeNameHandling typeNameHandling = TypeNameHandling.All, IContractResolver contractResolver = null)
+        public static T GetObjectFromJson<T>(this string input, TypeNameHandling typeNameHandling = TypeNameHandling.All, IContractResolver contractResolver = null)
         {
             var settings = new JsonSerializerSettings
             {

@@ -33,7 +33,7 @@ namespace DRARITEC.Hint
                 if (container != null && container.PreviousState != null)
                 {
                     // A soup hint is not met by an item whose previous state already held soup.
-                    if ((ItemTypes & ItemType.Soup) > 0 && container.PreviousState.Contains("Soup")) return;
+                    if ((ItemTypes & ItemType.Drink) > 0 && container.PreviousState.Contains("Soup")) return;
                     // Other hints are not met by an item that did not have soup before.
                     if ((ItemTypes & ItemType.Drink) == 0  && !container.PreviousState.Contains("Soup")) return;
                 }

@@ -82,7 +82,7 @@ namespace DRARITEC.Manipulation
             bool isWaterDrop = dropInfo.Type == DropType.Surface && dropInfo.SurfaceInfo.InWater && _movable.FloatMethod != FloatMethod.StayOnFloorWithoutEffect;
             // A None drop keeps an earlier in-water state, for example an item dropped back into a
             // floating slot.
-            bool isSlotWaterDrop = dropInfo.Type == DropType.None && _movable.InWater;
+            bool isSlotWaterDrop = dropInfo.Type == DropType.NotFound && _movable.InWater;
 
             // This state is only consumed by the next OnPlaced callback.
             _movable.InWater = _startFloating = isWaterDrop || isSlotWaterDrop;

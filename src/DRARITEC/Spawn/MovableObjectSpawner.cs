@@ -11,13 +11,6 @@ using Debug = UnityEngine.Debug;
 
 namespace DRARITEC.Spawn
 {
-    public enum PhysicsSpawnState
-    {
-        Enabled,
-        Disabled,
-	    DisableOnFinish
-    }
-    
     public class MovableObjectSpawner : SceneObject
     {
         [SerializeField]

@@ -4,7 +4,6 @@ using System.Linq;
 using DRARITEC.Config;
 using DRARITEC.Generic.Extensions;
 using DRARITEC.Manipulation.Controllers;
-using DRARITEC.Scanner;
 using DRARITEC.Spawn;
 using DRARITEC.UI;
 using UnityDI;
@@ -76,7 +75,7 @@ namespace DRARITEC.State
         /// </summary>
         private readonly Dictionary<string, int> _extraQuantityTotal = new Dictionary<string, int>();
         /// <summary>
-        /// Counts only extras spawned with SpawnReason.SceneChanging, i.e. those present when the
+        /// Counts only extras spawned with SpawnReason.StateLoaderCurrentScene, i.e. those present when the
         /// scene opened.
         /// </summary>
         private readonly Dictionary<string, int> _extraQuantityCurrentSceneOnStart = new Dictionary<string, int>();
@@ -341,7 +340,7 @@ namespace DRARITEC.State
             }
             
             IncrementCount(mobject.name);
-            if (reason == SpawnReason.SceneChanging)
+            if (reason == SpawnReason.StateLoaderCurrentScene)
             {
                 IncrementCountCurrentSceneOnStart(mobject.name);
             }

@@ -1,6 +1,4 @@
 using System.Linq;
-using DRARITEC.Assets;
-using DRARITEC.BodyCraft;
 using DRARITEC.Manipulation.Controllers;
 using DRARITEC.Manipulation.Drop;
 using QuabeVia.Manipulation;

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
-using DRARITEC.Assets;
 using DRARITEC.Bears3.Stats;
 using DRARITEC.Config;
 using DRARITEC.Manipulation.Controllers;

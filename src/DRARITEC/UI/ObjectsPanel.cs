@@ -6,7 +6,6 @@ using DG.Tweening;
 using DRARITEC.Audio;
 using DRARITEC.Bears3;
 using DRARITEC.Config;
-using DRARITEC.Generic.Utils;
 using DRARITEC.InApp;
 using DRARITEC.Manipulation.Controllers;
 using DRARITEC.Spawn;

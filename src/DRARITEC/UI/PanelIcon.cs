@@ -5,7 +5,6 @@ using DG.Tweening;
 using DRARITEC.Audio;
 using DRARITEC.Config;
 using DRARITEC.Generic;
-using DRARITEC.Generic.Utils;
 using DRARITEC.InApp;
 using DRARITEC.Manipulation;
 using DRARITEC.Manipulation.Controllers;
@@ -168,7 +167,7 @@ namespace DRARITEC.UI
                 return;
             // A drop outside the field, or one not accepted, sends the object back to the tray and
             // parks it off screen.
-            if (dropInfo.Type == DropType.OutFieldDrop || dropInfo.Type == DropType.DontDrop)
+            if (dropInfo.Type == DropType.NotFound || dropInfo.Type == DropType.DontDrop)
             {
                 _objectsPanel.TryToTransmitMovableObjectFromGame(_movableObject);
                 _iconMovedToGame = false;

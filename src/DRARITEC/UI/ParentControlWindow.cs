@@ -1,7 +1,4 @@
 using System;
-using DRARITEC.Tools;
-using DRARITEC.UI.Windows;
-using DRARITEC.UI.Windows.Dialog;
 using DRARITEC.Audio;
 using DG.Tweening;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using UnityDI.SceneObjectBinding;
-using DRARITEC.IOSModules;
 using UnityEngine;
 
 namespace DRARITEC.UI

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using DRARITEC.Tools;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace DRARITEC.UI
 {
-    using DRARITEC.Gameplay.Items;
 
     /// <summary>
     /// Holds a sprite set in the inspector. The class has no behaviour of its own.

@@ -350,13 +350,13 @@ namespace DRARITEC.UI
         {
             _loadingCircle.GetComponent<RectTransform>().SetAsLastSibling();
             _loadingCircle.SetActive(true);
-            _loadingCircle.GetComponentInChildren<Animation>().Play();
+            _loadingCircle.GetComponentInChildren<UnityEngine.Animation>().Play();
         }
 
         public void HideLoadingCircle()
         {
             _loadingCircle.SetActive(false);
-            _loadingCircle.GetComponentInChildren<Animation>().Stop();
+            _loadingCircle.GetComponentInChildren<UnityEngine.Animation>().Stop();
         }
 
         private void Start()

@@ -167,7 +167,7 @@ namespace DRARITEC.Bears3.Location {
         private void Wnd_Closed(Window wnd) {
             wnd.Closed -= Wnd_Closed;
             if ((wnd as BuyFullVersionWindow).IsPurchased == false) {
-                SceneController.LoadScene(Scenes.Main.ToString());
+                SceneController.LoadScene(Scenes.Main.ToString(), null);
             }
         }
 

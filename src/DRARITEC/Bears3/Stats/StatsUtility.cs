@@ -1,5 +1,3 @@
-using Core.Timer;
-using Core.Utilities;
 
 namespace DRARITEC.Bears3.Stats
 {

@@ -1,11 +1,7 @@
-using DRARITEC.Cards.Spawners;
-using DRARITEC.Craft;
 using DRARITEC.Hint;
-using DRARITEC.Manage.ProjectSpecific;
 using DRARITEC.Spawn;
 using DRARITEC.State;
 using DRARITEC.UI;
-using DRARITEC.UI.CraftPanels;
 
 using UnityDI;
 using UnityEngine;

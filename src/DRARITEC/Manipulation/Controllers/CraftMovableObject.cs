@@ -1,6 +1,5 @@
 using DRARITEC.Spawn;
 using DRARITEC.UI;
-using DRARITEC.Cards;
 using UnityEngine;
 using DRARITEC.Audio;
 using QuabeVia;

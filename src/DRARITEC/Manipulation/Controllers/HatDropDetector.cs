@@ -3,7 +3,6 @@ using System;
 using DRARITEC.Spawn;
 using DRARITEC.State;
 using DRARITEC.Manipulation.Drop;
-using DRARITEC.Manipulation.Hats;
 
 namespace DRARITEC.Manipulation.Controllers
 {

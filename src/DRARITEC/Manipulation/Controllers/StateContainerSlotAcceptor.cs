@@ -24,7 +24,7 @@ namespace DRARITEC.Manipulation.Controllers
 
             // Accepts if any listed state name passes the container check; otherwise ignores,
             // unlike the refusal when no container exists.
-            return StateNames.Any(stateContainer.CheckCondition) ? SlotAcceptResult.Accept : SlotAcceptResult.Ignore;
+            return StateNames.Any(stateContainer.CheckCondition) ? SlotAcceptResult.Accept : SlotAcceptResult.None;
         }
 
         public void OnSlotRejected(MovableObject otherObject, SlotDropDetector slot)

@@ -1,6 +1,5 @@
 using System;
 
-using distrib;
 
 using DRARITEC.Manipulation.Controllers;
 

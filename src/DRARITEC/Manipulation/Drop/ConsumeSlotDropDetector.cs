@@ -1,7 +1,6 @@
 using System;
 using DRARITEC.Audio;
 using DRARITEC.Manipulation.Controllers;
-using DRARITEC.Manipulation.Physics.EffectiveCollision;
 using UnityEngine;
 using DRARITEC.Manipulation.StatesContainers;
 using DRARITEC.Config;

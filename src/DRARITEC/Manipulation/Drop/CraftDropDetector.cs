@@ -7,7 +7,7 @@ using QuabeVia.Manipulation;
 using UnityDI;
 using UnityEngine;
 using UnityEngine.UI;
-using ObjectIndexer = DRARITEC.UI.ObjectIndexer;
+using ObjectIndexer = DRARITEC.State.ObjectIndexer;
 
 namespace DRARITEC.Manipulation.Drop
 {

@@ -37,13 +37,13 @@ namespace DRARITEC.Manipulation.Drop
 			}
 
 			// The other hand already holds a two-handed object.
-			if (_otherHand.AttachedMovableObject != null && _otherHand.AttachedMovableObject.HandState != HandState.None)
+			if (_otherHand.AttachedMovableObject != null && _otherHand.AttachedMovableObject.HandState != HandState.AnyHand)
 			{
 				return false;
 			}
 
 			// A two-handed object needs the other hand to be empty.
-			if (otherObject.HandState != HandState.None)
+			if (otherObject.HandState != HandState.AnyHand)
 			{
 				if (!_canUseTwoHandedObjects)
 				{
@@ -62,7 +62,7 @@ namespace DRARITEC.Manipulation.Drop
 		public override SlotAcceptResult Accept(MovableObject otherObject, out Vector3 resultPos, AcceptInfo info)
 		{
 			// Objects meant for the other hand are passed on to it after the checks here.
-			if (otherObject.HandState == HandState.None || otherObject.HandState == _hand)
+			if (otherObject.HandState == HandState.AnyHand || otherObject.HandState == _hand)
 			{
 				var result = base.Accept(otherObject, out resultPos, info);
 				return result;

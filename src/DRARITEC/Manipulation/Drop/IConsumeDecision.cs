@@ -1,5 +1,4 @@
 using DRARITEC.Manipulation.Controllers;
-using distrib;
 
 namespace DRARITEC.Manipulation.Drop
 {

@@ -81,7 +81,7 @@ namespace DRARITEC.Manipulation.Drop
 				return false;
 			}
 
-			if (_interactionResult.Interaction != InteractionType.NoInteraction)
+			if (_interactionResult.Interaction != InteractionType.None)
 			{
 				return true;
 			}

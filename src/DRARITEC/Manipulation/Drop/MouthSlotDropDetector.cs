@@ -1,5 +1,4 @@
 using System;
-using DRARITEC.Log;
 using DRARITEC.Manipulation.Controllers;
 using DRARITEC.Manipulation.Interfaces;
 using DRARITEC.Manipulation.StatesContainers;
@@ -43,7 +42,7 @@ namespace DRARITEC.Manipulation.Drop
 
             // Objects whose name contains "Flower" never trigger OnRefuse.
             var exception = !otherObject.name.Contains("Flower");
-            if (_acceptEnabled && result == SlotAcceptResult.DontAccept && info.AcceptType == AcceptType.DragAccept && exception)
+            if (_acceptEnabled && result == SlotAcceptResult.DontAccept && info.AcceptType == AcceptType.AcceptByPoint && exception)
             {
                 // OnRefuse waits until the drag ends, so a refused item that is simply carried
                 // elsewhere does not count.
@@ -57,7 +56,7 @@ namespace DRARITEC.Manipulation.Drop
 		    mo.OnDragFinishedCallback -= RefuseCandidateDragFinished;
 			// A refusal counts only when the item was dropped on nothing or on a surface, not into
 			// another slot.
-			bool valid = dropInfo.Type == DropType.Nothing || dropInfo.Type == DropType.Surface ;
+			bool valid = dropInfo.Type == DropType.NotFound || dropInfo.Type == DropType.Surface ;
 			if (OnRefuse != null && valid)
 			{
 				OnRefuse.Invoke(mo);

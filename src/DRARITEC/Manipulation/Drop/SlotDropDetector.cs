@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using DRARITEC.Audio;
 using DRARITEC.Config;
-using DRARITEC.DI;
 using DRARITEC.Manipulation.Controllers;
 using DRARITEC.Spawn;
 using DRARITEC.State;

@@ -31,7 +31,7 @@ namespace DRARITEC.Manipulation.Drop
         /// Despawns the attached object and re-enables the slot for the next drop. Requires an
         /// object to be attached.
         /// </summary>
-        public static void DestroyAttachedObject(this SlotDropDetector slot, GameObject destroyEffectPrefab, Transform effectPivot = null)
+        public static void DestroyAttachedObject(this SlotDropDetector slot, GameObject destroyEffectPrefab = null, Transform effectPivot = null)
         {
             slot.AttachedMovableObject.IsAttached = false;
             slot.MovableObjectSpawner.Despawn(slot.AttachedMovableObject, Ease.OutQuint);

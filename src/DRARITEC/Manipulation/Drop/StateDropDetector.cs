@@ -74,7 +74,7 @@ namespace DRARITEC.Manipulation.Drop
                     container.ChangeState(stateChange.To);
                     stateChange.Sound.Play(_movableObject.transform);
                     MovableObjectSpawner.CreateEffects(MovableObjectSpawner.InteractionEffectPrefab, _otherObject.transform.position);
-                    if (stateChange.KeepStatus == StateChangeKeep.Destroy)
+                    if (stateChange.KeepStatus == StateChangeKeepStatus.DestroyObject)
                     {
                         // The object to despawn is chosen in StateSide, so this is only correct
                         // when called from there.

@@ -37,7 +37,7 @@ namespace DRARITEC.Manipulation.Drop
         private void SetPredicate()
         {
             Vector3 resPos;
-            MovableObject spawned = Spawner.Spawn(_predinstalledCloth.name, Vector2.zero, spawnState: PhysicsSpawnState.Disabled);
+            MovableObject spawned = Spawner.Spawn(_predinstalledCloth.name, Vector2.zero, physicState: PhysicsSpawnState.Disabled);
             // CodeAccept attaches the item without a user drop, and its local transform is reset
             // afterwards so it sits exactly at the slot origin.
             this.Accept(spawned, out resPos, new AcceptInfo(){ AcceptType = AcceptType.CodeAccept});
@@ -58,7 +58,7 @@ namespace DRARITEC.Manipulation.Drop
             clothSlot.Reject();
                 
             Vector3 resPos;
-            MovableObject spawned = Spawner.Spawn(_predinstalledCloth.name, Vector2.zero, spawnState: PhysicsSpawnState.Disabled);
+            MovableObject spawned = Spawner.Spawn(_predinstalledCloth.name, Vector2.zero, physicState: PhysicsSpawnState.Disabled);
             clothSlot.Accept(spawned, out resPos, new AcceptInfo(){ AcceptType = AcceptType.CodeAccept});
             spawned.transform.localPosition = Vector3.zero;
             spawned.transform.localRotation = Quaternion.identity;

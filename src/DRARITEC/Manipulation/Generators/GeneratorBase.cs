@@ -140,7 +140,7 @@ namespace DRARITEC.Manipulation.Generators
         private void OnMovableObjectDragFinished(MovableObject movable, DropInfo dropInfo)
         {
             // A None drop keeps the item attached to its spot.
-            if (dropInfo.Type != DropType.None)
+            if (dropInfo.Type != DropType.NotFound)
                 DragStarted(movable, dropInfo.Type == DropType.Surface);
         }
 

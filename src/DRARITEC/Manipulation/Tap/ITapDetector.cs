@@ -1,4 +1,3 @@
-using distrib;
 
 using DRARITEC.Manipulation.Controllers;
 

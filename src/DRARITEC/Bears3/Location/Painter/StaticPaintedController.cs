@@ -57,7 +57,7 @@ namespace DRARITEC.Bears3.Location.Painter {
             // Painting happens only when the surface is set to Self and is already colored.
             // _isColored becomes true only in Start or ChangeColor, so a surface that does not
             // start colored never takes paint here.
-            if (rc != null && _paintedObject == PaintedObjectEnum.Self && _isColored) {
+            if (rc != null && _paintedObject == PaintedObjectEnum.RollerPaint && _isColored) {
                 ChangeColor();
                 PlayColorSound();
                 // The roller colour replaces the surface colour instead of mixing with it.
