@@ -1,0 +1,73 @@
+// Stand-in for the Unity engine: Plane.
+using System;
+
+namespace UnityEngine
+{
+    /// <summary>A plane: the points p with Dot(normal, p) + distance == 0.</summary>
+    public struct Plane
+    {
+        private Vector3 m_Normal;
+        private float m_Distance;
+
+        /// <summary>Plane through inPoint with the given normal (normalized).</summary>
+        public Plane(Vector3 inNormal, Vector3 inPoint)
+        {
+            m_Normal = inNormal.normalized;
+            m_Distance = -Vector3.Dot(m_Normal, inPoint);
+        }
+
+        public Plane(Vector3 inNormal, float d)
+        {
+            m_Normal = inNormal.normalized;
+            m_Distance = d;
+        }
+
+        /// <summary>Plane through three points; its normal follows the winding a, b, c (left-handed).</summary>
+        public Plane(Vector3 a, Vector3 b, Vector3 c)
+        {
+            m_Normal = Vector3.Cross(b - a, c - a).normalized;
+            m_Distance = -Vector3.Dot(m_Normal, a);
+        }
+
+        public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
+        public float distance { get { return m_Distance; } set { m_Distance = value; } }
+
+        /// <summary>Signed distance: positive on the side the normal points to.</summary>
+        public float GetDistanceToPoint(Vector3 point)
+        {
+            return Vector3.Dot(m_Normal, point) + m_Distance;
+        }
+
+        public bool GetSide(Vector3 point)
+        {
+            return GetDistanceToPoint(point) > 0f;
+        }
+
+        public Vector3 ClosestPointOnPlane(Vector3 point)
+        {
+            return point - m_Normal * GetDistanceToPoint(point);
+        }
+
+        /// <summary>
+        /// Distance along the ray to the plane. False when the ray is parallel (enter 0) or the plane
+        /// lies behind the origin (enter negative).
+        /// </summary>
+        public bool Raycast(Ray ray, out float enter)
+        {
+            float vdot = Vector3.Dot(ray.direction, m_Normal);
+            float ndot = -Vector3.Dot(ray.origin, m_Normal) - m_Distance;
+            if (Mathf.Approximately(vdot, 0f))
+            {
+                enter = 0f;
+                return false;
+            }
+            enter = ndot / vdot;
+            return enter > 0f;
+        }
+
+        public override string ToString()
+        {
+            return "(normal:" + m_Normal.ToString() + ", distance:" + m_Distance.ToString("F2", System.Globalization.CultureInfo.InvariantCulture) + ")";
+        }
+    }
+}
