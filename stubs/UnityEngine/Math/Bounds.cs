@@ -8,25 +8,25 @@ namespace UnityEngine
     [Serializable]
     public struct Bounds : IEquatable<Bounds>
     {
-        private Vector3 m_Center;
-        private Vector3 m_Extents;
+        private Vector3 _center;
+        private Vector3 _extents;
 
         public Bounds(Vector3 center, Vector3 size)
         {
-            m_Center = center;
-            m_Extents = size * 0.5f;
+            _center = center;
+            _extents = size * 0.5f;
         }
 
-        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-        public Vector3 extents { get { return m_Extents; } set { m_Extents = value; } }
-        public Vector3 size { get { return m_Extents * 2f; } set { m_Extents = value * 0.5f; } }
-        public Vector3 min { get { return m_Center - m_Extents; } set { SetMinMax(value, max); } }
-        public Vector3 max { get { return m_Center + m_Extents; } set { SetMinMax(min, value); } }
+        public Vector3 center { get { return _center; } set { _center = value; } }
+        public Vector3 extents { get { return _extents; } set { _extents = value; } }
+        public Vector3 size { get { return _extents * 2f; } set { _extents = value * 0.5f; } }
+        public Vector3 min { get { return _center - _extents; } set { SetMinMax(value, max); } }
+        public Vector3 max { get { return _center + _extents; } set { SetMinMax(min, value); } }
 
         public void SetMinMax(Vector3 min, Vector3 max)
         {
-            m_Extents = (max - min) * 0.5f;
-            m_Center = min + m_Extents;
+            _extents = (max - min) * 0.5f;
+            _center = min + _extents;
         }
 
         /// <summary>Grows the box to take in the point.</summary>
@@ -46,12 +46,12 @@ namespace UnityEngine
         public void Expand(float amount)
         {
             amount *= 0.5f;
-            m_Extents += new Vector3(amount, amount, amount);
+            _extents += new Vector3(amount, amount, amount);
         }
 
         public void Expand(Vector3 amount)
         {
-            m_Extents += amount * 0.5f;
+            _extents += amount * 0.5f;
         }
 
         /// <summary>True when the point is inside or on the box.</summary>
@@ -146,7 +146,7 @@ namespace UnityEngine
 
         public override string ToString()
         {
-            return "Center: " + m_Center.ToString() + ", Extents: " + m_Extents.ToString();
+            return "Center: " + _center.ToString() + ", Extents: " + _extents.ToString();
         }
     }
 }

@@ -6,36 +6,36 @@ namespace UnityEngine
     /// <summary>A plane: the points p with Dot(normal, p) + distance == 0.</summary>
     public struct Plane
     {
-        private Vector3 m_Normal;
-        private float m_Distance;
+        private Vector3 _normal;
+        private float _distance;
 
         /// <summary>Plane through inPoint with the given normal (normalized).</summary>
         public Plane(Vector3 inNormal, Vector3 inPoint)
         {
-            m_Normal = inNormal.normalized;
-            m_Distance = -Vector3.Dot(m_Normal, inPoint);
+            _normal = inNormal.normalized;
+            _distance = -Vector3.Dot(_normal, inPoint);
         }
 
         public Plane(Vector3 inNormal, float d)
         {
-            m_Normal = inNormal.normalized;
-            m_Distance = d;
+            _normal = inNormal.normalized;
+            _distance = d;
         }
 
         /// <summary>Plane through three points; its normal follows the winding a, b, c (left-handed).</summary>
         public Plane(Vector3 a, Vector3 b, Vector3 c)
         {
-            m_Normal = Vector3.Cross(b - a, c - a).normalized;
-            m_Distance = -Vector3.Dot(m_Normal, a);
+            _normal = Vector3.Cross(b - a, c - a).normalized;
+            _distance = -Vector3.Dot(_normal, a);
         }
 
-        public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
-        public float distance { get { return m_Distance; } set { m_Distance = value; } }
+        public Vector3 normal { get { return _normal; } set { _normal = value; } }
+        public float distance { get { return _distance; } set { _distance = value; } }
 
         /// <summary>Signed distance: positive on the side the normal points to.</summary>
         public float GetDistanceToPoint(Vector3 point)
         {
-            return Vector3.Dot(m_Normal, point) + m_Distance;
+            return Vector3.Dot(_normal, point) + _distance;
         }
 
         public bool GetSide(Vector3 point)
@@ -45,7 +45,7 @@ namespace UnityEngine
 
         public Vector3 ClosestPointOnPlane(Vector3 point)
         {
-            return point - m_Normal * GetDistanceToPoint(point);
+            return point - _normal * GetDistanceToPoint(point);
         }
 
         /// <summary>
@@ -54,8 +54,8 @@ namespace UnityEngine
         /// </summary>
         public bool Raycast(Ray ray, out float enter)
         {
-            float vdot = Vector3.Dot(ray.direction, m_Normal);
-            float ndot = -Vector3.Dot(ray.origin, m_Normal) - m_Distance;
+            float vdot = Vector3.Dot(ray.direction, _normal);
+            float ndot = -Vector3.Dot(ray.origin, _normal) - _distance;
             if (Mathf.Approximately(vdot, 0f))
             {
                 enter = 0f;
@@ -67,7 +67,7 @@ namespace UnityEngine
 
         public override string ToString()
         {
-            return "(normal:" + m_Normal.ToString() + ", distance:" + m_Distance.ToString("F2", System.Globalization.CultureInfo.InvariantCulture) + ")";
+            return "(normal:" + _normal.ToString() + ", distance:" + _distance.ToString("F2", System.Globalization.CultureInfo.InvariantCulture) + ")";
         }
     }
 }

@@ -86,10 +86,6 @@ namespace UnityEngine
             set { this = Euler(value); }
         }
 
-        public void SetLookRotation(Vector3 view) { this = LookRotation(view); }
-        public void SetLookRotation(Vector3 view, Vector3 up) { this = LookRotation(view, up); }
-        public void SetFromToRotation(Vector3 fromDirection, Vector3 toDirection) { this = FromToRotation(fromDirection, toDirection); }
-
         public void ToAngleAxis(out float angle, out Vector3 axis)
         {
             Quaternion q = Normalize(this);

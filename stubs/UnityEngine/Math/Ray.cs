@@ -6,27 +6,27 @@ namespace UnityEngine
     /// <summary>A half-line from origin along a unit direction.</summary>
     public struct Ray
     {
-        private Vector3 m_Origin;
-        private Vector3 m_Direction;
+        private Vector3 _origin;
+        private Vector3 _direction;
 
         /// <summary>The direction is normalized.</summary>
         public Ray(Vector3 origin, Vector3 direction)
         {
-            m_Origin = origin;
-            m_Direction = direction.normalized;
+            _origin = origin;
+            _direction = direction.normalized;
         }
 
-        public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
-        public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
+        public Vector3 origin { get { return _origin; } set { _origin = value; } }
+        public Vector3 direction { get { return _direction; } set { _direction = value.normalized; } }
 
         public Vector3 GetPoint(float distance)
         {
-            return m_Origin + m_Direction * distance;
+            return _origin + _direction * distance;
         }
 
         public override string ToString()
         {
-            return "Origin: " + m_Origin.ToString() + ", Dir: " + m_Direction.ToString();
+            return "Origin: " + _origin.ToString() + ", Dir: " + _direction.ToString();
         }
     }
 }

@@ -8,25 +8,25 @@ namespace UnityEngine
     [Serializable]
     public struct Rect : IEquatable<Rect>
     {
-        private float m_XMin;
-        private float m_YMin;
-        private float m_Width;
-        private float m_Height;
+        private float _xMin;
+        private float _yMin;
+        private float _width;
+        private float _height;
 
         public Rect(float x, float y, float width, float height)
         {
-            m_XMin = x;
-            m_YMin = y;
-            m_Width = width;
-            m_Height = height;
+            _xMin = x;
+            _yMin = y;
+            _width = width;
+            _height = height;
         }
 
         public Rect(Vector2 position, Vector2 size)
         {
-            m_XMin = position.x;
-            m_YMin = position.y;
-            m_Width = size.x;
-            m_Height = size.y;
+            _xMin = position.x;
+            _yMin = position.y;
+            _width = size.x;
+            _height = size.y;
         }
 
         public static Rect zero { get { return new Rect(0f, 0f, 0f, 0f); } }
@@ -38,45 +38,45 @@ namespace UnityEngine
 
         public void Set(float x, float y, float width, float height)
         {
-            m_XMin = x;
-            m_YMin = y;
-            m_Width = width;
-            m_Height = height;
+            _xMin = x;
+            _yMin = y;
+            _width = width;
+            _height = height;
         }
 
-        public float x { get { return m_XMin; } set { m_XMin = value; } }
-        public float y { get { return m_YMin; } set { m_YMin = value; } }
-        public float width { get { return m_Width; } set { m_Width = value; } }
-        public float height { get { return m_Height; } set { m_Height = value; } }
+        public float x { get { return _xMin; } set { _xMin = value; } }
+        public float y { get { return _yMin; } set { _yMin = value; } }
+        public float width { get { return _width; } set { _width = value; } }
+        public float height { get { return _height; } set { _height = value; } }
 
         public Vector2 position
         {
-            get { return new Vector2(m_XMin, m_YMin); }
+            get { return new Vector2(_xMin, _yMin); }
             set
             {
-                m_XMin = value.x;
-                m_YMin = value.y;
+                _xMin = value.x;
+                _yMin = value.y;
             }
         }
 
         public Vector2 size
         {
-            get { return new Vector2(m_Width, m_Height); }
+            get { return new Vector2(_width, _height); }
             set
             {
-                m_Width = value.x;
-                m_Height = value.y;
+                _width = value.x;
+                _height = value.y;
             }
         }
 
         /// <summary>The middle; setting it moves the rectangle and keeps its size.</summary>
         public Vector2 center
         {
-            get { return new Vector2(m_XMin + m_Width / 2f, m_YMin + m_Height / 2f); }
+            get { return new Vector2(_xMin + _width / 2f, _yMin + _height / 2f); }
             set
             {
-                m_XMin = value.x - m_Width / 2f;
-                m_YMin = value.y - m_Height / 2f;
+                _xMin = value.x - _width / 2f;
+                _yMin = value.y - _height / 2f;
             }
         }
 
@@ -103,36 +103,36 @@ namespace UnityEngine
         /// <summary>The smaller x edge; setting it keeps the other edge in place.</summary>
         public float xMin
         {
-            get { return Math.Min(m_XMin, m_XMin + m_Width); }
+            get { return Math.Min(_xMin, _xMin + _width); }
             set
             {
                 float oldXMax = xMax;
-                m_XMin = value;
-                m_Width = oldXMax - m_XMin;
+                _xMin = value;
+                _width = oldXMax - _xMin;
             }
         }
 
         public float yMin
         {
-            get { return Math.Min(m_YMin, m_YMin + m_Height); }
+            get { return Math.Min(_yMin, _yMin + _height); }
             set
             {
                 float oldYMax = yMax;
-                m_YMin = value;
-                m_Height = oldYMax - m_YMin;
+                _yMin = value;
+                _height = oldYMax - _yMin;
             }
         }
 
         public float xMax
         {
-            get { return Math.Max(m_XMin, m_XMin + m_Width); }
-            set { m_Width = value - m_XMin; }
+            get { return Math.Max(_xMin, _xMin + _width); }
+            set { _width = value - _xMin; }
         }
 
         public float yMax
         {
-            get { return Math.Max(m_YMin, m_YMin + m_Height); }
-            set { m_Height = value - m_YMin; }
+            get { return Math.Max(_yMin, _yMin + _height); }
+            set { _height = value - _yMin; }
         }
 
         /// <summary>True when the point is inside (min edges inclusive, max edges exclusive).</summary>
@@ -153,14 +153,14 @@ namespace UnityEngine
 
         public static bool operator ==(Rect lhs, Rect rhs)
         {
-            return lhs.m_XMin == rhs.m_XMin && lhs.m_YMin == rhs.m_YMin && lhs.m_Width == rhs.m_Width && lhs.m_Height == rhs.m_Height;
+            return lhs._xMin == rhs._xMin && lhs._yMin == rhs._yMin && lhs._width == rhs._width && lhs._height == rhs._height;
         }
 
         public static bool operator !=(Rect lhs, Rect rhs) { return !(lhs == rhs); }
 
         public bool Equals(Rect other) { return this == other; }
         public override bool Equals(object other) { return other is Rect && Equals((Rect)other); }
-        public override int GetHashCode() { return m_XMin.GetHashCode() ^ (m_Width.GetHashCode() << 2) ^ (m_YMin.GetHashCode() >> 2) ^ (m_Height.GetHashCode() >> 1); }
+        public override int GetHashCode() { return _xMin.GetHashCode() ^ (_width.GetHashCode() << 2) ^ (_yMin.GetHashCode() >> 2) ^ (_height.GetHashCode() >> 1); }
 
         public override string ToString()
         {
