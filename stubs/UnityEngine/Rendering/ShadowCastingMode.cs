@@ -1,0 +1,12 @@
+// Stand-in for the Unity engine: UnityEngine.Rendering (the namespace src imports; nothing in it is called).
+namespace UnityEngine.Rendering
+{
+    /// <summary>How a renderer casts shadows.</summary>
+    public enum ShadowCastingMode
+    {
+        Off = 0,
+        On = 1,
+        TwoSided = 2,
+        ShadowsOnly = 3
+    }
+}
