@@ -1,0 +1,60 @@
+// Stand-in for the Unity engine: Screen.
+namespace UnityEngine
+{
+    /// <summary>The device screen as the host set it.</summary>
+    public static class Screen
+    {
+        internal static int Width = 1280;
+        internal static int Height = 720;
+        internal static float Dpi = 96f;
+        internal static Rect? SafeArea;
+
+        public static int width
+        {
+            get { return Width; }
+        }
+
+        public static int height
+        {
+            get { return Height; }
+        }
+
+        public static float dpi
+        {
+            get { return Dpi; }
+        }
+
+        /// <summary>The safe area the host set, or the whole screen.</summary>
+        public static Rect safeArea
+        {
+            get { return SafeArea ?? new Rect(0f, 0f, Width, Height); }
+        }
+
+        public static ScreenOrientation orientation
+        {
+            get { return Width >= Height ? ScreenOrientation.LandscapeLeft : ScreenOrientation.Portrait; }
+            set { }
+        }
+
+        public static int sleepTimeout { get; set; } = -2;
+
+        internal static void Reset()
+        {
+            Width = 1280;
+            Height = 720;
+            Dpi = 96f;
+            SafeArea = null;
+            sleepTimeout = -2;
+        }
+    }
+
+    /// <summary>Screen orientations.</summary>
+    public enum ScreenOrientation
+    {
+        Portrait = 1,
+        PortraitUpsideDown = 2,
+        LandscapeLeft = 3,
+        LandscapeRight = 4,
+        AutoRotation = 5
+    }
+}

@@ -1,0 +1,194 @@
+// Stand-in for the Unity engine: Coroutine and the yield instructions.
+using System;
+using System.Collections;
+
+namespace UnityEngine
+{
+    /// <summary>Base of the objects a coroutine yields to wait.</summary>
+    public class YieldInstruction
+    {
+    }
+
+    /// <summary>A running coroutine; yield it to wait until it ends.</summary>
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal MonoBehaviour Owner;
+        internal IEnumerator Routine;
+        internal string MethodName;
+        internal readonly System.Collections.Generic.Stack<IEnumerator> Stack = new System.Collections.Generic.Stack<IEnumerator>();
+        internal bool Done;
+        internal Coroutines.WaitKind Wait;
+        internal int WaitFrame;
+        internal float WaitUntilTime;
+        internal int WaitTick;
+        internal object WaitTarget;
+
+        internal Coroutine()
+        {
+        }
+    }
+
+    /// <summary>Waits the given scaled seconds.</summary>
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal readonly float Seconds;
+
+        public WaitForSeconds(float seconds)
+        {
+            Seconds = seconds;
+        }
+    }
+
+    /// <summary>Waits until the end of the frame, after LateUpdate.</summary>
+    public sealed class WaitForEndOfFrame : YieldInstruction
+    {
+    }
+
+    /// <summary>Waits until the next fixed step.</summary>
+    public sealed class WaitForFixedUpdate : YieldInstruction
+    {
+    }
+
+    /// <summary>A yield instruction that waits while keepWaiting is true.</summary>
+    public abstract class CustomYieldInstruction : IEnumerator
+    {
+        public abstract bool keepWaiting { get; }
+
+        public object Current
+        {
+            get { return null; }
+        }
+
+        public bool MoveNext()
+        {
+            return keepWaiting;
+        }
+
+        public virtual void Reset()
+        {
+        }
+    }
+
+    /// <summary>Waits the given unscaled seconds.</summary>
+    public class WaitForSecondsRealtime : CustomYieldInstruction
+    {
+        private float _waitUntil = -1f;
+
+        public WaitForSecondsRealtime(float time)
+        {
+            waitTime = time;
+        }
+
+        public float waitTime { get; set; }
+
+        public override bool keepWaiting
+        {
+            get
+            {
+                if (_waitUntil < 0f)
+                {
+                    _waitUntil = Time.realtimeSinceStartup + waitTime;
+                }
+                bool wait = Time.realtimeSinceStartup < _waitUntil;
+                if (!wait)
+                {
+                    _waitUntil = -1f;
+                }
+                return wait;
+            }
+        }
+    }
+
+    /// <summary>Waits until the predicate is true.</summary>
+    public sealed class WaitUntil : CustomYieldInstruction
+    {
+        private readonly Func<bool> _predicate;
+
+        public WaitUntil(Func<bool> predicate)
+        {
+            _predicate = predicate;
+        }
+
+        public override bool keepWaiting
+        {
+            get { return !_predicate(); }
+        }
+    }
+
+    /// <summary>Waits while the predicate is true.</summary>
+    public sealed class WaitWhile : CustomYieldInstruction
+    {
+        private readonly Func<bool> _predicate;
+
+        public WaitWhile(Func<bool> predicate)
+        {
+            _predicate = predicate;
+        }
+
+        public override bool keepWaiting
+        {
+            get { return _predicate(); }
+        }
+    }
+
+    /// <summary>An operation that finishes on a later frame (scene loads, resource loads, requests).</summary>
+    public class AsyncOperation : YieldInstruction
+    {
+        private Action<AsyncOperation> _completed;
+        private bool _isDone;
+
+        public bool isDone
+        {
+            get { return _isDone; }
+        }
+
+        public float progress { get; internal set; }
+
+        public bool allowSceneActivation { get; set; } = true;
+
+        public int priority { get; set; }
+
+        public event Action<AsyncOperation> completed
+        {
+            add
+            {
+                if (_isDone)
+                {
+                    value(this);
+                }
+                else
+                {
+                    _completed += value;
+                }
+            }
+            remove { _completed -= value; }
+        }
+
+        internal void Complete()
+        {
+            if (_isDone)
+            {
+                return;
+            }
+            progress = 1f;
+            _isDone = true;
+            Action<AsyncOperation> handlers = _completed;
+            _completed = null;
+            if (handlers != null)
+            {
+                handlers(this);
+            }
+        }
+    }
+
+    /// <summary>A Resources.LoadAsync request.</summary>
+    public class ResourceRequest : AsyncOperation
+    {
+        internal Object Loaded;
+
+        public Object asset
+        {
+            get { return Loaded; }
+        }
+    }
+}
