@@ -164,6 +164,24 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Place among the root objects of its scene.</summary>
+        internal int RootIndex()
+        {
+            int index = 0;
+            foreach (GameObject go in EngineLoop.LiveGameObjects())
+            {
+                if (go == this)
+                {
+                    return index;
+                }
+                if (go.SceneHandle == SceneHandle && go.TransformComponent.ParentTransform == null)
+                {
+                    index++;
+                }
+            }
+            return index;
+        }
+
         public T AddComponent<T>() where T : Component
         {
             return (T)AddComponent(typeof(T));
