@@ -101,6 +101,17 @@ namespace UnityEngine
             Application.Reset();
         }
 
+        /// <summary>
+        /// Builds a GameObject tree from prefab JSON straight into the active scene (or the scene being built),
+        /// under its own names, with Awake/OnEnable as for objects created there.
+        /// </summary>
+        public static GameObject CreateFromJson(string json)
+        {
+            GameObject go = PrefabLoader.Build(json, SceneManager.ActiveHandle);
+            EngineLoop.ActivateTree(go.transform);
+            return go;
+        }
+
         /// <summary>Sets a field (any visibility, on the type or its bases) as the engine's loader does.</summary>
         public static void SetSerializedField(Component component, string fieldName, object value)
         {

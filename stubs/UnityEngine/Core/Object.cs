@@ -8,7 +8,7 @@ namespace UnityEngine
     public class Object
     {
         private static int _nextInstanceId;
-        private readonly int _instanceId;
+        private int _instanceId;
         private string _name;
 
         internal bool IsDestroyed;
@@ -34,6 +34,12 @@ namespace UnityEngine
         internal virtual void SetName(string value)
         {
             _name = value;
+        }
+
+        /// <summary>Gives an object made without its constructor an identity of its own.</summary>
+        internal void AssignNewInstanceId()
+        {
+            _instanceId = ++_nextInstanceId;
         }
 
         public int GetInstanceID()

@@ -29,6 +29,21 @@ namespace UnityEngine
         {
         }
 
+        internal override void CopyLocalFrom(Transform source)
+        {
+            base.CopyLocalFrom(source);
+            RectTransform rect = source as RectTransform;
+            if (rect != null)
+            {
+                _anchorMin = rect._anchorMin;
+                _anchorMax = rect._anchorMax;
+                _pivot = rect._pivot;
+                _sizeDelta = rect._sizeDelta;
+                _anchoredPosition = rect._anchoredPosition;
+                _localZ = rect._localZ;
+            }
+        }
+
         public Vector2 anchorMin
         {
             get { return _anchorMin; }

@@ -38,6 +38,14 @@ namespace UnityEngine
             old.ParentTransform = null;
         }
 
+        /// <summary>Copies the local placement of another transform (Instantiate).</summary>
+        internal virtual void CopyLocalFrom(Transform source)
+        {
+            _localPosition = source._localPosition;
+            _localRotation = source._localRotation;
+            _localScale = source._localScale;
+        }
+
         public bool hasChanged { get; set; } = true;
 
         public Vector3 localPosition
