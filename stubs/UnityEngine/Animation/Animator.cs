@@ -573,15 +573,26 @@ namespace UnityEngine
 
         private static StateMachineBehaviour CreateBehaviour(RuntimeAnimatorController.BehaviourEntry entry)
         {
-            var behaviour = ScriptableObject.CreateInstance(entry.type) as StateMachineBehaviour;
-            if (behaviour == null)
+            System.Type type = TypeFinder.Find(entry.type);
+            if (type == null || !typeof(StateMachineBehaviour).IsAssignableFrom(type) || type.IsAbstract)
             {
                 Debug.LogError("Animator: " + entry.type + " is not a StateMachineBehaviour type");
                 return null;
             }
+            var behaviour = (StateMachineBehaviour)ScriptableObject.CreateInstance(type);
             if (entry.fields != null)
             {
-                JsonUtility.FromJsonOverwrite(entry.fields.ToString(), behaviour);
+                // Field values as in a prefab file: numbers, strings, enums, arrays, {"resource": path}.
+                foreach (KeyValuePair<string, Newtonsoft.Json.Linq.JToken> pair in entry.fields)
+                {
+                    System.Reflection.FieldInfo field = SerializedFields.FindField(behaviour.GetType(), pair.Key);
+                    if (field == null)
+                    {
+                        Debug.LogWarning(entry.type + " has no field '" + pair.Key + "'");
+                        continue;
+                    }
+                    field.SetValue(behaviour, PrefabLoader.ConvertToken(pair.Value, field.FieldType, null));
+                }
             }
             return behaviour;
         }
