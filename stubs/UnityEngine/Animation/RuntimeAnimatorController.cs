@@ -80,6 +80,7 @@ namespace UnityEngine
             public float threshold;
         }
 
+        /// <summary>How a condition tests its parameter (the names the engine's editor uses).</summary>
         public enum ConditionMode
         {
             If = 1,
