@@ -213,12 +213,9 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>OnDisable for the tree that just became inactive; children already inactive by themselves are left alone.</summary>
         private static void DeactivateTree(Transform root)
         {
-            if (!root.GameObjectOwner.activeSelf)
-            {
-                return;
-            }
             foreach (Component c in root.GameObjectOwner.Components.ToArray())
             {
                 if (!c.IsDestroyed)
@@ -232,7 +229,10 @@ namespace UnityEngine
             }
             foreach (Transform child in root.Children.ToArray())
             {
-                DeactivateTree(child);
+                if (child.GameObjectOwner.activeSelf)
+                {
+                    DeactivateTree(child);
+                }
             }
         }
 

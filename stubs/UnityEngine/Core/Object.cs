@@ -213,6 +213,7 @@ namespace UnityEngine
             return found.ToArray();
         }
 
+        /// <summary>The live objects of the type, in an array of that type when it is an engine object type.</summary>
         public static Object[] FindObjectsOfType(Type type)
         {
             List<Object> found = new List<Object>();
@@ -220,7 +221,13 @@ namespace UnityEngine
             {
                 found.Add(o);
             }
-            return found.ToArray();
+            if (!typeof(Object).IsAssignableFrom(type))
+            {
+                return found.ToArray();
+            }
+            Object[] typed = (Object[])Array.CreateInstance(type, found.Count);
+            found.CopyTo(typed);
+            return typed;
         }
     }
 }
