@@ -15,6 +15,7 @@ using DRARITEC.Manipulation.Surface;
 using DRARITEC.Market;
 using DRARITEC.Spawn;
 using DRARITEC.State;
+using DRARITEC.Paralax;
 using UnityDI.SceneObjectBinding;
 
 namespace DRARITEC
@@ -84,7 +85,8 @@ namespace DRARITEC
 
             _container.RegisterSceneObject<ConfigManipulation>("GameMain");
             _container.RegisterSceneObject<MusicController>("GameMain");
-            _container.RegisterSingleton<AudioSettings>();
+            _container.RegisterSceneObject<ParalaxValueController>("GameMain");
+            _container.RegisterSingleton<Audio.AudioSettings>();
             _container.RegisterSceneObject<MovableObjectSpawner>("MovableObjectSpawner");
 
             _container.RegisterSceneObject<BannerController>("BannerController");
