@@ -1,0 +1,22 @@
+// Stand-in for the Unity engine: RaycastResult.
+namespace UnityEngine.EventSystems
+{
+    /// <summary>
+    /// One object found under a screen point: a UI graphic, or a collider hit from the main camera.
+    /// </summary>
+    public struct RaycastResult
+    {
+        public GameObject gameObject { get; set; }
+
+        /// <summary>
+        /// Distance from the camera along the ray (0 for UI).
+        /// </summary>
+        public float distance;
+
+        public Vector3 worldPosition;
+
+        public Vector3 worldNormal;
+
+        public Vector2 screenPosition;
+    }
+}

@@ -1,0 +1,99 @@
+// Stand-in for the Unity engine: the host's input feed (touches, mouse, keys, acceleration).
+using UnityEngine.EventSystems;
+
+namespace UnityEngine
+{
+    public static partial class EngineHost
+    {
+        /// <summary>
+        /// Puts a finger down at a screen position (pixels, origin bottom left). Input reports it
+        /// from the next frame on, with phase Began.
+        /// </summary>
+        public static void TouchDown(int fingerId, Vector2 position)
+        {
+            Input.FeedTouchDown(fingerId, position);
+        }
+
+        /// <summary>
+        /// Moves a finger that is down; the next frame reports it Moved, with the distance since
+        /// the last frame.
+        /// </summary>
+        public static void TouchMove(int fingerId, Vector2 position)
+        {
+            Input.FeedTouchMove(fingerId, position);
+        }
+
+        /// <summary>
+        /// Lifts a finger where it last was; the next frame reports it Ended.
+        /// </summary>
+        public static void TouchUp(int fingerId)
+        {
+            Input.FeedTouchUp(fingerId, false);
+        }
+
+        /// <summary>
+        /// Cancels a finger's touch (as the system does when it takes the touch over).
+        /// </summary>
+        public static void TouchCancel(int fingerId)
+        {
+            Input.FeedTouchUp(fingerId, true);
+        }
+
+        /// <summary>
+        /// Moves the mouse pointer (pixels, origin bottom left); Input.mousePosition follows at once.
+        /// </summary>
+        public static void SetMousePosition(Vector2 position)
+        {
+            Input.FeedMousePosition(position);
+        }
+
+        /// <summary>
+        /// Presses a mouse button (0 left, 1 right, 2 middle).
+        /// </summary>
+        public static void MouseDown(int button)
+        {
+            Input.FeedMouseButton(button, true);
+        }
+
+        public static void MouseUp(int button)
+        {
+            Input.FeedMouseButton(button, false);
+        }
+
+        /// <summary>
+        /// Presses a key (KeyCode.Escape is also the Android back key).
+        /// </summary>
+        public static void KeyDown(KeyCode key)
+        {
+            Input.FeedKey(key, true);
+        }
+
+        public static void KeyUp(KeyCode key)
+        {
+            Input.FeedKey(key, false);
+        }
+
+        /// <summary>
+        /// Sets the device's acceleration in g (lying flat, face up: 0, 0, -1).
+        /// </summary>
+        public static void SetAcceleration(Vector3 acceleration)
+        {
+            Input.FeedAcceleration(acceleration);
+        }
+    }
+
+    internal static partial class EngineLoop
+    {
+        static partial void InputStep()
+        {
+            Input.Advance();
+            Canvas.UpdateRootCanvases();
+        }
+
+        static partial void InputReset()
+        {
+            Input.Clear();
+            EventSystem.ClearAll();
+        }
+    }
+}

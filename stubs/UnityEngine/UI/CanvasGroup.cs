@@ -1,0 +1,37 @@
+// Stand-in for the Unity engine: CanvasGroup.
+namespace UnityEngine
+{
+    /// <summary>
+    /// Settings for a UI subtree: alpha (data), whether its graphics take raycasts and whether its
+    /// controls are interactable.
+    /// </summary>
+    public sealed class CanvasGroup : Behaviour
+    {
+        [SerializeField]
+        private float _alpha = 1f;
+
+        [SerializeField]
+        private bool _interactable = true;
+
+        [SerializeField]
+        private bool _blocksRaycasts = true;
+
+        public float alpha
+        {
+            get { return _alpha; }
+            set { _alpha = Mathf.Clamp01(value); }
+        }
+
+        public bool interactable
+        {
+            get { return _interactable; }
+            set { _interactable = value; }
+        }
+
+        public bool blocksRaycasts
+        {
+            get { return _blocksRaycasts; }
+            set { _blocksRaycasts = value; }
+        }
+    }
+}
