@@ -1,0 +1,93 @@
+// Stand-in for the Unity engine: LayerMask.
+using System;
+
+namespace UnityEngine
+{
+    /// <summary>
+    /// A bit mask of layers, and the 32 layer names: the engine's built-in ones plus the project's
+    /// own, which the host sets with EngineHost.SetLayerName.
+    /// </summary>
+    public struct LayerMask
+    {
+        private static readonly string[] _names = new string[32];
+
+        private int _mask;
+
+        static LayerMask()
+        {
+            ResetNames();
+        }
+
+        public int value
+        {
+            get { return _mask; }
+            set { _mask = value; }
+        }
+
+        public static implicit operator int(LayerMask mask)
+        {
+            return mask._mask;
+        }
+
+        public static implicit operator LayerMask(int intVal)
+        {
+            var mask = new LayerMask();
+            mask._mask = intVal;
+            return mask;
+        }
+
+        /// <summary>The name of a layer; empty for an unnamed layer or a number outside 0-31.</summary>
+        public static string LayerToName(int layer)
+        {
+            if (layer < 0 || layer >= _names.Length)
+            {
+                return "";
+            }
+            return _names[layer] ?? "";
+        }
+
+        /// <summary>The number of the layer with this name, or -1 when no layer has it.</summary>
+        public static int NameToLayer(string layerName)
+        {
+            if (string.IsNullOrEmpty(layerName))
+            {
+                return -1;
+            }
+            return Array.IndexOf(_names, layerName);
+        }
+
+        /// <summary>The mask of the named layers; names that are not layers add nothing.</summary>
+        public static int GetMask(params string[] layerNames)
+        {
+            var mask = 0;
+            foreach (var name in layerNames)
+            {
+                var layer = NameToLayer(name);
+                if (layer != -1)
+                {
+                    mask |= 1 << layer;
+                }
+            }
+            return mask;
+        }
+
+        internal static void SetName(int layer, string name)
+        {
+            if (layer < 0 || layer >= _names.Length)
+            {
+                throw new ArgumentOutOfRangeException(nameof(layer), "Layer numbers must be between 0 and 31.");
+            }
+            _names[layer] = name;
+        }
+
+        internal static void ResetNames()
+        {
+            Array.Clear(_names, 0, _names.Length);
+            _names[0] = "Default";
+            _names[1] = "TransparentFX";
+            _names[2] = "Ignore Raycast";
+            _names[4] = "Water";
+            _names[5] = "UI";
+        }
+    }
+}
