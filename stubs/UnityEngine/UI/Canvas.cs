@@ -40,11 +40,6 @@ namespace UnityEngine
             get { return transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null; }
         }
 
-        private void Awake()
-        {
-            UpdateRootRect();
-        }
-
         private void OnEnable()
         {
             UpdateRootRect();
