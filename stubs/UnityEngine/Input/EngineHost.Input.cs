@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: the host's input feed (touches, mouse, keys, acceleration).
+// Stand-in for the Unity engine: the host's input feed (touches, mouse, keys, acceleration) and
+// the input and UI steps of the frame.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine
@@ -93,6 +94,10 @@ namespace UnityEngine
         static partial void InputReset()
         {
             Input.Clear();
+        }
+
+        static partial void UiReset()
+        {
             EventSystem.ClearAll();
         }
     }
