@@ -11,11 +11,6 @@ namespace UnityEngine.UI
     /// </summary>
     public abstract class LayoutGroup : UIBehaviour
     {
-        public RectTransform rectTransform
-        {
-            get { return transform as RectTransform; }
-        }
-
         /// <summary>
         /// Width (axis 0) or height (axis 1) the children need.
         /// </summary>

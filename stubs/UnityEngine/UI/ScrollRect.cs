@@ -8,7 +8,7 @@ namespace UnityEngine.UI
     /// vertically, kept within the viewport unless the movement is unrestricted (an elastic
     /// scroll is kept within at once, without the spring). No inertia.
     /// </summary>
-    public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IDragHandler, IEndDragHandler
+    public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         public enum MovementType
         {
@@ -39,10 +39,6 @@ namespace UnityEngine.UI
         private RectTransform ViewRect
         {
             get { return _viewport != null ? _viewport : transform as RectTransform; }
-        }
-
-        public virtual void OnInitializePotentialDrag(PointerEventData eventData)
-        {
         }
 
         public virtual void OnBeginDrag(PointerEventData eventData)
