@@ -1,0 +1,17 @@
+// Stand-in for Unity IAP (UnityEngine.Purchasing.Security): the receipt type of the receipt validators.
+using System;
+
+namespace UnityEngine.Purchasing.Security
+{
+    /// <summary>
+    /// A purchase read from a receipt (plain declaration; src names this namespace only).
+    /// </summary>
+    public interface IPurchaseReceipt
+    {
+        string productID { get; }
+
+        DateTime purchaseDate { get; }
+
+        string transactionID { get; }
+    }
+}
