@@ -15,24 +15,17 @@ namespace UnityEngine.Purchasing
     }
 
     /// <summary>
-    /// A product as configured: its id, its id in the store and its type.
+    /// A product as configured: its id and its type.
     /// </summary>
     public class ProductDefinition
     {
-        public ProductDefinition(string id, string storeSpecificId, ProductType type)
+        public ProductDefinition(string id, ProductType type)
         {
             this.id = id;
-            this.storeSpecificId = storeSpecificId;
             this.type = type;
         }
 
-        public ProductDefinition(string id, ProductType type) : this(id, id, type)
-        {
-        }
-
         public string id { get; private set; }
-
-        public string storeSpecificId { get; private set; }
 
         public ProductType type { get; private set; }
     }
@@ -107,25 +100,12 @@ namespace UnityEngine.Purchasing
             get { return _all; }
         }
 
-        public HashSet<Product> set
-        {
-            get { return new HashSet<Product>(_all); }
-        }
-
         /// <summary>
         /// The product of that id, or null.
         /// </summary>
         public Product WithID(string id)
         {
             return _all.FirstOrDefault(p => p.definition.id == id);
-        }
-
-        /// <summary>
-        /// The product of that store id, or null.
-        /// </summary>
-        public Product WithStoreSpecificID(string id)
-        {
-            return _all.FirstOrDefault(p => p.definition.storeSpecificId == id);
         }
     }
 }
