@@ -1,8 +1,7 @@
-// Stand-in for the Unity engine: Application, RuntimePlatform, NetworkReachability, SystemLanguage.
+// Stand-in for the Unity engine: Application, NetworkReachability, SystemLanguage.
 using System;
 using System.Globalization;
 using System.IO;
-using System.Runtime.InteropServices;
 
 namespace UnityEngine
 {
@@ -13,7 +12,6 @@ namespace UnityEngine
         internal static string SavedDataFolder = Path.Combine(AppContext.BaseDirectory, "SavedData");
         internal static NetworkReachability Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         internal static string Identifier = "";
-        internal static string Version = "";
         internal static bool QuitRequested;
 
         internal static void Reset()
@@ -22,10 +20,7 @@ namespace UnityEngine
             SavedDataFolder = Path.Combine(AppContext.BaseDirectory, "SavedData");
             Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             Identifier = "";
-            Version = "";
             QuitRequested = false;
-            targetFrameRate = -1;
-            runInBackground = false;
         }
 
         public static string persistentDataPath
@@ -38,35 +33,9 @@ namespace UnityEngine
             get { return Path.Combine(ResourcesFolder, "StreamingAssets"); }
         }
 
-        public static string dataPath
-        {
-            get { return Path.GetDirectoryName(Path.GetFullPath(ResourcesFolder).TrimEnd(Path.DirectorySeparatorChar)); }
-        }
-
-        public static string temporaryCachePath
-        {
-            get { return Path.Combine(SavedDataFolder, "Cache"); }
-        }
-
         public static NetworkReachability internetReachability
         {
             get { return Reachability; }
-        }
-
-        public static RuntimePlatform platform
-        {
-            get
-            {
-                if (RuntimeInformation.IsOSPlatform(OSPlatform.Windows))
-                {
-                    return RuntimePlatform.WindowsPlayer;
-                }
-                if (RuntimeInformation.IsOSPlatform(OSPlatform.OSX))
-                {
-                    return RuntimePlatform.OSXPlayer;
-                }
-                return RuntimePlatform.LinuxPlayer;
-            }
         }
 
         public static bool isEditor
@@ -79,19 +48,9 @@ namespace UnityEngine
             get { return true; }
         }
 
-        public static bool isMobilePlatform
-        {
-            get { return false; }
-        }
-
         public static string identifier
         {
             get { return Identifier; }
-        }
-
-        public static string version
-        {
-            get { return Version; }
         }
 
         /// <summary>The language of the machine's user interface culture.</summary>
@@ -109,10 +68,6 @@ namespace UnityEngine
             }
         }
 
-        public static int targetFrameRate { get; set; } = -1;
-
-        public static bool runInBackground { get; set; }
-
         public static void OpenURL(string url)
         {
             Debug.Log("Application.OpenURL: " + url);
@@ -129,24 +84,6 @@ namespace UnityEngine
             PlayerPrefs.Save();
             QuitRequested = true;
         }
-
-        public static void Quit(int exitCode)
-        {
-            Quit();
-        }
-    }
-
-    /// <summary>The platform the application runs on.</summary>
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16
     }
 
     /// <summary>How the device reaches the internet.</summary>

@@ -1,7 +1,4 @@
 // Stand-in for the Unity engine: Component.
-using System;
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
     /// <summary>Base of everything attached to a GameObject.</summary>
@@ -48,44 +45,27 @@ namespace UnityEngine
             set { GameObjectOwner.tag = value; }
         }
 
-        public bool CompareTag(string tag)
-        {
-            return GameObjectOwner.CompareTag(tag);
-        }
-
         public T GetComponent<T>()
         {
             return GameObjectOwner.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return GameObjectOwner.GetComponent(type);
-        }
-
+        /// <summary>The first component whose type has that short or full name.</summary>
         public Component GetComponent(string type)
         {
-            return GameObjectOwner.GetComponent(type);
-        }
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            return GameObjectOwner.TryGetComponent(out component);
+            foreach (Component c in GameObjectOwner.Components)
+            {
+                if (!c.IsDestroyed && (c.GetType().Name == type || c.GetType().FullName == type))
+                {
+                    return c;
+                }
+            }
+            return null;
         }
 
         public T[] GetComponents<T>()
         {
             return GameObjectOwner.GetComponents<T>();
-        }
-
-        public void GetComponents<T>(List<T> results)
-        {
-            GameObjectOwner.GetComponents(results);
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            return GameObjectOwner.GetComponents(type);
         }
 
         public T GetComponentInChildren<T>()
@@ -98,11 +78,6 @@ namespace UnityEngine
             return GameObjectOwner.GetComponentInChildren<T>(includeInactive);
         }
 
-        public Component GetComponentInChildren(Type type)
-        {
-            return GameObjectOwner.GetComponentInChildren(type, false);
-        }
-
         public T[] GetComponentsInChildren<T>()
         {
             return GameObjectOwner.GetComponentsInChildren<T>(false);
@@ -113,29 +88,9 @@ namespace UnityEngine
             return GameObjectOwner.GetComponentsInChildren<T>(includeInactive);
         }
 
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-        {
-            GameObjectOwner.GetComponentsInChildren(includeInactive, results);
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            return GameObjectOwner.GetComponentsInChildren(type, includeInactive);
-        }
-
         public T GetComponentInParent<T>()
         {
             return GameObjectOwner.GetComponentInParent<T>(false);
-        }
-
-        public T GetComponentInParent<T>(bool includeInactive)
-        {
-            return GameObjectOwner.GetComponentInParent<T>(includeInactive);
-        }
-
-        public Component GetComponentInParent(Type type)
-        {
-            return GameObjectOwner.GetComponentInParent(type, false);
         }
 
         public T[] GetComponentsInParent<T>()
@@ -148,49 +103,14 @@ namespace UnityEngine
             return GameObjectOwner.GetComponentsInParent<T>(includeInactive);
         }
 
-        public void SendMessage(string methodName)
-        {
-            GameObjectOwner.SendMessage(methodName);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            GameObjectOwner.SendMessage(methodName, value);
-        }
-
         public void SendMessage(string methodName, SendMessageOptions options)
         {
-            GameObjectOwner.SendMessage(methodName, options);
+            GameObjectOwner.SendMessage(methodName, null, options);
         }
 
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             GameObjectOwner.SendMessage(methodName, value, options);
-        }
-
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            GameObjectOwner.SendMessageUpwards(methodName, value, options);
-        }
-
-        public void BroadcastMessage(string methodName)
-        {
-            GameObjectOwner.BroadcastMessage(methodName);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter)
-        {
-            GameObjectOwner.BroadcastMessage(methodName, parameter);
-        }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options)
-        {
-            GameObjectOwner.BroadcastMessage(methodName, options);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            GameObjectOwner.BroadcastMessage(methodName, parameter, options);
         }
     }
 }

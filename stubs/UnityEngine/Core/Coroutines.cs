@@ -13,16 +13,14 @@ namespace UnityEngine
             Frame,
             Seconds,
             EndOfFrame,
-            FixedUpdate,
             Coroutine,
             Operation
         }
 
         private static readonly List<Coroutine> _running = new List<Coroutine>();
         private static int _endOfFrameTick;
-        private static int _fixedTick;
 
-        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null)
             {
@@ -36,7 +34,6 @@ namespace UnityEngine
             Coroutine co = new Coroutine();
             co.Owner = owner;
             co.Routine = routine;
-            co.MethodName = methodName;
             co.Stack.Push(routine);
             _running.Add(co);
             Advance(co);
@@ -92,11 +89,6 @@ namespace UnityEngine
                     co.Wait = WaitKind.EndOfFrame;
                     co.WaitTick = _endOfFrameTick;
                 }
-                else if (yielded is WaitForFixedUpdate)
-                {
-                    co.Wait = WaitKind.FixedUpdate;
-                    co.WaitTick = _fixedTick;
-                }
                 else if (yielded is Coroutine other)
                 {
                     co.Wait = WaitKind.Coroutine;
@@ -151,19 +143,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Resumes the coroutines waiting for the fixed step.</summary>
-        internal static void RunFixedPhase()
-        {
-            _fixedTick++;
-            foreach (Coroutine co in _running.ToArray())
-            {
-                if (!co.Done && co.Wait == WaitKind.FixedUpdate && co.WaitTick < _fixedTick)
-                {
-                    Advance(co);
-                }
-            }
-        }
-
         /// <summary>Resumes the coroutines waiting for the end of the frame.</summary>
         internal static void RunEndOfFramePhase()
         {
@@ -196,17 +175,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void Stop(MonoBehaviour owner, string methodName)
-        {
-            foreach (Coroutine co in _running.ToArray())
-            {
-                if (co.Owner == (object)owner && co.MethodName == methodName)
-                {
-                    Finish(co);
-                }
-            }
-        }
-
         internal static void StopAll(MonoBehaviour owner)
         {
             foreach (Coroutine co in _running.ToArray())
@@ -222,7 +190,6 @@ namespace UnityEngine
         {
             _running.Clear();
             _endOfFrameTick = 0;
-            _fixedTick = 0;
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Debug (to the console; drawing does nothing).
+// Stand-in for the Unity engine: Debug (to the console; drawing does nothing) and Gizmos (does nothing).
 using System;
 
 namespace UnityEngine
@@ -6,24 +6,9 @@ namespace UnityEngine
     /// <summary>Log messages go to the console; debug drawing does nothing.</summary>
     public static class Debug
     {
-        public static bool isDebugBuild
-        {
-            get { return true; }
-        }
-
         public static void Log(object message)
         {
             Write("", message);
-        }
-
-        public static void Log(object message, Object context)
-        {
-            Write("", message);
-        }
-
-        public static void LogFormat(string format, params object[] args)
-        {
-            Write("", string.Format(format, args));
         }
 
         public static void LogWarning(object message)
@@ -36,17 +21,7 @@ namespace UnityEngine
             Write("Warning: ", message);
         }
 
-        public static void LogWarningFormat(string format, params object[] args)
-        {
-            Write("Warning: ", string.Format(format, args));
-        }
-
         public static void LogError(object message)
-        {
-            Write("Error: ", message);
-        }
-
-        public static void LogError(object message, Object context)
         {
             Write("Error: ", message);
         }
@@ -61,60 +36,11 @@ namespace UnityEngine
             Write("Exception: ", exception);
         }
 
-        public static void LogException(Exception exception, Object context)
-        {
-            Write("Exception: ", exception);
-        }
-
-        public static void Assert(bool condition)
-        {
-            if (!condition)
-            {
-                Write("Assertion failed", "");
-            }
-        }
-
-        public static void Assert(bool condition, object message)
-        {
-            if (!condition)
-            {
-                Write("Assertion failed: ", message);
-            }
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end)
-        {
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color)
-        {
-        }
-
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration)
         {
         }
 
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color)
-        {
-        }
-
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration, bool depthTest)
-        {
-        }
-
-        public static void Break()
         {
         }
 
@@ -127,9 +53,7 @@ namespace UnityEngine
     /// <summary>Editor drawing aids; they do nothing here.</summary>
     public static class Gizmos
     {
-        public static Color color { get; set; } = Color.white;
-
-        public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
+        public static Color color { get; set; }
 
         public static void DrawLine(Vector3 from, Vector3 to)
         {
@@ -143,19 +67,7 @@ namespace UnityEngine
         {
         }
 
-        public static void DrawWireSphere(Vector3 center, float radius)
-        {
-        }
-
-        public static void DrawCube(Vector3 center, Vector3 size)
-        {
-        }
-
         public static void DrawWireCube(Vector3 center, Vector3 size)
-        {
-        }
-
-        public static void DrawIcon(Vector3 center, string name)
         {
         }
     }

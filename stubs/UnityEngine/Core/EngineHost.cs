@@ -40,11 +40,10 @@ namespace UnityEngine
             Application.Reachability = reachability;
         }
 
-        /// <summary>Application.identifier and Application.version.</summary>
-        public static void SetApplicationInfo(string identifier, string version)
+        /// <summary>Application.identifier (the bundle id).</summary>
+        public static void SetApplicationIdentifier(string identifier)
         {
             Application.Identifier = identifier;
-            Application.Version = version;
         }
 
         /// <summary>Registers the content of a scene: LoadScene runs <paramref name="build"/> after clearing the old scene.</summary>

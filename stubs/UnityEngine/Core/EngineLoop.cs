@@ -122,19 +122,11 @@ namespace UnityEngine
             {
                 return go.TransformComponent as RectTransform ?? go.UpgradeToRectTransform();
             }
-            if (Attribute.IsDefined(type, typeof(DisallowMultipleComponent), true) && go.GetComponent(type) != null)
-            {
-                Debug.LogWarning("The component " + type.Name + " can't be added because " + go.name + " already contains the same component.");
-                return null;
-            }
             foreach (RequireComponent require in (RequireComponent[])Attribute.GetCustomAttributes(type, typeof(RequireComponent), true))
             {
-                foreach (Type required in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
+                if (go.GetComponent(require.m_Type0) == null)
                 {
-                    if (required != null && go.GetComponent(required) == null)
-                    {
-                        AddComponent(go, required, runMessages);
-                    }
+                    AddComponent(go, require.m_Type0, runMessages);
                 }
             }
             Component component = (Component)Activator.CreateInstance(type, true);
@@ -376,7 +368,7 @@ namespace UnityEngine
                     object result = Messages.Call(b, start, null);
                     if (result is System.Collections.IEnumerator routine && b is MonoBehaviour mb)
                     {
-                        Coroutines.Start(mb, routine, null);
+                        Coroutines.Start(mb, routine);
                     }
                 }
             }
@@ -388,11 +380,8 @@ namespace UnityEngine
             Time.Advance(dt);
             InputStep();
             SceneManager.ProcessPending();
-            Time.BeginFixedStep();
             CallOnBehaviours("FixedUpdate", true);
             PhysicsStep();
-            Time.EndFixedStep();
-            Coroutines.RunFixedPhase();
             RunStarts();
             CallOnBehaviours("Update", true);
             Coroutines.RunFramePhase();

@@ -16,28 +16,12 @@ namespace UnityEngine
         private int _layer;
         private string _tag = "Untagged";
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
-        public GameObject(string name) : this(name, new Type[0])
-        {
-        }
-
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name)
         {
             this.name = name;
-            bool rect = Array.IndexOf(components, typeof(RectTransform)) >= 0;
-            AttachTransform(rect ? new RectTransform() : new Transform());
+            AttachTransform(new Transform());
             SceneHandle = SceneManager.ActiveHandle;
             EngineLoop.Register(this);
-            foreach (Type type in components)
-            {
-                if (type != typeof(Transform) && type != typeof(RectTransform))
-                {
-                    AddComponent(type);
-                }
-            }
         }
 
         /// <summary>Builds an object outside any scene (prefab assets, copies under construction).</summary>
@@ -102,13 +86,6 @@ namespace UnityEngine
             }
         }
 
-        [Obsolete("Use activeSelf or activeInHierarchy.")]
-        public bool active
-        {
-            get { return activeInHierarchy; }
-            set { SetActive(value); }
-        }
-
         public void SetActive(bool value)
         {
             if (_activeSelf == value)
@@ -136,18 +113,6 @@ namespace UnityEngine
         {
             get { return _tag; }
             set { _tag = string.IsNullOrEmpty(value) ? "Untagged" : value; }
-        }
-
-        public bool CompareTag(string tag)
-        {
-            return _tag == tag;
-        }
-
-        public bool isStatic { get; set; }
-
-        public Scene scene
-        {
-            get { return SceneManager.SceneByHandle(SceneHandle); }
         }
 
         internal void MoveToScene(int handle)
@@ -182,14 +147,10 @@ namespace UnityEngine
             return index;
         }
 
+        /// <summary>Adds a new component (and the ones it requires); Awake and OnEnable run at once when the object is active in a scene.</summary>
         public T AddComponent<T>() where T : Component
         {
-            return (T)AddComponent(typeof(T));
-        }
-
-        public Component AddComponent(Type componentType)
-        {
-            return EngineLoop.AddComponent(this, componentType, true);
+            return (T)EngineLoop.AddComponent(this, typeof(T), true);
         }
 
         public T GetComponent<T>()
@@ -209,41 +170,17 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in Components)
-            {
-                if (!c.IsDestroyed && (c.GetType().Name == type || c.GetType().FullName == type))
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> list = new List<T>();
-            GetComponents(list);
-            return list.ToArray();
-        }
-
-        public void GetComponents<T>(List<T> results)
-        {
-            results.Clear();
             foreach (Component c in Components)
             {
                 if (!c.IsDestroyed && c is T t)
                 {
-                    results.Add(t);
+                    list.Add(t);
                 }
             }
+            return list.ToArray();
         }
 
         public Component[] GetComponents(Type type)
@@ -269,12 +206,7 @@ namespace UnityEngine
             return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
         }
 
-        public Component GetComponentInChildren(Type type)
-        {
-            return GetComponentInChildren(type, false);
-        }
-
-        public Component GetComponentInChildren(Type type, bool includeInactive)
+        internal Component GetComponentInChildren(Type type, bool includeInactive)
         {
             foreach (Transform t in TransformComponent.SelfAndDescendants())
             {
@@ -303,6 +235,11 @@ namespace UnityEngine
             return list.ToArray();
         }
 
+        public void GetComponentsInChildren<T>(List<T> results)
+        {
+            GetComponentsInChildren(false, results);
+        }
+
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
         {
             results.Clear();
@@ -322,20 +259,6 @@ namespace UnityEngine
             }
         }
 
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            List<Component> list = new List<Component>();
-            foreach (Transform t in TransformComponent.SelfAndDescendants())
-            {
-                if (!includeInactive && !t.GameObjectOwner.activeInHierarchy)
-                {
-                    continue;
-                }
-                list.AddRange(t.GameObjectOwner.GetComponents(type));
-            }
-            return list.ToArray();
-        }
-
         public T GetComponentInParent<T>()
         {
             return GetComponentInParent<T>(false);
@@ -346,12 +269,7 @@ namespace UnityEngine
             return (T)(object)GetComponentInParent(typeof(T), includeInactive);
         }
 
-        public Component GetComponentInParent(Type type)
-        {
-            return GetComponentInParent(type, false);
-        }
-
-        public Component GetComponentInParent(Type type, bool includeInactive)
+        internal Component GetComponentInParent(Type type, bool includeInactive)
         {
             for (Transform t = TransformComponent; t != null; t = t.ParentTransform)
             {
@@ -393,22 +311,12 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
         public void SendMessage(string methodName, SendMessageOptions options)
         {
             SendMessage(methodName, null, options);
         }
 
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             if (!Messages.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
             {
@@ -416,35 +324,7 @@ namespace UnityEngine
             }
         }
 
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool received = false;
-            for (Transform t = TransformComponent; t != null; t = t.ParentTransform)
-            {
-                received |= Messages.Send(t.GameObjectOwner, methodName, value);
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-            }
-        }
-
-        public void BroadcastMessage(string methodName)
-        {
-            BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter)
-        {
-            BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options)
-        {
-            BroadcastMessage(methodName, null, options);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
+        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             bool received = false;
             foreach (Transform t in TransformComponent.SelfAndDescendants())
@@ -494,11 +374,6 @@ namespace UnityEngine
         }
 
         public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
         {
             foreach (GameObject go in EngineLoop.LiveGameObjects())
             {

@@ -85,8 +85,6 @@ namespace UnityEngine
             go.SetActiveSilently(from.activeSelf);
             go.layer = from.layer;
             go.tag = from.tag;
-            go.isStatic = from.isStatic;
-            go.hideFlags = from.hideFlags;
             go.transform.CopyLocalFrom(source);
             map[from] = go;
             map[source] = go.transform;
@@ -103,7 +101,6 @@ namespace UnityEngine
                 {
                     ((Behaviour)made).SetEnabledSilently(b.enabled);
                 }
-                made.hideFlags = c.hideFlags;
                 map[c] = made;
             }
             foreach (Transform child in source.Children)

@@ -96,17 +96,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Calls a method that returns an enumerator (a coroutine by name).</summary>
-        internal static IEnumerator InvokeForEnumerator(object target, string name, object argument)
-        {
-            MethodInfo method = Find(target.GetType(), name, argument != null);
-            if (method == null)
-            {
-                return null;
-            }
-            return Call(target, method, argument) as IEnumerator;
-        }
-
         /// <summary>SendMessage: every MonoBehaviour of an active object that has the method gets it.</summary>
         internal static bool Send(GameObject go, string name, object argument)
         {

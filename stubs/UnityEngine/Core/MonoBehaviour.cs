@@ -6,27 +6,9 @@ namespace UnityEngine
     /// <summary>Base of the game's scripts: messages by name, coroutines and timed invokes.</summary>
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout { get; set; } = true;
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            return Coroutines.Start(this, routine, null);
-        }
-
-        public Coroutine StartCoroutine(string methodName)
-        {
-            return StartCoroutine(methodName, null);
-        }
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            IEnumerator routine = Messages.InvokeForEnumerator(this, methodName, value);
-            if (routine == null)
-            {
-                Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-                return null;
-            }
-            return Coroutines.Start(this, routine, methodName);
+            return Coroutines.Start(this, routine);
         }
 
         public void StopCoroutine(IEnumerator routine)
@@ -37,11 +19,6 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine)
         {
             Coroutines.Stop(this, routine);
-        }
-
-        public void StopCoroutine(string methodName)
-        {
-            Coroutines.Stop(this, methodName);
         }
 
         public void StopAllCoroutines()
@@ -77,11 +54,6 @@ namespace UnityEngine
         public bool IsInvoking(string methodName)
         {
             return Invokes.IsInvoking(this, methodName);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 }

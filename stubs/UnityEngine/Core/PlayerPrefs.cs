@@ -66,31 +66,11 @@ namespace UnityEngine
             Values[key] = value;
         }
 
+        /// <summary>The stored int, or 0.</summary>
         public static int GetInt(string key)
         {
-            return GetInt(key, 0);
-        }
-
-        public static int GetInt(string key, int defaultValue)
-        {
             object value;
-            return Values.TryGetValue(key, out value) && value is int i ? i : defaultValue;
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            Values[key] = value;
-        }
-
-        public static float GetFloat(string key)
-        {
-            return GetFloat(key, 0f);
-        }
-
-        public static float GetFloat(string key, float defaultValue)
-        {
-            object value;
-            return Values.TryGetValue(key, out value) && value is float f ? f : defaultValue;
+            return Values.TryGetValue(key, out value) && value is int i ? i : 0;
         }
 
         public static void SetString(string key, string value)
@@ -98,15 +78,11 @@ namespace UnityEngine
             Values[key] = value;
         }
 
+        /// <summary>The stored string, or "".</summary>
         public static string GetString(string key)
         {
-            return GetString(key, "");
-        }
-
-        public static string GetString(string key, string defaultValue)
-        {
             object value;
-            return Values.TryGetValue(key, out value) && value is string s ? s : defaultValue;
+            return Values.TryGetValue(key, out value) && value is string s ? s : "";
         }
 
         public static bool HasKey(string key)
@@ -117,11 +93,6 @@ namespace UnityEngine
         public static void DeleteKey(string key)
         {
             Values.Remove(key);
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
         }
 
         /// <summary>Writes every value to the file.</summary>

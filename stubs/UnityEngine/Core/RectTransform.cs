@@ -11,20 +11,6 @@ namespace UnityEngine
         private Vector2 _anchoredPosition = Vector2.zero;
         private float _localZ;
 
-        public enum Axis
-        {
-            Horizontal = 0,
-            Vertical = 1
-        }
-
-        public enum Edge
-        {
-            Left = 0,
-            Right = 1,
-            Top = 2,
-            Bottom = 3
-        }
-
         internal RectTransform()
         {
         }
@@ -72,16 +58,6 @@ namespace UnityEngine
         {
             get { return _anchoredPosition; }
             set { _anchoredPosition = value; }
-        }
-
-        public Vector3 anchoredPosition3D
-        {
-            get { return new Vector3(_anchoredPosition.x, _anchoredPosition.y, _localZ); }
-            set
-            {
-                _anchoredPosition = new Vector2(value.x, value.y);
-                _localZ = value.z;
-            }
         }
 
         public Vector2 offsetMin
@@ -151,7 +127,7 @@ namespace UnityEngine
             _localZ = value.z;
         }
 
-        public void GetLocalCorners(Vector3[] fourCornersArray)
+        private void GetLocalCorners(Vector3[] fourCornersArray)
         {
             Rect r = rect;
             fourCornersArray[0] = new Vector3(r.xMin, r.yMin, 0f);
@@ -167,44 +143,6 @@ namespace UnityEngine
             {
                 fourCornersArray[i] = TransformPoint(fourCornersArray[i]);
             }
-        }
-
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            Rect parentRect = ParentRect();
-            if (axis == Axis.Horizontal)
-            {
-                _sizeDelta.x = size - parentRect.width * (_anchorMax.x - _anchorMin.x);
-            }
-            else
-            {
-                _sizeDelta.y = size - parentRect.height * (_anchorMax.y - _anchorMin.y);
-            }
-        }
-
-        public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-        {
-            bool horizontal = edge == Edge.Left || edge == Edge.Right;
-            bool fromMax = edge == Edge.Right || edge == Edge.Top;
-            float anchor = fromMax ? 1f : 0f;
-            if (horizontal)
-            {
-                _anchorMin.x = anchor;
-                _anchorMax.x = anchor;
-                _sizeDelta.x = size;
-                _anchoredPosition.x = fromMax ? -inset - size * (1f - _pivot.x) : inset + size * _pivot.x;
-            }
-            else
-            {
-                _anchorMin.y = anchor;
-                _anchorMax.y = anchor;
-                _sizeDelta.y = size;
-                _anchoredPosition.y = fromMax ? -inset - size * (1f - _pivot.y) : inset + size * _pivot.y;
-            }
-        }
-
-        public void ForceUpdateRectTransforms()
-        {
         }
     }
 }

@@ -30,31 +30,12 @@ namespace UnityEngine
             get { return SafeArea ?? new Rect(0f, 0f, Width, Height); }
         }
 
-        public static ScreenOrientation orientation
-        {
-            get { return Width >= Height ? ScreenOrientation.LandscapeLeft : ScreenOrientation.Portrait; }
-            set { }
-        }
-
-        public static int sleepTimeout { get; set; } = -2;
-
         internal static void Reset()
         {
             Width = 1280;
             Height = 720;
             Dpi = 96f;
             SafeArea = null;
-            sleepTimeout = -2;
         }
-    }
-
-    /// <summary>Screen orientations.</summary>
-    public enum ScreenOrientation
-    {
-        Portrait = 1,
-        PortraitUpsideDown = 2,
-        LandscapeLeft = 3,
-        LandscapeRight = 4,
-        AutoRotation = 5
     }
 }

@@ -46,15 +46,12 @@ namespace UnityEngine
             _localScale = source._localScale;
         }
 
-        public bool hasChanged { get; set; } = true;
-
         public Vector3 localPosition
         {
             get { return GetLocalPosition(); }
             set
             {
                 SetLocalPosition(value);
-                hasChanged = true;
             }
         }
 
@@ -74,7 +71,6 @@ namespace UnityEngine
             set
             {
                 _localRotation = value;
-                hasChanged = true;
             }
         }
 
@@ -84,7 +80,6 @@ namespace UnityEngine
             set
             {
                 _localScale = value;
-                hasChanged = true;
             }
         }
 
@@ -120,58 +115,22 @@ namespace UnityEngine
         public Vector3 forward
         {
             get { return rotation * Vector3.forward; }
-            set { rotation = Quaternion.LookRotation(value); }
         }
 
         public Vector3 right
         {
             get { return rotation * Vector3.right; }
-            set { rotation = Quaternion.FromToRotation(Vector3.right, value); }
         }
 
         public Vector3 up
         {
             get { return rotation * Vector3.up; }
-            set { rotation = Quaternion.FromToRotation(Vector3.up, value); }
-        }
-
-        public Matrix4x4 localToWorldMatrix
-        {
-            get
-            {
-                Matrix4x4 local = Matrix4x4.TRS(GetLocalPosition(), _localRotation, _localScale);
-                return ParentTransform == null ? local : ParentTransform.localToWorldMatrix * local;
-            }
-        }
-
-        public Matrix4x4 worldToLocalMatrix
-        {
-            get { return localToWorldMatrix.inverse; }
-        }
-
-        public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
-        {
-            this.position = position;
-            this.rotation = rotation;
         }
 
         public Transform parent
         {
             get { return ParentTransform; }
             set { SetParent(value, true); }
-        }
-
-        public Transform root
-        {
-            get
-            {
-                Transform t = this;
-                while (t.ParentTransform != null)
-                {
-                    t = t.ParentTransform;
-                }
-                return t;
-            }
         }
 
         public int childCount
@@ -219,13 +178,7 @@ namespace UnityEngine
                 Vector3 parentScale = parent == null ? Vector3.one : parent.lossyScale;
                 localScale = new Vector3(SafeDivide(worldScale.x, parentScale.x), SafeDivide(worldScale.y, parentScale.y), SafeDivide(worldScale.z, parentScale.z));
             }
-            hasChanged = true;
-            OnParentChanged();
             EngineLoop.HierarchyActivityChanged(GameObjectOwner, wasActive);
-        }
-
-        internal virtual void OnParentChanged()
-        {
         }
 
         private static float SafeDivide(float a, float b)
@@ -265,11 +218,6 @@ namespace UnityEngine
             return current;
         }
 
-        public Transform FindChild(string n)
-        {
-            return Find(n);
-        }
-
         public int GetSiblingIndex()
         {
             return ParentTransform == null ? GameObjectOwner.RootIndex() : ParentTransform.Children.IndexOf(this);
@@ -294,11 +242,6 @@ namespace UnityEngine
             siblings.Insert(index, this);
         }
 
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
-        }
-
         public void SetAsLastSibling()
         {
             SetSiblingIndex(int.MaxValue);
@@ -316,23 +259,10 @@ namespace UnityEngine
             return false;
         }
 
-        public void DetachChildren()
-        {
-            foreach (Transform child in new List<Transform>(Children))
-            {
-                child.SetParent(null, true);
-            }
-        }
-
         public Vector3 TransformPoint(Vector3 position)
         {
             Vector3 p = _localRotation * Vector3.Scale(_localScale, position) + GetLocalPosition();
             return ParentTransform == null ? p : ParentTransform.TransformPoint(p);
-        }
-
-        public Vector3 TransformPoint(float x, float y, float z)
-        {
-            return TransformPoint(new Vector3(x, y, z));
         }
 
         public Vector3 InverseTransformPoint(Vector3 position)
@@ -342,139 +272,13 @@ namespace UnityEngine
             return new Vector3(SafeDivide(p.x, _localScale.x), SafeDivide(p.y, _localScale.y), SafeDivide(p.z, _localScale.z));
         }
 
-        public Vector3 InverseTransformPoint(float x, float y, float z)
-        {
-            return InverseTransformPoint(new Vector3(x, y, z));
-        }
-
-        public Vector3 TransformDirection(Vector3 direction)
-        {
-            return rotation * direction;
-        }
-
-        public Vector3 TransformDirection(float x, float y, float z)
-        {
-            return TransformDirection(new Vector3(x, y, z));
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 direction)
-        {
-            return Quaternion.Inverse(rotation) * direction;
-        }
-
-        public Vector3 TransformVector(Vector3 vector)
-        {
-            Vector3 v = _localRotation * Vector3.Scale(_localScale, vector);
-            return ParentTransform == null ? v : ParentTransform.TransformVector(v);
-        }
-
-        public Vector3 InverseTransformVector(Vector3 vector)
-        {
-            Vector3 v = ParentTransform == null ? vector : ParentTransform.InverseTransformVector(vector);
-            v = Quaternion.Inverse(_localRotation) * v;
-            return new Vector3(SafeDivide(v.x, _localScale.x), SafeDivide(v.y, _localScale.y), SafeDivide(v.z, _localScale.z));
-        }
-
-        public void LookAt(Transform target)
-        {
-            LookAt(target.position, Vector3.up);
-        }
-
-        public void LookAt(Transform target, Vector3 worldUp)
-        {
-            LookAt(target.position, worldUp);
-        }
-
         public void LookAt(Vector3 worldPosition)
-        {
-            LookAt(worldPosition, Vector3.up);
-        }
-
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
         {
             Vector3 direction = worldPosition - position;
             if (direction != Vector3.zero)
             {
-                rotation = Quaternion.LookRotation(direction, worldUp);
+                rotation = Quaternion.LookRotation(direction, Vector3.up);
             }
-        }
-
-        public void Rotate(Vector3 eulers)
-        {
-            Rotate(eulers, Space.Self);
-        }
-
-        public void Rotate(Vector3 eulers, Space relativeTo)
-        {
-            Quaternion q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self)
-            {
-                localRotation = _localRotation * q;
-            }
-            else
-            {
-                rotation = q * rotation;
-            }
-        }
-
-        public void Rotate(float xAngle, float yAngle, float zAngle)
-        {
-            Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self);
-        }
-
-        public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo)
-        {
-            Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
-        }
-
-        public void Rotate(Vector3 axis, float angle)
-        {
-            Rotate(axis, angle, Space.Self);
-        }
-
-        public void Rotate(Vector3 axis, float angle, Space relativeTo)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            if (relativeTo == Space.Self)
-            {
-                localRotation = _localRotation * q;
-            }
-            else
-            {
-                rotation = q * rotation;
-            }
-        }
-
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
-        }
-
-        public void Translate(Vector3 translation)
-        {
-            Translate(translation, Space.Self);
-        }
-
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            position = relativeTo == Space.World ? position + translation : position + TransformDirection(translation);
-        }
-
-        public void Translate(float x, float y, float z)
-        {
-            Translate(new Vector3(x, y, z), Space.Self);
-        }
-
-        public void Translate(float x, float y, float z, Space relativeTo)
-        {
-            Translate(new Vector3(x, y, z), relativeTo);
-        }
-
-        public void Translate(Vector3 translation, Transform relativeTo)
-        {
-            position = relativeTo == null ? position + translation : position + relativeTo.TransformDirection(translation);
         }
 
         public IEnumerator GetEnumerator()

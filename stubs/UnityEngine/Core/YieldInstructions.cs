@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: Coroutine and the yield instructions.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -14,8 +15,7 @@ namespace UnityEngine
     {
         internal MonoBehaviour Owner;
         internal IEnumerator Routine;
-        internal string MethodName;
-        internal readonly System.Collections.Generic.Stack<IEnumerator> Stack = new System.Collections.Generic.Stack<IEnumerator>();
+        internal readonly Stack<IEnumerator> Stack = new Stack<IEnumerator>();
         internal bool Done;
         internal Coroutines.WaitKind Wait;
         internal int WaitFrame;
@@ -44,11 +44,6 @@ namespace UnityEngine
     {
     }
 
-    /// <summary>Waits until the next fixed step.</summary>
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
     /// <summary>A yield instruction that waits while keepWaiting is true.</summary>
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -64,70 +59,8 @@ namespace UnityEngine
             return keepWaiting;
         }
 
-        public virtual void Reset()
+        public void Reset()
         {
-        }
-    }
-
-    /// <summary>Waits the given unscaled seconds.</summary>
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        private float _waitUntil = -1f;
-
-        public WaitForSecondsRealtime(float time)
-        {
-            waitTime = time;
-        }
-
-        public float waitTime { get; set; }
-
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (_waitUntil < 0f)
-                {
-                    _waitUntil = Time.realtimeSinceStartup + waitTime;
-                }
-                bool wait = Time.realtimeSinceStartup < _waitUntil;
-                if (!wait)
-                {
-                    _waitUntil = -1f;
-                }
-                return wait;
-            }
-        }
-    }
-
-    /// <summary>Waits until the predicate is true.</summary>
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> _predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            _predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return !_predicate(); }
-        }
-    }
-
-    /// <summary>Waits while the predicate is true.</summary>
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> _predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            _predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return _predicate(); }
         }
     }
 
@@ -145,8 +78,6 @@ namespace UnityEngine
         public float progress { get; internal set; }
 
         public bool allowSceneActivation { get; set; } = true;
-
-        public int priority { get; set; }
 
         public event Action<AsyncOperation> completed
         {
@@ -178,17 +109,6 @@ namespace UnityEngine
             {
                 handlers(this);
             }
-        }
-    }
-
-    /// <summary>A Resources.LoadAsync request.</summary>
-    public class ResourceRequest : AsyncOperation
-    {
-        internal Object Loaded;
-
-        public Object asset
-        {
-            get { return Loaded; }
         }
     }
 }

@@ -1,56 +1,34 @@
 // Stand-in for the Unity engine: WWW (a file:// URL reads the file; other URLs are fetched over HTTP).
-using System;
-using System.IO;
 using System.Text;
 using UnityEngine.Networking;
 
 namespace UnityEngine
 {
     /// <summary>A download; yield it to wait until it is done.</summary>
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         private readonly WebFetch _fetch;
 
         public WWW(string url)
         {
-            this.url = url;
             _fetch = new WebFetch(url);
         }
 
-        public string url { get; private set; }
-
-        public bool isDone
-        {
-            get { return _fetch.IsDone; }
-        }
-
-        public float progress
-        {
-            get { return _fetch.IsDone ? 1f : 0f; }
-        }
-
+        /// <summary>The error once done, or null.</summary>
         public string error
         {
             get { return _fetch.IsDone ? _fetch.Error : null; }
         }
 
-        public byte[] bytes
-        {
-            get { return _fetch.IsDone && _fetch.Bytes != null ? _fetch.Bytes : new byte[0]; }
-        }
-
+        /// <summary>The downloaded text once done ("" before, or on an error).</summary>
         public string text
         {
-            get { return Encoding.UTF8.GetString(bytes); }
+            get { return _fetch.IsDone && _fetch.Bytes != null ? Encoding.UTF8.GetString(_fetch.Bytes) : ""; }
         }
 
         public override bool keepWaiting
         {
             get { return !_fetch.IsDone; }
-        }
-
-        public void Dispose()
-        {
         }
     }
 }

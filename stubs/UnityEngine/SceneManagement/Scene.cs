@@ -13,42 +13,12 @@ namespace UnityEngine.SceneManagement
             Handle = handle;
         }
 
-        public int handle
-        {
-            get { return Handle; }
-        }
-
         public string name
         {
             get { return SceneManager.Info(Handle)?.Name; }
         }
 
-        public string path
-        {
-            get { return SceneManager.Info(Handle)?.Name; }
-        }
-
-        public int buildIndex
-        {
-            get { return SceneManager.Info(Handle)?.BuildIndex ?? -1; }
-        }
-
-        public bool isLoaded
-        {
-            get { return SceneManager.Info(Handle)?.Loaded ?? false; }
-        }
-
-        public int rootCount
-        {
-            get { return GetRootGameObjects().Length; }
-        }
-
-        public bool IsValid()
-        {
-            return SceneManager.Info(Handle) != null;
-        }
-
-        public GameObject[] GetRootGameObjects()
+        internal GameObject[] GetRootGameObjects()
         {
             List<GameObject> roots = new List<GameObject>();
             foreach (GameObject go in EngineLoop.LiveGameObjects())
@@ -59,26 +29,6 @@ namespace UnityEngine.SceneManagement
                 }
             }
             return roots.ToArray();
-        }
-
-        public static bool operator ==(Scene a, Scene b)
-        {
-            return a.Handle == b.Handle;
-        }
-
-        public static bool operator !=(Scene a, Scene b)
-        {
-            return a.Handle != b.Handle;
-        }
-
-        public override bool Equals(object other)
-        {
-            return other is Scene s && s.Handle == Handle;
-        }
-
-        public override int GetHashCode()
-        {
-            return Handle;
         }
     }
 

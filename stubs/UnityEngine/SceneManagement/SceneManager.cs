@@ -36,8 +36,6 @@ namespace UnityEngine.SceneManagement
         private static int _buildingHandle;
 
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
-        public static event Action<Scene> sceneUnloaded;
-        public static event Action<Scene, Scene> activeSceneChanged;
 
         static SceneManager()
         {
@@ -56,77 +54,9 @@ namespace UnityEngine.SceneManagement
             return _scenes.TryGetValue(handle, out info) ? info : null;
         }
 
-        internal static Scene SceneByHandle(int handle)
-        {
-            return new Scene(handle);
-        }
-
-        public static int sceneCount
-        {
-            get
-            {
-                int count = 0;
-                foreach (SceneInfo info in _scenes.Values)
-                {
-                    if (info.Loaded && info.Handle != DontDestroyOnLoadHandle)
-                    {
-                        count++;
-                    }
-                }
-                return count;
-            }
-        }
-
-        public static int sceneCountInBuildSettings
-        {
-            get { return _registeredNames.Count; }
-        }
-
         public static Scene GetActiveScene()
         {
             return new Scene(_activeHandle);
-        }
-
-        public static bool SetActiveScene(Scene scene)
-        {
-            SceneInfo info = Info(scene.Handle);
-            if (info == null || !info.Loaded || info.Handle == DontDestroyOnLoadHandle)
-            {
-                return false;
-            }
-            Scene previous = GetActiveScene();
-            _activeHandle = scene.Handle;
-            activeSceneChanged?.Invoke(previous, scene);
-            return true;
-        }
-
-        public static Scene GetSceneByName(string name)
-        {
-            foreach (SceneInfo info in _scenes.Values)
-            {
-                if (info.Loaded && info.Name == name)
-                {
-                    return new Scene(info.Handle);
-                }
-            }
-            return new Scene(0);
-        }
-
-        public static Scene GetSceneAt(int index)
-        {
-            int i = 0;
-            foreach (SceneInfo info in _scenes.Values)
-            {
-                if (info.Loaded && info.Handle != DontDestroyOnLoadHandle)
-                {
-                    if (i == index)
-                    {
-                        return new Scene(info.Handle);
-                    }
-                    i++;
-                }
-            }
-            return new Scene(0);
         }
 
         public static void LoadScene(string sceneName)
@@ -140,41 +70,12 @@ namespace UnityEngine.SceneManagement
             Queue(sceneName, mode, null);
         }
 
-        public static void LoadScene(int sceneBuildIndex)
-        {
-            LoadScene(sceneBuildIndex, LoadSceneMode.Single);
-        }
-
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode)
-        {
-            LoadScene(NameOfIndex(sceneBuildIndex), mode);
-        }
-
+        /// <summary>Loads on a later frame: progress reaches 0.9 a frame after the call, the load happens the frame after when allowed.</summary>
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
-            return LoadSceneAsync(sceneName, LoadSceneMode.Single);
-        }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
-        {
             AsyncOperation operation = new AsyncOperation();
-            Queue(sceneName, mode, operation);
+            Queue(sceneName, LoadSceneMode.Single, operation);
             return operation;
-        }
-
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
-        {
-            return LoadSceneAsync(NameOfIndex(sceneBuildIndex), LoadSceneMode.Single);
-        }
-
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode)
-        {
-            return LoadSceneAsync(NameOfIndex(sceneBuildIndex), mode);
-        }
-
-        private static string NameOfIndex(int index)
-        {
-            return index >= 0 && index < _registeredNames.Count ? _registeredNames[index] : "Scene" + index;
         }
 
         private static void Queue(string sceneName, LoadSceneMode mode, AsyncOperation operation)
@@ -240,7 +141,6 @@ namespace UnityEngine.SceneManagement
                     }
                     old.Loaded = false;
                     _scenes.Remove(old.Handle);
-                    sceneUnloaded?.Invoke(new Scene(old.Handle));
                 }
             }
             SceneInfo info = new SceneInfo();
@@ -248,7 +148,6 @@ namespace UnityEngine.SceneManagement
             info.Name = sceneName;
             info.BuildIndex = _registeredNames.IndexOf(sceneName);
             _scenes[info.Handle] = info;
-            Scene previous = GetActiveScene();
             if (mode == LoadSceneMode.Single)
             {
                 _activeHandle = info.Handle;
@@ -273,11 +172,6 @@ namespace UnityEngine.SceneManagement
             }
             info.Loaded = true;
             Scene scene = new Scene(info.Handle);
-            if (mode == LoadSceneMode.Single)
-            {
-                Time.LevelLoadTime = Time.time;
-                activeSceneChanged?.Invoke(previous, scene);
-            }
             sceneLoaded?.Invoke(scene, mode);
             if (info.BuildIndex >= 0)
             {
@@ -294,8 +188,6 @@ namespace UnityEngine.SceneManagement
             _scenes.Clear();
             _pending.Clear();
             sceneLoaded = null;
-            sceneUnloaded = null;
-            activeSceneChanged = null;
             _buildingHandle = 0;
             SceneInfo keep = new SceneInfo();
             keep.Handle = DontDestroyOnLoadHandle;
