@@ -66,11 +66,16 @@ namespace UnityEngine
             Values[key] = value;
         }
 
-        /// <summary>The stored int, or 0.</summary>
         public static int GetInt(string key)
         {
+            return GetInt(key, 0);
+        }
+
+        /// <summary>The stored int, or the default when the key is missing or holds another type.</summary>
+        public static int GetInt(string key, int defaultValue)
+        {
             object value;
-            return Values.TryGetValue(key, out value) && value is int i ? i : 0;
+            return Values.TryGetValue(key, out value) && value is int i ? i : defaultValue;
         }
 
         public static void SetString(string key, string value)
@@ -78,11 +83,16 @@ namespace UnityEngine
             Values[key] = value;
         }
 
-        /// <summary>The stored string, or "".</summary>
         public static string GetString(string key)
         {
+            return GetString(key, "");
+        }
+
+        /// <summary>The stored string, or the default when the key is missing or holds another type.</summary>
+        public static string GetString(string key, string defaultValue)
+        {
             object value;
-            return Values.TryGetValue(key, out value) && value is string s ? s : "";
+            return Values.TryGetValue(key, out value) && value is string s ? s : defaultValue;
         }
 
         public static bool HasKey(string key)
