@@ -3,25 +3,16 @@ using System;
 
 namespace UnityEngine
 {
-    /// <summary>A data asset that lives outside scenes.</summary>
+    /// <summary>A data object that lives outside scenes.</summary>
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject
-        {
-            return (T)CreateInstance(typeof(T));
-        }
-
+        /// <summary>A new instance of the type (its constructor runs), then Awake and OnEnable.</summary>
         public static ScriptableObject CreateInstance(Type type)
         {
             ScriptableObject instance = (ScriptableObject)Activator.CreateInstance(type, true);
             Messages.Invoke(instance, "Awake");
             Messages.Invoke(instance, "OnEnable");
             return instance;
-        }
-
-        public static ScriptableObject CreateInstance(string className)
-        {
-            return CreateInstance(TypeFinder.Find(className));
         }
     }
 }
