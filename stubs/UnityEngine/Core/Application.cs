@@ -10,7 +10,7 @@ namespace UnityEngine
     {
         internal static string ResourcesFolder = Path.Combine(AppContext.BaseDirectory, "Resources");
         internal static string SavedDataFolder = Path.Combine(AppContext.BaseDirectory, "SavedData");
-        internal static NetworkReachability Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        internal static NetworkReachability Reachability = NetworkReachability.NotReachable;
         internal static string Identifier = "";
         internal static bool QuitRequested;
 
@@ -18,7 +18,7 @@ namespace UnityEngine
         {
             ResourcesFolder = Path.Combine(AppContext.BaseDirectory, "Resources");
             SavedDataFolder = Path.Combine(AppContext.BaseDirectory, "SavedData");
-            Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            Reachability = NetworkReachability.NotReachable;
             Identifier = "";
             QuitRequested = false;
         }

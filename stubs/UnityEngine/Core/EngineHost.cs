@@ -35,6 +35,7 @@ namespace UnityEngine
             Screen.SafeArea = safeArea;
         }
 
+        /// <summary>Application.internetReachability; NotReachable until set (a WWW to a web address then fails at once).</summary>
         public static void SetReachability(NetworkReachability reachability)
         {
             Application.Reachability = reachability;
