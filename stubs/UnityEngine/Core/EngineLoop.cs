@@ -130,6 +130,7 @@ namespace UnityEngine
                 }
             }
             Component component = (Component)Activator.CreateInstance(type, true);
+            SerializedFields.FillDefaults(component);
             component.GameObjectOwner = go;
             go.Components.Add(component);
             if (runMessages && go.SceneHandle != 0 && go.activeInHierarchy)

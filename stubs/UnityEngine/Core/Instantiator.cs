@@ -17,7 +17,7 @@ namespace UnityEngine
         private const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         private const int MaxDepth = 10;
         private static readonly object Skip = new object();
-        private static readonly Assembly EngineAssembly = typeof(Object).Assembly;
+        internal static readonly Assembly EngineAssembly = typeof(Object).Assembly;
 
         internal static Object Instantiate(Object original, Transform parent, bool worldPositionStays, Vector3? position, Quaternion? rotation)
         {

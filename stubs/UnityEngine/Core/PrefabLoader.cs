@@ -46,6 +46,7 @@ namespace UnityEngine
                 return null;
             }
             ScriptableObject asset = (ScriptableObject)Activator.CreateInstance(type, true);
+            SerializedFields.FillDefaults(asset);
             if (root["fields"] is JObject fields)
             {
                 SetFields(asset, fields, null);
@@ -123,6 +124,7 @@ namespace UnityEngine
                     else
                     {
                         c = (Component)Activator.CreateInstance(type, true);
+                        SerializedFields.FillDefaults(c);
                         c.GameObjectOwner = go;
                         go.Components.Add(c);
                     }

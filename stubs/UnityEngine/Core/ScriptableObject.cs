@@ -10,6 +10,7 @@ namespace UnityEngine
         public static ScriptableObject CreateInstance(Type type)
         {
             ScriptableObject instance = (ScriptableObject)Activator.CreateInstance(type, true);
+            SerializedFields.FillDefaults(instance);
             Messages.Invoke(instance, "Awake");
             Messages.Invoke(instance, "OnEnable");
             return instance;

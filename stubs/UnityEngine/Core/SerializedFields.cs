@@ -54,5 +54,46 @@ namespace UnityEngine
             }
             return System.Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
         }
+
+        /// <summary>
+        /// The engine never leaves a serialized field of a serializable non-object type null: a new
+        /// component gets empty strings, arrays and lists and new instances of [Serializable] classes.
+        /// </summary>
+        internal static void FillDefaults(object obj, int depth = 0)
+        {
+            if (depth > 7)
+            {
+                return;
+            }
+            for (Type t = obj.GetType(); t != null && t != typeof(object) && t.Assembly != Instantiator.EngineAssembly; t = t.BaseType)
+            {
+                foreach (FieldInfo field in t.GetFields(Declared))
+                {
+                    if (field.GetValue(obj) != null || !Instantiator.IsCopied(field) || typeof(Object).IsAssignableFrom(field.FieldType))
+                    {
+                        continue;
+                    }
+                    Type type = field.FieldType;
+                    object value = null;
+                    if (type == typeof(string))
+                    {
+                        value = string.Empty;
+                    }
+                    else if (type.IsArray)
+                    {
+                        value = Array.CreateInstance(type.GetElementType(), 0);
+                    }
+                    else if (!type.IsValueType && type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+                    {
+                        value = Activator.CreateInstance(type, true);
+                        FillDefaults(value, depth + 1);
+                    }
+                    if (value != null)
+                    {
+                        field.SetValue(obj, value);
+                    }
+                }
+            }
+        }
     }
 }
