@@ -163,7 +163,7 @@ namespace UnityEngine
                     }
                 }
             }
-            if (best > maxDistance)
+            if (float.IsPositiveInfinity(best) || best > maxDistance)
             {
                 return false;
             }
