@@ -6,8 +6,8 @@ namespace UnityEngine
     /// <summary>
     /// A camera's projection, with the engine's conventions: it looks along its transform's +z,
     /// screen and viewport origins are bottom-left, and the z of a screen or viewport point is
-    /// its depth in front of the camera in world units. It covers the whole screen. Nothing is
-    /// drawn: Render does nothing.
+    /// its depth in front of the camera in world units. It covers the whole screen, or its target
+    /// texture. Nothing is drawn: Render does nothing.
     /// </summary>
     public class Camera : Behaviour
     {
@@ -31,6 +31,9 @@ namespace UnityEngine
 
         [SerializeField]
         private int _cullingMask = -1;
+
+        [SerializeField]
+        private RenderTexture _targetTexture;
 
         /// <summary>The first enabled camera on an active object tagged "MainCamera", or null.</summary>
         public static Camera main
@@ -92,7 +95,14 @@ namespace UnityEngine
             set { _cullingMask = value; }
         }
 
-        /// <summary>Width over height of the screen.</summary>
+        /// <summary>The texture the camera renders into instead of the screen; null for the screen.</summary>
+        public RenderTexture targetTexture
+        {
+            get { return _targetTexture; }
+            set { _targetTexture = value; }
+        }
+
+        /// <summary>Width over height of the screen (or of the target texture).</summary>
         public float aspect
         {
             get { return pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f; }
@@ -100,12 +110,12 @@ namespace UnityEngine
 
         public int pixelWidth
         {
-            get { return Screen.width; }
+            get { return _targetTexture != null ? _targetTexture.width : Screen.width; }
         }
 
         public int pixelHeight
         {
-            get { return Screen.height; }
+            get { return _targetTexture != null ? _targetTexture.height : Screen.height; }
         }
 
         public Vector3 WorldToViewportPoint(Vector3 position)
