@@ -71,26 +71,11 @@ namespace UnityEngine
             return GetInt(key, 0);
         }
 
+        /// <summary>The stored int, or the default when the key is missing or holds another type.</summary>
         public static int GetInt(string key, int defaultValue)
         {
             object value;
             return Values.TryGetValue(key, out value) && value is int i ? i : defaultValue;
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            Values[key] = value;
-        }
-
-        public static float GetFloat(string key)
-        {
-            return GetFloat(key, 0f);
-        }
-
-        public static float GetFloat(string key, float defaultValue)
-        {
-            object value;
-            return Values.TryGetValue(key, out value) && value is float f ? f : defaultValue;
         }
 
         public static void SetString(string key, string value)
@@ -103,6 +88,7 @@ namespace UnityEngine
             return GetString(key, "");
         }
 
+        /// <summary>The stored string, or the default when the key is missing or holds another type.</summary>
         public static string GetString(string key, string defaultValue)
         {
             object value;
@@ -117,11 +103,6 @@ namespace UnityEngine
         public static void DeleteKey(string key)
         {
             Values.Remove(key);
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
         }
 
         /// <summary>Writes every value to the file.</summary>
