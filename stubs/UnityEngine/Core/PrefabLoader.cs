@@ -132,6 +132,11 @@ namespace UnityEngine
                     {
                         b.SetEnabledSilently((bool)entry["enabled"]);
                     }
+                    else if (entry["enabled"] != null)
+                    {
+                        // Colliders and renderers are not behaviours but have the switch too.
+                        c.GetType().GetProperty("enabled")?.SetValue(c, (bool)entry["enabled"]);
+                    }
                     if (entry["fields"] is JObject fields)
                     {
                         PendingFields p = new PendingFields();
