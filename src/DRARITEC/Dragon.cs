@@ -3,8 +3,6 @@ using DRARITEC.Manipulation.Controllers;
 using DRARITEC.Manipulation.Drop;
 using DRARITEC.Manipulation.Generators;
 using DRARITEC.Manipulation.Switch;
-using DRARITEC.Manipulation.Tweens;
-using DRARITEC.Manipulation.Tweens.TweensFactory;
 using DRARITEC.State;
 using UnityDI;
 using UnityDI.SceneObjectBinding;

@@ -2,7 +2,6 @@ using System.Collections;
 using DRARITEC.Audio;
 using DRARITEC.Manipulation.Controllers;
 using DRARITEC.Manipulation.Drop;
-using DRARITEC.Manipulation.Tweens.TweensFactory;
 using DRARITEC.Spawn;
 using DRARITEC.State;
 using DRARITEC.Unity;
