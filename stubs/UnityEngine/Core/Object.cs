@@ -8,7 +8,7 @@ namespace UnityEngine
     public class Object
     {
         private static int _nextInstanceId;
-        private readonly int _instanceId;
+        private int _instanceId;
         private string _name;
 
         internal bool IsDestroyed;
@@ -34,6 +34,12 @@ namespace UnityEngine
         internal virtual void SetName(string value)
         {
             _name = value;
+        }
+
+        /// <summary>Gives an object made without its constructor an identity of its own.</summary>
+        internal void AssignNewInstanceId()
+        {
+            _instanceId = ++_nextInstanceId;
         }
 
         public int GetInstanceID()
@@ -207,6 +213,7 @@ namespace UnityEngine
             return found.ToArray();
         }
 
+        /// <summary>The live objects of the type, in an array of that type when it is an engine object type.</summary>
         public static Object[] FindObjectsOfType(Type type)
         {
             List<Object> found = new List<Object>();
@@ -214,7 +221,13 @@ namespace UnityEngine
             {
                 found.Add(o);
             }
-            return found.ToArray();
+            if (!typeof(Object).IsAssignableFrom(type))
+            {
+                return found.ToArray();
+            }
+            Object[] typed = (Object[])Array.CreateInstance(type, found.Count);
+            found.CopyTo(typed);
+            return typed;
         }
     }
 }
