@@ -35,16 +35,16 @@ namespace UnityEngine
             Screen.SafeArea = safeArea;
         }
 
+        /// <summary>Application.internetReachability; NotReachable until set (a WWW to a web address then fails at once).</summary>
         public static void SetReachability(NetworkReachability reachability)
         {
             Application.Reachability = reachability;
         }
 
-        /// <summary>Application.identifier and Application.version.</summary>
-        public static void SetApplicationInfo(string identifier, string version)
+        /// <summary>Application.identifier (the bundle id).</summary>
+        public static void SetApplicationIdentifier(string identifier)
         {
             Application.Identifier = identifier;
-            Application.Version = version;
         }
 
         /// <summary>Registers the content of a scene: LoadScene runs <paramref name="build"/> after clearing the old scene.</summary>
