@@ -15,7 +15,7 @@ namespace DRARITEC.Manipulation.Switch {
         [SerializeField]
         protected bool _state = false;
         [SerializeField]
-        private UniqueId _uniqueId = null;
+        private UniqueId _uniqueId = default;
         [SerializeField]
         private bool _saveState = true;
         [SerializeField]
