@@ -17,7 +17,7 @@ namespace UnityEngine
         private const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         private const int MaxDepth = 10;
         private static readonly object Skip = new object();
-        private static readonly Assembly EngineAssembly = typeof(Object).Assembly;
+        internal static readonly Assembly EngineAssembly = typeof(Object).Assembly;
 
         internal static Object Instantiate(Object original, Transform parent, bool worldPositionStays, Vector3? position, Quaternion? rotation)
         {
@@ -85,8 +85,6 @@ namespace UnityEngine
             go.SetActiveSilently(from.activeSelf);
             go.layer = from.layer;
             go.tag = from.tag;
-            go.isStatic = from.isStatic;
-            go.hideFlags = from.hideFlags;
             go.transform.CopyLocalFrom(source);
             map[from] = go;
             map[source] = go.transform;
@@ -103,7 +101,6 @@ namespace UnityEngine
                 {
                     ((Behaviour)made).SetEnabledSilently(b.enabled);
                 }
-                made.hideFlags = c.hideFlags;
                 map[c] = made;
             }
             foreach (Transform child in source.Children)
