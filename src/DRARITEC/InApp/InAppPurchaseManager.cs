@@ -29,7 +29,7 @@ namespace DRARITEC.InApp
         private string appId = "39";
         private const string ParentControllWindowName = "ParentControlWindowSmall";
         private const string PublicKey = "YOUR_GOOGLE_PLAY_PUBLIC_KEY";
-        private readonly string InAppInfo = "Config/Generated/InAppInfo.csv";
+        private readonly string InAppInfo = "Config/Generated/InAppInfo";
 
         private const float EmergencyTime = 60f;
 
