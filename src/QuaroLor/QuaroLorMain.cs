@@ -7,9 +7,9 @@ namespace QuaroLor
 	/// The ads module's entry point (Instance). It sits on one object with the ad network
 	/// (IExternalAdvertisingNetwork) and the game's parental control (IParentalControl). A banner
 	/// asked for is the next of the game's own promotions when any are set: it is shown through
-	/// a banner view made from _bannerViewPrefab and reported by BannerShownRef, and its link
-	/// opens only past the parental check and with the internet reachable. Without promotions the
-	/// ad network shows an ad if it has one.
+	/// a banner view made from _bannerViewPrefab and reported by BannerShownRef, and a click opens
+	/// its link only past the parental check (InternetNotReachable instead when there is no
+	/// connection). Without promotions the ad network shows an ad if it has one.
 	/// </summary>
 	public class QuaroLorMain : MonoBehaviour
 	{
