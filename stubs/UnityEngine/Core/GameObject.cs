@@ -208,9 +208,10 @@ namespace UnityEngine
 
         internal Component GetComponentInChildren(Type type, bool includeInactive)
         {
+            // The object it is called on is always searched, active or not.
             foreach (Transform t in TransformComponent.SelfAndDescendants())
             {
-                if (!includeInactive && !t.GameObjectOwner.activeInHierarchy)
+                if (!includeInactive && t != TransformComponent && !t.GameObjectOwner.activeInHierarchy)
                 {
                     continue;
                 }
@@ -273,7 +274,7 @@ namespace UnityEngine
         {
             for (Transform t = TransformComponent; t != null; t = t.ParentTransform)
             {
-                if (!includeInactive && !t.GameObjectOwner.activeInHierarchy)
+                if (!includeInactive && t != TransformComponent && !t.GameObjectOwner.activeInHierarchy)
                 {
                     continue;
                 }

@@ -10,6 +10,7 @@ namespace UnityEngine
         private readonly Dictionary<string, Color> _colors = new Dictionary<string, Color>();
         private readonly Dictionary<string, float> _floats = new Dictionary<string, float>();
         private readonly Dictionary<string, Texture> _textures = new Dictionary<string, Texture>();
+        private readonly Dictionary<string, Vector2> _offsets = new Dictionary<string, Vector2>();
 
         /// <summary>The renderer this is the own copy of (set by Renderer.material/materials).</summary>
         internal Renderer Owner;
@@ -26,6 +27,7 @@ namespace UnityEngine
             _colors = new Dictionary<string, Color>(source._colors);
             _floats = new Dictionary<string, float>(source._floats);
             _textures = new Dictionary<string, Texture>(source._textures);
+            _offsets = new Dictionary<string, Vector2>(source._offsets);
         }
 
         public Shader shader { get; set; }
@@ -42,6 +44,13 @@ namespace UnityEngine
         {
             get { return GetTexture("_MainTex"); }
             set { SetTexture("_MainTex", value); }
+        }
+
+        /// <summary>The "_MainTex" texture's offset, kept with the other properties.</summary>
+        public Vector2 mainTextureOffset
+        {
+            get { return _offsets.TryGetValue("_MainTex", out Vector2 value) ? value : Vector2.zero; }
+            set { _offsets["_MainTex"] = value; }
         }
 
         public void SetColor(string name, Color value)

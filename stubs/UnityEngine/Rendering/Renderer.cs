@@ -85,6 +85,28 @@ namespace UnityEngine
     /// <summary>Renderer of a skinned mesh.</summary>
     public class SkinnedMeshRenderer : Renderer
     {
+        [SerializeField] private Mesh _sharedMesh;
+        [SerializeField] private Transform[] _bones = new Transform[0];
+        [SerializeField] private Transform _rootBone;
+
+        public Mesh sharedMesh
+        {
+            get { return _sharedMesh; }
+            set { _sharedMesh = value; }
+        }
+
+        /// <summary>The transforms the mesh is skinned to.</summary>
+        public Transform[] bones
+        {
+            get { return (Transform[])_bones.Clone(); }
+            set { _bones = value ?? new Transform[0]; }
+        }
+
+        public Transform rootBone
+        {
+            get { return _rootBone; }
+            set { _rootBone = value; }
+        }
     }
 
     /// <summary>Renderer of a line: its end colours.</summary>
