@@ -161,7 +161,8 @@ namespace UnityEngine
                     {
                         continue;
                     }
-                    object value = CopyValue(field.GetValue(from), map, depth + 1, field.DeclaringType.Assembly == EngineAssembly);
+                    object value = CopyValue(field.GetValue(from), map, depth + 1, field.DeclaringType.Assembly == EngineAssembly,
+                        field.IsDefined(typeof(SerializeReference), true));
                     if (value != Skip)
                     {
                         field.SetValue(to, value);
@@ -180,7 +181,7 @@ namespace UnityEngine
             {
                 return false;
             }
-            if (field.DeclaringType.Assembly == EngineAssembly)
+            if (field.DeclaringType.Assembly == EngineAssembly || field.IsDefined(typeof(SerializeReference), true))
             {
                 return true;
             }
@@ -213,7 +214,8 @@ namespace UnityEngine
                 && !(type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Dictionary<,>));
         }
 
-        private static object CopyValue(object value, Dictionary<Object, Object> map, int depth, bool engineField)
+        /// <summary>A [SerializeReference] value is copied by its own type, whatever the field's type.</summary>
+        private static object CopyValue(object value, Dictionary<Object, Object> map, int depth, bool engineField, bool managedReference = false)
         {
             if (value == null)
             {
@@ -238,7 +240,7 @@ namespace UnityEngine
                 Array copy = Array.CreateInstance(type.GetElementType(), array.Length);
                 for (int i = 0; i < array.Length; i++)
                 {
-                    object element = CopyValue(array.GetValue(i), map, depth + 1, engineField);
+                    object element = CopyValue(array.GetValue(i), map, depth + 1, engineField, managedReference);
                     copy.SetValue(element == Skip ? null : element, i);
                 }
                 return copy;
@@ -248,7 +250,7 @@ namespace UnityEngine
                 IList copy = (IList)Activator.CreateInstance(type);
                 foreach (object element in (IList)value)
                 {
-                    object item = CopyValue(element, map, depth + 1, engineField);
+                    object item = CopyValue(element, map, depth + 1, engineField, managedReference);
                     copy.Add(item == Skip ? null : item);
                 }
                 return copy;
@@ -270,7 +272,7 @@ namespace UnityEngine
             {
                 return value;
             }
-            if (!engineField && type.Assembly != EngineAssembly && !type.IsDefined(typeof(SerializableAttribute), false))
+            if (!engineField && !managedReference && type.Assembly != EngineAssembly && !type.IsDefined(typeof(SerializableAttribute), false))
             {
                 return Skip;
             }

@@ -234,6 +234,17 @@ namespace UnityEngine
                     return implicitFromInt.Invoke(null, new object[] { (int)token });
                 }
             }
+            if (token is JObject typed && typed["$type"] != null)
+            {
+                // A [SerializeReference] value names its own type.
+                Type concrete = TypeFinder.Find((string)typed["$type"]);
+                if (concrete != null && type.IsAssignableFrom(concrete))
+                {
+                    JObject rest = (JObject)typed.DeepClone();
+                    rest.Remove("$type");
+                    return ConvertToken(rest, concrete, root);
+                }
+            }
             if (token is JObject values && !typeof(Object).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface
                 && !(type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Dictionary<,>)))
             {
