@@ -135,7 +135,14 @@ namespace UnityEngine
             go.Components.Add(component);
             if (runMessages && go.SceneHandle != 0 && go.activeInHierarchy)
             {
-                Activate(component);
+                if (DeferredActivations != null)
+                {
+                    DeferredActivations.Add(go.TransformComponent);
+                }
+                else
+                {
+                    Activate(component);
+                }
             }
             return component;
         }
@@ -186,8 +193,24 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// Set while a scene's content is being built: as when the engine loads a scene, Awake and
+        /// OnEnable wait until the whole scene exists, then run in the order the objects were made.
+        /// </summary>
+        internal static List<Transform> DeferredActivations;
+
         /// <summary>Activates every object of the tree that is active in the hierarchy.</summary>
         internal static void ActivateTree(Transform root)
+        {
+            if (DeferredActivations != null)
+            {
+                DeferredActivations.Add(root);
+                return;
+            }
+            ActivateTreeNow(root);
+        }
+
+        private static void ActivateTreeNow(Transform root)
         {
             if (root.IsDestroyed || !root.GameObjectOwner.activeInHierarchy)
             {
@@ -202,7 +225,7 @@ namespace UnityEngine
             }
             foreach (Transform child in root.Children.ToArray())
             {
-                ActivateTree(child);
+                ActivateTreeNow(child);
             }
         }
 

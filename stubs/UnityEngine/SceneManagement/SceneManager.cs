@@ -156,7 +156,10 @@ namespace UnityEngine.SceneManagement
             if (_builders.TryGetValue(sceneName, out build) && build != null)
             {
                 int outer = _buildingHandle;
+                List<Transform> outerDeferred = EngineLoop.DeferredActivations;
+                List<Transform> deferred = new List<Transform>();
                 _buildingHandle = info.Handle;
+                EngineLoop.DeferredActivations = deferred;
                 try
                 {
                     build();
@@ -164,6 +167,11 @@ namespace UnityEngine.SceneManagement
                 finally
                 {
                     _buildingHandle = outer;
+                    EngineLoop.DeferredActivations = outerDeferred;
+                }
+                foreach (Transform t in deferred)
+                {
+                    EngineLoop.ActivateTree(t);
                 }
             }
             else if (!_builders.ContainsKey(sceneName))
