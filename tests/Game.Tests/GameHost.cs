@@ -1,0 +1,49 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Sets the engine up as the start does (folders, device, layers, scenes) with a fresh
+    /// saved-data folder, and runs frames.
+    /// </summary>
+    public static class GameHost
+    {
+        public const float FrameTime = 1f / 30f;
+
+        /// <summary>A new engine with no saved data; returns the saved-data folder.</summary>
+        public static string Setup()
+        {
+            string savedData = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+            Start.Boot.Setup(savedData);
+            return savedData;
+        }
+
+        /// <summary>Boots the game from its first scene and runs it until the map scene is loaded.</summary>
+        public static void BootToMain()
+        {
+            SceneManager.LoadScene(Start.Boot.FirstScene);
+            RunUntil(() => SceneManager.GetActiveScene().name == "Main", 30);
+            Run(3);
+        }
+
+        public static void Run(float seconds)
+        {
+            EngineHost.Run(seconds, FrameTime);
+        }
+
+        public static void RunUntil(Func<bool> done, float maxSeconds)
+        {
+            for (float t = 0; t < maxSeconds && !done(); t += FrameTime)
+            {
+                EngineHost.Step(FrameTime);
+            }
+            Assert.True(done(), "condition not reached in " + maxSeconds + " s");
+        }
+    }
+}
