@@ -48,18 +48,18 @@ namespace DRARITEC.Bears3.Stats
         }
         
         /// <summary>
-        /// Example: key "k" with values ["a","b","c"] gives {"k":{"k":{"b":"c"}}} once SendEvent
-        /// wraps it. values[0] is never used. A single value ["a"] gives {"k":"a"}.
+        /// Example: key "k" with values ["a","b","c"] gives {"k":{"a":{"b":"c"}}} once SendEvent
+        /// wraps it. A single value ["a"] gives {"k":"a"}.
         /// </summary>
         private object GetDictionary(string key, string[] values)
         {
             object v = values.Last();
-            for (var i = values.Length - 2; i > 0; i--)
+            for (var i = values.Length - 2; i >= 0; i--)
             {
                 v = new Dictionary<string, object> { { values[i], v } };
             }
 
-            return new Dictionary<string, object> { { key, v } };
+            return v;
         }
     }
 }
