@@ -213,10 +213,9 @@ namespace DRARITEC.Hint
                     this.GameplayHintDatas.FirstOrDefault(h => h.Id == gamePlayHint.SatisfactionHintId);
                 if (gamePlayHint.SatisfactionHint != null)
                 {
-                    // Matches slots on UniqueId.Name here, while the event table matches on
-                    // UniqueId.Guid.
+                    // Matches slots on UniqueId.Guid, as the event table does.
                     var slots =
-                        HintManager.Slots.Where(s => s.UniqueId.Name == gamePlayHint.SlotId).ToArray();
+                        HintManager.Slots.Where(s => s.UniqueId.Guid == gamePlayHint.SlotId).ToArray();
                     gamePlayHint.IsSatisfied = slots.Any(s => s.AttachedMovableObject != null);
                 }
             }
