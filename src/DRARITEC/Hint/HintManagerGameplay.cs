@@ -453,6 +453,7 @@ namespace DRARITEC.Hint
 
             while (true)
             {
+                yield return new WaitForEndOfFrame();
                 // The idle timer only advances while no random hint is visible, so the lifecycle
                 // counts from when the last one closed.
                 if (!this.RandomHintsInstances.Any(h => h.IsVisible))
@@ -476,12 +477,13 @@ namespace DRARITEC.Hint
                     }
                     else
                     {
-                        // Repeats until a different hint than the last one is picked; with only
-                        // one random hint this never ends.
+                        // Repeats until a different hint than the last one is picked; after 50
+                        // draws the last one may come again.
+                        var draws = 0;
                         do
                         {
                             hint = this.RandomHint();
-                        } while (this._lastHintInstance == hint);
+                        } while (this._lastHintInstance == hint && ++draws < 50);
                     }
 
                     if (hint.Data.Owner != null && !this._heroes.Contains(hint.Data.Owner))
@@ -489,8 +491,6 @@ namespace DRARITEC.Hint
                         hint.Data.Owner = null;
                     }
 
-                    // Continuing here skips the end-of-frame wait, so the loop runs again in the
-                    // same frame.
                     if (hint.IsVisible)
                     {
                         continue;
@@ -578,8 +578,6 @@ namespace DRARITEC.Hint
                        
                     }
                 }
-
-                yield return new WaitForEndOfFrame();
             }
         }
 

@@ -1,0 +1,170 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using DRARITEC;
+using DRARITEC.Config;
+using DRARITEC.Hint;
+using DRARITEC.Manipulation.Controllers;
+using DRARITEC.Manipulation.Drop;
+using DRARITEC.Manipulation.Handles;
+using DRARITEC.Spawn;
+using DRARITEC.State;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Hints in a location of the booted game whose content (hint popup, characters, seats) is
+    /// built here; the hints come from Config/HintsConfig.
+    /// </summary>
+    public class HintTests
+    {
+        [Fact]
+        public void PlacingTheOtherHalfOfARestoredPairShowsNoHint()
+        {
+            GoTo("LOC_Track", true);
+            var robot = GameObject.Find("CHA_Robot");
+            var seat = GameObject.Find("PassengerSeat").GetComponent<SlotDropDetector>();
+
+            Drag(robot.transform.position + Vector3.up * 0.5f, seat.transform.position);
+
+            Assert.Same(robot, seat.AttachedMovableObject.gameObject);
+            Assert.DoesNotContain(HintManager.Instance.GameplayHintInstances, h => h.IsVisible);
+        }
+
+        [Fact]
+        public void RandomHintsKeepTheFramesGoingWhenNoOtherHintCanComeNext()
+        {
+            // The track has one random hint; on the spaceship only the sit hint has its objects.
+            foreach (var scene in new[] { "LOC_Track", "LOC_Spaceship" })
+            {
+                GoTo(scene, false);
+                Object.FindObjectOfType<ObjectIndexer>().PanelState.Characters["CHA_Bear"] = scene;
+
+                RunGuarded(35);
+
+                Assert.Equal("GUI_Hints_Sit", HintManager.Instance.LastHintInstance.GetId());
+            }
+        }
+
+        /// <summary>Runs frames on another thread so a game that hangs fails the test.</summary>
+        private static void RunGuarded(float seconds)
+        {
+            Assert.True(Task.Run(() => GameHost.Run(seconds)).Wait(TimeSpan.FromSeconds(20)), "the frames stopped");
+        }
+
+        /// <summary>Boots the game and goes to the location, built with the hint popup and the bear (and the seats).</summary>
+        private static void GoTo(string scene, bool seats)
+        {
+            GameHost.Setup();
+            EngineHost.RegisterScene(scene, () => Build(seats));
+            GameHost.BootToMain();
+            Object.FindObjectOfType<SceneController>().LoadScene(scene, null);
+            GameHost.RunUntil(() => SceneManager.GetActiveScene().name == scene, 10);
+            GameHost.Run(2.5f);
+        }
+
+        private static void Build(bool seats)
+        {
+            var camera = new GameObject("Main Camera").AddComponent<Camera>();
+            camera.tag = "MainCamera";
+            camera.transform.position = new Vector3(0, 6, 8);
+            camera.transform.rotation = Quaternion.Euler(30, 180, 0);
+            new GameObject("MovableObjectSpawner").AddComponent<MovableObjectSpawner>();
+            var config = new GameObject("SCENE_SETTINGS").AddComponent<SceneConfig>();
+            var statics = new GameObject("STATIC").transform;
+            var bear = Character("CHA_Bear", new Vector3(-2, 0, 0));
+            if (seats)
+            {
+                // The bear sits in the driver's seat as a restored scene has it; the robot stands by.
+                var driver = Seat<SlotDropDetector>("DriverSeat", new Vector3(-2, 0, 0), statics);
+                bear.transform.SetParent(driver.transform, true);
+                var passenger = Seat<SlotDropDetector>("PassengerSeat", new Vector3(2, 0, 0), statics);
+                var robot = Character("CHA_Robot", new Vector3(0, 0, -3));
+                robot.transform.SetParent(statics, true);
+                EngineHost.SetSerializedField(config, "_sceneObject2Guid", new[]
+                {
+                    Guid(bear, "3b9e41c2-7d05-4f6a-8c1e-5a2f90d4b613"), Guid(driver, "c7a0d5f8-2e14-4b39-9f6d-81e3b2a4c057"),
+                    Guid(robot, "e2f4a871-90c3-4d2b-b5e7-0c6a1d98f342"), Guid(passenger, "58d1c3b6-a4f2-4e80-93c7-2b0f6e5d1a9c")
+                }.ToList());
+            }
+
+            var popup = UiChild("Hints", null);
+            var manager = popup.AddComponent<HintManager>();
+            var popups = popup.AddComponent<HintsPopups>();
+            EngineHost.SetSerializedField(popups, "_iconeCharImage", UiChild("Character", popup.transform).AddComponent<Image>());
+            EngineHost.SetSerializedField(popups, "_iconHintImage", UiChild("Icon", popup.transform).AddComponent<Image>());
+            EngineHost.SetSerializedField(popups, "_changeHint", popup.GetComponent<RectTransform>());
+            EngineHost.SetSerializedField(popups, "_hintManager", manager);
+            EngineHost.SetSerializedField(manager, "_hintsPopups", popups);
+            var prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            var hint = UiChild("Hint", prefabs.transform).AddComponent<Hint>();
+            EngineHost.SetSerializedField(hint, "_icon", UiChild("Icon", hint.transform).AddComponent<Image>());
+            EngineHost.SetSerializedField(manager, "_hintPrefab", hint);
+        }
+
+        private static SceneConfig.GameObject2Guid Guid(UnityDI.SceneObjectBinding.SceneObject o, string guid)
+        {
+            return new SceneConfig.GameObject2Guid { sceneObject = o, guid = guid };
+        }
+
+        private static CharacterMovableObject Character(string name, Vector3 position)
+        {
+            var item = new GameObject(name);
+            item.transform.position = position;
+            var collision = new GameObject("Collision");
+            collision.transform.SetParent(item.transform, false);
+            var box = collision.AddComponent<BoxCollider>();
+            box.size = new Vector3(0.8f, 1, 0.8f);
+            box.center = new Vector3(0, 0.5f, 0);
+            new GameObject("Graphics").transform.SetParent(item.transform, false);
+            Seat<MouthSlotDropDetector>("Mouth", position + Vector3.up, item.transform);
+            item.AddComponent<Rigidbody>();
+            item.AddComponent<HandleProvider>();
+            return item.AddComponent<CharacterMovableObject>();
+        }
+
+        private static T Seat<T>(string name, Vector3 position, Transform parent) where T : SlotDropDetector
+        {
+            var seat = new GameObject(name);
+            seat.layer = LayerMask.NameToLayer("Drop");
+            seat.transform.SetParent(parent, false);
+            seat.transform.position = position;
+            var box = seat.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = Vector3.one;
+            var slot = seat.AddComponent<T>();
+            EngineHost.SetSerializedField(slot, "_acceptedFlags", ItemType.Character);
+            return slot;
+        }
+
+        private static GameObject UiChild(string name, Transform parent)
+        {
+            var child = new GameObject(name);
+            child.layer = 5;
+            child.AddComponent<RectTransform>().SetParent(parent, false);
+            return child;
+        }
+
+        /// <summary>A finger put on one point of the scene, slid to another and lifted; then the item settles.</summary>
+        private static void Drag(Vector3 from, Vector3 to)
+        {
+            Vector2 start = Camera.main.WorldToScreenPoint(from);
+            Vector2 end = Camera.main.WorldToScreenPoint(to);
+            EngineHost.TouchDown(0, start);
+            EngineHost.Step(GameHost.FrameTime);
+            for (int i = 1; i <= 10; i++)
+            {
+                EngineHost.TouchMove(0, Vector2.Lerp(start, end, i / 10f));
+                EngineHost.Step(GameHost.FrameTime);
+            }
+            EngineHost.TouchUp(0);
+            GameHost.Run(1);
+        }
+    }
+}
