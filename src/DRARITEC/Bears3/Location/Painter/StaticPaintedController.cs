@@ -34,8 +34,7 @@ namespace DRARITEC.Bears3.Location.Painter {
 
         protected override void Start() {
             base.Start();
-            // The painted flag is restored from the state container so reloaded surfaces stay
-            // paintable.
+            // The painted flag is restored from the state container.
             if (_stateContainer.CurrentState == "WithColor") {
                 _isColored = true;
             }
@@ -54,10 +53,8 @@ namespace DRARITEC.Bears3.Location.Painter {
 
         public SlotAcceptResult OnSlotAccept(MovableObject otherObject, SlotDropDetector slot) {
             RollerController rc = otherObject.GetComponentInChildren<RollerController>();
-            // Painting happens only when the surface is set to Self and is already colored.
-            // _isColored becomes true only in Start or ChangeColor, so a surface that does not
-            // start colored never takes paint here.
-            if (rc != null && _paintedObject == PaintedObjectEnum.RollerPaint && _isColored) {
+            // Painting happens only when the surface is set to Self and the roller carries colour.
+            if (rc != null && _paintedObject == PaintedObjectEnum.RollerPaint && rc.IsColored) {
                 ChangeColor();
                 PlayColorSound();
                 // The roller colour replaces the surface colour instead of mixing with it.

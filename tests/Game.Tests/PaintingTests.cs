@@ -1,0 +1,90 @@
+using DRARITEC;
+using DRARITEC.Manipulation.Surface;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// A roller, a paint pot and a wall built in a location of the booted game, played with touches.
+    /// </summary>
+    public class PaintingTests
+    {
+        private const string Roller = @"{ ""name"": ""Roller"", ""position"": [-2, 0, 0],
+            ""components"": [ { ""type"": ""UnityEngine.Rigidbody"" }, { ""type"": ""DRARITEC.Manipulation.Controllers.MovableObject"" },
+                { ""type"": ""DRARITEC.Manipulation.StatesContainers.StatesContainer"" },
+                { ""type"": ""DRARITEC.Bears3.Location.Painter.ColorContainer"", ""fields"": { ""_mat"": { ""ref"": ""Graphics"" } } },
+                { ""type"": ""DRARITEC.Bears3.Location.Painter.RollerController"", ""fields"": { ""_stateContainer"": { ""ref"": """" }, ""_colorContainer"": { ""ref"": """" } } } ],
+            ""children"": [
+                { ""name"": ""Collision"", ""components"": [ { ""type"": ""UnityEngine.BoxCollider"", ""fields"": { ""_size"": [0.4, 0.4, 0.4], ""_center"": [0, 0.2, 0] } } ] },
+                { ""name"": ""Graphics"", ""components"": [ { ""type"": ""UnityEngine.MeshRenderer"" } ] } ] }";
+
+        private const string Paint = @"{ ""name"": ""Paint"", ""position"": [0, 0, -2],
+            ""components"": [ { ""type"": ""UnityEngine.Rigidbody"" }, { ""type"": ""DRARITEC.Manipulation.Controllers.MovableObject"" } ],
+            ""children"": [
+                { ""name"": ""Collision"", ""components"": [ { ""type"": ""UnityEngine.BoxCollider"", ""fields"": { ""_size"": [0.6, 0.6, 0.6], ""_center"": [0, 0.3, 0] } } ] },
+                { ""name"": ""Graphics"" },
+                { ""name"": ""Source"", ""layer"": 11, ""components"": [
+                    { ""type"": ""UnityEngine.BoxCollider"", ""fields"": { ""_isTrigger"": true, ""_size"": [0.6, 0.2, 0.6], ""_center"": [0, 0.7, 0] } },
+                    { ""type"": ""DRARITEC.Manipulation.ColorsController"", ""fields"": { ""_color"": [0, 0, 1, 1] } },
+                    { ""type"": ""DRARITEC.Manipulation.Drop.RollerDropDetector"" } ] } ] }";
+
+        private const string Wall = @"{ ""name"": ""Wall"", ""position"": [2, 0, 0],
+            ""components"": [ { ""type"": ""DRARITEC.Manipulation.StatesContainers.StatesContainer"" },
+                { ""type"": ""DRARITEC.Bears3.Location.Painter.ColorContainer"", ""fields"": { ""_mat"": { ""ref"": ""Graphics"" } } },
+                { ""type"": ""DRARITEC.Bears3.Location.Painter.StaticPaintedController"", ""fields"": { ""_colorContainer"": { ""ref"": """" } } } ],
+            ""children"": [
+                { ""name"": ""Graphics"", ""components"": [ { ""type"": ""UnityEngine.MeshRenderer"" } ] },
+                { ""name"": ""Slot"", ""layer"": 11, ""components"": [
+                    { ""type"": ""UnityEngine.BoxCollider"", ""fields"": { ""_isTrigger"": true, ""_size"": [1, 1, 1], ""_center"": [0, 0.5, 0] } },
+                    { ""type"": ""DRARITEC.Manipulation.Drop.SlotDropDetector"" } ] } ] }";
+
+        [Fact]
+        public void RollerDippedInPaintColoursAnUnpaintedWallWithTheMixedColour()
+        {
+            GameHost.Setup();
+            GameHost.BootToMain();
+            Object.FindObjectOfType<SceneController>().LoadScene("LOC_Spaceship", null);
+            GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "LOC_Spaceship", 10);
+            GameHost.Run(2.5f);
+            Camera.main.transform.position = new Vector3(0, 6, 8);
+            Camera.main.transform.rotation = Quaternion.Euler(30, 180, 0);
+            var floor = new GameObject("Floor");
+            floor.tag = "Floor";
+            var box = floor.AddComponent<BoxCollider>();
+            box.center = new Vector3(0, -0.5f, 0);
+            box.size = new Vector3(40, 1, 40);
+            floor.AddComponent<SurfaceId>();
+            var paint = EngineHost.CreateFromJson(Paint);
+            var roller = EngineHost.CreateFromJson(Roller);
+            var wall = EngineHost.CreateFromJson(Wall);
+            roller.GetComponentInChildren<Renderer>().sharedMaterial = new Material((Shader)null);
+            wall.GetComponentInChildren<Renderer>().sharedMaterial = new Material((Shader)null);
+            GameHost.Run(0.5f);
+
+            // The white roller takes the blue paint; on the wall it leaves the mix of both.
+            Drag(roller.transform.position + Vector3.up * 0.2f, paint.transform.position + Vector3.up * 0.7f);
+            Drag(roller.transform.position + Vector3.up * 0.2f, wall.transform.position + Vector3.up * 0.5f);
+
+            Assert.Equal(new Color(0.5f, 0.5f, 1f), wall.GetComponentInChildren<Renderer>().material.color);
+        }
+
+        /// <summary>A finger put on one point of the scene, slid to another and lifted; then the item settles.</summary>
+        private static void Drag(Vector3 from, Vector3 to)
+        {
+            Vector2 start = Camera.main.WorldToScreenPoint(from);
+            Vector2 end = Camera.main.WorldToScreenPoint(to);
+            EngineHost.TouchDown(0, start);
+            EngineHost.Step(GameHost.FrameTime);
+            for (int i = 1; i <= 10; i++)
+            {
+                EngineHost.TouchMove(0, Vector2.Lerp(start, end, i / 10f));
+                EngineHost.Step(GameHost.FrameTime);
+            }
+            EngineHost.TouchUp(0);
+            GameHost.Run(1);
+        }
+    }
+}
