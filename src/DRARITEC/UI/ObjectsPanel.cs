@@ -241,11 +241,11 @@ namespace DRARITEC.UI
         {
             StateSerializer.Saving += Saving;
 
-            // Destroy is deferred, so childCount does not drop inside this loop and the loop does
-            // not finish while children remain.
+            // DestroyImmediate takes each child out at once, so childCount drops and the loop
+            // ends when the group is empty.
             while (_group.transform.childCount > 0)
             {
-                Destroy(_group.transform.GetChild(0).gameObject);
+                DestroyImmediate(_group.transform.GetChild(0).gameObject);
             }
 
             foreach (var element in elements)

@@ -45,11 +45,11 @@ namespace DRARITEC.UI
                     break;
 
                 case Axis.y:
-                    rotation = new Vector3(0, transform.localEulerAngles.x + a, 0);
+                    rotation = new Vector3(0, transform.localEulerAngles.y + a, 0);
                     break;
 
                 case Axis.z:
-                    rotation = new Vector3(transform.localEulerAngles.x + a, 0, 0);
+                    rotation = new Vector3(0, 0, transform.localEulerAngles.z + a);
                     break;
             }
             // LocalAxisAdd treats the vector as an amount added to the current rotation, not as a
@@ -76,11 +76,11 @@ namespace DRARITEC.UI
                     break;
 
                 case Axis.y:
-                    rotation = new Vector3(0, transform.localEulerAngles.x + _angle, 0);
+                    rotation = new Vector3(0, transform.localEulerAngles.y + _angle, 0);
                     break;
 
                 case Axis.z:
-                    rotation = new Vector3(transform.localEulerAngles.x + _angle, 0, 0);
+                    rotation = new Vector3(0, 0, transform.localEulerAngles.z + _angle);
                     break;
             }
             transform.DOLocalRotate(rotation, 0.5f, RotateMode.LocalAxisAdd).OnComplete(() =>
