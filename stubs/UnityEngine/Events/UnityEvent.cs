@@ -7,6 +7,7 @@ namespace UnityEngine.Events
     /// <summary>
     /// An event without arguments: persistent calls first, then the listeners added in code, in
     /// the order they were added. A listener added while the event runs is first called next time.
+    /// As in the engine, a listener whose target is a destroyed Object is skipped.
     /// </summary>
     [Serializable]
     public class UnityEvent : UnityEventBase
@@ -28,7 +29,10 @@ namespace UnityEngine.Events
             InvokePersistentCalls(new object[0], Type.EmptyTypes);
             foreach (var listener in _listeners.ToArray())
             {
-                listener();
+                if (AllowInvoke(listener))
+                {
+                    listener();
+                }
             }
         }
     }
@@ -56,7 +60,10 @@ namespace UnityEngine.Events
             InvokePersistentCalls(new object[] { arg0 }, new[] { typeof(T0) });
             foreach (var listener in _listeners.ToArray())
             {
-                listener(arg0);
+                if (AllowInvoke(listener))
+                {
+                    listener(arg0);
+                }
             }
         }
     }

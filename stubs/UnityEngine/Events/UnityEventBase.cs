@@ -20,6 +20,14 @@ namespace UnityEngine.Events
         /// </summary>
         public abstract void RemoveAllListeners();
 
+        /// <summary>
+        /// False when the listener's target is an Object that has been destroyed.
+        /// </summary>
+        internal static bool AllowInvoke(Delegate listener)
+        {
+            return !(listener.Target is Object target) || target != null;
+        }
+
         internal void InvokePersistentCalls(object[] eventArguments, Type[] eventTypes)
         {
             if (_persistentCalls == null)
