@@ -1,13 +1,16 @@
+using System.Linq;
+using AppMetricaProviders;
 using DRARITEC;
+using DRARITEC.Bears3.Location;
 using DRARITEC.Manipulation.Controllers;
 using DRARITEC.Manipulation.Drop;
 using DRARITEC.Manipulation.Handles;
 using DRARITEC.Spawn;
 using DRARITEC.State;
 using DRARITEC.UI;
+using QuabeVia;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -19,20 +22,46 @@ namespace Game.Tests
         {
             GameHost.Setup();
             GameHost.BootToMain();
-            LoadLocation("LOC_Pirates");
+            GoTo("LOC_Spaceship");
             var indexer = Object.FindObjectOfType<ObjectIndexer>();
             EngineHost.SetSerializedField(indexer, "_charsInfo", new[] { new ObjectInfo { Name = "CHA_Bear", OriginalScene = "LOC_Panel" } });
-            var bear = Character("CHA_Bear");
+            new GameObject("CHARACTERS");
+            var bear = Movable<CharacterMovableObject>("CHA_Bear", Vector3.zero);
             indexer.OnSpawn(bear, SpawnReason.StateLoaderOtherScene);
-            var tray = Tray();
+            var tray = Object.FindObjectOfType<GameplayInterface>().GetPanel<CharacterPanel>();
 
             tray.Init();
             GameHost.Run(1);
+            // Filled again with the bear's icon in it.
             tray.Init();
             GameHost.Run(1);
 
             var icon = Assert.Single(tray.GetComponentsInChildren<PanelIcon>(true));
             Assert.Same(bear, icon.MovableObject);
+        }
+
+        [Fact]
+        public void BackOnTheTrialsBuyWindowReturnsToMainAndTheNextLocationOffersOnce()
+        {
+            GameHost.Setup();
+            GameHost.BootToMain();
+            // On a first run the map opens only the spaceship.
+            GoTo("LOC_Spaceship");
+            PressBack();
+            GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "Main", 10);
+            GameHost.Run(2);
+
+            GoTo("LOC_Pirates", WithTrial);
+            DragAcross();
+            Assert.NotNull(Object.FindObjectOfType<BuyFullVersionWindow>());
+            PressBack();
+            GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "Main", 10);
+            GameHost.Run(2);
+
+            GoTo("LOC_Track", WithTrial);
+            int offers = AppMetrica.Instance.ReportedEvents.Count(e => e.Name == "Offer_show");
+            DragAcross();
+            Assert.Equal(offers + 1, AppMetrica.Instance.ReportedEvents.Count(e => e.Name == "Offer_show"));
         }
 
         [Fact]
@@ -54,54 +83,76 @@ namespace Game.Tests
             Assert.True(Quaternion.Angle(Quaternion.Euler(30, 0, 0) * Quaternion.Euler(0, 90, 0), lever.transform.localRotation) < 0.5f);
         }
 
-        private static void LoadLocation(string scene)
+        /// <summary>Taps a location on the map; build adds objects to the location as it loads.</summary>
+        private static void GoTo(string scene, System.Action build = null)
         {
-            Object.FindObjectOfType<SceneController>().LoadScene(scene, "from_main");
+            System.Action<Scene, LoadSceneMode> onLoaded = (loaded, mode) =>
+            {
+                if (loaded.name == scene && build != null)
+                {
+                    build();
+                }
+            };
+            SceneManager.sceneLoaded += onLoaded;
+            Object.FindObjectOfType<MapInterface>().GotoLoc(scene);
             GameHost.RunUntil(() => SceneManager.GetActiveScene().name == scene, 10);
-            GameHost.Run(2);
+            GameHost.Run(3);
+            SceneManager.sceneLoaded -= onLoaded;
         }
 
-        /// <summary>A character as a location holds it, under the scene's "CHARACTERS" root.</summary>
-        private static CharacterMovableObject Character(string name)
+        /// <summary>The location's trial counter (no action left) and one item to drag.</summary>
+        private static void WithTrial()
         {
-            var root = GameObject.Find("CHARACTERS") ?? new GameObject("CHARACTERS");
+            var go = new GameObject("LocationController");
+            go.SetActive(false);
+            var trial = go.AddComponent<LocationController>();
+            EngineHost.SetSerializedField(trial, "_deltaSlotAccepted", 1);
+            go.SetActive(true);
+            Movable<MovableObject>("Apple", new Vector3(0, 3, 0));
+        }
+
+        private static void DragAcross()
+        {
+            EngineHost.TouchDown(0, new Vector2(640, 360));
+            GameHost.Run(0.2f);
+            EngineHost.TouchMove(0, new Vector2(700, 300));
+            GameHost.Run(0.2f);
+            EngineHost.TouchUp(0);
+            GameHost.Run(1);
+        }
+
+        private static void PressBack()
+        {
+            EngineHost.KeyDown(KeyCode.Escape);
+            EngineHost.Step(GameHost.FrameTime);
+            EngineHost.KeyUp(KeyCode.Escape);
+        }
+
+        /// <summary>
+        /// An item as a location holds it: a collider to touch on the drag layer and its graphics; a
+        /// character also has a mouth.
+        /// </summary>
+        private static T Movable<T>(string name, Vector3 position) where T : MovableObject
+        {
             var go = new GameObject(name);
             go.SetActive(false);
-            go.transform.SetParent(root.transform, false);
+            go.transform.position = position;
             go.AddComponent<Rigidbody>();
             go.AddComponent<HandleProvider>();
-            foreach (var part in new[] { "Collision", "Graphics", "Mouth" })
+            var collision = new GameObject("Collision");
+            collision.layer = Layers.Drag.LayerIndex;
+            collision.transform.SetParent(go.transform, false);
+            collision.AddComponent<BoxCollider>();
+            new GameObject("Graphics").transform.SetParent(go.transform, false);
+            if (typeof(T) == typeof(CharacterMovableObject))
             {
-                new GameObject(part).transform.SetParent(go.transform, false);
+                var mouth = new GameObject("Mouth");
+                mouth.transform.SetParent(go.transform, false);
+                mouth.AddComponent<MouthSlotDropDetector>();
             }
-            go.transform.Find("Mouth").gameObject.AddComponent<MouthSlotDropDetector>();
-            var character = go.AddComponent<CharacterMovableObject>();
+            var movable = go.AddComponent<T>();
             go.SetActive(true);
-            return character;
-        }
-
-        /// <summary>The HUD's character strip: a layout group and the icon it copies.</summary>
-        private static CharacterPanel Tray()
-        {
-            var hud = new GameObject("HUD");
-            hud.AddComponent<RectTransform>();
-            hud.AddComponent<Canvas>();
-            var strip = new GameObject("CharacterPanel");
-            strip.SetActive(false);
-            strip.AddComponent<RectTransform>().SetParent(hud.transform, false);
-            var panel = strip.AddComponent<CharacterPanel>();
-            var group = new GameObject("Group");
-            group.AddComponent<RectTransform>().SetParent(strip.transform, false);
-            var icon = new GameObject("Icon");
-            icon.SetActive(false);
-            icon.AddComponent<RectTransform>();
-            icon.AddComponent<Image>();
-            icon.AddComponent<Button>();
-            icon.AddComponent<PanelIcon>();
-            EngineHost.SetSerializedField(panel, "_group", group.AddComponent<HorizontalLayoutGroup>());
-            EngineHost.SetSerializedField(panel, "_iconPrefab", icon);
-            strip.SetActive(true);
-            return panel;
+            return movable;
         }
     }
 }

@@ -406,7 +406,7 @@ namespace DRARITEC.UI
 
             if (_openedWindows.Count > 0)
             {
-                CloseLastWindow();
+                _openedWindows.Peek().Close();
                 return;
             }
             else
