@@ -76,6 +76,7 @@ namespace DRARITEC.Manipulation {
                     Vector3 a;
                     // The hidden hat is shown again and re-accepted as a code accept.
                     c.Slot.Accept(c.Slot.PrevHat, out a, new AcceptInfo() { AcceptType = AcceptType.CodeAccept });
+                    c.Slot.PrevHat = null;
                 }
                
             }

@@ -1,0 +1,136 @@
+using System.Collections.Generic;
+using System.Linq;
+using DRARITEC;
+using DRARITEC.Bears3.Location;
+using DRARITEC.Manipulation;
+using DRARITEC.Manipulation.Controllers;
+using DRARITEC.Manipulation.Drop;
+using DRARITEC.Manipulation.Generators;
+using DRARITEC.Manipulation.Surface;
+using DRARITEC.Spawn;
+using QuabeVia;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Dressing, special slots, landing on water and generators, played with touches in a location
+    /// of the booted game on items built here.
+    /// </summary>
+    public class DressingAndDropTests
+    {
+        private static Transform _prefabs;
+
+        [Fact]
+        public void ZoneGivesAHatAndPutsTheOldOneBackOnlyOnce()
+        {
+            GoToLocation();
+            var zone = new GameObject("Zone");
+            zone.SetActive(false);
+            zone.transform.position = new Vector3(2, 0, 0);
+            var bounds = zone.AddComponent<BoundParentCollider>();
+            EngineHost.SetSerializedField(bounds, "_cube", new Cube(new Vector3(2, 4, 2), new Vector3(0, 2, 0)));
+            EngineHost.SetSerializedField(bounds, "_parent", zone.transform);
+            EngineHost.SetSerializedField(zone.AddComponent<CharacterEquipper>(), "_hatName", "Helmet");
+            zone.SetActive(true);
+            new GameObject("STATIC").AddComponent<StaticObjectReference>();
+
+            var bearPrefab = Prefab<CharacterMovableObject>("CHA_Bear", new Vector3(1, 2, 1));
+            Slot<MouthSlotDropDetector>(bearPrefab.transform, "Mouth", new Vector3(0, 1.5f, 0));
+            Slot<HatDropDetector>(bearPrefab.transform, "Head", new Vector3(0, 2.2f, 0));
+            var spawner = Spawner(bearPrefab, Prefab<HatMovableObject>("Cap", new Vector3(0.6f, 0.3f, 0.6f)),
+                Prefab<HatMovableObject>("Helmet", new Vector3(0.6f, 0.3f, 0.6f)));
+            var bear = spawner.Spawn("CHA_Bear", new Vector3(-2, 0, 0));
+            var head = bear.GetComponentInChildren<HatDropDetector>();
+            var cap = spawner.Spawn("Cap", head.transform.position);
+            head.Accept(cap, out _, new AcceptInfo { AcceptType = AcceptType.CodeAccept });
+
+            Drag(bear.transform.position + Vector3.up, zone.transform.position);
+            Assert.Equal("Helmet", head.AttachedMovableObject.name);
+            Drag(bear.transform.position + Vector3.up, new Vector3(-2, 0, 0));
+            Assert.Same(cap, head.AttachedMovableObject);
+
+            // The cap is taken off; the next visit gives the helmet and takes it back, nothing more.
+            Drag(cap.transform.position + Vector3.up * 0.15f, new Vector3(-2, 0, -2));
+            Drag(bear.transform.position + Vector3.up, zone.transform.position);
+            Drag(bear.transform.position + Vector3.up, new Vector3(-2, 0, 0));
+            Assert.Null(head.AttachedMovableObject);
+            Assert.False(cap.IsAttached);
+        }
+
+        /// <summary>Boots the game, goes to a location, turns its camera toward -z over the scene and lays a floor.</summary>
+        private static void GoToLocation()
+        {
+            GameHost.Setup();
+            GameHost.BootToMain();
+            Object.FindObjectOfType<SceneController>().LoadScene("LOC_Spaceship", null);
+            GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "LOC_Spaceship", 10);
+            GameHost.Run(2.5f);
+            Camera.main.transform.position = new Vector3(0, 6, 8);
+            Camera.main.transform.rotation = Quaternion.Euler(30, 180, 0);
+            _prefabs = new GameObject("Prefabs").transform;
+            _prefabs.gameObject.SetActive(false);
+            var floor = new GameObject("Floor");
+            floor.tag = "Floor";
+            var box = floor.AddComponent<BoxCollider>();
+            box.center = new Vector3(0, -0.5f, 0);
+            box.size = new Vector3(40, 1, 40);
+            floor.AddComponent<SurfaceId>();
+        }
+
+        /// <summary>An item prefab (outside the scene's life) with its collision box standing on its pivot.</summary>
+        private static T Prefab<T>(string name, Vector3 size) where T : MovableObject
+        {
+            var item = new GameObject(name);
+            item.transform.SetParent(_prefabs, false);
+            var box = Child(item.transform, "Collision").AddComponent<BoxCollider>();
+            box.size = size;
+            box.center = new Vector3(0, size.y / 2, 0);
+            Child(item.transform, "Graphics");
+            return item.AddComponent<T>();
+        }
+
+        private static T Slot<T>(Transform owner, string name, Vector3 position) where T : SlotDropDetector
+        {
+            var slot = Child(owner, name);
+            slot.layer = Layers.Drop.LayerIndex;
+            slot.transform.localPosition = position;
+            var box = slot.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = Vector3.one * 0.4f;
+            return slot.AddComponent<T>();
+        }
+
+        private static GameObject Child(Transform parent, string name)
+        {
+            var child = new GameObject(name);
+            child.transform.SetParent(parent, false);
+            return child;
+        }
+
+        private static MovableObjectSpawner Spawner(params MovableObject[] prefabs)
+        {
+            var spawner = Object.FindObjectOfType<MovableObjectSpawner>();
+            EngineHost.SetSerializedField(spawner, "_objects", prefabs.ToList());
+            return spawner;
+        }
+
+        /// <summary>A finger put on one point of the scene, slid to another and lifted; then the item settles.</summary>
+        private static void Drag(Vector3 from, Vector3 to)
+        {
+            Vector2 start = Camera.main.WorldToScreenPoint(from);
+            Vector2 end = Camera.main.WorldToScreenPoint(to);
+            EngineHost.TouchDown(0, start);
+            EngineHost.Step(GameHost.FrameTime);
+            for (int i = 1; i <= 10; i++)
+            {
+                EngineHost.TouchMove(0, Vector2.Lerp(start, end, i / 10f));
+                EngineHost.Step(GameHost.FrameTime);
+            }
+            EngineHost.TouchUp(0);
+            GameHost.Run(1);
+        }
+    }
+}
