@@ -60,6 +60,27 @@ namespace Game.Tests
             Assert.False(cap.IsAttached);
         }
 
+        [Fact]
+        public void PaintSourceLetsAnItemThatIsNoRollerLandBesideIt()
+        {
+            GoToLocation();
+            var paint = EngineHost.CreateFromJson(@"{ ""name"": ""Paint"", ""position"": [3, 0, -2],
+                ""components"": [ { ""type"": ""DRARITEC.Manipulation.Controllers.MovableObject"" } ],
+                ""children"": [
+                    { ""name"": ""Collision"", ""components"": [ { ""type"": ""UnityEngine.BoxCollider"", ""fields"": { ""_size"": [0.6, 0.6, 0.6], ""_center"": [0, 0.3, 0] } } ] },
+                    { ""name"": ""Graphics"" },
+                    { ""name"": ""Source"", ""layer"": 11, ""components"": [
+                        { ""type"": ""UnityEngine.BoxCollider"", ""fields"": { ""_isTrigger"": true, ""_size"": [0.6, 0.2, 0.6], ""_center"": [0, 0.7, 0] } },
+                        { ""type"": ""DRARITEC.Manipulation.ColorsController"" },
+                        { ""type"": ""DRARITEC.Manipulation.Drop.RollerDropDetector"" } ] } ] }");
+            var apple = Spawner(Prefab<MovableObject>("Apple", new Vector3(0.4f, 0.4f, 0.4f))).Spawn("Apple", new Vector3(-2, 0, -1));
+            GameHost.Run(0.5f);
+
+            Drag(apple.transform.position + Vector3.up * 0.2f, paint.transform.position + Vector3.up * 0.7f);
+            Assert.InRange(Vector3.Distance(apple.transform.position, paint.transform.position), 0, 2);
+            Assert.Null(apple.transform.parent);
+        }
+
         /// <summary>Boots the game, goes to a location, turns its camera toward -z over the scene and lays a floor.</summary>
         private static void GoToLocation()
         {

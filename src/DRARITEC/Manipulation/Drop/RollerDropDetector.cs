@@ -23,7 +23,7 @@ namespace DRARITEC.Manipulation.Drop
 
         public override bool CanAccept(MovableObject otherObject)
         {
-            return true;
+            return otherObject.GetComponentInChildren<RollerController>() != null;
         }
       
 
