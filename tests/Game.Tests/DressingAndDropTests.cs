@@ -81,6 +81,29 @@ namespace Game.Tests
             Assert.Null(apple.transform.parent);
         }
 
+        [Fact]
+        public void FloatingItemDroppedOnWaterFloatsWhereItWasDropped()
+        {
+            GoToLocation();
+            var water = new GameObject("Pond");
+            water.layer = Layers.Water.LayerIndex;
+            var box = water.AddComponent<BoxCollider>();
+            box.center = new Vector3(0, -0.05f, -4);
+            box.size = new Vector3(6, 0.5f, 4);
+            water.AddComponent<SurfaceId>();
+            var spawner = Spawner(Prefab<MovableObject>("Apple", new Vector3(0.4f, 0.4f, 0.4f)));
+            var floating = Child(_prefabs, "FloatingEffect");
+            Child(floating.transform, "FloatSlot").AddComponent<FloatingSlotAnimator>();
+            spawner.ForestFloatingEffectPrefab = floating;
+            spawner.FloatAnimation = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 0));
+            var apple = spawner.Spawn("Apple", new Vector3(-2, 0, 0));
+            GameHost.Run(0.5f);
+
+            Drag(apple.transform.position + Vector3.up * 0.2f, new Vector3(1, 0.2f, -4));
+            Assert.True(apple.InWater);
+            Assert.InRange(Vector3.Distance(apple.transform.position, new Vector3(1, 0.2f, -4)), 0, 1);
+        }
+
         /// <summary>Boots the game, goes to a location, turns its camera toward -z over the scene and lays a floor.</summary>
         private static void GoToLocation()
         {

@@ -36,8 +36,8 @@ namespace DRARITEC.Manipulation.Surface {
             Debug.DrawRay(cameraPos, dir * 30, Color.magenta, 10);
             var idealIndex = -1;
             RaycastHit hit;
-            // first2 stays a default hit, distance 0, when no water is crossed, so WaterHitPoint
-            // is then the object's own position.
+            // first2 stays a default hit when no water is crossed; WaterHitPoint is then not used,
+            // as InWater is false.
             var first = new RaycastHit();
             var first2 = first;
             var surfaceCount = 0;
@@ -102,7 +102,7 @@ namespace DRARITEC.Manipulation.Surface {
                     Layer = hitInfo.collider.gameObject.layer,
                     Tag = hitInfo.collider.tag,
                     InWater = waterFind,
-                    WaterHitPoint = movableObject.transform.position + Vector3.down * first2.distance,
+                    WaterHitPoint = first2.point,
                 };
                 Debug.DrawLine(hitInfo.point + Vector3.back, hitInfo.point + Vector3.forward, Color.black, 10);
                 Debug.DrawLine(hitInfo.point + Vector3.left, hitInfo.point + Vector3.right, Color.black, 10);
