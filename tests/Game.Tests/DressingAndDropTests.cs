@@ -104,6 +104,31 @@ namespace Game.Tests
             Assert.InRange(Vector3.Distance(apple.transform.position, new Vector3(1, 0.2f, -4)), 0, 1);
         }
 
+        [Fact]
+        public void GeneratorFillsEachSpotAndRefillsTheOneAnItemIsTakenFrom()
+        {
+            GoToLocation();
+            Spawner(Prefab<MovableObject>("Apple", new Vector3(0.4f, 0.4f, 0.4f)));
+            var tree = new GameObject("AppleTree");
+            tree.SetActive(false);
+            tree.transform.position = new Vector3(-3, 0, -2);
+            var spots = new[] { Child(tree.transform, "Spot1").transform, Child(tree.transform, "Spot2").transform };
+            spots[1].localPosition = new Vector3(2, 0, 0);
+            var generator = tree.AddComponent<MultiGeneratorV2>();
+            EngineHost.SetSerializedField(generator, "_item", "Apple");
+            EngineHost.SetSerializedField(generator, "_transforms", spots);
+            EngineHost.SetSerializedField(generator, "_generateOnStart", true);
+            EngineHost.SetSerializedField(generator, "_seconds", 0.5f);
+            tree.SetActive(true);
+            GameHost.Run(0.5f);
+            Assert.All(spots, spot => Assert.NotNull(spot.GetComponentInChildren<MovableObject>()));
+
+            var taken = spots[0].GetComponentInChildren<MovableObject>();
+            Drag(taken.transform.position + Vector3.up * 0.2f, new Vector3(0, 0, -2));
+            Assert.Null(taken.transform.parent);
+            Assert.NotNull(spots[0].GetComponentInChildren<MovableObject>());
+        }
+
         /// <summary>Boots the game, goes to a location, turns its camera toward -z over the scene and lays a floor.</summary>
         private static void GoToLocation()
         {

@@ -116,7 +116,7 @@ namespace DRARITEC.Manipulation.Generators
             var generator = freeTransform.GetComponentInParent<IItemGenerator>();
             generator?.Generate(Item);
 
-            var movable = base.GenerateItem(animate);
+            var movable = GenerateItem(animate, freeTransform);
             movable.OnDragStartedCallback += OnMovableObjectDragStartedPlaySound;
             // Start frees the spot as soon as the drag begins, while Finished waits for a drop
             // that lands on something.

@@ -71,7 +71,13 @@ namespace DRARITEC.Manipulation.Generators {
         }
 
         public virtual MovableObject GenerateItem(bool animate) {
-            var t = GetFreeTransform();
+            return GenerateItem(animate, GetFreeTransform());
+        }
+
+        /// <summary>
+        /// Generates into a spot the caller has already taken.
+        /// </summary>
+        protected MovableObject GenerateItem(bool animate, Transform t) {
             if (t == null) return null;
             MovableObject m = null;
             // A generator above the free slot gets first chance to produce the item; the spawner
