@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using DRARITEC;
 using DRARITEC.Bears3.Location;
@@ -24,7 +23,7 @@ namespace Game.Tests
         private static Transform _prefabs;
 
         [Fact]
-        public void ZoneGivesAHatAndPutsTheOldOneBackOnlyOnce()
+        public void HatZoneGivesItsHatAndPutsTheOldOneBackOnlyOnce()
         {
             GoToLocation();
             var zone = new GameObject("Zone");
@@ -69,10 +68,11 @@ namespace Game.Tests
                 ""children"": [
                     { ""name"": ""Collision"", ""components"": [ { ""type"": ""UnityEngine.BoxCollider"", ""fields"": { ""_size"": [0.6, 0.6, 0.6], ""_center"": [0, 0.3, 0] } } ] },
                     { ""name"": ""Graphics"" },
-                    { ""name"": ""Source"", ""layer"": 11, ""components"": [
+                    { ""name"": ""Source"", ""components"": [
                         { ""type"": ""UnityEngine.BoxCollider"", ""fields"": { ""_isTrigger"": true, ""_size"": [0.6, 0.2, 0.6], ""_center"": [0, 0.7, 0] } },
                         { ""type"": ""DRARITEC.Manipulation.ColorsController"" },
                         { ""type"": ""DRARITEC.Manipulation.Drop.RollerDropDetector"" } ] } ] }");
+            paint.transform.Find("Source").gameObject.layer = Layers.Drop.LayerIndex;
             var apple = Spawner(Prefab<MovableObject>("Apple", new Vector3(0.4f, 0.4f, 0.4f))).Spawn("Apple", new Vector3(-2, 0, -1));
             GameHost.Run(0.5f);
 
