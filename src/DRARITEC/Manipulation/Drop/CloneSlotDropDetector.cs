@@ -29,12 +29,12 @@ namespace DRARITEC.Manipulation.Drop
 
 		public override SlotAcceptResult Accept(Controllers.MovableObject otherObject, out Vector3 resultPos, AcceptInfo info)
 		{
-			_otherObject = otherObject;
-			var result = base.Accept(_otherObject, out resultPos, info);
+			var result = base.Accept(otherObject, out resultPos, info);
 			if (result != SlotAcceptResult.Accept)
 			{
 				return result;
 			}
+			_otherObject = otherObject;
 
 			foreach (var slot in _slots)
 			{
