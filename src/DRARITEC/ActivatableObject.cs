@@ -82,6 +82,7 @@ namespace DRARITEC
         /// </summary>
         public virtual void Deactivate()
         {
+            _isActive = false;
             _animators = GetComponentsInChildren<Animator>();
             if (_animators.Length == 0)
             {
@@ -129,13 +130,17 @@ namespace DRARITEC
         }
 
         /// <summary>
-        /// Only activates. Passing false does nothing.
+        /// Activates, or deactivates when passed false.
         /// </summary>
         public void Activate(bool active)
         {
             if (active)
             {
                 Activate();
+            }
+            else
+            {
+                Deactivate();
             }
         }
     }

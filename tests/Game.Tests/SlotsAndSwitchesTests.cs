@@ -52,6 +52,37 @@ namespace Game.Tests
             Assert.True(apple.Graphics.GameObject.activeSelf);
         }
 
+        [Fact]
+        public void EachTapOnTheSwitchShowsOrHidesTheLamp()
+        {
+            GameHost.Setup();
+            SceneManager.LoadScene("_start");
+            GameHost.Run(1);
+
+            var lamp = new GameObject("Lamp");
+            lamp.AddComponent<DRARITEC.ActivatableObject>();
+            lamp.SetActive(false);
+            var button = new GameObject("Switch");
+            button.transform.position = new Vector3(0, 1, 0);
+            button.AddComponent<BoxCollider>();
+            EngineHost.SetSerializedField(button.AddComponent<TapActivating>(), "_activatable", lamp);
+            GameHost.Run(0.5f);
+
+            foreach (var shown in new[] { true, false, true })
+            {
+                Tap(button.transform.position);
+                Assert.Equal(shown, lamp.activeSelf);
+            }
+        }
+
+        private static void Tap(Vector3 at)
+        {
+            EngineHost.TouchDown(0, Camera.main.WorldToScreenPoint(at));
+            GameHost.Run(0.1f);
+            EngineHost.TouchUp(0);
+            GameHost.Run(0.1f);
+        }
+
         private static void Drag(Vector3 from, Vector3 to)
         {
             var camera = Camera.main;
