@@ -92,16 +92,17 @@ namespace DRARITEC
 
         private void OnKeyGenerated(MovableObject key)
         {
+            _generator.Generated -= OnKeyGenerated;
             _key = key;
             MechanimStateEvents mse = _animator.GetBehaviour<MechanimStateEvents>();
-            // The key stays attached until the sleep state starts, then it is released. This
-            // handler is added on every feed and never removed.
+            // The key stays attached until the sleep state starts, then it is released once.
             mse.StateEntered += StartSleepingAnimationStateEntered;
             Serializer.Saving += Saving;
         }
 
         private void StartSleepingAnimationStateEntered()
         {
+            _animator.GetBehaviour<MechanimStateEvents>().StateEntered -= StartSleepingAnimationStateEntered;
             _key.transform.SetParent(null);
             Serializer.Saving -= Saving;
         }

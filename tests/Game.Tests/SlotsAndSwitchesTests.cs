@@ -1,7 +1,10 @@
 using System.Collections.Generic;
 using DRARITEC.Manipulation.Controllers;
 using DRARITEC.Manipulation.Drop;
+using DRARITEC.Manipulation.FreeSpace;
+using DRARITEC.Manipulation.Generators;
 using DRARITEC.Manipulation.Handles;
+using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -73,6 +76,65 @@ namespace Game.Tests
                 Tap(button.transform.position);
                 Assert.Equal(shown, lamp.activeSelf);
             }
+        }
+
+        [Fact]
+        public void AFedDragonLetsGoOfItsKeyOnlyOnce()
+        {
+            GameHost.Setup();
+            SceneManager.LoadScene("_start");
+            GameHost.Run(1);
+
+            var template = MakeItem("Key", new Vector3(50, 0, 50));
+            EngineHost.SetSerializedField(Object.FindObjectOfType<DRARITEC.Spawn.MovableObjectSpawner>(), "_objects", new List<MovableObject> { template });
+            var hand = MakeSlot<SlotDropDetector>("Hand", new Vector3(3, 1, 0), null);
+
+            var dragon = new GameObject("Dragon");
+            dragon.SetActive(false);
+            dragon.AddComponent<BoxCollider>();
+            var controller = new RuntimeAnimatorController();
+            JsonConvert.PopulateObject(SleepController, controller);
+            dragon.AddComponent<Animator>().runtimeAnimatorController = controller;
+            new GameObject("Mouth").transform.SetParent(dragon.transform, false);
+            dragon.transform.Find("Mouth").gameObject.AddComponent<ConsumeSlotDropDetector>();
+            var generatorObject = new GameObject("Generator");
+            generatorObject.transform.SetParent(dragon.transform, false);
+            generatorObject.transform.position = new Vector3(-2, 1, 0);
+            var generator = generatorObject.AddComponent<ItemsGenerator>();
+            EngineHost.SetSerializedField(generator, "_itemsToGenerate", new List<GameObject> { template.gameObject });
+            generatorObject.AddComponent<MostFreeTrigger>();
+            new GameObject("Spot").AddComponent<SpaceCounter>().transform.SetParent(generatorObject.transform, false);
+            AddGameComponent(dragon, "DRARITEC.Dragon");
+            dragon.SetActive(true);
+            MovableObject key = null;
+            generator.Generated += generated => key = generated;
+            GameHost.Run(0.5f);
+
+            dragon.SendMessage("Feed");
+            GameHost.Run(1);
+            Drag(key.transform.position, hand.transform.position);
+            Assert.Equal(key, hand.AttachedMovableObject);
+
+            dragon.SendMessage("WakeUp");
+            GameHost.Run(0.5f);
+            dragon.SendMessage("Feed");
+            GameHost.Run(0.5f);
+            Assert.Equal(hand.transform, key.transform.parent);
+        }
+
+        private const string SleepController = @"{
+            ""parameters"": [ { ""name"": ""Sleep"", ""type"": ""Bool"" } ],
+            ""layers"": [ { ""defaultState"": ""Awake"", ""states"": [
+                { ""name"": ""Awake"", ""transitions"": [ { ""to"": ""Sleep"", ""conditions"": [ { ""parameter"": ""Sleep"", ""mode"": ""If"" } ] } ] },
+                { ""name"": ""Sleep"", ""behaviours"": [ ""DRARITEC.MechanimStateEvents"" ],
+                  ""transitions"": [ { ""to"": ""Awake"", ""conditions"": [ { ""parameter"": ""Sleep"", ""mode"": ""IfNot"" } ] } ] } ] } ]
+        }";
+
+        /// <summary>Adds a component of a game type the tests can't name (an internal class), as a scene file does.</summary>
+        private static Component AddGameComponent(GameObject gameObject, string typeName)
+        {
+            var type = typeof(MovableObject).Assembly.GetType(typeName);
+            return (Component)typeof(GameObject).GetMethod("AddComponent", System.Type.EmptyTypes).MakeGenericMethod(type).Invoke(gameObject, null);
         }
 
         private static void Tap(Vector3 at)
