@@ -4,6 +4,7 @@ using DRARITEC.Manipulation.Drop;
 using DRARITEC.Manipulation.FreeSpace;
 using DRARITEC.Manipulation.Generators;
 using DRARITEC.Manipulation.Handles;
+using DRARITEC.State;
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -16,9 +17,7 @@ namespace Game.Tests
         [Fact]
         public void ACopyOnTheDisplayBringsUpTheShownItemAfterARefusedDrop()
         {
-            GameHost.Setup();
-            SceneManager.LoadScene("_start");
-            GameHost.Run(1);
+            LoadStart();
 
             var template = MakeItem("Apple", new Vector3(50, 0, 50));
             var pose = new MiniTransform(new GameObject("Pose").transform);
@@ -27,7 +26,7 @@ namespace Game.Tests
                 new Handle { SlotName = "CopyA", SlotTransform = pose },
                 new Handle { SlotName = "CopyB", SlotTransform = pose }
             });
-            EngineHost.SetSerializedField(Object.FindObjectOfType<DRARITEC.Spawn.MovableObjectSpawner>(), "_objects", new List<MovableObject> { template });
+            SetSpawnable(template);
 
             var apple = MakeItem("Apple", new Vector3(-3, 1, 0));
             var banana = MakeItem("Banana", new Vector3(-1, 1, 0));
@@ -56,11 +55,47 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ABulbRestoredLitInItsSocketShowsItsLight()
+        {
+            LoadStart();
+
+            var bulbSwitch = BuildSocketWithBulb(null, out var light);
+            Assert.True(light.activeSelf);
+            var saved = bulbSwitch.State;
+
+            SceneManager.LoadScene("LOC_Spaceship");
+            GameHost.Run(1);
+            BuildSocketWithBulb(saved, out light);
+            Assert.True(light.activeSelf);
+        }
+
+        /// <summary>
+        /// A bulb placed in its socket, with its light as the switch's target. As on a scene load,
+        /// the saved state (if any) is set and every scene object gets ManualStart, then frames run.
+        /// </summary>
+        private static IStateSerializable BuildSocketWithBulb(ObjectState saved, out GameObject light)
+        {
+            var socket = MakeSlot<SlotDropDetector>("Socket", new Vector3(0, 1, 0), null);
+            var bulb = MakeItem("Bulb", socket.transform.position);
+            bulb.transform.SetParent(socket.transform);
+            light = Child("Light", bulb.transform);
+            light.SetActive(false);
+            var bulbSwitch = AddGameComponent(bulb.gameObject, "DRARITEC.Manipulation.Switch.InSlotStateSwitch");
+            EngineHost.SetSerializedField(bulbSwitch, "_attachToSlot", "Socket");
+            EngineHost.SetSerializedField(bulbSwitch, "_targets", new[] { light });
+            if (saved != null)
+            {
+                ((IStateSerializable)bulbSwitch).State = saved;
+            }
+            socket.SendMessage("ManualStart");
+            GameHost.Run(0.5f);
+            return (IStateSerializable)bulbSwitch;
+        }
+
+        [Fact]
         public void EachTapOnTheSwitchShowsOrHidesTheLamp()
         {
-            GameHost.Setup();
-            SceneManager.LoadScene("_start");
-            GameHost.Run(1);
+            LoadStart();
 
             var lamp = new GameObject("Lamp");
             lamp.AddComponent<DRARITEC.ActivatableObject>();
@@ -81,12 +116,10 @@ namespace Game.Tests
         [Fact]
         public void AFedDragonLetsGoOfItsKeyOnlyOnce()
         {
-            GameHost.Setup();
-            SceneManager.LoadScene("_start");
-            GameHost.Run(1);
+            LoadStart();
 
             var template = MakeItem("Key", new Vector3(50, 0, 50));
-            EngineHost.SetSerializedField(Object.FindObjectOfType<DRARITEC.Spawn.MovableObjectSpawner>(), "_objects", new List<MovableObject> { template });
+            SetSpawnable(template);
             var hand = MakeSlot<SlotDropDetector>("Hand", new Vector3(3, 1, 0), null);
 
             var dragon = new GameObject("Dragon");
@@ -95,15 +128,13 @@ namespace Game.Tests
             var controller = new RuntimeAnimatorController();
             JsonConvert.PopulateObject(SleepController, controller);
             dragon.AddComponent<Animator>().runtimeAnimatorController = controller;
-            new GameObject("Mouth").transform.SetParent(dragon.transform, false);
-            dragon.transform.Find("Mouth").gameObject.AddComponent<ConsumeSlotDropDetector>();
-            var generatorObject = new GameObject("Generator");
-            generatorObject.transform.SetParent(dragon.transform, false);
+            Child("Mouth", dragon.transform).AddComponent<ConsumeSlotDropDetector>();
+            var generatorObject = Child("Generator", dragon.transform);
             generatorObject.transform.position = new Vector3(-2, 1, 0);
             var generator = generatorObject.AddComponent<ItemsGenerator>();
             EngineHost.SetSerializedField(generator, "_itemsToGenerate", new List<GameObject> { template.gameObject });
             generatorObject.AddComponent<MostFreeTrigger>();
-            new GameObject("Spot").AddComponent<SpaceCounter>().transform.SetParent(generatorObject.transform, false);
+            Child("Spot", generatorObject.transform).AddComponent<SpaceCounter>();
             AddGameComponent(dragon, "DRARITEC.Dragon");
             dragon.SetActive(true);
             MovableObject key = null;
@@ -129,6 +160,27 @@ namespace Game.Tests
                 { ""name"": ""Sleep"", ""behaviours"": [ ""DRARITEC.MechanimStateEvents"" ],
                   ""transitions"": [ { ""to"": ""Awake"", ""conditions"": [ { ""parameter"": ""Sleep"", ""mode"": ""IfNot"" } ] } ] } ] } ]
         }";
+
+        /// <summary>A new engine with the start scene loaded, so the container is built as GameMain does.</summary>
+        private static void LoadStart()
+        {
+            GameHost.Setup();
+            SceneManager.LoadScene("_start");
+            GameHost.Run(1);
+        }
+
+        /// <summary>Lets the scene's spawner make copies of the template by its name.</summary>
+        private static void SetSpawnable(MovableObject template)
+        {
+            EngineHost.SetSerializedField(Object.FindObjectOfType<DRARITEC.Spawn.MovableObjectSpawner>(), "_objects", new List<MovableObject> { template });
+        }
+
+        private static GameObject Child(string name, Transform parent)
+        {
+            var child = new GameObject(name);
+            child.transform.SetParent(parent, false);
+            return child;
+        }
 
         /// <summary>Adds a component of a game type the tests can't name (an internal class), as a scene file does.</summary>
         private static Component AddGameComponent(GameObject gameObject, string typeName)
@@ -166,10 +218,8 @@ namespace Game.Tests
             var item = new GameObject(name);
             item.SetActive(false);
             item.transform.position = position;
-            var collision = new GameObject("Collision");
-            collision.transform.SetParent(item.transform, false);
-            collision.AddComponent<BoxCollider>();
-            new GameObject("Graphics").transform.SetParent(item.transform, false);
+            Child("Collision", item.transform).AddComponent<BoxCollider>();
+            Child("Graphics", item.transform);
             item.AddComponent<Rigidbody>();
             var movable = item.AddComponent<MovableObject>();
             item.AddComponent<HandleProvider>();

@@ -27,7 +27,7 @@ namespace DRARITEC.Manipulation.Switch {
             get { return _state; }
         }
 
-        private void Start() {
+        protected void Start() {
             if (_targets == null || _targets.Length == 0) {
                 Debug.LogWarning("Targets not set. Game object: " + gameObject.name, gameObject);
             }

@@ -13,6 +13,7 @@ namespace DRARITEC.Manipulation.Switch {
         private GameObject[] _inversedTargets = null;
 
         public void Start() {
+            base.Start();
             var movableObject = GetComponent<MovableObject>();
             movableObject.OnPlacedCallback += MovableObjectOnPlacedCallback;
             movableObject.OnDragStartedCallback += MovableObjectOnDragStartedCallback;
