@@ -1,0 +1,205 @@
+using System.Linq;
+using DRARITEC;
+using DRARITEC.Bears3.Location;
+using DRARITEC.Manipulation;
+using DRARITEC.Manipulation.Controllers;
+using DRARITEC.Manipulation.Drop;
+using DRARITEC.Manipulation.Generators;
+using DRARITEC.Manipulation.Surface;
+using DRARITEC.Spawn;
+using QuabeVia;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Dressing, special slots, landing on water and generators, played with touches in a location
+    /// of the booted game on items built here.
+    /// </summary>
+    public class DressingAndDropTests
+    {
+        private static Transform _prefabs;
+
+        [Fact]
+        public void HatZoneGivesItsHatAndPutsTheOldOneBackOnlyOnce()
+        {
+            GoToLocation();
+            var zone = new GameObject("Zone");
+            zone.SetActive(false);
+            zone.transform.position = new Vector3(2, 0, 0);
+            var bounds = zone.AddComponent<BoundParentCollider>();
+            EngineHost.SetSerializedField(bounds, "_cube", new Cube(new Vector3(2, 4, 2), new Vector3(0, 2, 0)));
+            EngineHost.SetSerializedField(bounds, "_parent", zone.transform);
+            EngineHost.SetSerializedField(zone.AddComponent<CharacterEquipper>(), "_hatName", "Helmet");
+            zone.SetActive(true);
+            new GameObject("STATIC").AddComponent<StaticObjectReference>();
+
+            var bearPrefab = Prefab<CharacterMovableObject>("CHA_Bear", new Vector3(1, 2, 1));
+            Slot<MouthSlotDropDetector>(bearPrefab.transform, "Mouth", new Vector3(0, 1.5f, 0));
+            Slot<HatDropDetector>(bearPrefab.transform, "Head", new Vector3(0, 2.2f, 0));
+            var spawner = Spawner(bearPrefab, Prefab<HatMovableObject>("Cap", new Vector3(0.6f, 0.3f, 0.6f)),
+                Prefab<HatMovableObject>("Helmet", new Vector3(0.6f, 0.3f, 0.6f)));
+            var bear = spawner.Spawn("CHA_Bear", new Vector3(-2, 0, 0));
+            var head = bear.GetComponentInChildren<HatDropDetector>();
+            var cap = spawner.Spawn("Cap", head.transform.position);
+            head.Accept(cap, out _, new AcceptInfo { AcceptType = AcceptType.CodeAccept });
+
+            Drag(bear.transform.position + Vector3.up, zone.transform.position);
+            Assert.Equal("Helmet", head.AttachedMovableObject.name);
+            Drag(bear.transform.position + Vector3.up, new Vector3(-2, 0, 0));
+            Assert.Same(cap, head.AttachedMovableObject);
+
+            // The cap is taken off; the next visit gives the helmet and takes it back, nothing more.
+            Drag(cap.transform.position + Vector3.up * 0.15f, new Vector3(-2, 0, -2));
+            Drag(bear.transform.position + Vector3.up, zone.transform.position);
+            Drag(bear.transform.position + Vector3.up, new Vector3(-2, 0, 0));
+            Assert.Null(head.AttachedMovableObject);
+            Assert.False(cap.IsAttached);
+        }
+
+        [Fact]
+        public void PaintSourceLetsAnItemThatIsNoRollerLandBesideIt()
+        {
+            GoToLocation();
+            var paint = EngineHost.CreateFromJson(@"{ ""name"": ""Paint"", ""position"": [3, 0, -2],
+                ""components"": [ { ""type"": ""DRARITEC.Manipulation.Controllers.MovableObject"" } ],
+                ""children"": [
+                    { ""name"": ""Collision"", ""components"": [ { ""type"": ""UnityEngine.BoxCollider"", ""fields"": { ""_size"": [0.6, 0.6, 0.6], ""_center"": [0, 0.3, 0] } } ] },
+                    { ""name"": ""Graphics"" },
+                    { ""name"": ""Source"", ""components"": [
+                        { ""type"": ""UnityEngine.BoxCollider"", ""fields"": { ""_isTrigger"": true, ""_size"": [0.6, 0.2, 0.6], ""_center"": [0, 0.7, 0] } },
+                        { ""type"": ""DRARITEC.Manipulation.ColorsController"" },
+                        { ""type"": ""DRARITEC.Manipulation.Drop.RollerDropDetector"" } ] } ] }");
+            paint.transform.Find("Source").gameObject.layer = Layers.Drop.LayerIndex;
+            var apple = Spawner(Prefab<MovableObject>("Apple", new Vector3(0.4f, 0.4f, 0.4f))).Spawn("Apple", new Vector3(-2, 0, -1));
+            GameHost.Run(0.5f);
+
+            Drag(apple.transform.position + Vector3.up * 0.2f, paint.transform.position + Vector3.up * 0.7f);
+            Assert.InRange(Vector3.Distance(apple.transform.position, paint.transform.position), 0, 2);
+            Assert.Null(apple.transform.parent);
+        }
+
+        [Fact]
+        public void FloatingItemDroppedOnWaterFloatsWhereItWasDropped()
+        {
+            GoToLocation();
+            var water = new GameObject("Pond");
+            water.layer = Layers.Water.LayerIndex;
+            var box = water.AddComponent<BoxCollider>();
+            box.center = new Vector3(0, -0.05f, -4);
+            box.size = new Vector3(6, 0.5f, 4);
+            water.AddComponent<SurfaceId>();
+            var spawner = Spawner(Prefab<MovableObject>("Apple", new Vector3(0.4f, 0.4f, 0.4f)));
+            var floating = Child(_prefabs, "FloatingEffect");
+            Child(floating.transform, "FloatSlot").AddComponent<FloatingSlotAnimator>();
+            spawner.ForestFloatingEffectPrefab = floating;
+            spawner.FloatAnimation = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 0));
+            var apple = spawner.Spawn("Apple", new Vector3(-2, 0, 0));
+            GameHost.Run(0.5f);
+
+            Drag(apple.transform.position + Vector3.up * 0.2f, new Vector3(1, 0.2f, -4));
+            Assert.True(apple.InWater);
+            Assert.InRange(Vector3.Distance(apple.transform.position, new Vector3(1, 0.2f, -4)), 0, 1);
+        }
+
+        [Fact]
+        public void GeneratorFillsEachSpotAndRefillsTheOneAnItemIsTakenFrom()
+        {
+            GoToLocation();
+            Spawner(Prefab<MovableObject>("Apple", new Vector3(0.4f, 0.4f, 0.4f)));
+            var tree = new GameObject("AppleTree");
+            tree.SetActive(false);
+            tree.transform.position = new Vector3(-3, 0, -2);
+            var spots = new[] { Child(tree.transform, "Spot1").transform, Child(tree.transform, "Spot2").transform };
+            spots[1].localPosition = new Vector3(2, 0, 0);
+            var generator = tree.AddComponent<MultiGeneratorV2>();
+            EngineHost.SetSerializedField(generator, "_item", "Apple");
+            EngineHost.SetSerializedField(generator, "_transforms", spots);
+            EngineHost.SetSerializedField(generator, "_generateOnStart", true);
+            EngineHost.SetSerializedField(generator, "_seconds", 0.5f);
+            tree.SetActive(true);
+            GameHost.Run(0.5f);
+            Assert.All(spots, spot => Assert.NotNull(spot.GetComponentInChildren<MovableObject>()));
+
+            var taken = spots[0].GetComponentInChildren<MovableObject>();
+            Drag(taken.transform.position + Vector3.up * 0.2f, new Vector3(0, 0, -2));
+            Assert.Null(taken.transform.parent);
+            Assert.NotNull(spots[0].GetComponentInChildren<MovableObject>());
+        }
+
+        /// <summary>Boots the game, goes to a location, turns its camera toward -z over the scene and lays a floor.</summary>
+        private static void GoToLocation()
+        {
+            GameHost.Setup();
+            GameHost.BootToMain();
+            Object.FindObjectOfType<SceneController>().LoadScene("LOC_Spaceship", null);
+            GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "LOC_Spaceship", 10);
+            GameHost.Run(2.5f);
+            Camera.main.transform.position = new Vector3(0, 6, 8);
+            Camera.main.transform.rotation = Quaternion.Euler(30, 180, 0);
+            _prefabs = new GameObject("Prefabs").transform;
+            _prefabs.gameObject.SetActive(false);
+            var floor = new GameObject("Floor");
+            floor.tag = "Floor";
+            var box = floor.AddComponent<BoxCollider>();
+            box.center = new Vector3(0, -0.5f, 0);
+            box.size = new Vector3(40, 1, 40);
+            floor.AddComponent<SurfaceId>();
+        }
+
+        /// <summary>An item prefab (outside the scene's life) with its collision box standing on its pivot.</summary>
+        private static T Prefab<T>(string name, Vector3 size) where T : MovableObject
+        {
+            var item = new GameObject(name);
+            item.transform.SetParent(_prefabs, false);
+            var box = Child(item.transform, "Collision").AddComponent<BoxCollider>();
+            box.size = size;
+            box.center = new Vector3(0, size.y / 2, 0);
+            Child(item.transform, "Graphics");
+            return item.AddComponent<T>();
+        }
+
+        private static T Slot<T>(Transform owner, string name, Vector3 position) where T : SlotDropDetector
+        {
+            var slot = Child(owner, name);
+            slot.layer = Layers.Drop.LayerIndex;
+            slot.transform.localPosition = position;
+            var box = slot.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = Vector3.one * 0.4f;
+            return slot.AddComponent<T>();
+        }
+
+        private static GameObject Child(Transform parent, string name)
+        {
+            var child = new GameObject(name);
+            child.transform.SetParent(parent, false);
+            return child;
+        }
+
+        private static MovableObjectSpawner Spawner(params MovableObject[] prefabs)
+        {
+            var spawner = Object.FindObjectOfType<MovableObjectSpawner>();
+            EngineHost.SetSerializedField(spawner, "_objects", prefabs.ToList());
+            return spawner;
+        }
+
+        /// <summary>A finger put on one point of the scene, slid to another and lifted; then the item settles.</summary>
+        private static void Drag(Vector3 from, Vector3 to)
+        {
+            Vector2 start = Camera.main.WorldToScreenPoint(from);
+            Vector2 end = Camera.main.WorldToScreenPoint(to);
+            EngineHost.TouchDown(0, start);
+            EngineHost.Step(GameHost.FrameTime);
+            for (int i = 1; i <= 10; i++)
+            {
+                EngineHost.TouchMove(0, Vector2.Lerp(start, end, i / 10f));
+                EngineHost.Step(GameHost.FrameTime);
+            }
+            EngineHost.TouchUp(0);
+            GameHost.Run(1);
+        }
+    }
+}
