@@ -51,17 +51,19 @@ namespace Game.Tests
             GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "Main", 10);
             GameHost.Run(2);
 
+            int offers = Offers();
             GoTo("LOC_Pirates", WithTrial);
             DragAcross();
             Assert.NotNull(Object.FindObjectOfType<BuyFullVersionWindow>());
+            int firstOffers = Offers() - offers;
             PressBack();
             GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "Main", 10);
             GameHost.Run(2);
 
             GoTo("LOC_Track", WithTrial);
-            int offers = AppMetrica.Instance.ReportedEvents.Count(e => e.Name == "Offer_show");
+            offers = Offers();
             DragAcross();
-            Assert.Equal(offers + 1, AppMetrica.Instance.ReportedEvents.Count(e => e.Name == "Offer_show"));
+            Assert.Equal(firstOffers, Offers() - offers);
         }
 
         [Fact]
@@ -119,6 +121,12 @@ namespace Game.Tests
             GameHost.Run(0.2f);
             EngineHost.TouchUp(0);
             GameHost.Run(1);
+        }
+
+        /// <summary>Offers shown so far (each boot in this process adds one more analytics sender).</summary>
+        private static int Offers()
+        {
+            return AppMetrica.Instance.ReportedEvents.Count(e => e.Name == "Offer_show");
         }
 
         private static void PressBack()
