@@ -94,6 +94,7 @@ namespace UnityDI
 		private void Register<T>(IObjectProvider<T> provider) where T : class
 		{
 			_providers[typeof(T)] = new ProviderWrapper<T>(provider);
+			Debug.Log("UnityDI: " + typeof(T).Name + " registered");
 		}
 
 		private object Resolve(Type type)
