@@ -1,5 +1,7 @@
 using System;
+using System.Collections;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -21,6 +23,9 @@ namespace Game.Tests
         {
             string savedData = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
             Start.Boot.Setup(savedData);
+            // A new launch of the app: the analytics senders GameMain adds live in a static list.
+            var senders = typeof(DRARITEC.Bears3.Stats.StatSender).GetField("_senders", BindingFlags.NonPublic | BindingFlags.Static);
+            ((IList)senders.GetValue(null)).Clear();
             return savedData;
         }
 
