@@ -43,7 +43,6 @@ namespace Game.Tests
             foreach (var scene in new[] { "LOC_Track", "LOC_Spaceship" })
             {
                 GoTo(scene, false);
-                Object.FindObjectOfType<ObjectIndexer>().PanelState.Characters["CHA_Bear"] = scene;
 
                 RunGuarded(35);
 
@@ -63,6 +62,8 @@ namespace Game.Tests
             GameHost.Setup();
             EngineHost.RegisterScene(scene, () => Build(seats));
             GameHost.BootToMain();
+            // The start's list of characters, from which the location's character panel fills the panel state.
+            EngineHost.SetSerializedField(Object.FindObjectOfType<ObjectIndexer>(), "_charsInfo", new[] { new DRARITEC.UI.ObjectInfo { Name = "CHA_Bear", OriginalScene = scene } });
             Object.FindObjectOfType<SceneController>().LoadScene(scene, null);
             GameHost.RunUntil(() => SceneManager.GetActiveScene().name == scene, 10);
             GameHost.Run(2.5f);
