@@ -37,7 +37,8 @@ namespace Start
             {
                 if (scene != DRARITEC.Bears3.Scenes._start)
                 {
-                    EngineHost.RegisterScene(scene.ToString(), BuildLocation);
+                    bool gameplay = scene.ToString().StartsWith("LOC_");
+                    EngineHost.RegisterScene(scene.ToString(), () => BuildLocation(gameplay));
                 }
             }
         }
@@ -99,13 +100,26 @@ namespace Start
             fullScreen.m_objVideo = video;
         }
 
-        /// <summary>The objects each scene has under these names: the camera, the spawner, the scene's settings.</summary>
-        private static void BuildLocation()
+        /// <summary>
+        /// The objects each scene has under these names: the camera, the spawner, the scene's settings;
+        /// a location also has the roots its objects are kept under and a (still) scroll controller.
+        /// </summary>
+        private static void BuildLocation(bool gameplay)
         {
-            BuildLocationObjects();
+            var camera = BuildLocationObjects();
+            if (gameplay)
+            {
+                camera.transform.position = new Vector3(0, 6, 8);
+                camera.transform.rotation = Quaternion.Euler(30, 180, 0);
+                camera.gameObject.AddComponent<MockScrollController>();
+                foreach (string root in new[] { "CHARACTERS", "CLOTHES", "PROPS", "STATIC" })
+                {
+                    new GameObject(root);
+                }
+            }
         }
 
-        private static void BuildLocationObjects()
+        private static Camera BuildLocationObjects()
         {
             var camera = Make<Camera>("Main Camera");
             camera.tag = "MainCamera";
@@ -113,6 +127,7 @@ namespace Start
             Make<MovableObjectSpawner>("MovableObjectSpawner");
             Make<SceneConfig>("SCENE_SETTINGS");
             Make<UniAndroidPermission>("UniAndroidPermission");
+            return camera;
         }
 
         /// <summary>The root canvas with the interface root, the fader, the loading circle and the HUD menu.</summary>
@@ -141,7 +156,10 @@ namespace Start
             EngineHost.SetSerializedField(fader, "_faderImageSolid", solid);
             EngineHost.SetSerializedField(fader, "_faderImageColor", Color.black);
 
+            // A small spinner in the middle of the screen.
             var loadingCircle = UiChild("LoadingCircle", ui.transform);
+            loadingCircle.anchorMin = loadingCircle.anchorMax = new Vector2(0.5f, 0.5f);
+            loadingCircle.sizeDelta = new Vector2(100, 100);
             loadingCircle.gameObject.AddComponent<Image>();
             loadingCircle.gameObject.AddComponent<UnityEngine.Animation>();
 

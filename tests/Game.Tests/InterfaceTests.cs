@@ -110,7 +110,8 @@ namespace Game.Tests
             var trial = go.AddComponent<LocationController>();
             EngineHost.SetSerializedField(trial, "_deltaSlotAccepted", 1);
             go.SetActive(true);
-            Movable<MovableObject>("Apple", new Vector3(0, 3, 0));
+            var view = Camera.main.transform;
+            Movable<MovableObject>("Apple", view.position + view.forward * 8);
         }
 
         private static void DragAcross()
