@@ -46,15 +46,15 @@ namespace Game.Tests
             var cap = spawner.Spawn("Cap", head.transform.position);
             head.Accept(cap, out _, new AcceptInfo { AcceptType = AcceptType.CodeAccept });
 
-            Drag(bear.transform.position + Vector3.up, zone.transform.position);
+            GameHost.Drag(bear.transform.position + Vector3.up, zone.transform.position);
             Assert.Equal("Helmet", head.AttachedMovableObject.name);
-            Drag(bear.transform.position + Vector3.up, new Vector3(-2, 0, 0));
+            GameHost.Drag(bear.transform.position + Vector3.up, new Vector3(-2, 0, 0));
             Assert.Same(cap, head.AttachedMovableObject);
 
             // The cap is taken off; the next visit gives the helmet and takes it back, nothing more.
-            Drag(cap.transform.position + Vector3.up * 0.15f, new Vector3(-2, 0, -2));
-            Drag(bear.transform.position + Vector3.up, zone.transform.position);
-            Drag(bear.transform.position + Vector3.up, new Vector3(-2, 0, 0));
+            GameHost.Drag(cap.transform.position + Vector3.up * 0.15f, new Vector3(-2, 0, -2));
+            GameHost.Drag(bear.transform.position + Vector3.up, zone.transform.position);
+            GameHost.Drag(bear.transform.position + Vector3.up, new Vector3(-2, 0, 0));
             Assert.Null(head.AttachedMovableObject);
             Assert.False(cap.IsAttached);
         }
@@ -76,7 +76,7 @@ namespace Game.Tests
             var apple = Spawner(Prefab<MovableObject>("Apple", new Vector3(0.4f, 0.4f, 0.4f))).Spawn("Apple", new Vector3(-2, 0, -1));
             GameHost.Run(0.5f);
 
-            Drag(apple.transform.position + Vector3.up * 0.2f, paint.transform.position + Vector3.up * 0.7f);
+            GameHost.Drag(apple.transform.position + Vector3.up * 0.2f, paint.transform.position + Vector3.up * 0.7f);
             Assert.InRange(Vector3.Distance(apple.transform.position, paint.transform.position), 0, 2);
             Assert.Null(apple.transform.parent);
         }
@@ -99,7 +99,7 @@ namespace Game.Tests
             var apple = spawner.Spawn("Apple", new Vector3(-2, 0, 0));
             GameHost.Run(0.5f);
 
-            Drag(apple.transform.position + Vector3.up * 0.2f, new Vector3(1, 0.2f, -4));
+            GameHost.Drag(apple.transform.position + Vector3.up * 0.2f, new Vector3(1, 0.2f, -4));
             Assert.True(apple.InWater);
             Assert.InRange(Vector3.Distance(apple.transform.position, new Vector3(1, 0.2f, -4)), 0, 1);
         }
@@ -124,7 +124,7 @@ namespace Game.Tests
             Assert.All(spots, spot => Assert.NotNull(spot.GetComponentInChildren<MovableObject>()));
 
             var taken = spots[0].GetComponentInChildren<MovableObject>();
-            Drag(taken.transform.position + Vector3.up * 0.2f, new Vector3(0, 0, -2));
+            GameHost.Drag(taken.transform.position + Vector3.up * 0.2f, new Vector3(0, 0, -2));
             Assert.Null(taken.transform.parent);
             Assert.NotNull(spots[0].GetComponentInChildren<MovableObject>());
         }
@@ -186,20 +186,5 @@ namespace Game.Tests
             return spawner;
         }
 
-        /// <summary>A finger put on one point of the scene, slid to another and lifted; then the item settles.</summary>
-        private static void Drag(Vector3 from, Vector3 to)
-        {
-            Vector2 start = Camera.main.WorldToScreenPoint(from);
-            Vector2 end = Camera.main.WorldToScreenPoint(to);
-            EngineHost.TouchDown(0, start);
-            EngineHost.Step(GameHost.FrameTime);
-            for (int i = 1; i <= 10; i++)
-            {
-                EngineHost.TouchMove(0, Vector2.Lerp(start, end, i / 10f));
-                EngineHost.Step(GameHost.FrameTime);
-            }
-            EngineHost.TouchUp(0);
-            GameHost.Run(1);
-        }
     }
 }

@@ -42,6 +42,22 @@ namespace Game.Tests
             EngineHost.Run(seconds, FrameTime);
         }
 
+        /// <summary>A finger put on one point of the scene, slid to another and lifted; then the item settles.</summary>
+        public static void Drag(Vector3 from, Vector3 to)
+        {
+            Vector2 start = Camera.main.WorldToScreenPoint(from);
+            Vector2 end = Camera.main.WorldToScreenPoint(to);
+            EngineHost.TouchDown(0, start);
+            EngineHost.Step(FrameTime);
+            for (int i = 1; i <= 10; i++)
+            {
+                EngineHost.TouchMove(0, Vector2.Lerp(start, end, i / 10f));
+                EngineHost.Step(FrameTime);
+            }
+            EngineHost.TouchUp(0);
+            Run(1);
+        }
+
         public static void RunUntil(Func<bool> done, float maxSeconds)
         {
             for (float t = 0; t < maxSeconds && !done(); t += FrameTime)

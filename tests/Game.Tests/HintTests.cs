@@ -30,7 +30,7 @@ namespace Game.Tests
             var robot = GameObject.Find("CHA_Robot");
             var seat = GameObject.Find("PassengerSeat").GetComponent<SlotDropDetector>();
 
-            Drag(robot.transform.position + Vector3.up * 0.5f, seat.transform.position);
+            GameHost.Drag(robot.transform.position + Vector3.up * 0.5f, seat.transform.position);
 
             Assert.Same(robot, seat.AttachedMovableObject.gameObject);
             Assert.DoesNotContain(HintManager.Instance.GameplayHintInstances, h => h.IsVisible);
@@ -152,20 +152,5 @@ namespace Game.Tests
             return child;
         }
 
-        /// <summary>A finger put on one point of the scene, slid to another and lifted; then the item settles.</summary>
-        private static void Drag(Vector3 from, Vector3 to)
-        {
-            Vector2 start = Camera.main.WorldToScreenPoint(from);
-            Vector2 end = Camera.main.WorldToScreenPoint(to);
-            EngineHost.TouchDown(0, start);
-            EngineHost.Step(GameHost.FrameTime);
-            for (int i = 1; i <= 10; i++)
-            {
-                EngineHost.TouchMove(0, Vector2.Lerp(start, end, i / 10f));
-                EngineHost.Step(GameHost.FrameTime);
-            }
-            EngineHost.TouchUp(0);
-            GameHost.Run(1);
-        }
     }
 }

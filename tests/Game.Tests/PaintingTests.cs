@@ -65,26 +65,11 @@ namespace Game.Tests
             GameHost.Run(0.5f);
 
             // The white roller takes the blue paint; on the wall it leaves the mix of both.
-            Drag(roller.transform.position + Vector3.up * 0.2f, paint.transform.position + Vector3.up * 0.7f);
-            Drag(roller.transform.position + Vector3.up * 0.2f, wall.transform.position + Vector3.up * 0.5f);
+            GameHost.Drag(roller.transform.position + Vector3.up * 0.2f, paint.transform.position + Vector3.up * 0.7f);
+            GameHost.Drag(roller.transform.position + Vector3.up * 0.2f, wall.transform.position + Vector3.up * 0.5f);
 
             Assert.Equal(new Color(0.5f, 0.5f, 1f), wall.GetComponentInChildren<Renderer>().material.color);
         }
 
-        /// <summary>A finger put on one point of the scene, slid to another and lifted; then the item settles.</summary>
-        private static void Drag(Vector3 from, Vector3 to)
-        {
-            Vector2 start = Camera.main.WorldToScreenPoint(from);
-            Vector2 end = Camera.main.WorldToScreenPoint(to);
-            EngineHost.TouchDown(0, start);
-            EngineHost.Step(GameHost.FrameTime);
-            for (int i = 1; i <= 10; i++)
-            {
-                EngineHost.TouchMove(0, Vector2.Lerp(start, end, i / 10f));
-                EngineHost.Step(GameHost.FrameTime);
-            }
-            EngineHost.TouchUp(0);
-            GameHost.Run(1);
-        }
     }
 }

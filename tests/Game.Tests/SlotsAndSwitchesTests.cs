@@ -44,12 +44,12 @@ namespace Game.Tests
             EngineHost.SetSerializedField(display, "_slots", copies);
             GameHost.Run(0.5f);
 
-            Drag(apple.transform.position, display.transform.position);
+            GameHost.Drag(apple.transform.position, display.transform.position);
             Assert.Equal(apple, display.AttachedMovableObject);
-            Drag(banana.transform.position, display.transform.position);
+            GameHost.Drag(banana.transform.position, display.transform.position);
             Assert.Null(banana.transform.parent);
 
-            Drag(copies[0].transform.position, shelf.transform.position);
+            GameHost.Drag(copies[0].transform.position, shelf.transform.position);
             Assert.Equal(apple, shelf.AttachedMovableObject);
             Assert.True(apple.Graphics.GameObject.activeSelf);
         }
@@ -143,7 +143,7 @@ namespace Game.Tests
 
             dragon.SendMessage("Feed");
             GameHost.Run(1);
-            Drag(key.transform.position, hand.transform.position);
+            GameHost.Drag(key.transform.position, hand.transform.position);
             Assert.Equal(key, hand.AttachedMovableObject);
 
             dragon.SendMessage("WakeUp");
@@ -195,22 +195,6 @@ namespace Game.Tests
             GameHost.Run(0.1f);
             EngineHost.TouchUp(0);
             GameHost.Run(0.1f);
-        }
-
-        private static void Drag(Vector3 from, Vector3 to)
-        {
-            var camera = Camera.main;
-            Vector2 a = camera.WorldToScreenPoint(from);
-            Vector2 b = camera.WorldToScreenPoint(to);
-            EngineHost.TouchDown(0, a);
-            GameHost.Run(0.1f);
-            for (int i = 1; i <= 10; i++)
-            {
-                EngineHost.TouchMove(0, Vector2.Lerp(a, b, i / 10f));
-                GameHost.Run(GameHost.FrameTime);
-            }
-            EngineHost.TouchUp(0);
-            GameHost.Run(0.5f);
         }
 
         private static MovableObject MakeItem(string name, Vector3 position)
