@@ -20,12 +20,10 @@ namespace Game.Tests
     /// </summary>
     public class DressingAndDropTests
     {
-        private static Transform _prefabs;
-
         [Fact]
         public void HatZoneGivesItsHatAndPutsTheOldOneBackOnlyOnce()
         {
-            GoToLocation();
+            Scenery.GoToLocation();
             var zone = new GameObject("Zone");
             zone.SetActive(false);
             zone.transform.position = new Vector3(2, 0, 0);
@@ -36,11 +34,11 @@ namespace Game.Tests
             zone.SetActive(true);
             new GameObject("STATIC").AddComponent<StaticObjectReference>();
 
-            var bearPrefab = Prefab<CharacterMovableObject>("CHA_Bear", new Vector3(1, 2, 1));
-            Slot<MouthSlotDropDetector>(bearPrefab.transform, "Mouth", new Vector3(0, 1.5f, 0));
-            Slot<HatDropDetector>(bearPrefab.transform, "Head", new Vector3(0, 2.2f, 0));
-            var spawner = Spawner(bearPrefab, Prefab<HatMovableObject>("Cap", new Vector3(0.6f, 0.3f, 0.6f)),
-                Prefab<HatMovableObject>("Helmet", new Vector3(0.6f, 0.3f, 0.6f)));
+            var bearPrefab = Scenery.Prefab<CharacterMovableObject>("CHA_Bear", new Vector3(1, 2, 1));
+            Scenery.Slot<MouthSlotDropDetector>(bearPrefab.transform, "Mouth", new Vector3(0, 1.5f, 0));
+            Scenery.Slot<HatDropDetector>(bearPrefab.transform, "Head", new Vector3(0, 2.2f, 0));
+            var spawner = Scenery.Spawner(bearPrefab, Scenery.Prefab<HatMovableObject>("Cap", new Vector3(0.6f, 0.3f, 0.6f)),
+                Scenery.Prefab<HatMovableObject>("Helmet", new Vector3(0.6f, 0.3f, 0.6f)));
             var bear = spawner.Spawn("CHA_Bear", new Vector3(-2, 0, 0));
             var head = bear.GetComponentInChildren<HatDropDetector>();
             var cap = spawner.Spawn("Cap", head.transform.position);
@@ -62,7 +60,7 @@ namespace Game.Tests
         [Fact]
         public void PaintSourceLetsAnItemThatIsNoRollerLandBesideIt()
         {
-            GoToLocation();
+            Scenery.GoToLocation();
             var paint = EngineHost.CreateFromJson(@"{ ""name"": ""Paint"", ""position"": [3, 0, -2],
                 ""components"": [ { ""type"": ""DRARITEC.Manipulation.Controllers.MovableObject"" } ],
                 ""children"": [
@@ -73,7 +71,7 @@ namespace Game.Tests
                         { ""type"": ""DRARITEC.Manipulation.ColorsController"" },
                         { ""type"": ""DRARITEC.Manipulation.Drop.RollerDropDetector"" } ] } ] }");
             paint.transform.Find("Source").gameObject.layer = Layers.Drop.LayerIndex;
-            var apple = Spawner(Prefab<MovableObject>("Apple", new Vector3(0.4f, 0.4f, 0.4f))).Spawn("Apple", new Vector3(-2, 0, -1));
+            var apple = Scenery.Spawner(Scenery.Prefab<MovableObject>("Apple", new Vector3(0.4f, 0.4f, 0.4f))).Spawn("Apple", new Vector3(-2, 0, -1));
             GameHost.Run(0.5f);
 
             GameHost.Drag(apple.transform.position + Vector3.up * 0.2f, paint.transform.position + Vector3.up * 0.7f);
@@ -84,16 +82,16 @@ namespace Game.Tests
         [Fact]
         public void FloatingItemDroppedOnWaterFloatsWhereItWasDropped()
         {
-            GoToLocation();
+            Scenery.GoToLocation();
             var water = new GameObject("Pond");
             water.layer = Layers.Water.LayerIndex;
             var box = water.AddComponent<BoxCollider>();
             box.center = new Vector3(0, -0.05f, -4);
             box.size = new Vector3(6, 0.5f, 4);
             water.AddComponent<SurfaceId>();
-            var spawner = Spawner(Prefab<MovableObject>("Apple", new Vector3(0.4f, 0.4f, 0.4f)));
-            var floating = Child(_prefabs, "FloatingEffect");
-            Child(floating.transform, "FloatSlot").AddComponent<FloatingSlotAnimator>();
+            var spawner = Scenery.Spawner(Scenery.Prefab<MovableObject>("Apple", new Vector3(0.4f, 0.4f, 0.4f)));
+            var floating = Scenery.Child(Scenery.Prefabs, "FloatingEffect");
+            Scenery.Child(floating.transform, "FloatSlot").AddComponent<FloatingSlotAnimator>();
             spawner.ForestFloatingEffectPrefab = floating;
             spawner.FloatAnimation = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 0));
             var apple = spawner.Spawn("Apple", new Vector3(-2, 0, 0));
@@ -107,12 +105,12 @@ namespace Game.Tests
         [Fact]
         public void GeneratorFillsEachSpotAndRefillsTheOneAnItemIsTakenFrom()
         {
-            GoToLocation();
-            Spawner(Prefab<MovableObject>("Apple", new Vector3(0.4f, 0.4f, 0.4f)));
+            Scenery.GoToLocation();
+            Scenery.Spawner(Scenery.Prefab<MovableObject>("Apple", new Vector3(0.4f, 0.4f, 0.4f)));
             var tree = new GameObject("AppleTree");
             tree.SetActive(false);
             tree.transform.position = new Vector3(-3, 0, -2);
-            var spots = new[] { Child(tree.transform, "Spot1").transform, Child(tree.transform, "Spot2").transform };
+            var spots = new[] { Scenery.Child(tree.transform, "Spot1").transform, Scenery.Child(tree.transform, "Spot2").transform };
             spots[1].localPosition = new Vector3(2, 0, 0);
             var generator = tree.AddComponent<MultiGeneratorV2>();
             EngineHost.SetSerializedField(generator, "_item", "Apple");
@@ -128,63 +126,5 @@ namespace Game.Tests
             Assert.Null(taken.transform.parent);
             Assert.NotNull(spots[0].GetComponentInChildren<MovableObject>());
         }
-
-        /// <summary>Boots the game, goes to a location, turns its camera toward -z over the scene and lays a floor.</summary>
-        private static void GoToLocation()
-        {
-            GameHost.Setup();
-            GameHost.BootToMain();
-            Object.FindObjectOfType<SceneController>().LoadScene("LOC_Spaceship", null);
-            GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "LOC_Spaceship", 10);
-            GameHost.Run(2.5f);
-            Camera.main.transform.position = new Vector3(0, 6, 8);
-            Camera.main.transform.rotation = Quaternion.Euler(30, 180, 0);
-            _prefabs = new GameObject("Prefabs").transform;
-            _prefabs.gameObject.SetActive(false);
-            var floor = new GameObject("Floor");
-            floor.tag = "Floor";
-            var box = floor.AddComponent<BoxCollider>();
-            box.center = new Vector3(0, -0.5f, 0);
-            box.size = new Vector3(40, 1, 40);
-            floor.AddComponent<SurfaceId>();
-        }
-
-        /// <summary>An item prefab (outside the scene's life) with its collision box standing on its pivot.</summary>
-        private static T Prefab<T>(string name, Vector3 size) where T : MovableObject
-        {
-            var item = new GameObject(name);
-            item.transform.SetParent(_prefabs, false);
-            var box = Child(item.transform, "Collision").AddComponent<BoxCollider>();
-            box.size = size;
-            box.center = new Vector3(0, size.y / 2, 0);
-            Child(item.transform, "Graphics");
-            return item.AddComponent<T>();
-        }
-
-        private static T Slot<T>(Transform owner, string name, Vector3 position) where T : SlotDropDetector
-        {
-            var slot = Child(owner, name);
-            slot.layer = Layers.Drop.LayerIndex;
-            slot.transform.localPosition = position;
-            var box = slot.AddComponent<BoxCollider>();
-            box.isTrigger = true;
-            box.size = Vector3.one * 0.4f;
-            return slot.AddComponent<T>();
-        }
-
-        private static GameObject Child(Transform parent, string name)
-        {
-            var child = new GameObject(name);
-            child.transform.SetParent(parent, false);
-            return child;
-        }
-
-        private static MovableObjectSpawner Spawner(params MovableObject[] prefabs)
-        {
-            var spawner = Object.FindObjectOfType<MovableObjectSpawner>();
-            EngineHost.SetSerializedField(spawner, "_objects", prefabs.ToList());
-            return spawner;
-        }
-
     }
 }

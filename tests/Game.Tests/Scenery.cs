@@ -1,0 +1,78 @@
+using System.Linq;
+using DRARITEC;
+using DRARITEC.Bears3.Location;
+using DRARITEC.Manipulation;
+using DRARITEC.Manipulation.Controllers;
+using DRARITEC.Manipulation.Drop;
+using DRARITEC.Manipulation.Generators;
+using DRARITEC.Manipulation.Surface;
+using DRARITEC.Spawn;
+using QuabeVia;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Scene content for the tests: a location with a floor, item prefabs, slots and the spawner.</summary>
+    public static class Scenery
+    {
+        /// <summary>An inactive holder: what it holds is outside the scene's life, as prefabs are.</summary>
+        public static Transform Prefabs { get; private set; }
+
+        /// <summary>Boots the game, goes to a location and lays a floor under its camera's view.</summary>
+        public static void GoToLocation(string scene = "LOC_Spaceship")
+        {
+            GameHost.Setup();
+            GameHost.BootToMain();
+            Object.FindObjectOfType<SceneController>().LoadScene(scene, null);
+            GameHost.RunUntil(() => SceneManager.GetActiveScene().name == scene, 10);
+            GameHost.Run(2.5f);
+            Prefabs = new GameObject("Prefabs").transform;
+            Prefabs.gameObject.SetActive(false);
+            var floor = new GameObject("Floor");
+            floor.tag = "Floor";
+            var box = floor.AddComponent<BoxCollider>();
+            box.center = new Vector3(0, -0.5f, 0);
+            box.size = new Vector3(40, 1, 40);
+            floor.AddComponent<SurfaceId>();
+        }
+
+        /// <summary>An item prefab (outside the scene's life) with its collision box standing on its pivot.</summary>
+        public static T Prefab<T>(string name, Vector3 size) where T : MovableObject
+        {
+            var item = new GameObject(name);
+            item.transform.SetParent(Prefabs, false);
+            var box = Child(item.transform, "Collision").AddComponent<BoxCollider>();
+            box.size = size;
+            box.center = new Vector3(0, size.y / 2, 0);
+            Child(item.transform, "Graphics");
+            return item.AddComponent<T>();
+        }
+
+        public static T Slot<T>(Transform owner, string name, Vector3 position) where T : SlotDropDetector
+        {
+            var slot = Child(owner, name);
+            slot.layer = Layers.Drop.LayerIndex;
+            slot.transform.localPosition = position;
+            var box = slot.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = Vector3.one * 0.4f;
+            return slot.AddComponent<T>();
+        }
+
+        public static GameObject Child(Transform parent, string name)
+        {
+            var child = new GameObject(name);
+            child.transform.SetParent(parent, false);
+            return child;
+        }
+
+        public static MovableObjectSpawner Spawner(params MovableObject[] prefabs)
+        {
+            var spawner = Object.FindObjectOfType<MovableObjectSpawner>();
+            EngineHost.SetSerializedField(spawner, "_objects", prefabs.ToList());
+            return spawner;
+        }
+    }
+}
