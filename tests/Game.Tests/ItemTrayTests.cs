@@ -1,0 +1,108 @@
+using System.Linq;
+using DRARITEC.Manipulation.Controllers;
+using DRARITEC.State;
+using DRARITEC.UI;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The location's item tray (the gameplay interface's panels) worked with a fed finger: taking
+    /// characters out and putting them back, a locked character's tap, crafting a cloth.
+    /// </summary>
+    public class ItemTrayTests
+    {
+        [Fact]
+        public void ACharacterDraggedOutOfTheTrayStandsWhereTheFingerLeftItAndDroppedOnTheTrayGoesBack()
+        {
+            var tray = LocationWithTray("CHA_Bear", out var bear);
+            var icon = tray.GetComponentInChildren<PanelIcon>();
+
+            Slide(icon.transform.position, new Vector2(640, 400));
+            Assert.True(icon == null);
+            Assert.True(bear.Graphics.GameObject.activeSelf);
+            Assert.InRange(Vector3.Distance(bear.transform.position, FloorAt(new Vector2(640, 400))), 0, 0.3f);
+            Assert.Equal("LOC_Spaceship", Object.FindObjectOfType<ObjectIndexer>().PanelState.Characters["CHA_Bear"]);
+
+            Slide(Camera.main.WorldToScreenPoint(bear.transform.position + Vector3.up * 0.5f), new Vector2(640, 90));
+            Assert.Same(bear, tray.GetComponentInChildren<PanelIcon>().MovableObject);
+            Assert.False(bear.Graphics.GameObject.activeSelf);
+            Assert.Equal("LOC_Panel", Object.FindObjectOfType<ObjectIndexer>().PanelState.Characters["CHA_Bear"]);
+        }
+
+        [Fact]
+        public void ATapOnTheLockedRobotOffersItForSaleAndLeavesItLocked()
+        {
+            EngineHost.SetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
+            var tray = LocationWithTray("CHA_Robot", out var robot);
+            var icon = tray.GetComponentInChildren<PanelIcon>();
+
+            Slide(icon.transform.position, icon.transform.position);
+
+            Assert.NotNull(Object.FindObjectOfType<BuyFullVersionWindow>());
+            Slide(icon.transform.position, new Vector2(640, 400));
+            Assert.False(robot.Graphics.GameObject.activeSelf);
+            Assert.False(Object.FindObjectOfType<DRARITEC.InApp.InAppPurchaseManager>().IsPurchasableObjectAvailable("CHA_Robot"));
+        }
+
+        [Fact]
+        public void AThreadDroppedOnTheCraftSlotUnlocksTheShirtItIsNeededFor()
+        {
+            Scenery.GoToLocation();
+            EngineHost.SetSerializedField(Object.FindObjectOfType<ObjectIndexer>(), "_clothInfo", new[] { new ObjectInfo { Name = "CLOTH_Shirt", OriginalScene = "LOC_Panel" } });
+            var shirtPrefab = Scenery.Prefab<ClothMovableObject>("CLOTH_Shirt", new Vector3(0.6f, 0.6f, 0.2f));
+            shirtPrefab.IsDisable = true;
+            shirtPrefab.LockedSpriteForPanel = Resources.Load<Sprite>("UI/PrintingTextures/CHA_BearNoColor");
+            var spawner = Scenery.Spawner(shirtPrefab, Scenery.Prefab<MovableObject>("Thread", Vector3.one * 0.3f));
+            var shirt = spawner.Spawn("CLOTH_Shirt", Vector3.zero);
+            var thread = spawner.Spawn("Thread", new Vector3(-2, 0, 0));
+            Object.FindObjectOfType<GameplayInterface>().GetPanel<ClothPanel>().Init();
+            GameHost.Run(1);
+
+            Slide(Camera.main.WorldToScreenPoint(thread.transform.position + Vector3.up * 0.15f), new Vector2(1180, 360));
+
+            Assert.False(shirt.IsDisable);
+            Assert.Null(thread.transform.parent);
+        }
+
+        /// <summary>
+        /// A location whose character list holds one character, kept in the tray; the tray filled
+        /// again as the interface does on entering.
+        /// </summary>
+        private static CharacterPanel LocationWithTray(string name, out CharacterMovableObject character)
+        {
+            Scenery.GoToLocation();
+            var indexer = Object.FindObjectOfType<ObjectIndexer>();
+            EngineHost.SetSerializedField(indexer, "_charsInfo", new[] { new ObjectInfo { Name = name, OriginalScene = "LOC_Panel" } });
+            var prefab = Scenery.Prefab<CharacterMovableObject>(name, new Vector3(0.8f, 1, 0.8f));
+            Scenery.Slot<DRARITEC.Manipulation.Drop.MouthSlotDropDetector>(prefab.transform, "Mouth", new Vector3(0, 0.8f, 0));
+            prefab.LockedSpriteForPanel = Resources.Load<Sprite>("UI/PrintingTextures/CHA_RobotNoColor");
+            character = (CharacterMovableObject)Scenery.Spawner(prefab).Spawn(name, Vector3.zero);
+            var tray = Object.FindObjectOfType<GameplayInterface>().GetPanel<CharacterPanel>();
+            tray.Init();
+            GameHost.Run(1);
+            return tray;
+        }
+
+        private static Vector3 FloorAt(Vector2 screen)
+        {
+            var ray = Camera.main.ScreenPointToRay(screen);
+            new Plane(Vector3.up, Vector3.zero).Raycast(ray, out float distance);
+            return ray.GetPoint(distance);
+        }
+
+        private static void Slide(Vector2 from, Vector2 to)
+        {
+            EngineHost.TouchDown(0, from);
+            EngineHost.Step(GameHost.FrameTime);
+            for (int i = 1; i <= 10; i++)
+            {
+                EngineHost.TouchMove(0, Vector2.Lerp(from, to, i / 10f));
+                EngineHost.Step(GameHost.FrameTime);
+            }
+            EngineHost.TouchUp(0);
+            GameHost.Run(1);
+        }
+    }
+}
