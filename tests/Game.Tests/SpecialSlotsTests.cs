@@ -1,0 +1,130 @@
+using System.Collections.Generic;
+using DRARITEC.Animation;
+using DRARITEC.Bears3.Location;
+using DRARITEC.Config;
+using DRARITEC.Manipulation.Controllers;
+using DRARITEC.Manipulation.Drop;
+using DRARITEC.Manipulation.FreeSpace;
+using DRARITEC.Manipulation.Generators;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Slots that do more than hold an item, a machine that fills the emptier spot of its tray and a
+    /// dance zone, played with a fed finger in a location of the booted game.
+    /// </summary>
+    public class SpecialSlotsTests
+    {
+        [Fact]
+        public void TheRobotStaysPutUntilABatteryGoesInsideItThenFollowsTheFinger()
+        {
+            Scenery.GoToLocation();
+            var robotPrefab = Scenery.Prefab<RobotMovableObject>("CHA_Robot", new Vector3(0.8f, 1, 0.8f));
+            Scenery.Slot<MouthSlotDropDetector>(robotPrefab.transform, "Mouth", new Vector3(0, 0.8f, 0));
+            EngineHost.SetSerializedField(robotPrefab, "_batterySlot", Scenery.Slot<BatterySlotDropDetector>(robotPrefab.transform, "Battery", new Vector3(0.7f, 0.5f, 0)));
+            var spawner = Scenery.Spawner(robotPrefab, Scenery.Prefab<MovableObject>("Battery", Vector3.one * 0.3f));
+            var robot = spawner.Spawn("CHA_Robot", Vector3.zero);
+            var battery = spawner.Spawn("Battery", new Vector3(-2, 0, -1));
+            GameHost.Run(1);
+
+            GameHost.Drag(robot.transform.position + Vector3.up * 0.5f, new Vector3(2, 0, -2));
+            Assert.Equal(Vector3.zero, robot.transform.position);
+
+            GameHost.Drag(battery.transform.position + Vector3.up * 0.15f, robot.transform.Find("Battery").position);
+            Assert.False(battery.Graphics.GameObject.activeSelf);
+            GameHost.Drag(robot.transform.position + Vector3.up * 0.5f, new Vector3(2, 0, -2));
+            Assert.InRange(Vector3.Distance(robot.transform.position, new Vector3(2, 0, -2)), 0, 0.3f);
+        }
+
+        [Fact]
+        public void TheBluffSlotShowsItsStandInAndTheGearSlotSetsTheItemOnTheGearAndPlaysIt()
+        {
+            Scenery.GoToLocation();
+            var log = Scenery.Prefab<MovableObject>("Log", Vector3.one * 0.4f);
+            Scenery.Child(log.transform, "Wheel").AddComponent<Animator>();
+            var spawner = Scenery.Spawner(Scenery.Prefab<MovableObject>("Apple", Vector3.one * 0.4f), log);
+            var shelf = new GameObject("Shelf").transform;
+            var bluff = Scenery.Slot<BluffSlotDropDetector>(shelf, "Bluff", new Vector3(-2, 1, 0));
+            bluff._bluff = Scenery.Child(shelf, "StandIn");
+            bluff._bluff.SetActive(false);
+            var gear = Scenery.Slot<ApplyGearSlot>(shelf, "Gear", new Vector3(2, 1, 0));
+            var axle = Scenery.Child(shelf, "Axle").transform;
+            axle.position = new Vector3(2, 0.5f, -0.5f);
+            EngineHost.SetSerializedField(gear, "_gearPosition", axle);
+            var apple = spawner.Spawn("Apple", new Vector3(-1, 0, -2));
+            log = spawner.Spawn("Log", new Vector3(1, 0, -2));
+            GameHost.Run(1);
+
+            GameHost.Drag(apple.transform.position + Vector3.up * 0.2f, bluff.transform.position);
+            GameHost.Drag(log.transform.position + Vector3.up * 0.2f, gear.transform.position);
+
+            Assert.Same(apple, bluff.AttachedMovableObject);
+            Assert.True(bluff._bluff.activeSelf);
+            Assert.False(apple.Graphics.GameObject.activeSelf);
+            Assert.Equal(axle.position, log.transform.position);
+            Assert.True(log.GetComponentInChildren<Animator>().GetBool("Play"));
+        }
+
+        [Fact]
+        public void ABearDroppedOnTheDanceFloorDancesUntilItIsTakenOff()
+        {
+            Scenery.GoToLocation();
+            var bearPrefab = Scenery.Prefab<CharacterMovableObject>("CHA_Bear", new Vector3(0.8f, 1, 0.8f));
+            Scenery.Slot<MouthSlotDropDetector>(bearPrefab.transform, "Mouth", new Vector3(0, 0.8f, 0));
+            bearPrefab.gameObject.AddComponent<Animator>();
+            bearPrefab.gameObject.AddComponent<CharacterAnimationController>();
+            var bear = Scenery.Spawner(bearPrefab).Spawn("CHA_Bear", new Vector3(-2, 0, 0));
+            var zone = new GameObject("DanceFloor");
+            zone.SetActive(false);
+            zone.transform.position = new Vector3(2, 0, 0);
+            var floor = Scenery.Slot<SlotDropDetector>(zone.transform, "Floor", new Vector3(0, 0.5f, 0));
+            floor.GetComponent<BoxCollider>().size = Vector3.one;
+            floor.AcceptedFlags = ItemType.Character;
+            var type = typeof(MovableObject).Assembly.GetType("DRARITEC.Manipulation.Controllers.AnimatedZoneController");
+            EngineHost.SetSerializedField((Component)typeof(GameObject).GetMethod("AddComponent", System.Type.EmptyTypes).MakeGenericMethod(type).Invoke(zone, null), "_slot", floor);
+            zone.SetActive(true);
+            GameHost.Run(1);
+            var animator = bear.GetComponent<Animator>();
+
+            GameHost.Drag(bear.transform.position + Vector3.up * 0.5f, floor.transform.position);
+            Assert.True(animator.GetBool("Dance"));
+            GameHost.Drag(bear.transform.position + Vector3.up * 0.5f, new Vector3(0, 0, -2));
+            Assert.False(animator.GetBool("Dance"));
+        }
+
+        [Fact]
+        public void TheHotDogMachinePutsItsHotDogOnTheEmptierSpotOfItsTray()
+        {
+            Scenery.GoToLocation();
+            var hotDog = Scenery.Prefab<MovableObject>("HotDog", Vector3.one * 0.3f);
+            var machine = new GameObject("HotDogMachine");
+            machine.SetActive(false);
+            var tray = Scenery.Child(machine.transform, "Tray");
+            tray.AddComponent<MostFreeTrigger>();
+            var spots = new Transform[2];
+            for (int i = 0; i < 2; i++)
+            {
+                spots[i] = Scenery.Child(tray.transform, "Spot" + i).transform;
+                spots[i].position = new Vector3(i * 2 - 1, 0, -1);
+                var box = spots[i].gameObject.AddComponent<BoxCollider>();
+                box.isTrigger = true;
+                box.size = Vector3.one;
+                spots[i].gameObject.AddComponent<SpaceCounter>();
+            }
+            var generator = machine.AddComponent<ItemsGenerator>();
+            EngineHost.SetSerializedField(generator, "_itemsToGenerate", new List<GameObject> { hotDog.gameObject });
+            EngineHost.SetSerializedField(machine.AddComponent<HotDogMachine>(), "_generator", generator);
+            machine.SetActive(true);
+            Scenery.Spawner(hotDog).Spawn("HotDog", spots[0].position);
+            GameHost.Run(1);
+
+            machine.GetComponent<HotDogMachine>().GenerateHotDog();
+            GameHost.Run(1);
+
+            Assert.NotNull(spots[1].GetComponentInChildren<MovableObject>());
+            Assert.Null(spots[0].GetComponentInChildren<MovableObject>());
+        }
+    }
+}
