@@ -23,7 +23,6 @@ namespace Game.Tests
             Slide(new Vector2(640, 400), new Vector2(670, 400));
             float atLift = camera.position.x;
             GameHost.Run(1);
-            System.Console.WriteLine($"lift {atLift} after {camera.position.x}");
             Assert.True(atLift > 0.1f);
             Assert.True(camera.position.x > atLift + 0.1f);
 
@@ -32,7 +31,6 @@ namespace Game.Tests
                 Slide(new Vector2(300, 400), new Vector2(1000, 400));
             }
             GameHost.Run(1);
-            System.Console.WriteLine($"far {camera.position.x} edge {EdgeX(0)} {EdgeX(1280)}");
             Assert.InRange(EdgeX(0), 10, bounds.Bounds.xMax + 0.01f);
         }
 
@@ -48,7 +46,6 @@ namespace Game.Tests
             Vector2 onBear = Camera.main.WorldToScreenPoint(bear.transform.position + Vector3.up * 0.5f);
             Slide(onBear, onBear + new Vector2(300, 0));
             GameHost.Run(1);
-            System.Console.WriteLine($"cam {camera.position} bear {bear.transform.position}");
 
             Assert.Equal(0, camera.position.x, 3);
             Assert.True(bear.transform.position.x < 0);
@@ -90,7 +87,6 @@ namespace Game.Tests
             slots.ForEach(slot => slot.Accept(spawner.Spawn("Log", Vector3.zero), out _, new AcceptInfo { AcceptType = AcceptType.CodeAccept }));
             GameHost.Run(1);
 
-            System.Console.WriteLine($"stats {stats.StatsTrueAll()} {slots[0].AttachedMovableObject} {slots[0].AttachedMovableObject?.IsAttached}");
             race.StartMoveCar();
             float farthest = 0;
             for (float t = 0; t < 6; t += GameHost.FrameTime)
@@ -99,7 +95,6 @@ namespace Game.Tests
                 farthest = Mathf.Max(farthest, camera.position.x);
             }
 
-            System.Console.WriteLine($"far {farthest} cam {camera.position} free {free.GetComponentInChildren<MovableObject>()}");
             Assert.InRange(farthest, 5, 6);
             Assert.InRange(Vector3.Distance(new Vector3(0, 6, 8), camera.position), 0, 0.01f);
             Assert.True(Object.FindObjectOfType<UnityEngine.EventSystems.EventSystem>().enabled);

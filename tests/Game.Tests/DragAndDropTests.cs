@@ -45,9 +45,9 @@ namespace Game.Tests
             shelf.Accept(held, out _, new AcceptInfo { AcceptType = AcceptType.CodeAccept });
             GameHost.Run(1);
 
-            // The top of the screen looks over the floor's far edge.
-            DragToScreen(loose.transform.position + Vector3.up * 0.2f, new Vector2(640, 715));
-            DragToScreen(held.transform.position, new Vector2(640, 715));
+            // Far off at the top of the screen, beyond the floor's edge.
+            GameHost.Drag(loose.transform.position + Vector3.up * 0.2f, new Vector3(0, 5.5f, -40));
+            GameHost.Drag(held.transform.position, new Vector3(0, 5.5f, -40));
 
             Assert.InRange(Vector3.Distance(loose.transform.position, new Vector3(-2, 0, 0)), 0, 0.01f);
             Assert.Same(held, shelf.AttachedMovableObject);
@@ -156,21 +156,6 @@ namespace Game.Tests
             pose.localPosition = position;
             pose.localEulerAngles = new Vector3(0, yaw, 0);
             return new MiniTransform(pose);
-        }
-
-        /// <summary>A finger put on a point of the scene, slid to a point of the screen and lifted.</summary>
-        private static void DragToScreen(Vector3 from, Vector2 to)
-        {
-            Vector2 start = Camera.main.WorldToScreenPoint(from);
-            EngineHost.TouchDown(0, start);
-            EngineHost.Step(GameHost.FrameTime);
-            for (int i = 1; i <= 10; i++)
-            {
-                EngineHost.TouchMove(0, Vector2.Lerp(start, to, i / 10f));
-                EngineHost.Step(GameHost.FrameTime);
-            }
-            EngineHost.TouchUp(0);
-            GameHost.Run(1);
         }
     }
 }

@@ -153,7 +153,6 @@ namespace Game.Tests
             GameHost.Drag(jar.transform.position + Vector3.up * 0.2f, mouth.transform.position);
             GameHost.Drag(plate.transform.position + Vector3.up * 0.1f, mouth.transform.position);
             GameHost.Run(1);
-            System.Console.WriteLine($"jar {jar.GetComponent<LiquidContainer>().CurrentState} apple {apple} {(apple ? apple.transform.parent : null)} plate {plate.transform.position}");
             Assert.True(jar.GetComponent<LiquidContainer>().IsEmpty);
             Assert.True(apple == null);
             Assert.NotNull(plate);
