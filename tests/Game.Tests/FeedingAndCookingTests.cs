@@ -88,6 +88,39 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheMagicBoxSwallowsGarbageGivesAKeyInItsPlaceAndCloses()
+        {
+            Scenery.GoToLocation();
+            var key = Item("Key");
+            var spawner = Scenery.Spawner(Item("Peel"), key);
+            var box = new GameObject("MagicBox");
+            box.SetActive(false);
+            box.transform.position = new Vector3(2, 0, 0);
+            var magic = Scenery.Slot<MagicBoxSlotDropDetector>(box.transform, "Hole", new Vector3(0, 1, 0));
+            magic.AcceptedFlags = DRARITEC.Config.ItemType.Garbage;
+            var generatorObject = Scenery.Child(box.transform, "Generator");
+            var generator = generatorObject.AddComponent<DRARITEC.Manipulation.Generators.ItemsGenerator>();
+            EngineHost.SetSerializedField(generator, "_itemsToGenerate", new List<GameObject> { key.gameObject });
+            generatorObject.AddComponent<DRARITEC.Manipulation.FreeSpace.MostFreeTrigger>();
+            Scenery.Child(generatorObject.transform, "Spot").AddComponent<DRARITEC.Manipulation.FreeSpace.SpaceCounter>();
+            var gift = Scenery.Slot<SlotDropDetector>(generatorObject.transform, "Gift", new Vector3(0, 0.5f, -0.5f));
+            var swallowed = new UnityEngine.Events.UnityEvent();
+            swallowed.AddListener(generator.Generate);
+            EngineHost.SetSerializedField(magic, "OnAcceptedActions", swallowed);
+            EngineHost.SetSerializedField(box.AddComponent<OpenCloseController>(), "_isOpened", true);
+            box.SetActive(true);
+            var peel = spawner.Spawn("Peel", new Vector3(-2, 0, -1));
+            GameHost.Run(1);
+
+            GameHost.Drag(peel.transform.position + Vector3.up * 0.2f, magic.transform.position);
+            GameHost.Run(1);
+
+            Assert.True(peel == null);
+            Assert.Equal("Key", gift.AttachedMovableObject?.name);
+            Assert.False(box.GetComponent<OpenCloseController>().IsOpened);
+        }
+
+        [Fact]
         public void ASawDroppedOnALogCutsItIntoTwoPlanksAndStaysWhole()
         {
             Scenery.GoToLocation();

@@ -95,6 +95,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ABearInTheShrinkingRayIsTinyUntilItIsTakenOut()
+        {
+            Scenery.GoToLocation();
+            var bearPrefab = Scenery.Prefab<CharacterMovableObject>("CHA_Bear", new Vector3(0.8f, 1, 0.8f));
+            Scenery.Slot<MouthSlotDropDetector>(bearPrefab.transform, "Mouth", new Vector3(0, 0.8f, 0));
+            var bear = Scenery.Spawner(bearPrefab).Spawn("CHA_Bear", new Vector3(-2, 0, 0));
+            var ray = Scenery.Slot<SlotDropDetector>(new GameObject("Ray").transform, "Spot", new Vector3(2, 0.5f, 0));
+            ray.GetComponent<BoxCollider>().size = Vector3.one;
+            ray.AcceptedFlags = ItemType.Character;
+            // The ray shrinks a second after the bear is seated in it (its accepted actions' delay).
+            EngineHost.SetSerializedField(ray, "Delay", 1);
+            ray.gameObject.AddComponent<DRARITEC.Manipulation.CharacterScaler>();
+            GameHost.Run(1);
+
+            GameHost.Drag(bear.transform.position + Vector3.up * 0.5f, ray.transform.position);
+            GameHost.Run(0.5f);
+            Assert.Equal(new Vector3(0.05f, 0.05f, 0.05f), bear.transform.localScale);
+            GameHost.Drag(bear.transform.position + Vector3.up * 0.02f, new Vector3(0, 0, -2));
+            Assert.Equal(Vector3.one, bear.transform.localScale);
+        }
+
+        [Fact]
         public void TheHotDogMachinePutsItsHotDogOnTheEmptierSpotOfItsTray()
         {
             Scenery.GoToLocation();
