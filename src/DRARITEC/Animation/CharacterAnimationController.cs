@@ -247,7 +247,8 @@ namespace DRARITEC.Animation
 
 		/// <summary>
 		/// Replays saved hand contents into the animator after start so held items show their pose.
-		/// The slot must already hold its object, since TrySetItemInHand reads its HandState.
+		/// The hand slot is started first (it does so once) so it holds its object, since
+		/// TrySetItemInHand reads its HandState.
 		/// </summary>
 		public override void ManualStart()
 		{
@@ -256,11 +257,13 @@ namespace DRARITEC.Animation
 			object value;
 			if (State.TryGetValue("ItemInRightHand", out value) && (bool)value)
 			{
+				_rightHand.ManualStart();
 				TrySetItemInHand(_rightHand, true);
 			}
 
 			if (State.TryGetValue("ItemInLeftHand", out value) && (bool)value)
 			{
+				_leftHand.ManualStart();
 				TrySetItemInHand(_leftHand, true);
 			}
 		}
