@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Linq;
+using DRARITEC;
 using DRARITEC.Animation;
 using DRARITEC.Audio;
 using DRARITEC.Config;
@@ -94,6 +96,158 @@ namespace Game.Tests
             Assert.True(restored.Animator.GetBool("LeftHandUp") && restored.Animator.GetBool("ItemInLeftHand"));
         }
 
+        [Fact]
+        public void DinoEatsFoodGladlyTheSaucepanBadlyAndRefusesAKey()
+        {
+            Scenery.GoToLocation();
+            var spawner = Scenery.Spawner(Item("Apple"), Item("Saucepan"), Item("Key"));
+            var dino = new GameObject("Dino");
+            dino.SetActive(false);
+            var animator = dino.AddComponent<Animator>();
+            animator.runtimeAnimatorController = Controller(Flags("Eat", "GoodEat", "BadEat", "Refuse"));
+            var mouth = Scenery.Slot<MouthSlotDropDetector>(dino.transform, "Mouth", new Vector3(0, 1, 0));
+            mouth.AcceptedFlags = ItemType.Food | ItemType.Tableware;
+            var creature = dino.AddComponent<Dino>();
+            EngineHost.SetSerializedField(creature, "_mouth", mouth);
+            EngineHost.SetSerializedField(creature, "_eggAnimator", Scenery.Child(dino.transform, "Egg").AddComponent<Animator>());
+            dino.SetActive(true);
+            var food = new[] { "Apple", "Saucepan", "Key" }.Select((name, i) => spawner.Spawn(name, new Vector3(-3 + 1.5f * i, 0, 1))).ToArray();
+            GameHost.Run(0.5f);
+
+            GameHost.Drag(food[0].transform.position + Vector3.up * 0.15f, mouth.transform.position);
+            Assert.True(animator.GetBool("Eat") && animator.GetBool("GoodEat"));
+            GameHost.Drag(food[1].transform.position + Vector3.up * 0.15f, mouth.transform.position);
+            Assert.True(animator.GetBool("BadEat") && !animator.GetBool("GoodEat"));
+            GameHost.Drag(food[2].transform.position + Vector3.up * 0.15f, mouth.transform.position);
+            Assert.True(animator.GetBool("Refuse"));
+        }
+
+        [Fact]
+        public void SweetsInTheMouthTintTheCharacterForAWhile()
+        {
+            Scenery.GoToLocation();
+            var candy = Item("Apple");
+            var effect = candy.gameObject.AddComponent<DRARITEC.ChangeCharacterColorSpecialEffect>();
+            EngineHost.SetSerializedField(effect, "_color", Color.red);
+            EngineHost.SetSerializedField(effect, "_cooldown", 2f);
+            var bear = Character(Vector3.zero);
+            var head = bear.Head.material;
+            var apple = Scenery.Spawner(candy).Spawn("Apple", new Vector3(-2, 0, 1));
+            GameHost.Run(0.5f);
+
+            GameHost.Drag(apple.transform.position + Vector3.up * 0.15f, bear.transform.Find("Mouth").position);
+            GameHost.Run(0.5f);
+            Assert.Equal(Color.red, head.GetColor("_TintColor"));
+            GameHost.Run(2);
+            Assert.Equal(Color.white, head.GetColor("_TintColor"));
+        }
+
+        [Fact]
+        public void TiltingTheDeviceTurnsTheParallaxLayerAndBack()
+        {
+            Scenery.GoToLocation();
+            var layer = new GameObject("Mountains");
+            layer.SetActive(false);
+            EngineHost.SetSerializedField(layer.AddComponent<DRARITEC.Paralax.ParalaxController>(), "_deltaValue", 10f);
+            layer.SetActive(true);
+
+            EngineHost.SetAcceleration(new Vector3(0.25f, 0, 0));
+            GameHost.Run(1);
+            Assert.InRange(Mathf.DeltaAngle(0, layer.transform.localEulerAngles.y), -5.01f, -3.99f);
+            EngineHost.SetAcceleration(Vector3.zero);
+            GameHost.Run(1);
+            Assert.InRange(Mathf.DeltaAngle(0, layer.transform.localEulerAngles.y), -1.01f, 1.01f);
+        }
+
+        [Fact]
+        public void TheInterfaceKeepsToTheSafeAreaAsItChanges()
+        {
+            Scenery.GoToLocation();
+            var root = new GameObject("SafeRoot");
+            root.SetActive(false);
+            var rect = root.AddComponent<RectTransform>();
+            EngineHost.SetSerializedField(root.AddComponent<DRARITEC.SafeArea.SafeArea>(), "_uiRoot", rect);
+            float w = Screen.width, h = Screen.height;
+            EngineHost.SetSafeArea(new Rect(0, 100, w, h - 200));
+            root.SetActive(true);
+            Assert.Equal(new Vector2(0, 100 / h), rect.anchorMin);
+            Assert.Equal(new Vector2(1, (h - 100) / h), rect.anchorMax);
+
+            EngineHost.SetSafeArea(new Rect(50, 0, w - 50, h));
+            GameHost.Run(0.1f);
+            Assert.Equal(new Vector2(50 / w, 0), rect.anchorMin);
+            Assert.Equal(Vector2.one, rect.anchorMax);
+        }
+
+        [Fact]
+        public void EffectsAndTimedObjectsEndOrAppearOnTheirOwn()
+        {
+            Scenery.GoToLocation();
+            var burst = new GameObject("Burst");
+            burst.SetActive(false);
+            EngineHost.SetSerializedField(burst.AddComponent<ParticleSystem>(), "_duration", 1f);
+            EngineHost.SetSerializedField(burst.AddComponent<DRARITEC.Crafties.AutoDestroyParticles>(), "_additionalDelay", 0.5f);
+            burst.SetActive(true);
+            var smoke = new GameObject("Smoke");
+            var puff = Scenery.Child(smoke.transform, "Puff").AddComponent<ParticleSystem>();
+            var delay = smoke.AddComponent<DRARITEC.Crafties.DelayDisableParticles>();
+            EngineHost.SetSerializedField(delay, "_delay", 1f);
+            bool called = false;
+            delay.Callback = () => called = true;
+            var flash = new GameObject("Flash");
+            flash.SetActive(false);
+            flash.AddComponent<Animator>().runtimeAnimatorController = Controller(PlayOnce);
+            flash.AddComponent<DRARITEC.Crafties.AutoDestroyAnimator>();
+            flash.SetActive(true);
+            var sign = new GameObject("Sign");
+            sign.SetActive(false);
+            var timer = new GameObject("Timer");
+            timer.SetActive(false);
+            var setActive = timer.AddComponent<DRARITEC.Helpers.SetActiveDelay>();
+            EngineHost.SetSerializedField(setActive, "_go", sign);
+            EngineHost.SetSerializedField(setActive, "_active", true);
+            EngineHost.SetSerializedField(setActive, "_interval", 1);
+            timer.SetActive(true);
+            // A dragged lid whose animator enters a state goes back to its hinge.
+            var lid = Scenery.Child(smoke.transform, "Lid");
+            lid.SetActive(false);
+            lid.AddComponent<Animator>().runtimeAnimatorController = Controller(PlayOnce.Replace("[]", "[\"DragStateMashineBehaviour\"]"));
+            lid.SetActive(true);
+            lid.transform.localPosition = new Vector3(1, 0, 0);
+
+            Assert.False(puff.gameObject.activeSelf);
+            delay.EnableParticles();
+            GameHost.Run(0.8f);
+            Assert.True(burst != null && puff.gameObject.activeSelf && flash != null && !sign.activeSelf);
+            GameHost.Run(1);
+            Assert.True(burst == null && !puff.gameObject.activeSelf && called && flash == null && sign.activeSelf);
+            Assert.Equal(Vector3.zero, lid.transform.localPosition);
+        }
+
+        [Fact]
+        public void ACharacterOnTheARPlaneChangesPoseUntilTakenOff()
+        {
+            Scenery.GoToLocation();
+            var plane = new GameObject("ARPlane");
+            plane.SetActive(false);
+            plane.transform.position = new Vector3(2, 0, 0);
+            var bounds = plane.AddComponent<DRARITEC.Manipulation.Surface.ARPlane>();
+            EngineHost.SetSerializedField(bounds, "_cube", new DRARITEC.Bears3.Location.Cube(new Vector3(2, 4, 2), new Vector3(0, 2, 0)));
+            EngineHost.SetSerializedField(bounds, "_parent", plane.transform);
+            plane.AddComponent<DRARITEC.Manipulation.Surface.SurfaceAnimationController>().states = new[] { CharacterBodyState.Sit, CharacterBodyState.LieOnBack };
+            plane.SetActive(true);
+            GameObject.Find("STATIC").AddComponent<DRARITEC.Bears3.Location.StaticObjectReference>();
+            var bear = Character(new Vector3(-2, 0, 0));
+            var controller = bear.GetComponent<CharacterAnimationController>();
+            GameHost.Run(0.5f);
+
+            GameHost.Drag(bear.transform.position + Vector3.up, plane.transform.position);
+            Assert.NotEqual(CharacterBodyState.Stand, controller.BodyState);
+            GameHost.Drag(bear.transform.position + Vector3.up * 0.5f, new Vector3(-2, 0, 0));
+            GameHost.Run(2);
+            Assert.Equal(CharacterBodyState.Stand, controller.BodyState);
+        }
+
         private static CharacterMovableObject Character(Vector3 position)
         {
             var bear = new GameObject("CHA_Bear");
@@ -102,7 +256,8 @@ namespace Game.Tests
             var box = Scenery.Child(bear.transform, "Collision").AddComponent<BoxCollider>();
             box.size = new Vector3(0.8f, 1.6f, 0.6f);
             box.center = new Vector3(0, 0.8f, 0);
-            Scenery.Child(bear.transform, "Graphics");
+            var skin = Scenery.Child(bear.transform, "Graphics").AddComponent<SkinnedMeshRenderer>();
+            skin.sharedMaterial = new Material((Shader)null);
             Scenery.Slot<MouthSlotDropDetector>(bear.transform, "Mouth", new Vector3(0, 1.4f, 0.3f));
             var left = Scenery.Slot<HandSlotDropDetector>(bear.transform, "LeftHand", new Vector3(-0.7f, 1, 0.3f));
             var right = Scenery.Slot<HandSlotDropDetector>(bear.transform, "RightHand", new Vector3(0.7f, 1, 0.3f));
@@ -114,6 +269,8 @@ namespace Game.Tests
             bear.AddComponent<Rigidbody>();
             bear.AddComponent<HandleProvider>();
             var character = bear.AddComponent<CharacterMovableObject>();
+            character.Head = skin;
+            character.Ears = new[] { skin };
             var controller = bear.AddComponent<CharacterAnimationController>();
             EngineHost.SetSerializedField(controller, "_leftHand", left);
             EngineHost.SetSerializedField(controller, "_rightHand", right);
@@ -131,6 +288,22 @@ namespace Game.Tests
             ""layers"": [ { ""defaultState"": ""Closed"", ""states"": [
                 { ""name"": ""Closed"", ""transitions"": [ { ""to"": ""Opened"", ""conditions"": [ { ""parameter"": ""IsOpened"", ""mode"": ""If"" } ] } ] },
                 { ""name"": ""Opened"", ""transitions"": [ { ""to"": ""Closed"", ""conditions"": [ { ""parameter"": ""IsOpened"", ""mode"": ""IfNot"" } ] } ] } ] } ] }";
+
+        private static MovableObject Item(string name)
+        {
+            var item = Scenery.Prefab<MovableObject>(name, new Vector3(0.3f, 0.3f, 0.3f));
+            item.gameObject.AddComponent<Rigidbody>();
+            return item;
+        }
+
+        private static string Flags(params string[] names)
+        {
+            return "{ \"parameters\": [" + string.Join(",", names.Select(n => "{ \"name\": \"" + n + "\", \"type\": \"Bool\" }")) + "], \"layers\": [ { \"states\": [ { \"name\": \"Idle\" } ] } ] }";
+        }
+
+        private const string PlayOnce = @"{ ""layers"": [ { ""states"": [
+            { ""name"": ""Play"", ""transitions"": [ { ""to"": ""Done"", ""hasExitTime"": true, ""exitTime"": 1 } ] },
+            { ""name"": ""Done"", ""behaviours"": [] } ] } ] }";
 
         /// <summary>Adds a component of a game type the tests can't name (an internal class), as a scene file does.</summary>
         private static Component AddGameComponent(GameObject gameObject, string typeName)
