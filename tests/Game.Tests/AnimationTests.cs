@@ -248,6 +248,64 @@ namespace Game.Tests
             Assert.Equal(CharacterBodyState.Stand, controller.BodyState);
         }
 
+        [Fact]
+        public void APresentPackedAtThePackerOpensWithItsContent()
+        {
+            Scenery.GoToLocation();
+            var boxPrefab = Item("GiftBox");
+            var present = boxPrefab.gameObject.AddComponent<PresentBox>();
+            EngineHost.SetSerializedField(present, "_slot", Scenery.Slot<SlotDropDetector>(boxPrefab.transform, "Inside", new Vector3(0, 0.2f, 0)));
+            EngineHost.SetSerializedField(present, "_unpackingFX", Scenery.Child(Scenery.Prefabs, "Confetti"));
+            var spawner = Scenery.Spawner(Item("Apple"), boxPrefab);
+            var packer = new GameObject("Packer");
+            packer.SetActive(false);
+            var slot = Scenery.Slot<PresentPackerSlot>(packer.transform, "Wrapper", new Vector3(-1, 0.2f, 0));
+            EngineHost.SetSerializedField(slot, "_boxPrefabs", new[] { boxPrefab.gameObject });
+            EngineHost.SetSerializedField(slot, "_presentPosition", Scenery.Child(packer.transform, "Spot").transform);
+            EngineHost.SetSerializedField(slot, "_presentMovingSlot", Scenery.Child(packer.transform, "Belt"));
+            packer.SetActive(true);
+            packer.transform.Find("Spot").localPosition = new Vector3(1, 0, 0);
+            var apple = spawner.Spawn("Apple", new Vector3(-2, 0, 1));
+            GameHost.Run(0.5f);
+
+            GameHost.Drag(apple.transform.position + Vector3.up * 0.15f, slot.transform.position);
+            GameHost.Run(2);
+            var box = Object.FindObjectOfType<PresentBox>();
+            Assert.True(apple.IsPacked && !apple.Graphics.GameObject.activeSelf);
+            Assert.Equal(new Vector3(1, 0, 0), box.transform.position);
+
+            box.Unpack();
+            GameHost.Run(3);
+            Assert.False(apple.IsPacked);
+            Assert.True(apple.Graphics.GameObject.activeSelf && apple.Collision.GameObject.activeSelf);
+            Assert.Same(packer.transform, apple.transform.parent);
+            Assert.True(box == null);
+        }
+
+        [Fact]
+        public void TheLaserSwordTakesTheBladeColourOfTheCrystalItTouches()
+        {
+            Scenery.GoToLocation();
+            var prefab = Scenery.Prefab<LaserSword>("LaserSword", new Vector3(0.2f, 0.2f, 1));
+            var red = new Material((Shader)null) { name = "BladeRed" };
+            var blade = prefab.gameObject.AddComponent<MeshRenderer>();
+            blade.sharedMaterial = new Material((Shader)null) { name = "BladeBlue" };
+            var beam = prefab.gameObject.AddComponent<LineRenderer>();
+            EngineHost.SetSerializedField(prefab, "_meshRenderer", blade);
+            EngineHost.SetSerializedField(prefab, "_lineRenderer", beam);
+            EngineHost.SetSerializedField(prefab, "_colorBlade", new List<ColorBlade> { new ColorBlade { material = red, color = Color.red } });
+            var spawner = Scenery.Spawner(prefab, Item("Crystal"));
+            var sword = (LaserSword)spawner.Spawn("LaserSword", new Vector3(-2, 0, 1));
+            var crystal = spawner.Spawn("Crystal", new Vector3(1, 0, 0));
+            GameHost.Run(0.5f);
+
+            GameHost.Drag(sword.transform.position + Vector3.up * 0.1f, crystal.transform.position + Vector3.up * 0.15f);
+            var swordBlade = sword.GetComponent<MeshRenderer>();
+            Assert.Equal("BladeRed", swordBlade.sharedMaterial.name);
+            Assert.Equal(Color.red, sword.GetComponent<LineRenderer>().startColor);
+            Assert.Equal("BladeRed", sword.State["ColorBlade"]);
+        }
+
         private static CharacterMovableObject Character(Vector3 position)
         {
             var bear = new GameObject("CHA_Bear");
