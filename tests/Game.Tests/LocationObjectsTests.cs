@@ -93,6 +93,254 @@ namespace Game.Tests
             Assert.Null(slots[0].AttachedMovableObject);
         }
 
+        [Fact]
+        public void FoamSwayedOverTheFireShrinksItUntilItGoesOut()
+        {
+            Scenery.GoToLocation();
+            var fire = Scenery.Child(Scenery.Prefabs, "Fire");
+            fire.layer = QuabeVia.Layers.Drag.LayerIndex;
+            fire.AddComponent<BoxCollider>().size = Vector3.one;
+            fire.AddComponent<ParticleSystem>();
+            var flame = fire.AddComponent<Fire>();
+            EngineHost.SetSerializedField(flame, "_sizeFire", new MinMaxParams { Min = 0.3f, Max = 0.3f });
+            EngineHost.SetSerializedField(flame, "_deltaSizeFire", 0.02f);
+            EngineHost.SetSerializedField(flame, "_foamAcceptList", new List<string> { "FireExtinguisher" });
+            var hearth = Scenery.Child(null, "Hearth");
+            hearth.transform.position = new Vector3(1, 0.5f, -1);
+            var controller = new GameObject("FireController");
+            controller.SetActive(false);
+            var fires = controller.AddComponent<FireController>();
+            EngineHost.SetSerializedField(fires, "_fireGo", fire);
+            EngineHost.SetSerializedField(fires, "_positionFire", new[] { hearth });
+            controller.SetActive(true);
+            var prefab = Part("FireExtinguisher");
+            EngineHost.SetSerializedField(Scenery.Child(prefab.transform, "Foam").AddComponent<ParticleSystem>(), "_playOnAwake", false);
+            var extinguisher = Scenery.Spawner(prefab).Spawn("FireExtinguisher", new Vector3(-2, 0, 1));
+            GameHost.Run(0.5f);
+
+            // The hint manager lights the fire for its hint.
+            fires.CreateObject(30);
+            var burning = hearth.GetComponentInChildren<Fire>();
+            bool died = false;
+            burning.EventDieFire += () => died = true;
+            var foam = extinguisher.GetComponentInChildren<ParticleSystem>();
+            // The finger takes the extinguisher to the fire and sways it there.
+            Vector2 from = Camera.main.WorldToScreenPoint(extinguisher.transform.position + Vector3.up * 0.15f);
+            Vector2 to = Camera.main.WorldToScreenPoint(hearth.transform.position);
+            EngineHost.TouchDown(0, from);
+            for (int i = 0; i <= 25; i++)
+            {
+                EngineHost.TouchMove(0, i <= 10 ? Vector2.Lerp(from, to, i / 10f) : to + Vector2.right * (i % 2 * 6));
+                EngineHost.Step(GameHost.FrameTime);
+                if (i == 12)
+                {
+                    Assert.True(foam.isPlaying && !died);
+                }
+            }
+            EngineHost.TouchUp(0);
+            GameHost.Run(0.5f);
+            Assert.True(died && !foam.isPlaying);
+            Assert.Equal(new Vector3(-1000, -1000, -1000), burning.transform.position);
+        }
+
+        [Fact]
+        public void ARepairedWreckTakesTheAsteroidOutToSpaceOnLoad()
+        {
+            Scenery.GoToLocation();
+            var spawner = Scenery.Spawner(Part("Wreck"), Part("Asteroid"));
+            var ship = new GameObject("AlienShip");
+            var slots = new[] { "Body", "Crater", "Orbit" }.Select((name, i) => Scenery.Slot<SlotDropDetector>(ship.transform, name, new Vector3(-2 + 2 * i, 0.3f, -1))).ToArray();
+            // As a restored scene has it: the wreck and the asteroid lie in their slots.
+            foreach (var (slot, name) in slots.Zip(new[] { "Wreck", "Asteroid" }))
+            {
+                slot.Accept(spawner.Spawn(name, slot.transform.position), out _, new AcceptInfo { AcceptType = AcceptType.CodeAccept });
+            }
+            var asteroid = slots[1].AttachedMovableObject;
+            var wreck = ship.AddComponent<AleinsShip>();
+            EngineHost.SetSerializedField(wreck, "_slotForWreckBody", slots[0]);
+            EngineHost.SetSerializedField(wreck, "_slotForAsteroid", slots[1]);
+            EngineHost.SetSerializedField(wreck, "_slotCosmoAsteroid", slots[2]);
+            GameHost.Run(0.5f);
+
+            Assert.Null(slots[1].AttachedMovableObject);
+            Assert.Same(asteroid, slots[2].AttachedMovableObject);
+        }
+
+        [Fact]
+        public void TheBlackHoleSendsACharacterBackToThePanelAndSwallowsAnythingElse()
+        {
+            Scenery.GoToLocation();
+            var spawner = Scenery.Spawner(Bear(), Part("Apple"));
+            // The hole hangs in space between the camera and the floor, where a dragged item passes.
+            var hole = new GameObject("BlackHole");
+            var ray = Camera.main.ScreenPointToRay(Camera.main.WorldToScreenPoint(new Vector3(2, 0, -1)));
+            hole.transform.position = ray.GetPoint(6);
+            hole.transform.rotation = Quaternion.LookRotation(ray.direction);
+            var box = hole.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = new Vector3(2, 2, 8);
+            hole.AddComponent<BlackHole>();
+            var bear = spawner.Spawn("CHA_Bear", new Vector3(-2, 0, 0));
+            var apple = spawner.Spawn("Apple", new Vector3(-1, 0, 1.5f));
+            GameHost.Run(0.5f);
+
+            GameHost.Drag(bear.transform.position + Vector3.up, new Vector3(2, 0, -1));
+            Assert.True(bear.WasDroppedToPanel);
+            Assert.False(bear.Graphics.GameObject.activeInHierarchy);
+            GameHost.Drag(apple.transform.position + Vector3.up * 0.15f, new Vector3(2, 0, -1));
+            Assert.True(apple == null);
+        }
+
+        [Fact]
+        public void TheBatteryHintShowsOverTheEmptyAsteroidUntilTheBatteryIsIn()
+        {
+            Scenery.GoToLocation();
+            var battery = Scenery.Spawner(Part("Battery")).Spawn("Battery", new Vector3(-2, 0, 1));
+            var hintPrefab = Scenery.Child(Scenery.Prefabs, "Hint");
+            hintPrefab.layer = 5;
+            hintPrefab.AddComponent<RectTransform>();
+            var hint = hintPrefab.AddComponent<DRARITEC.Hint.Hint>();
+            var icon = Scenery.Child(hint.transform, "Icon");
+            icon.AddComponent<RectTransform>();
+            EngineHost.SetSerializedField(hint, "_icon", icon.AddComponent<UnityEngine.UI.Image>());
+            var rock = new GameObject("Asteroid");
+            rock.SetActive(false);
+            rock.transform.position = new Vector3(1, 0, -1);
+            var slot = Scenery.Slot<BatterySlotDropDetector>(rock.transform, "Battery", new Vector3(0, 0.3f, 0));
+            EngineHost.SetSerializedField(slot, "_forceAcceptList", new List<string> { "Battery" });
+            var staticHint = Scenery.Child(rock.transform, "StaticHint").AddComponent<DRARITEC.Hint.StaticHint>();
+            EngineHost.SetSerializedField(staticHint, "_hintPrefab", hint);
+            EngineHost.SetSerializedField(staticHint, "_targetGO", rock);
+            EngineHost.SetSerializedField(staticHint, "_offsetHintPos", new Vector2(0, 50));
+            EngineHost.SetSerializedField(rock.AddComponent<Asteroids>(), "_staticHint", staticHint);
+            rock.SetActive(true);
+            GameHost.Run(0.5f);
+
+            var shown = Object.FindObjectOfType<DRARITEC.UI.GameplayInterface>().GetComponentInChildren<DRARITEC.Hint.Hint>();
+            Assert.True(shown.IsVisible);
+            Assert.Equal((Vector2)Camera.main.WorldToScreenPoint(rock.transform.position) + new Vector2(0, 50), (Vector2)shown.transform.position);
+            GameHost.Drag(battery.transform.position + Vector3.up * 0.15f, slot.transform.position);
+            Assert.True(shown == null);
+            Assert.Equal(-1, staticHint.State["IndexHint"]);
+        }
+
+        [Fact]
+        public void AnExpiredSpaceObjectIsSwappedAndItsRidersGoBackToThePanel()
+        {
+            Scenery.GoToLocation();
+            var bear = Scenery.Spawner(Bear()).Spawn("CHA_Bear", new Vector3(0, 0, -2));
+            var space = new GameObject("EventSpace");
+            space.SetActive(false);
+            var objects = new[] { "Comet", "Ufo" }.Select(name =>
+            {
+                var spaceObject = Scenery.Child(space.transform, name).AddComponent<EventSpaceObject>();
+                EngineHost.SetSerializedField(spaceObject, "_visiblePos", new Vector3(0, 0, -2));
+                EngineHost.SetSerializedField(spaceObject, "_hidePos", new Vector3(0, -50, 0));
+                return spaceObject;
+            }).ToList();
+            var seat = Scenery.Child(objects[0].transform, "Seat").AddComponent<BoundParentCollider>();
+            EngineHost.SetSerializedField(seat, "_cube", new Cube(new Vector3(2, 4, 2), new Vector3(0, 2, 0)));
+            seat.State = Restored(new DRARITEC.State.ObjectState { { "AttachedMO", JsonConvert.SerializeObject(new[] { bear.UniqueId.Guid }) } });
+            bear.transform.SetParent(seat.transform, true);
+            var eventSpace = space.AddComponent<EventSpace>();
+            EngineHost.SetSerializedField(eventSpace, "_eventSpaceObjects", objects);
+            eventSpace.State = Restored(new DRARITEC.State.ObjectState
+            {
+                { "SpaceObjectName", "Comet" }, { "Position", new DRARITEC.State.SerializedVector3(new Vector3(0, 0, -2)) },
+                { "DieEventSpaceObject", System.DateTime.UtcNow.AddMinutes(-1) }
+            });
+            space.SetActive(true);
+            GameHost.Run(0.5f);
+
+            Assert.Same(objects[1], eventSpace.CurrentSpaceObject);
+            Assert.Equal(new Vector3(0, 0, -2), objects[1].transform.position);
+            Assert.Equal(new Vector3(0, -50, 0), objects[0].transform.position);
+            Assert.True(bear.WasDroppedToPanel);
+        }
+
+        [Fact]
+        public void TheHotDogMachinePlaysAsItMakesAHotDog()
+        {
+            Scenery.GoToLocation();
+            Scenery.Spawner(Part("HotDog"));
+            var machine = new GameObject("HotDogMachine");
+            machine.SetActive(false);
+            var tray = Scenery.Child(machine.transform, "Tray");
+            tray.transform.position = new Vector3(1, 0.5f, -1);
+            var generator = tray.AddComponent<DRARITEC.Manipulation.Generators.ItemsGenerator>();
+            EngineHost.SetSerializedField(generator, "_itemsToGenerate", new List<GameObject> { Scenery.Prefabs.Find("HotDog").gameObject });
+            EngineHost.SetSerializedField(generator, "_delay", 0.5f);
+            tray.AddComponent<MostFreeTrigger>();
+            Scenery.Child(tray.transform, "Spot").AddComponent<SpaceCounter>();
+            var hotDogs = machine.AddComponent<HotDogMachine>();
+            EngineHost.SetSerializedField(hotDogs, "_generator", generator);
+            EngineHost.SetSerializedField(hotDogs, "_animator", Triggered(machine));
+            machine.SetActive(true);
+            GameHost.Run(0.5f);
+
+            hotDogs.GenerateHotDog();
+            GameHost.Run(1);
+            Assert.True(Played(machine.GetComponent<Animator>()));
+            Assert.Equal("HotDog", tray.GetComponentInChildren<MovableObject>().name);
+        }
+
+        [Fact]
+        public void AZoneKeepsTheCharactersDroppedInItAndARestoredZoneOnlyThoseStillInside()
+        {
+            Scenery.GoToLocation();
+            var spawner = Scenery.Spawner(Bear(), Part("Apple"));
+            var zone = Zone(new Vector3(2, 0, 0));
+            new GameObject("StaticReference").AddComponent<StaticObjectReference>();
+            var bear = spawner.Spawn("CHA_Bear", new Vector3(-2, 0, 0));
+            var apple = spawner.Spawn("Apple", new Vector3(-1, 0, 1.5f));
+            GameHost.Run(0.5f);
+
+            GameHost.Drag(apple.transform.position + Vector3.up * 0.15f, zone.transform.position + Vector3.right * 0.5f);
+            GameHost.Drag(bear.transform.position + Vector3.up, zone.transform.position);
+            Assert.Same(zone.transform, bear.transform.parent);
+            Assert.Same(zone.transform, apple.transform.parent);
+            Assert.Equal(new MovableObject[] { bear }, zone.GetAttachedMovableObjects());
+
+            // A load sets the saved ids before Start; a zone that no longer holds the bear lets it go.
+            var saved = Restored(zone.State);
+            var same = Zone(new Vector3(2, 0, 0));
+            same.State = saved;
+            var moved = Zone(new Vector3(-2, 0, -3));
+            moved.State = Restored(saved);
+            GameHost.Run(0.5f);
+            Assert.Equal(new MovableObject[] { bear }, same.GetAttachedMovableObjects());
+            Assert.Empty(moved.GetAttachedMovableObjects());
+
+            GameHost.Drag(bear.transform.position + Vector3.up, new Vector3(-2, 0, 0));
+            Assert.Empty(zone.GetAttachedMovableObjects());
+        }
+
+        private static BoundParentCollider Zone(Vector3 position)
+        {
+            var zone = new GameObject("Zone");
+            zone.SetActive(false);
+            zone.transform.position = position;
+            var bounds = zone.AddComponent<BoundParentCollider>();
+            EngineHost.SetSerializedField(bounds, "_cube", new Cube(new Vector3(2, 4, 2), new Vector3(0, 2, 0)));
+            EngineHost.SetSerializedField(bounds, "_parent", zone.transform);
+            zone.SetActive(true);
+            return bounds;
+        }
+
+        /// <summary>A saved state as a load gives it back: through the save's JSON.</summary>
+        private static DRARITEC.State.ObjectState Restored(DRARITEC.State.ObjectState state)
+        {
+            return JsonConvert.DeserializeObject<DRARITEC.State.ObjectState>(JsonConvert.SerializeObject(state));
+        }
+
+        private static CharacterMovableObject Bear()
+        {
+            var bear = Scenery.Prefab<CharacterMovableObject>("CHA_Bear", new Vector3(1, 2, 1));
+            bear.gameObject.AddComponent<Rigidbody>();
+            Scenery.Slot<MouthSlotDropDetector>(bear.transform, "Mouth", new Vector3(0, 1.5f, 0));
+            return bear;
+        }
+
         private static MovableObject Part(string name)
         {
             var part = Scenery.Prefab<MovableObject>(name, new Vector3(0.3f, 0.3f, 0.3f));
