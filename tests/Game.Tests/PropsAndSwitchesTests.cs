@@ -204,6 +204,144 @@ namespace Game.Tests
             Assert.True(stars.activeSelf);
         }
 
+        [Fact]
+        public void AChestOpensAndClosesOnTapsUnlessItIsStillToBeBought()
+        {
+            Scenery.GoToLocation();
+            var apple = Scenery.Spawner(Part("Apple")).Spawn("Apple", new Vector3(-2, 0, 1));
+            var chest = Chest(new Vector3(1, 0.3f, -1), new List<string>());
+            var locked = Chest(new Vector3(-1.5f, 0.3f, -2), new List<string> { "LOC_Track" });
+            var inside = chest.GetComponentInChildren<SlotDropDetector>();
+            GameHost.Run(0.5f);
+
+            Tap(chest.transform.position);
+            Assert.True(chest.IsOpened && chest.GetComponent<Animator>().GetBool("IsOpened"));
+            GameHost.Drag(apple.transform.position + Vector3.up * 0.15f, inside.transform.position);
+            Assert.Same(apple, inside.AttachedMovableObject);
+            Tap(chest.transform.position);
+            Assert.False(chest.IsOpened || chest.GetComponent<Animator>().GetBool("IsOpened"));
+            Assert.False(apple.GetComponentInChildren<BoxCollider>().enabled);
+            Tap(locked.transform.position);
+            Assert.False(locked.IsOpened || locked.GetComponent<Animator>().GetBool("IsOpened"));
+        }
+
+        private static OpenCloseController Chest(Vector3 position, List<string> toBuy)
+        {
+            var chest = new GameObject("Chest");
+            chest.SetActive(false);
+            chest.transform.position = position;
+            chest.AddComponent<BoxCollider>().size = new Vector3(0.8f, 0.6f, 0.8f);
+            var animator = chest.AddComponent<Animator>();
+            EngineHost.SetSerializedField(AddGameComponent(chest, "DRARITEC.Manipulation.Switch.AnimationOpenCloseSwitch"), "_animator", animator);
+            Scenery.Slot<SlotDropDetector>(chest.transform, "Inside", new Vector3(1, 0, 0));
+            var controller = chest.AddComponent<OpenCloseController>();
+            EngineHost.SetSerializedField(controller, "_objectsBuy", toBuy);
+            chest.SetActive(true);
+            animator.runtimeAnimatorController = Controller(@"{ ""parameters"": [ { ""name"": ""IsOpened"", ""type"": ""Bool"" } ], ""layers"": [ { ""states"": [ { ""name"": ""Closed"" }, { ""name"": ""Opened"" } ] } ] }");
+            return controller;
+        }
+
+        [Fact]
+        public void TheSmokeMachineSmokesWhenSwitchedOnAndIsStillOnNextTime()
+        {
+            Scenery.GoToLocation();
+            var machine = SmokeMachine();
+            var smoke = machine.GetComponentInChildren<ParticleSystem>();
+            GameHost.Run(0.5f);
+            Assert.False(smoke.isPlaying);
+
+            Tap(machine.transform.position);
+            Assert.True(smoke.isPlaying);
+            Assert.Equal(1, PlayerPrefs.GetInt("SmokeMachine"));
+            Object.Destroy(machine);
+            var next = SmokeMachine();
+            GameHost.Run(0.5f);
+            Assert.True(next.GetComponentInChildren<ParticleSystem>().isPlaying);
+        }
+
+        /// <summary>A smoke machine switched by taps, as the scene has it.</summary>
+        private static GameObject SmokeMachine()
+        {
+            var machine = new GameObject("SmokeMachine");
+            machine.SetActive(false);
+            machine.transform.position = new Vector3(1, 0.5f, -1);
+            machine.AddComponent<BoxCollider>();
+            var smoke = Scenery.Child(machine.transform, "Smoke").AddComponent<ParticleSystem>();
+            EngineHost.SetSerializedField(smoke, "_playOnAwake", false);
+            EngineHost.SetSerializedField(AddGameComponent(machine, "DRARITEC.Manipulation.Switch.SmokeMachine"), "_particles", new[] { smoke });
+            EngineHost.SetSerializedField(machine.AddComponent<TapActivating>(), "_activatable", machine);
+            machine.SetActive(true);
+            return machine;
+        }
+
+        [Fact]
+        public void TheFittingEffectPlaysOncePerSwitchOneAfterAnother()
+        {
+            Scenery.GoToLocation();
+            var machine = new GameObject("Mirror");
+            machine.SetActive(false);
+            var animator = machine.AddComponent<Animator>();
+            animator.runtimeAnimatorController = Controller(@"{ ""parameters"": [ { ""name"": ""ShowEffect"", ""type"": ""Trigger"" } ], ""layers"": [ { ""states"": [
+                { ""name"": ""Idle"", ""transitions"": [ { ""to"": ""Effect"", ""conditions"": [ { ""parameter"": ""ShowEffect"", ""mode"": ""If"" } ] } ] },
+                { ""name"": ""Effect"", ""length"": 0.2, ""transitions"": [ { ""to"": ""Idle"", ""hasExitTime"": true } ] } ] } ] }");
+            var sparkles = Scenery.Child(machine.transform, "Sparkles").AddComponent<ParticleSystem>();
+            sparkles.gameObject.SetActive(false);
+            var chime = machine.AddComponent<AudioSource>();
+            chime.clip = Resources.Load<AudioClip>("Audio/Sounds/tv_switch_01");
+            var effect = AddGameComponent(machine, "DRARITEC.Manipulation.Switch.AnimationEffectMachine");
+            EngineHost.SetSerializedField(effect, "_animator", animator);
+            EngineHost.SetSerializedField(effect, "_particleSystems", new[] { sparkles });
+            EngineHost.SetSerializedField(effect, "_firstAudioEffects", new[] { chime });
+            machine.SetActive(true);
+            GameHost.Run(0.5f);
+
+            // Two fittings in a row; the clip's events come as the engine sends them, by name.
+            machine.SendMessage("Switch");
+            machine.SendMessage("Switch");
+            GameHost.Run(0.1f);
+            Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("Effect"));
+            machine.SendMessage("OnAnimationEvent");
+            GameHost.Run(0.6f);
+            Assert.True(sparkles.gameObject.activeSelf && sparkles.isPlaying && chime.isPlaying);
+            Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("Idle"));
+            machine.SendMessage("OnAnimationEnd");
+            GameHost.Run(0.1f);
+            Assert.False(sparkles.gameObject.activeSelf);
+            Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("Effect"));
+        }
+
+        [Fact]
+        public void ATapPlaysTheAnimationWithItsSparksButNotAgainWhilePlaying()
+        {
+            Scenery.GoToLocation();
+            var sparks = Scenery.Child(Scenery.Prefabs, "Sparks");
+            sparks.AddComponent<ParticleSystem>();
+            var drum = new GameObject("Drum");
+            drum.SetActive(false);
+            drum.transform.position = new Vector3(1, 0.5f, -1);
+            drum.AddComponent<BoxCollider>();
+            var animator = drum.AddComponent<Animator>();
+            animator.runtimeAnimatorController = Controller(@"{ ""layers"": [ { ""states"": [ { ""name"": ""Idle"" },
+                { ""name"": ""Play"", ""length"": 1, ""transitions"": [ { ""to"": ""Idle"", ""hasExitTime"": true } ] } ] } ] }");
+            var tap = AddGameComponent(drum, "DRARITEC.Manipulation.Tap.PlayAnimationTapDetector");
+            EngineHost.SetSerializedField(tap, "_animator", animator);
+            EngineHost.SetSerializedField(tap, "_particlesPrefab", sparks);
+            EngineHost.SetSerializedField(tap, "_particlesPivot", Scenery.Child(drum.transform, "Top").transform);
+            EngineHost.SetSerializedField(tap, "_sound", Sound.tv_switch_01);
+            drum.SetActive(true);
+            GameHost.Run(0.5f);
+
+            Tap(drum.transform.position);
+            Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("Play") && Sound.tv_switch_01.IsPlaying());
+            Tap(drum.transform.position);
+            var played = Object.FindObjectsOfType<ParticleSystem>();
+            Assert.Single(played);
+            Assert.Equal(drum.transform.position, played[0].transform.position);
+            GameHost.Run(1);
+            Tap(drum.transform.position);
+            Assert.Equal(2, Object.FindObjectsOfType<ParticleSystem>().Length);
+        }
+
         private static MovableObject Part(string name)
         {
             var part = Scenery.Prefab<MovableObject>(name, new Vector3(0.3f, 0.3f, 0.3f));
@@ -221,6 +359,20 @@ namespace Game.Tests
                 { ""name"": ""Down"", ""transitions"": [ { ""to"": ""Up"", ""conditions"": [ { ""parameter"": ""Flip"", ""mode"": ""If"" } ] } ] } ] } ] }", controller);
             animator.runtimeAnimatorController = controller;
             return animator;
+        }
+
+        private static RuntimeAnimatorController Controller(string json)
+        {
+            var controller = new RuntimeAnimatorController();
+            JsonConvert.PopulateObject(json, controller);
+            return controller;
+        }
+
+        /// <summary>Adds a component of a game type the tests can't name (an internal class), as a scene file does.</summary>
+        private static Component AddGameComponent(GameObject gameObject, string typeName)
+        {
+            var type = typeof(MovableObject).Assembly.GetType(typeName);
+            return (Component)typeof(GameObject).GetMethod("AddComponent", System.Type.EmptyTypes).MakeGenericMethod(type).Invoke(gameObject, null);
         }
 
         private static void Tap(Vector3 at)
