@@ -342,6 +342,72 @@ namespace Game.Tests
             Assert.Equal(2, Object.FindObjectsOfType<ParticleSystem>().Length);
         }
 
+        [Fact]
+        public void ATapOnADressStillToBeMadeShowsWhatItIsMadeOfUntilTheTrayHides()
+        {
+            Scenery.GoToLocation();
+            var icon = LockedDressIcon(out var fabric, out var panel);
+            var hint = panel.GetComponent<CraftPanelHint>();
+
+            // What the event system calls on a tap (the tray's layout gives its icons no place on screen).
+            icon.OnPointerUp(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
+            Assert.True(hint.CraftHolder.activeSelf);
+            Assert.Same(fabric, hint.CraftIcon.sprite);
+            Assert.Equal(icon.transform.position.x, hint.CraftHolder.transform.position.x);
+            Object.FindObjectOfType<DRARITEC.UI.GameplayInterface>().GetComponentInChildren<DRARITEC.UI.Panels>(true).ChangeVisible();
+            Assert.False(hint.CraftHolder.activeSelf);
+        }
+
+        [Fact]
+        public void ACharacterScannedInItsDressUnlocksTheDressOnceTheScanEnds()
+        {
+            Scenery.GoToLocation();
+            var icon = LockedDressIcon(out _, out _);
+            var bearPrefab = Scenery.Prefab<CharacterMovableObject>("CHA_Bear", new Vector3(1, 2, 1));
+            Scenery.Slot<MouthSlotDropDetector>(bearPrefab.transform, "Mouth", new Vector3(0, 1.5f, 0));
+            var body = Scenery.Slot<ClothDropDetector>(bearPrefab.transform, "Body", new Vector3(0, 1, 0));
+            EngineHost.SetSerializedField(body, "_baseCloth", Scenery.Prefabs.Find("Dress").GetComponent<ClothMovableObject>());
+            EngineHost.SetSerializedField(body, "_body", bearPrefab.transform.Find("Graphics").gameObject.AddComponent<SkinnedMeshRenderer>());
+            var bear = Scenery.Spawner(bearPrefab, (MovableObject)icon.MovableObject).Spawn("CHA_Bear", new Vector3(-2, 0, 0));
+            var scanner = new GameObject("Scanner");
+            scanner.SetActive(false);
+            var slot = Scenery.Slot<CharacterSlotDropDetector>(scanner.transform, "Pad", new Vector3(2, 0.5f, 0));
+            slot.AcceptedFlags = DRARITEC.Config.ItemType.Character;
+            var processor = slot.gameObject.AddComponent<CharacterItemProcessor>();
+            processor.Animator = slot.gameObject.AddComponent<Animator>();
+            processor.Animator.runtimeAnimatorController = Controller(@"{ ""parameters"": [ { ""name"": ""paused"", ""type"": ""Bool"", ""defaultBool"": true } ], ""layers"": [ { ""states"": [ { ""name"": ""Idle"" } ] } ] }");
+            scanner.SetActive(true);
+            GameHost.Run(0.5f);
+
+            GameHost.Drag(bear.transform.position + Vector3.up, slot.transform.position);
+            Assert.Same(bear, slot.AttachedMovableObject);
+            Assert.False(processor.Animator.GetBool("paused"));
+            GameHost.Run(1);
+            Assert.True(icon.MovableObject.IsDisable);
+            // The scan animation sets "paused" again as it ends.
+            processor.Animator.SetBool("paused", true);
+            GameHost.Run(0.5f);
+            Assert.False(icon.MovableObject.IsDisable);
+        }
+
+        /// <summary>A dress made from fabric, not yet made, whose locked icon is in the location's cloth tray.</summary>
+        private static DRARITEC.UI.PanelIcon LockedDressIcon(out Sprite fabricIcon, out DRARITEC.UI.ClothPanel panel)
+        {
+            var dressPrefab = Scenery.Prefab<ClothMovableObject>("Dress", new Vector3(0.5f, 0.8f, 0.2f));
+            EngineHost.SetSerializedField(dressPrefab, "_isNeedCraft", true);
+            dressPrefab.Body = Scenery.Child(dressPrefab.transform, "Body");
+            dressPrefab.SpriteForPanel = dressPrefab.LockedSpriteForPanel = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
+            var fabric = Part("Fabric");
+            fabricIcon = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
+            EngineHost.SetSerializedField(fabric.gameObject.AddComponent<DRARITEC.UI.CraftComponent>(), "_craftHintIcon", fabricIcon);
+            var dress = Scenery.Spawner(dressPrefab, fabric).Spawn("Dress", new Vector3(-2, 0, 1));
+            dress.IsDisable = true;
+            panel = Object.FindObjectOfType<DRARITEC.UI.GameplayInterface>().GetPanel<DRARITEC.UI.ClothPanel>();
+            panel.TryToTransmitMovableObjectFromGame(dress, false);
+            GameHost.Run(0.5f);
+            return panel.Icons.Single();
+        }
+
         private static MovableObject Part(string name)
         {
             var part = Scenery.Prefab<MovableObject>(name, new Vector3(0.3f, 0.3f, 0.3f));
