@@ -27,14 +27,13 @@ namespace Game.Tests
         public void AnEnteredStatePlaysItsSoundAndItsPooledEffectUntilItIsLeft()
         {
             Scenery.GoToLocation();
-            var machine = new GameObject("Machine");
-            machine.SetActive(false);
+            var machine = Inactive("Machine");
             machine.AddComponent<Animator>().runtimeAnimatorController = Controller(OpenClose);
             var nozzle = Scenery.Child(machine.transform, "Nozzle");
             var sparks = Scenery.Child(Scenery.Prefabs, "Sparks");
-            EngineHost.SetSerializedField(sparks.AddComponent<ParticleSystem>(), "_playOnAwake", false);
+            Set(sparks.AddComponent<ParticleSystem>(), "_playOnAwake", false);
             var container = machine.AddComponent<FXContainer>();
-            EngineHost.SetSerializedField(container, "_containerEntries", new List<FXContainerEntry>
+            Set(container, "_containerEntries", new List<FXContainerEntry>
             {
                 new FXContainerEntry { EntryName = "Sparks", PrefabFX = sparks.AddComponent<PrefabFX>() }
             });
@@ -75,11 +74,11 @@ namespace Game.Tests
             GameHost.Run(0.5f);
             var hands = bear.GetComponent<CharacterAnimationController>();
 
-            GameHost.Drag(apple.transform.position + Vector3.up * 0.15f, hands.LeftHand.transform.position);
+            DragItem(apple, hands.LeftHand.transform.position);
             Assert.Same(apple, hands.LeftHand.AttachedMovableObject);
             Assert.True(bear.Animator.GetBool("LeftHandUp") && bear.Animator.GetBool("ItemInLeftHand"));
             var saved = new ObjectState { { "ItemInLeftHand", hands.State["ItemInLeftHand"] } };
-            GameHost.Drag(apple.transform.position + Vector3.up * 0.15f, new Vector3(2, 0, 1));
+            DragItem(apple, new Vector3(2, 0, 1));
             Assert.False(bear.Animator.GetBool("LeftHandUp") || bear.Animator.GetBool("ItemInLeftHand"));
 
             // As a load has it: the apple lies under the hand of the restored bear, whose state is
@@ -101,24 +100,23 @@ namespace Game.Tests
         {
             Scenery.GoToLocation();
             var spawner = Scenery.Spawner(Item("Apple"), Item("Saucepan"), Item("Key"));
-            var dino = new GameObject("Dino");
-            dino.SetActive(false);
+            var dino = Inactive("Dino");
             var animator = dino.AddComponent<Animator>();
             animator.runtimeAnimatorController = Controller(Flags("Eat", "GoodEat", "BadEat", "Refuse"));
             var mouth = Scenery.Slot<MouthSlotDropDetector>(dino.transform, "Mouth", new Vector3(0, 1, 0));
             mouth.AcceptedFlags = ItemType.Food | ItemType.Tableware;
             var creature = dino.AddComponent<Dino>();
-            EngineHost.SetSerializedField(creature, "_mouth", mouth);
-            EngineHost.SetSerializedField(creature, "_eggAnimator", Scenery.Child(dino.transform, "Egg").AddComponent<Animator>());
+            Set(creature, "_mouth", mouth);
+            Set(creature, "_eggAnimator", Scenery.Child(dino.transform, "Egg").AddComponent<Animator>());
             dino.SetActive(true);
             var food = new[] { "Apple", "Saucepan", "Key" }.Select((name, i) => spawner.Spawn(name, new Vector3(-3 + 1.5f * i, 0, 1))).ToArray();
             GameHost.Run(0.5f);
 
-            GameHost.Drag(food[0].transform.position + Vector3.up * 0.15f, mouth.transform.position);
+            DragItem(food[0], mouth.transform.position);
             Assert.True(animator.GetBool("Eat") && animator.GetBool("GoodEat"));
-            GameHost.Drag(food[1].transform.position + Vector3.up * 0.15f, mouth.transform.position);
+            DragItem(food[1], mouth.transform.position);
             Assert.True(animator.GetBool("BadEat") && !animator.GetBool("GoodEat"));
-            GameHost.Drag(food[2].transform.position + Vector3.up * 0.15f, mouth.transform.position);
+            DragItem(food[2], mouth.transform.position);
             Assert.True(animator.GetBool("Refuse"));
         }
 
@@ -128,14 +126,14 @@ namespace Game.Tests
             Scenery.GoToLocation();
             var candy = Item("Apple");
             var effect = candy.gameObject.AddComponent<DRARITEC.ChangeCharacterColorSpecialEffect>();
-            EngineHost.SetSerializedField(effect, "_color", Color.red);
-            EngineHost.SetSerializedField(effect, "_cooldown", 2f);
+            Set(effect, "_color", Color.red);
+            Set(effect, "_cooldown", 2f);
             var bear = Character(Vector3.zero);
             var head = bear.Head.material;
             var apple = Scenery.Spawner(candy).Spawn("Apple", new Vector3(-2, 0, 1));
             GameHost.Run(0.5f);
 
-            GameHost.Drag(apple.transform.position + Vector3.up * 0.15f, bear.transform.Find("Mouth").position);
+            DragItem(apple, bear.transform.Find("Mouth").position);
             GameHost.Run(0.5f);
             Assert.Equal(Color.red, head.GetColor("_TintColor"));
             GameHost.Run(2);
@@ -146,9 +144,8 @@ namespace Game.Tests
         public void TiltingTheDeviceTurnsTheParallaxLayerAndBack()
         {
             Scenery.GoToLocation();
-            var layer = new GameObject("Mountains");
-            layer.SetActive(false);
-            EngineHost.SetSerializedField(layer.AddComponent<DRARITEC.Paralax.ParalaxController>(), "_deltaValue", 10f);
+            var layer = Inactive("Mountains");
+            Set(layer.AddComponent<DRARITEC.Paralax.ParalaxController>(), "_deltaValue", 10f);
             layer.SetActive(true);
 
             EngineHost.SetAcceleration(new Vector3(0.25f, 0, 0));
@@ -163,10 +160,9 @@ namespace Game.Tests
         public void TheInterfaceKeepsToTheSafeAreaAsItChanges()
         {
             Scenery.GoToLocation();
-            var root = new GameObject("SafeRoot");
-            root.SetActive(false);
+            var root = Inactive("SafeRoot");
             var rect = root.AddComponent<RectTransform>();
-            EngineHost.SetSerializedField(root.AddComponent<DRARITEC.SafeArea.SafeArea>(), "_uiRoot", rect);
+            Set(root.AddComponent<DRARITEC.SafeArea.SafeArea>(), "_uiRoot", rect);
             float w = Screen.width, h = Screen.height;
             EngineHost.SetSafeArea(new Rect(0, 100, w, h - 200));
             root.SetActive(true);
@@ -183,30 +179,26 @@ namespace Game.Tests
         public void EffectsAndTimedObjectsEndOrAppearOnTheirOwn()
         {
             Scenery.GoToLocation();
-            var burst = new GameObject("Burst");
-            burst.SetActive(false);
-            EngineHost.SetSerializedField(burst.AddComponent<ParticleSystem>(), "_duration", 1f);
-            EngineHost.SetSerializedField(burst.AddComponent<DRARITEC.Crafties.AutoDestroyParticles>(), "_additionalDelay", 0.5f);
+            var burst = Inactive("Burst");
+            Set(burst.AddComponent<ParticleSystem>(), "_duration", 1f);
+            Set(burst.AddComponent<DRARITEC.Crafties.AutoDestroyParticles>(), "_additionalDelay", 0.5f);
             burst.SetActive(true);
             var smoke = new GameObject("Smoke");
             var puff = Scenery.Child(smoke.transform, "Puff").AddComponent<ParticleSystem>();
             var delay = smoke.AddComponent<DRARITEC.Crafties.DelayDisableParticles>();
-            EngineHost.SetSerializedField(delay, "_delay", 1f);
+            Set(delay, "_delay", 1f);
             bool called = false;
             delay.Callback = () => called = true;
-            var flash = new GameObject("Flash");
-            flash.SetActive(false);
+            var flash = Inactive("Flash");
             flash.AddComponent<Animator>().runtimeAnimatorController = Controller(PlayOnce);
             flash.AddComponent<DRARITEC.Crafties.AutoDestroyAnimator>();
             flash.SetActive(true);
-            var sign = new GameObject("Sign");
-            sign.SetActive(false);
-            var timer = new GameObject("Timer");
-            timer.SetActive(false);
+            var sign = Inactive("Sign");
+            var timer = Inactive("Timer");
             var setActive = timer.AddComponent<DRARITEC.Helpers.SetActiveDelay>();
-            EngineHost.SetSerializedField(setActive, "_go", sign);
-            EngineHost.SetSerializedField(setActive, "_active", true);
-            EngineHost.SetSerializedField(setActive, "_interval", 1);
+            Set(setActive, "_go", sign);
+            Set(setActive, "_active", true);
+            Set(setActive, "_interval", 1);
             timer.SetActive(true);
             // A dragged lid whose animator enters a state goes back to its hinge.
             var lid = Scenery.Child(smoke.transform, "Lid");
@@ -228,12 +220,11 @@ namespace Game.Tests
         public void ACharacterOnTheARPlaneChangesPoseUntilTakenOff()
         {
             Scenery.GoToLocation();
-            var plane = new GameObject("ARPlane");
-            plane.SetActive(false);
+            var plane = Inactive("ARPlane");
             plane.transform.position = new Vector3(2, 0, 0);
             var bounds = plane.AddComponent<DRARITEC.Manipulation.Surface.ARPlane>();
-            EngineHost.SetSerializedField(bounds, "_cube", new DRARITEC.Bears3.Location.Cube(new Vector3(2, 4, 2), new Vector3(0, 2, 0)));
-            EngineHost.SetSerializedField(bounds, "_parent", plane.transform);
+            Set(bounds, "_cube", new DRARITEC.Bears3.Location.Cube(new Vector3(2, 4, 2), new Vector3(0, 2, 0)));
+            Set(bounds, "_parent", plane.transform);
             plane.AddComponent<DRARITEC.Manipulation.Surface.SurfaceAnimationController>().states = new[] { CharacterBodyState.Sit, CharacterBodyState.LieOnBack };
             plane.SetActive(true);
             GameObject.Find("STATIC").AddComponent<DRARITEC.Bears3.Location.StaticObjectReference>();
@@ -254,21 +245,20 @@ namespace Game.Tests
             Scenery.GoToLocation();
             var boxPrefab = Item("GiftBox");
             var present = boxPrefab.gameObject.AddComponent<PresentBox>();
-            EngineHost.SetSerializedField(present, "_slot", Scenery.Slot<SlotDropDetector>(boxPrefab.transform, "Inside", new Vector3(0, 0.2f, 0)));
-            EngineHost.SetSerializedField(present, "_unpackingFX", Scenery.Child(Scenery.Prefabs, "Confetti"));
+            Set(present, "_slot", Scenery.Slot<SlotDropDetector>(boxPrefab.transform, "Inside", new Vector3(0, 0.2f, 0)));
+            Set(present, "_unpackingFX", Scenery.Child(Scenery.Prefabs, "Confetti"));
             var spawner = Scenery.Spawner(Item("Apple"), boxPrefab);
-            var packer = new GameObject("Packer");
-            packer.SetActive(false);
+            var packer = Inactive("Packer");
             var slot = Scenery.Slot<PresentPackerSlot>(packer.transform, "Wrapper", new Vector3(-1, 0.2f, 0));
-            EngineHost.SetSerializedField(slot, "_boxPrefabs", new[] { boxPrefab.gameObject });
-            EngineHost.SetSerializedField(slot, "_presentPosition", Scenery.Child(packer.transform, "Spot").transform);
-            EngineHost.SetSerializedField(slot, "_presentMovingSlot", Scenery.Child(packer.transform, "Belt"));
+            Set(slot, "_boxPrefabs", new[] { boxPrefab.gameObject });
+            Set(slot, "_presentPosition", Scenery.Child(packer.transform, "Spot").transform);
+            Set(slot, "_presentMovingSlot", Scenery.Child(packer.transform, "Belt"));
             packer.SetActive(true);
             packer.transform.Find("Spot").localPosition = new Vector3(1, 0, 0);
             var apple = spawner.Spawn("Apple", new Vector3(-2, 0, 1));
             GameHost.Run(0.5f);
 
-            GameHost.Drag(apple.transform.position + Vector3.up * 0.15f, slot.transform.position);
+            DragItem(apple, slot.transform.position);
             GameHost.Run(2);
             var box = Object.FindObjectOfType<PresentBox>();
             Assert.True(apple.IsPacked && !apple.Graphics.GameObject.activeSelf);
@@ -291,9 +281,9 @@ namespace Game.Tests
             var blade = prefab.gameObject.AddComponent<MeshRenderer>();
             blade.sharedMaterial = new Material((Shader)null) { name = "BladeBlue" };
             var beam = prefab.gameObject.AddComponent<LineRenderer>();
-            EngineHost.SetSerializedField(prefab, "_meshRenderer", blade);
-            EngineHost.SetSerializedField(prefab, "_lineRenderer", beam);
-            EngineHost.SetSerializedField(prefab, "_colorBlade", new List<ColorBlade> { new ColorBlade { material = red, color = Color.red } });
+            Set(prefab, "_meshRenderer", blade);
+            Set(prefab, "_lineRenderer", beam);
+            Set(prefab, "_colorBlade", new List<ColorBlade> { new ColorBlade { material = red, color = Color.red } });
             var spawner = Scenery.Spawner(prefab, Item("Crystal"));
             var sword = (LaserSword)spawner.Spawn("LaserSword", new Vector3(-2, 0, 1));
             var crystal = spawner.Spawn("Crystal", new Vector3(1, 0, 0));
@@ -308,8 +298,7 @@ namespace Game.Tests
 
         private static CharacterMovableObject Character(Vector3 position)
         {
-            var bear = new GameObject("CHA_Bear");
-            bear.SetActive(false);
+            var bear = Inactive("CHA_Bear");
             bear.transform.position = position;
             var box = Scenery.Child(bear.transform, "Collision").AddComponent<BoxCollider>();
             box.size = new Vector3(0.8f, 1.6f, 0.6f);
@@ -319,10 +308,10 @@ namespace Game.Tests
             Scenery.Slot<MouthSlotDropDetector>(bear.transform, "Mouth", new Vector3(0, 1.4f, 0.3f));
             var left = Scenery.Slot<HandSlotDropDetector>(bear.transform, "LeftHand", new Vector3(-0.7f, 1, 0.3f));
             var right = Scenery.Slot<HandSlotDropDetector>(bear.transform, "RightHand", new Vector3(0.7f, 1, 0.3f));
-            EngineHost.SetSerializedField(left, "_otherHand", right);
-            EngineHost.SetSerializedField(left, "_hand", HandState.LeftHand);
-            EngineHost.SetSerializedField(right, "_otherHand", left);
-            EngineHost.SetSerializedField(right, "_hand", HandState.RightHand);
+            Set(left, "_otherHand", right);
+            Set(left, "_hand", HandState.LeftHand);
+            Set(right, "_otherHand", left);
+            Set(right, "_hand", HandState.RightHand);
             bear.AddComponent<Animator>().runtimeAnimatorController = Controller(Hands);
             bear.AddComponent<Rigidbody>();
             bear.AddComponent<HandleProvider>();
@@ -330,10 +319,8 @@ namespace Game.Tests
             character.Head = skin;
             character.Ears = new[] { skin };
             var controller = bear.AddComponent<CharacterAnimationController>();
-            EngineHost.SetSerializedField(controller, "_leftHand", left);
-            EngineHost.SetSerializedField(controller, "_rightHand", right);
-            var detector = AddGameComponent(left.gameObject, "DRARITEC.Manipulation.Drag.DragDetector");
-            EngineHost.SetSerializedField(controller, "_leftHandDragDetector", detector);
+            Set(controller, "_leftHand", left);
+            Set(controller, "_rightHand", right);
             bear.SetActive(true);
             return character;
         }
@@ -363,18 +350,30 @@ namespace Game.Tests
             { ""name"": ""Play"", ""transitions"": [ { ""to"": ""Done"", ""hasExitTime"": true, ""exitTime"": 1 } ] },
             { ""name"": ""Done"", ""behaviours"": [] } ] } ] }";
 
-        /// <summary>Adds a component of a game type the tests can't name (an internal class), as a scene file does.</summary>
-        private static Component AddGameComponent(GameObject gameObject, string typeName)
-        {
-            var type = typeof(MovableObject).Assembly.GetType(typeName);
-            return (Component)typeof(GameObject).GetMethod("AddComponent", System.Type.EmptyTypes).MakeGenericMethod(type).Invoke(gameObject, null);
-        }
-
         private static RuntimeAnimatorController Controller(string json)
         {
             var controller = new RuntimeAnimatorController();
             JsonConvert.PopulateObject(json, controller);
             return controller;
+        }
+
+        /// <summary>A finger takes the small item by its middle to a point.</summary>
+        private static void DragItem(MovableObject item, Vector3 to)
+        {
+            GameHost.Drag(item.transform.position + Vector3.up * 0.15f, to);
+        }
+
+        private static void Set(Component component, string field, object value)
+        {
+            EngineHost.SetSerializedField(component, field, value);
+        }
+
+        /// <summary>An object built inactive, to be filled before it wakes up, as a scene loads it.</summary>
+        private static GameObject Inactive(string name)
+        {
+            var gameObject = new GameObject(name);
+            gameObject.SetActive(false);
+            return gameObject;
         }
     }
 }

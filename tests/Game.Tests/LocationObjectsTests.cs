@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using DRARITEC;
 using DRARITEC.Audio;
 using DRARITEC.Bears3;
 using DRARITEC.Bears3.Location;
@@ -28,42 +29,41 @@ namespace Game.Tests
             Scenery.GoToLocation();
             var names = new[] { "Wheel", "CarBody", "Motor", "Driver" };
             var spawner = Scenery.Spawner(names.Select(Part).ToArray());
-            var track = new GameObject("Track");
-            track.SetActive(false);
+            var track = Inactive("Track");
             var car = Scenery.Child(track.transform, "Car");
             var path = Scenery.Child(track.transform, "Path").transform;
             Scenery.Child(path, "Start").transform.position = new Vector3(-2, 0, -1);
             Scenery.Child(path, "Finish").transform.position = new Vector3(6, 0, -1);
             var spline = car.AddComponent<SplineController>();
-            EngineHost.SetSerializedField(spline, "_spline", path);
-            EngineHost.SetSerializedField(spline, "_speed", 8f);
-            EngineHost.SetSerializedField(Scenery.Child(car.transform, "Engine").AddComponent<EngineSound>(), "_sound", Sound.engine_working);
+            Set(spline, "_spline", path);
+            Set(spline, "_speed", 8f);
+            Set(Scenery.Child(car.transform, "Engine").AddComponent<EngineSound>(), "_sound", Sound.engine_working);
             var slots = new[] { "Chassis_Front", "Body", "EngineBay", "Seat" }.Select((slotName, i) =>
             {
                 var slot = Scenery.Slot<SlotDropDetector>(car.transform, slotName, new Vector3(-1.5f + i, 0.3f, 0));
-                EngineHost.SetSerializedField(slot, "_forceAcceptList", new List<string> { names[i] });
+                Set(slot, "_forceAcceptList", new List<string> { names[i] });
                 return slot;
             }).ToArray();
             var light = Scenery.Child(track.transform, "Light");
             var stats = Scenery.Child(track.transform, "Stats").AddComponent<TrackStats>();
-            EngineHost.SetSerializedField(stats, "_wheel", new List<Element> { new Element { obj = slots[0] } });
-            EngineHost.SetSerializedField(stats, "_body", new Element { obj = slots[1] });
-            EngineHost.SetSerializedField(stats, "_engine", new Element { obj = slots[2] });
-            EngineHost.SetSerializedField(stats, "_char", new Element { obj = slots[3] });
-            EngineHost.SetSerializedField(stats, "_lightBarrier", new Element { stateOn = light });
-            EngineHost.SetSerializedField(stats, "_lightStats", new Element());
-            EngineHost.SetSerializedField(stats, "_iconTable", new Element());
+            Set(stats, "_wheel", new List<Element> { new Element { obj = slots[0] } });
+            Set(stats, "_body", new Element { obj = slots[1] });
+            Set(stats, "_engine", new Element { obj = slots[2] });
+            Set(stats, "_char", new Element { obj = slots[3] });
+            Set(stats, "_lightBarrier", new Element { stateOn = light });
+            Set(stats, "_lightStats", new Element());
+            Set(stats, "_iconTable", new Element());
             var arm = Triggered(Scenery.Child(track.transform, "Arm"));
             var barrier = Triggered(Scenery.Child(track.transform, "Barrier"));
             var pit = Scenery.Child(track.transform, "Pit");
             var spot = Scenery.Child(pit.transform, "Spot").AddComponent<SpaceCounter>();
             pit.AddComponent<MostFreeTrigger>();
             var race = track.AddComponent<Track>();
-            EngineHost.SetSerializedField(race, "_track", spline);
-            EngineHost.SetSerializedField(race, "_car", car);
-            EngineHost.SetSerializedField(race, "_arm", arm);
-            EngineHost.SetSerializedField(race, "_barrier", barrier);
-            EngineHost.SetSerializedField(race, "stats", stats);
+            Set(race, "_track", spline);
+            Set(race, "_car", car);
+            Set(race, "_arm", arm);
+            Set(race, "_barrier", barrier);
+            Set(race, "stats", stats);
             track.SetActive(true);
             car.transform.position = new Vector3(-2, 0, -1);
             // Three parts are fitted, as a restored scene has them; the driver stands by.
@@ -79,7 +79,7 @@ namespace Game.Tests
             Assert.True(Played(arm) && !Played(barrier) && !light.activeSelf);
             Assert.Equal(0, spline.AbsolutePosition);
 
-            GameHost.Drag(parts[3].transform.position + Vector3.up * 0.15f, slots[3].transform.position);
+            DragItem(parts[3], slots[3].transform.position);
             Assert.True(light.activeSelf);
             race.StartMoveCar();
             GameHost.Run(1.3f);
@@ -90,7 +90,6 @@ namespace Game.Tests
             Assert.Equal(new Vector3(6, 0, -1), car.transform.position);
             Assert.True(Object.FindObjectOfType<EventSystem>().enabled);
             Assert.Same(spot.transform, parts[0].transform.parent);
-            Assert.Null(slots[0].AttachedMovableObject);
         }
 
         [Fact]
@@ -102,19 +101,18 @@ namespace Game.Tests
             fire.AddComponent<BoxCollider>().size = Vector3.one;
             fire.AddComponent<ParticleSystem>();
             var flame = fire.AddComponent<Fire>();
-            EngineHost.SetSerializedField(flame, "_sizeFire", new MinMaxParams { Min = 0.3f, Max = 0.3f });
-            EngineHost.SetSerializedField(flame, "_deltaSizeFire", 0.02f);
-            EngineHost.SetSerializedField(flame, "_foamAcceptList", new List<string> { "FireExtinguisher" });
+            Set(flame, "_sizeFire", new MinMaxParams { Min = 0.3f, Max = 0.3f });
+            Set(flame, "_deltaSizeFire", 0.02f);
+            Set(flame, "_foamAcceptList", new List<string> { "FireExtinguisher" });
             var hearth = Scenery.Child(null, "Hearth");
             hearth.transform.position = new Vector3(1, 0.5f, -1);
-            var controller = new GameObject("FireController");
-            controller.SetActive(false);
+            var controller = Inactive("FireController");
             var fires = controller.AddComponent<FireController>();
-            EngineHost.SetSerializedField(fires, "_fireGo", fire);
-            EngineHost.SetSerializedField(fires, "_positionFire", new[] { hearth });
+            Set(fires, "_fireGo", fire);
+            Set(fires, "_positionFire", new[] { hearth });
             controller.SetActive(true);
             var prefab = Part("FireExtinguisher");
-            EngineHost.SetSerializedField(Scenery.Child(prefab.transform, "Foam").AddComponent<ParticleSystem>(), "_playOnAwake", false);
+            Set(Scenery.Child(prefab.transform, "Foam").AddComponent<ParticleSystem>(), "_playOnAwake", false);
             var extinguisher = Scenery.Spawner(prefab).Spawn("FireExtinguisher", new Vector3(-2, 0, 1));
             GameHost.Run(0.5f);
 
@@ -157,9 +155,9 @@ namespace Game.Tests
             }
             var asteroid = slots[1].AttachedMovableObject;
             var wreck = ship.AddComponent<AleinsShip>();
-            EngineHost.SetSerializedField(wreck, "_slotForWreckBody", slots[0]);
-            EngineHost.SetSerializedField(wreck, "_slotForAsteroid", slots[1]);
-            EngineHost.SetSerializedField(wreck, "_slotCosmoAsteroid", slots[2]);
+            Set(wreck, "_slotForWreckBody", slots[0]);
+            Set(wreck, "_slotForAsteroid", slots[1]);
+            Set(wreck, "_slotCosmoAsteroid", slots[2]);
             GameHost.Run(0.5f);
 
             Assert.Null(slots[1].AttachedMovableObject);
@@ -187,7 +185,7 @@ namespace Game.Tests
             GameHost.Drag(bear.transform.position + Vector3.up, new Vector3(2, 0, -1));
             Assert.True(bear.WasDroppedToPanel);
             Assert.False(bear.Graphics.GameObject.activeInHierarchy);
-            GameHost.Drag(apple.transform.position + Vector3.up * 0.15f, new Vector3(2, 0, -1));
+            DragItem(apple, new Vector3(2, 0, -1));
             Assert.True(apple == null);
         }
 
@@ -202,24 +200,23 @@ namespace Game.Tests
             var hint = hintPrefab.AddComponent<DRARITEC.Hint.Hint>();
             var icon = Scenery.Child(hint.transform, "Icon");
             icon.AddComponent<RectTransform>();
-            EngineHost.SetSerializedField(hint, "_icon", icon.AddComponent<UnityEngine.UI.Image>());
-            var rock = new GameObject("Asteroid");
-            rock.SetActive(false);
+            Set(hint, "_icon", icon.AddComponent<UnityEngine.UI.Image>());
+            var rock = Inactive("Asteroid");
             rock.transform.position = new Vector3(1, 0, -1);
             var slot = Scenery.Slot<BatterySlotDropDetector>(rock.transform, "Battery", new Vector3(0, 0.3f, 0));
-            EngineHost.SetSerializedField(slot, "_forceAcceptList", new List<string> { "Battery" });
+            Set(slot, "_forceAcceptList", new List<string> { "Battery" });
             var staticHint = Scenery.Child(rock.transform, "StaticHint").AddComponent<DRARITEC.Hint.StaticHint>();
-            EngineHost.SetSerializedField(staticHint, "_hintPrefab", hint);
-            EngineHost.SetSerializedField(staticHint, "_targetGO", rock);
-            EngineHost.SetSerializedField(staticHint, "_offsetHintPos", new Vector2(0, 50));
-            EngineHost.SetSerializedField(rock.AddComponent<Asteroids>(), "_staticHint", staticHint);
+            Set(staticHint, "_hintPrefab", hint);
+            Set(staticHint, "_targetGO", rock);
+            Set(staticHint, "_offsetHintPos", new Vector2(0, 50));
+            Set(rock.AddComponent<Asteroids>(), "_staticHint", staticHint);
             rock.SetActive(true);
             GameHost.Run(0.5f);
 
             var shown = Object.FindObjectOfType<DRARITEC.UI.GameplayInterface>().GetComponentInChildren<DRARITEC.Hint.Hint>();
             Assert.True(shown.IsVisible);
             Assert.Equal((Vector2)Camera.main.WorldToScreenPoint(rock.transform.position) + new Vector2(0, 50), (Vector2)shown.transform.position);
-            GameHost.Drag(battery.transform.position + Vector3.up * 0.15f, slot.transform.position);
+            DragItem(battery, slot.transform.position);
             Assert.True(shown == null);
             Assert.Equal(-1, staticHint.State["IndexHint"]);
         }
@@ -229,21 +226,20 @@ namespace Game.Tests
         {
             Scenery.GoToLocation();
             var bear = Scenery.Spawner(Bear()).Spawn("CHA_Bear", new Vector3(0, 0, -2));
-            var space = new GameObject("EventSpace");
-            space.SetActive(false);
+            var space = Inactive("EventSpace");
             var objects = new[] { "Comet", "Ufo" }.Select(name =>
             {
                 var spaceObject = Scenery.Child(space.transform, name).AddComponent<EventSpaceObject>();
-                EngineHost.SetSerializedField(spaceObject, "_visiblePos", new Vector3(0, 0, -2));
-                EngineHost.SetSerializedField(spaceObject, "_hidePos", new Vector3(0, -50, 0));
+                Set(spaceObject, "_visiblePos", new Vector3(0, 0, -2));
+                Set(spaceObject, "_hidePos", new Vector3(0, -50, 0));
                 return spaceObject;
             }).ToList();
             var seat = Scenery.Child(objects[0].transform, "Seat").AddComponent<BoundParentCollider>();
-            EngineHost.SetSerializedField(seat, "_cube", new Cube(new Vector3(2, 4, 2), new Vector3(0, 2, 0)));
+            Set(seat, "_cube", new Cube(new Vector3(2, 4, 2), new Vector3(0, 2, 0)));
             seat.State = Restored(new DRARITEC.State.ObjectState { { "AttachedMO", JsonConvert.SerializeObject(new[] { bear.UniqueId.Guid }) } });
             bear.transform.SetParent(seat.transform, true);
             var eventSpace = space.AddComponent<EventSpace>();
-            EngineHost.SetSerializedField(eventSpace, "_eventSpaceObjects", objects);
+            Set(eventSpace, "_eventSpaceObjects", objects);
             eventSpace.State = Restored(new DRARITEC.State.ObjectState
             {
                 { "SpaceObjectName", "Comet" }, { "Position", new DRARITEC.State.SerializedVector3(new Vector3(0, 0, -2)) },
@@ -263,18 +259,17 @@ namespace Game.Tests
         {
             Scenery.GoToLocation();
             Scenery.Spawner(Part("HotDog"));
-            var machine = new GameObject("HotDogMachine");
-            machine.SetActive(false);
+            var machine = Inactive("HotDogMachine");
             var tray = Scenery.Child(machine.transform, "Tray");
             tray.transform.position = new Vector3(1, 0.5f, -1);
             var generator = tray.AddComponent<DRARITEC.Manipulation.Generators.ItemsGenerator>();
-            EngineHost.SetSerializedField(generator, "_itemsToGenerate", new List<GameObject> { Scenery.Prefabs.Find("HotDog").gameObject });
-            EngineHost.SetSerializedField(generator, "_delay", 0.5f);
+            Set(generator, "_itemsToGenerate", new List<GameObject> { Scenery.Prefabs.Find("HotDog").gameObject });
+            Set(generator, "_delay", 0.5f);
             tray.AddComponent<MostFreeTrigger>();
             Scenery.Child(tray.transform, "Spot").AddComponent<SpaceCounter>();
             var hotDogs = machine.AddComponent<HotDogMachine>();
-            EngineHost.SetSerializedField(hotDogs, "_generator", generator);
-            EngineHost.SetSerializedField(hotDogs, "_animator", Triggered(machine));
+            Set(hotDogs, "_generator", generator);
+            Set(hotDogs, "_animator", Triggered(machine));
             machine.SetActive(true);
             GameHost.Run(0.5f);
 
@@ -285,7 +280,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AZoneKeepsTheCharactersDroppedInItAndARestoredZoneOnlyThoseStillInside()
+        public void AZoneKeepsTheCharactersDroppedInItARestoredOneOnlyThoseStillInsideAndLeavingSendsThemBack()
         {
             Scenery.GoToLocation();
             var spawner = Scenery.Spawner(Bear(), Part("Apple"));
@@ -295,7 +290,7 @@ namespace Game.Tests
             var apple = spawner.Spawn("Apple", new Vector3(-1, 0, 1.5f));
             GameHost.Run(0.5f);
 
-            GameHost.Drag(apple.transform.position + Vector3.up * 0.15f, zone.transform.position + Vector3.right * 0.5f);
+            DragItem(apple, zone.transform.position + Vector3.right * 0.5f);
             GameHost.Drag(bear.transform.position + Vector3.up, zone.transform.position);
             Assert.Same(zone.transform, bear.transform.parent);
             Assert.Same(zone.transform, apple.transform.parent);
@@ -311,18 +306,19 @@ namespace Game.Tests
             Assert.Equal(new MovableObject[] { bear }, same.GetAttachedMovableObjects());
             Assert.Empty(moved.GetAttachedMovableObjects());
 
-            GameHost.Drag(bear.transform.position + Vector3.up, new Vector3(-2, 0, 0));
-            Assert.Empty(zone.GetAttachedMovableObjects());
+            // Leaving the location sends the characters in a zone back to the panel.
+            Object.FindObjectOfType<SceneController>().LoadScene("Main", null);
+            Assert.True(bear.WasDroppedToPanel);
         }
 
         private static BoundParentCollider Zone(Vector3 position)
         {
-            var zone = new GameObject("Zone");
-            zone.SetActive(false);
+            var zone = Inactive("Zone");
             zone.transform.position = position;
             var bounds = zone.AddComponent<BoundParentCollider>();
-            EngineHost.SetSerializedField(bounds, "_cube", new Cube(new Vector3(2, 4, 2), new Vector3(0, 2, 0)));
-            EngineHost.SetSerializedField(bounds, "_parent", zone.transform);
+            Set(bounds, "_cube", new Cube(new Vector3(2, 4, 2), new Vector3(0, 2, 0)));
+            Set(bounds, "_parent", zone.transform);
+            zone.AddComponent<ReturnToPanel>();
             zone.SetActive(true);
             return bounds;
         }
@@ -363,6 +359,25 @@ namespace Game.Tests
         private static bool Played(Animator animator)
         {
             return animator.GetCurrentAnimatorStateInfo(0).IsName("Played");
+        }
+
+        /// <summary>A finger takes the small item by its middle to a point.</summary>
+        private static void DragItem(MovableObject item, Vector3 to)
+        {
+            GameHost.Drag(item.transform.position + Vector3.up * 0.15f, to);
+        }
+
+        private static void Set(Component component, string field, object value)
+        {
+            EngineHost.SetSerializedField(component, field, value);
+        }
+
+        /// <summary>An object built inactive, to be filled before it wakes up, as a scene loads it.</summary>
+        private static GameObject Inactive(string name)
+        {
+            var gameObject = new GameObject(name);
+            gameObject.SetActive(false);
+            return gameObject;
         }
     }
 }

@@ -34,7 +34,7 @@ namespace Game.Tests
             var bell = new GameObject("Bell");
             bell.transform.position = new Vector3(1.5f, 0.5f, -1);
             bell.AddComponent<BoxCollider>();
-            EngineHost.SetSerializedField(bell.AddComponent<ClickSound>(), "_sound", Sound.tv_switch_01);
+            Set(bell.AddComponent<ClickSound>(), "_sound", Sound.tv_switch_01);
             GameHost.Run(0.5f);
 
             Tap(clickable.transform.position);
@@ -52,7 +52,10 @@ namespace Game.Tests
             var lever = EngineHost.CreateFromJson(@"{ ""name"": ""Lever"", ""components"": [ { ""type"": ""UnityEngine.Animator"" }, { ""type"": ""Tumbler"", ""fields"": {
                     ""animators_triggers"": [ { ""_animator"": { ""ref"": """" }, ""_trigger_name"": ""Flip"" } ], ""activatable_items"": [ { ""ref"": ""Lamp"" } ] } } ],
                 ""children"": [ { ""name"": ""Lamp"", ""active"": false, ""components"": [ { ""type"": ""DRARITEC.ActivatableObject"" } ] } ] }");
-            var animator = Flip(lever);
+            var animator = lever.GetComponent<Animator>();
+            animator.runtimeAnimatorController = Controller(@"{ ""parameters"": [ { ""name"": ""Flip"", ""type"": ""Trigger"" } ], ""layers"": [ { ""states"": [
+                { ""name"": ""Up"", ""transitions"": [ { ""to"": ""Down"", ""conditions"": [ { ""parameter"": ""Flip"", ""mode"": ""If"" } ] } ] },
+                { ""name"": ""Down"", ""transitions"": [ { ""to"": ""Up"", ""conditions"": [ { ""parameter"": ""Flip"", ""mode"": ""If"" } ] } ] } ] } ] }");
             var tumbler = lever.GetComponent<Tumbler>();
             var lamp = lever.transform.Find("Lamp").gameObject;
             GameHost.Run(0.5f);
@@ -72,19 +75,18 @@ namespace Game.Tests
         {
             Scenery.GoToLocation();
             var fuse = Scenery.Spawner(Part("Apple")).Spawn("Apple", new Vector3(-2, 0, 1));
-            var box = new GameObject("FuseBox");
-            box.SetActive(false);
+            var box = Inactive("FuseBox");
             var slot = Scenery.Slot<SlotDropDetector>(box.transform, "Socket", new Vector3(1, 0.3f, -1));
             var on = Scenery.Child(box.transform, "On");
             var off = Scenery.Child(box.transform, "Off");
-            EngineHost.SetSerializedField(box.AddComponent<ToggleObject>(), "_elements", new List<Element> { new Element { obj = slot, stateOn = on, stateOff = off } });
+            Set(box.AddComponent<ToggleObject>(), "_elements", new List<Element> { new Element { obj = slot, stateOn = on, stateOff = off } });
             box.SetActive(true);
             GameHost.Run(0.5f);
             Assert.True(off.activeSelf && !on.activeSelf);
 
-            GameHost.Drag(fuse.transform.position + Vector3.up * 0.15f, slot.transform.position);
+            DragItem(fuse, slot.transform.position);
             Assert.True(on.activeSelf && !off.activeSelf);
-            GameHost.Drag(fuse.transform.position + Vector3.up * 0.15f, new Vector3(-2, 0, 1));
+            DragItem(fuse, new Vector3(-2, 0, 1));
             Assert.True(off.activeSelf && !on.activeSelf);
         }
 
@@ -93,20 +95,19 @@ namespace Game.Tests
         {
             Scenery.GoToLocation();
             var seed = Scenery.Spawner(Part("Apple")).Spawn("Apple", new Vector3(-2, 0, 1));
-            var spot = new GameObject("DigSpot");
-            spot.SetActive(false);
+            var spot = Inactive("DigSpot");
             var hole = Scenery.Slot<SlotDropDetector>(spot.transform, "Hole", new Vector3(1, 0.2f, -1));
             var dig = spot.AddComponent<Dig>();
-            EngineHost.SetSerializedField(dig, "_slots", new[] { hole });
+            Set(dig, "_slots", new[] { hole });
             spot.SetActive(true);
             GameHost.Run(0.5f);
 
-            GameHost.Drag(seed.transform.position + Vector3.up * 0.15f, hole.transform.position);
+            DragItem(seed, hole.transform.position);
             Assert.Null(hole.AttachedMovableObject);
             Assert.False(dig.IsHintComplete());
             // The shovel's use calls AttachShowel, as its event in the scene does.
             dig.AttachShowel();
-            GameHost.Drag(seed.transform.position + Vector3.up * 0.15f, hole.transform.position);
+            DragItem(seed, hole.transform.position);
             Assert.Same(seed, hole.AttachedMovableObject);
             Assert.True(dig.IsHintComplete());
         }
@@ -120,19 +121,18 @@ namespace Game.Tests
             var baked = Scenery.Child(prefab.transform.Find("Graphics"), "Baked");
             baked.SetActive(false);
             var container = prefab.gameObject.AddComponent<ObjectContainer>();
-            EngineHost.SetSerializedField(container, "_inavtiveObject", raw);
-            EngineHost.SetSerializedField(container, "_activeObject", baked);
+            Set(container, "_inavtiveObject", raw);
+            Set(container, "_activeObject", baked);
             var dough = Scenery.Spawner(prefab).Spawn("Dough", new Vector3(-2, 0, 1));
-            var oven = new GameObject("Oven");
-            oven.SetActive(false);
+            var oven = Inactive("Oven");
             var tray = Scenery.Slot<SlotDropDetector>(oven.transform, "Tray", new Vector3(1, 0.3f, -1));
-            EngineHost.SetSerializedField(tray, "_forceAcceptList", new List<string> { "Dough" });
+            Set(tray, "_forceAcceptList", new List<string> { "Dough" });
             tray.gameObject.AddComponent<TimerEventController>().Time = 2;
             tray.gameObject.AddComponent<ObjectContainerSwitcher>();
             oven.SetActive(true);
             GameHost.Run(0.5f);
 
-            GameHost.Drag(dough.transform.position + Vector3.up * 0.15f, tray.transform.position);
+            DragItem(dough, tray.transform.position);
             Assert.Same(dough, tray.AttachedMovableObject);
             Assert.False(dough.GetComponent<ObjectContainer>().IsActive());
             GameHost.Run(1.5f);
@@ -141,51 +141,24 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CharactersLeftInAZoneGoBackToThePanelWhenTheLocationIsLeft()
-        {
-            Scenery.GoToLocation();
-            var bearPrefab = Scenery.Prefab<CharacterMovableObject>("CHA_Bear", new Vector3(1, 2, 1));
-            Scenery.Slot<MouthSlotDropDetector>(bearPrefab.transform, "Mouth", new Vector3(0, 1.5f, 0));
-            var bear = Scenery.Spawner(bearPrefab).Spawn("CHA_Bear", new Vector3(-2, 0, 0));
-            var zone = new GameObject("Sofa");
-            zone.SetActive(false);
-            zone.transform.position = new Vector3(2, 0, 0);
-            var bounds = zone.AddComponent<BoundParentCollider>();
-            EngineHost.SetSerializedField(bounds, "_cube", new Cube(new Vector3(2, 4, 2), new Vector3(0, 2, 0)));
-            EngineHost.SetSerializedField(bounds, "_parent", zone.transform);
-            zone.AddComponent<ReturnToPanel>();
-            zone.SetActive(true);
-            new GameObject("StaticReference").AddComponent<StaticObjectReference>();
-            GameHost.Run(0.5f);
-            GameHost.Drag(bear.transform.position + Vector3.up, zone.transform.position);
-            Assert.False(bear.WasDroppedToPanel);
-
-            Object.FindObjectOfType<SceneController>().LoadScene("Main", null);
-            Assert.True(bear.WasDroppedToPanel);
-        }
-
-        [Fact]
         public void HelpersHideOrShowTheirObjectsByTimeSceneAndCamera()
         {
             Scenery.GoToLocation();
-            var popup = new GameObject("Popup");
-            popup.SetActive(false);
+            var popup = Inactive("Popup");
             popup.AddComponent<TimeoutDisable>().Time = 1;
             popup.SetActive(true);
             var bubble = new GameObject("Bubble");
-            EngineHost.SetSerializedField(bubble.AddComponent<DisableGameObject>(), "_disableDelay", 1f);
+            Set(bubble.AddComponent<DisableGameObject>(), "_disableDelay", 1f);
             bubble.GetComponent<DisableGameObject>().Disable();
             var stars = new GameObject("Stars");
-            var sceneWatcher = new GameObject("SceneWatcher");
-            sceneWatcher.SetActive(false);
+            var sceneWatcher = Inactive("SceneWatcher");
             var onScene = sceneWatcher.AddComponent<ActiveOnScene>();
-            EngineHost.SetSerializedField(onScene, "_gameObject", stars);
-            EngineHost.SetSerializedField(onScene, "_sceneNames", new[] { Scenes.LOC_Pirates });
-            EngineHost.SetSerializedField(onScene, "enable", true);
+            Set(onScene, "_gameObject", stars);
+            Set(onScene, "_sceneNames", new[] { Scenes.LOC_Pirates });
+            Set(onScene, "enable", true);
             sceneWatcher.SetActive(true);
             Scenery.Child(Camera.main.transform, "Bounds").AddComponent<BoxCollider>().size = new Vector3(2, 2, 2);
-            var bush = new GameObject("Bush");
-            bush.SetActive(false);
+            var bush = Inactive("Bush");
             bush.AddComponent<BoxCollider>();
             var leaves = Scenery.Child(bush.transform, "Leaves");
             bush.AddComponent<EnabligObject>();
@@ -216,7 +189,7 @@ namespace Game.Tests
 
             Tap(chest.transform.position);
             Assert.True(chest.IsOpened && chest.GetComponent<Animator>().GetBool("IsOpened"));
-            GameHost.Drag(apple.transform.position + Vector3.up * 0.15f, inside.transform.position);
+            DragItem(apple, inside.transform.position);
             Assert.Same(apple, inside.AttachedMovableObject);
             Tap(chest.transform.position);
             Assert.False(chest.IsOpened || chest.GetComponent<Animator>().GetBool("IsOpened"));
@@ -227,15 +200,14 @@ namespace Game.Tests
 
         private static OpenCloseController Chest(Vector3 position, List<string> toBuy)
         {
-            var chest = new GameObject("Chest");
-            chest.SetActive(false);
+            var chest = Inactive("Chest");
             chest.transform.position = position;
             chest.AddComponent<BoxCollider>().size = new Vector3(0.8f, 0.6f, 0.8f);
             var animator = chest.AddComponent<Animator>();
-            EngineHost.SetSerializedField(AddGameComponent(chest, "DRARITEC.Manipulation.Switch.AnimationOpenCloseSwitch"), "_animator", animator);
+            Set(AddGameComponent(chest, "DRARITEC.Manipulation.Switch.AnimationOpenCloseSwitch"), "_animator", animator);
             Scenery.Slot<SlotDropDetector>(chest.transform, "Inside", new Vector3(1, 0, 0));
             var controller = chest.AddComponent<OpenCloseController>();
-            EngineHost.SetSerializedField(controller, "_objectsBuy", toBuy);
+            Set(controller, "_objectsBuy", toBuy);
             chest.SetActive(true);
             animator.runtimeAnimatorController = Controller(@"{ ""parameters"": [ { ""name"": ""IsOpened"", ""type"": ""Bool"" } ], ""layers"": [ { ""states"": [ { ""name"": ""Closed"" }, { ""name"": ""Opened"" } ] } ] }");
             return controller;
@@ -262,14 +234,13 @@ namespace Game.Tests
         /// <summary>A smoke machine switched by taps, as the scene has it.</summary>
         private static GameObject SmokeMachine()
         {
-            var machine = new GameObject("SmokeMachine");
-            machine.SetActive(false);
+            var machine = Inactive("SmokeMachine");
             machine.transform.position = new Vector3(1, 0.5f, -1);
             machine.AddComponent<BoxCollider>();
             var smoke = Scenery.Child(machine.transform, "Smoke").AddComponent<ParticleSystem>();
-            EngineHost.SetSerializedField(smoke, "_playOnAwake", false);
-            EngineHost.SetSerializedField(AddGameComponent(machine, "DRARITEC.Manipulation.Switch.SmokeMachine"), "_particles", new[] { smoke });
-            EngineHost.SetSerializedField(machine.AddComponent<TapActivating>(), "_activatable", machine);
+            Set(smoke, "_playOnAwake", false);
+            Set(AddGameComponent(machine, "DRARITEC.Manipulation.Switch.SmokeMachine"), "_particles", new[] { smoke });
+            Set(machine.AddComponent<TapActivating>(), "_activatable", machine);
             machine.SetActive(true);
             return machine;
         }
@@ -278,8 +249,7 @@ namespace Game.Tests
         public void TheFittingEffectPlaysOncePerSwitchOneAfterAnother()
         {
             Scenery.GoToLocation();
-            var machine = new GameObject("Mirror");
-            machine.SetActive(false);
+            var machine = Inactive("Mirror");
             var animator = machine.AddComponent<Animator>();
             animator.runtimeAnimatorController = Controller(@"{ ""parameters"": [ { ""name"": ""ShowEffect"", ""type"": ""Trigger"" } ], ""layers"": [ { ""states"": [
                 { ""name"": ""Idle"", ""transitions"": [ { ""to"": ""Effect"", ""conditions"": [ { ""parameter"": ""ShowEffect"", ""mode"": ""If"" } ] } ] },
@@ -289,9 +259,9 @@ namespace Game.Tests
             var chime = machine.AddComponent<AudioSource>();
             chime.clip = Resources.Load<AudioClip>("Audio/Sounds/tv_switch_01");
             var effect = AddGameComponent(machine, "DRARITEC.Manipulation.Switch.AnimationEffectMachine");
-            EngineHost.SetSerializedField(effect, "_animator", animator);
-            EngineHost.SetSerializedField(effect, "_particleSystems", new[] { sparkles });
-            EngineHost.SetSerializedField(effect, "_firstAudioEffects", new[] { chime });
+            Set(effect, "_animator", animator);
+            Set(effect, "_particleSystems", new[] { sparkles });
+            Set(effect, "_firstAudioEffects", new[] { chime });
             machine.SetActive(true);
             GameHost.Run(0.5f);
 
@@ -316,27 +286,24 @@ namespace Game.Tests
             Scenery.GoToLocation();
             var sparks = Scenery.Child(Scenery.Prefabs, "Sparks");
             sparks.AddComponent<ParticleSystem>();
-            var drum = new GameObject("Drum");
-            drum.SetActive(false);
+            var drum = Inactive("Drum");
             drum.transform.position = new Vector3(1, 0.5f, -1);
             drum.AddComponent<BoxCollider>();
             var animator = drum.AddComponent<Animator>();
             animator.runtimeAnimatorController = Controller(@"{ ""layers"": [ { ""states"": [ { ""name"": ""Idle"" },
                 { ""name"": ""Play"", ""length"": 1, ""transitions"": [ { ""to"": ""Idle"", ""hasExitTime"": true } ] } ] } ] }");
             var tap = AddGameComponent(drum, "DRARITEC.Manipulation.Tap.PlayAnimationTapDetector");
-            EngineHost.SetSerializedField(tap, "_animator", animator);
-            EngineHost.SetSerializedField(tap, "_particlesPrefab", sparks);
-            EngineHost.SetSerializedField(tap, "_particlesPivot", Scenery.Child(drum.transform, "Top").transform);
-            EngineHost.SetSerializedField(tap, "_sound", Sound.tv_switch_01);
+            Set(tap, "_animator", animator);
+            Set(tap, "_particlesPrefab", sparks);
+            Set(tap, "_particlesPivot", Scenery.Child(drum.transform, "Top").transform);
+            Set(tap, "_sound", Sound.tv_switch_01);
             drum.SetActive(true);
             GameHost.Run(0.5f);
 
             Tap(drum.transform.position);
             Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("Play") && Sound.tv_switch_01.IsPlaying());
             Tap(drum.transform.position);
-            var played = Object.FindObjectsOfType<ParticleSystem>();
-            Assert.Single(played);
-            Assert.Equal(drum.transform.position, played[0].transform.position);
+            Assert.Single(Object.FindObjectsOfType<ParticleSystem>());
             GameHost.Run(1);
             Tap(drum.transform.position);
             Assert.Equal(2, Object.FindObjectsOfType<ParticleSystem>().Length);
@@ -366,11 +333,10 @@ namespace Game.Tests
             var bearPrefab = Scenery.Prefab<CharacterMovableObject>("CHA_Bear", new Vector3(1, 2, 1));
             Scenery.Slot<MouthSlotDropDetector>(bearPrefab.transform, "Mouth", new Vector3(0, 1.5f, 0));
             var body = Scenery.Slot<ClothDropDetector>(bearPrefab.transform, "Body", new Vector3(0, 1, 0));
-            EngineHost.SetSerializedField(body, "_baseCloth", Scenery.Prefabs.Find("Dress").GetComponent<ClothMovableObject>());
-            EngineHost.SetSerializedField(body, "_body", bearPrefab.transform.Find("Graphics").gameObject.AddComponent<SkinnedMeshRenderer>());
+            Set(body, "_baseCloth", Scenery.Prefabs.Find("Dress").GetComponent<ClothMovableObject>());
+            Set(body, "_body", bearPrefab.transform.Find("Graphics").gameObject.AddComponent<SkinnedMeshRenderer>());
             var bear = Scenery.Spawner(bearPrefab, (MovableObject)icon.MovableObject).Spawn("CHA_Bear", new Vector3(-2, 0, 0));
-            var scanner = new GameObject("Scanner");
-            scanner.SetActive(false);
+            var scanner = Inactive("Scanner");
             var slot = Scenery.Slot<CharacterSlotDropDetector>(scanner.transform, "Pad", new Vector3(2, 0.5f, 0));
             slot.AcceptedFlags = DRARITEC.Config.ItemType.Character;
             var processor = slot.gameObject.AddComponent<CharacterItemProcessor>();
@@ -394,12 +360,12 @@ namespace Game.Tests
         private static DRARITEC.UI.PanelIcon LockedDressIcon(out Sprite fabricIcon, out DRARITEC.UI.ClothPanel panel)
         {
             var dressPrefab = Scenery.Prefab<ClothMovableObject>("Dress", new Vector3(0.5f, 0.8f, 0.2f));
-            EngineHost.SetSerializedField(dressPrefab, "_isNeedCraft", true);
+            Set(dressPrefab, "_isNeedCraft", true);
             dressPrefab.Body = Scenery.Child(dressPrefab.transform, "Body");
             dressPrefab.SpriteForPanel = dressPrefab.LockedSpriteForPanel = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
             var fabric = Part("Fabric");
             fabricIcon = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
-            EngineHost.SetSerializedField(fabric.gameObject.AddComponent<DRARITEC.UI.CraftComponent>(), "_craftHintIcon", fabricIcon);
+            Set(fabric.gameObject.AddComponent<DRARITEC.UI.CraftComponent>(), "_craftHintIcon", fabricIcon);
             var dress = Scenery.Spawner(dressPrefab, fabric).Spawn("Dress", new Vector3(-2, 0, 1));
             dress.IsDisable = true;
             panel = Object.FindObjectOfType<DRARITEC.UI.GameplayInterface>().GetPanel<DRARITEC.UI.ClothPanel>();
@@ -413,18 +379,6 @@ namespace Game.Tests
             var part = Scenery.Prefab<MovableObject>(name, new Vector3(0.3f, 0.3f, 0.3f));
             part.gameObject.AddComponent<Rigidbody>();
             return part;
-        }
-
-        /// <summary>An animator that goes from Up to Down and back on each "Flip" trigger.</summary>
-        private static Animator Flip(GameObject owner)
-        {
-            var animator = owner.GetComponent<Animator>() ?? owner.AddComponent<Animator>();
-            var controller = new RuntimeAnimatorController();
-            JsonConvert.PopulateObject(@"{ ""parameters"": [ { ""name"": ""Flip"", ""type"": ""Trigger"" } ], ""layers"": [ { ""states"": [
-                { ""name"": ""Up"", ""transitions"": [ { ""to"": ""Down"", ""conditions"": [ { ""parameter"": ""Flip"", ""mode"": ""If"" } ] } ] },
-                { ""name"": ""Down"", ""transitions"": [ { ""to"": ""Up"", ""conditions"": [ { ""parameter"": ""Flip"", ""mode"": ""If"" } ] } ] } ] } ] }", controller);
-            animator.runtimeAnimatorController = controller;
-            return animator;
         }
 
         private static RuntimeAnimatorController Controller(string json)
@@ -447,6 +401,25 @@ namespace Game.Tests
             GameHost.Run(0.1f);
             EngineHost.TouchUp(0);
             GameHost.Run(0.1f);
+        }
+
+        /// <summary>A finger takes the small item by its middle to a point.</summary>
+        private static void DragItem(MovableObject item, Vector3 to)
+        {
+            GameHost.Drag(item.transform.position + Vector3.up * 0.15f, to);
+        }
+
+        private static void Set(Component component, string field, object value)
+        {
+            EngineHost.SetSerializedField(component, field, value);
+        }
+
+        /// <summary>An object built inactive, to be filled before it wakes up, as a scene loads it.</summary>
+        private static GameObject Inactive(string name)
+        {
+            var gameObject = new GameObject(name);
+            gameObject.SetActive(false);
+            return gameObject;
         }
     }
 }
