@@ -121,6 +121,44 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void IceBrokenToItsLastStageFreesTheSwordAndStaysBrokenOnLoad()
+        {
+            Scenery.GoToLocation();
+            var ice = Icecold(null);
+            GameHost.Run(0.5f);
+
+            // The crack animations' events call BrokenIce; only the last stage counts.
+            ice.SendMessage("BrokenIce");
+            Assert.True(ice.GetComponent<BoxCollider>().enabled);
+            ice.GetComponentInChildren<Animator>().Play("Icecold_3");
+            GameHost.Run(0.1f);
+            ice.SendMessage("BrokenIce");
+            Assert.False(ice.GetComponent<BoxCollider>().enabled);
+
+            var restored = Icecold(ice.State);
+            GameHost.Run(0.5f);
+            Assert.False(restored.GetComponent<BoxCollider>().enabled);
+            Assert.True(restored.GetComponentInChildren<Animator>().GetBool("IsBroken"));
+        }
+
+        /// <summary>The ice round the sword, with its saved state set (if any) before it starts, as a load does.</summary>
+        private static Icecold Icecold(ObjectState saved)
+        {
+            var block = Inactive("Icecold");
+            var animator = Scenery.Child(block.transform, "Ice").AddComponent<Animator>();
+            animator.runtimeAnimatorController = Controller(Flags("IsBroken").Replace(@"{ ""name"": ""Idle"" }", @"{ ""name"": ""Icecold_1"" }, { ""name"": ""Icecold_3"" }"));
+            var ice = block.AddComponent<Icecold>();
+            Set(ice, "_iceAnimator", animator);
+            Set(ice, "_lockSword", block.AddComponent<BoxCollider>());
+            block.SetActive(true);
+            if (saved != null)
+            {
+                ice.State = saved;
+            }
+            return ice;
+        }
+
+        [Fact]
         public void SweetsInTheMouthTintTheCharacterForAWhile()
         {
             Scenery.GoToLocation();
