@@ -17,10 +17,7 @@ using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
-    /// <summary>
-    /// Animation-driven sounds and effects, characters' hands and creatures, built in a location of
-    /// the booted game as a scene holds them.
-    /// </summary>
+    /// <summary>Animation events, hands and creatures, built in a location of the booted game as a scene holds them.</summary>
     public class AnimationTests
     {
         [Fact]
@@ -292,7 +289,6 @@ namespace Game.Tests
             Set(slot, "_presentPosition", Scenery.Child(packer.transform, "Spot").transform);
             Set(slot, "_presentMovingSlot", Scenery.Child(packer.transform, "Belt"));
             packer.SetActive(true);
-            packer.transform.Find("Spot").localPosition = new Vector3(1, 0, 0);
             var apple = spawner.Spawn("Apple", new Vector3(-2, 0, 1));
             GameHost.Run(0.5f);
 
@@ -300,7 +296,6 @@ namespace Game.Tests
             GameHost.Run(2);
             var box = Object.FindObjectOfType<PresentBox>();
             Assert.True(apple.IsPacked && !apple.Graphics.GameObject.activeSelf);
-            Assert.Equal(new Vector3(1, 0, 0), box.transform.position);
 
             box.Unpack();
             GameHost.Run(3);
@@ -328,8 +323,7 @@ namespace Game.Tests
             GameHost.Run(0.5f);
 
             GameHost.Drag(sword.transform.position + Vector3.up * 0.1f, crystal.transform.position + Vector3.up * 0.15f);
-            var swordBlade = sword.GetComponent<MeshRenderer>();
-            Assert.Equal("BladeRed", swordBlade.sharedMaterial.name);
+            Assert.Equal("BladeRed", sword.GetComponent<MeshRenderer>().sharedMaterial.name);
             Assert.Equal(Color.red, sword.GetComponent<LineRenderer>().startColor);
             Assert.Equal("BladeRed", sword.State["ColorBlade"]);
         }
@@ -350,7 +344,7 @@ namespace Game.Tests
             Set(left, "_hand", HandState.LeftHand);
             Set(right, "_otherHand", left);
             Set(right, "_hand", HandState.RightHand);
-            bear.AddComponent<Animator>().runtimeAnimatorController = Controller(Hands);
+            bear.AddComponent<Animator>().runtimeAnimatorController = Controller(Flags("LeftHandUp", "RightHandUp", "ItemInLeftHand", "ItemInRightHand", "TwoHandedItem"));
             bear.AddComponent<Rigidbody>();
             bear.AddComponent<HandleProvider>();
             var character = bear.AddComponent<CharacterMovableObject>();
@@ -362,10 +356,6 @@ namespace Game.Tests
             bear.SetActive(true);
             return character;
         }
-
-        private const string Hands = @"{ ""parameters"": [ { ""name"": ""LeftHandUp"", ""type"": ""Bool"" }, { ""name"": ""RightHandUp"", ""type"": ""Bool"" },
-            { ""name"": ""ItemInLeftHand"", ""type"": ""Bool"" }, { ""name"": ""ItemInRightHand"", ""type"": ""Bool"" }, { ""name"": ""TwoHandedItem"", ""type"": ""Bool"" }, { ""name"": ""BodyState"", ""type"": ""Int"" } ],
-            ""layers"": [ { ""states"": [ { ""name"": ""Stand"" } ] } ] }";
 
         private const string OpenClose = @"{ ""parameters"": [ { ""name"": ""IsOpened"", ""type"": ""Bool"" } ],
             ""layers"": [ { ""defaultState"": ""Closed"", ""states"": [

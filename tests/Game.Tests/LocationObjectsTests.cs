@@ -17,10 +17,7 @@ using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
-    /// <summary>
-    /// The locations' own objects (race track, fire, space objects, drop zones, hints), built in a
-    /// location of the booted game as its scene holds them.
-    /// </summary>
+    /// <summary>The locations' own objects, built in a location of the booted game as its scene holds them.</summary>
     public class LocationObjectsTests
     {
         [Fact]

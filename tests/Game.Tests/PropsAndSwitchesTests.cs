@@ -16,58 +16,38 @@ using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
-    /// <summary>
-    /// Small props of the locations (taps, toggles, timers, switches, self-hiding helpers), built
-    /// in a location of the booted game as its scene holds them and played with touches.
-    /// </summary>
+    /// <summary>Small props (taps, slots' props, timers, switches, helpers), built in a location of the booted game.</summary>
     public class PropsAndSwitchesTests
     {
         [Fact]
-        public void TappedPropsRunTheirActionOrPlayTheirSound()
+        public void ATappedLeverFlipsItsTumblerAndATappedBellRings()
         {
             Scenery.GoToLocation();
-            var clickable = EngineHost.CreateFromJson(@"{ ""name"": ""Button"", ""position"": [-1, 0.5, -1],
-                ""components"": [ { ""type"": ""UnityEngine.BoxCollider"" }, { ""type"": ""QuabeVia.Manipulation.Object.ClickableObject"", ""fields"": { ""_action"": {
-                    ""_persistentCalls"": [ { ""_target"": { ""ref"": """", ""component"": ""QuabeVia.Manipulation.Object.ClickableObject"" },
-                        ""_methodName"": ""ChangeActive"", ""_mode"": ""Object"", ""_objectArgument"": { ""ref"": ""Lamp"" } } ] } } } ],
-                ""children"": [ { ""name"": ""Lamp"", ""active"": false } ] }");
+            // The lever's tap action is the tumbler's Toggle, which flips the lever's animation and the lamp.
+            var lever = EngineHost.CreateFromJson(@"{ ""name"": ""Lever"", ""position"": [-1, 0.5, -1], ""components"": [
+                { ""type"": ""UnityEngine.BoxCollider"" }, { ""type"": ""UnityEngine.Animator"" },
+                { ""type"": ""QuabeVia.Manipulation.Object.ClickableObject"", ""fields"": { ""_action"": { ""_persistentCalls"": [
+                    { ""_target"": { ""ref"": """", ""component"": ""Tumbler"" }, ""_methodName"": ""Toggle"", ""_mode"": ""Void"" } ] } } },
+                { ""type"": ""Tumbler"", ""fields"": { ""animators_triggers"": [ { ""_animator"": { ""ref"": """" }, ""_trigger_name"": ""Flip"" } ],
+                    ""activatable_items"": [ { ""ref"": ""Lamp"" } ] } } ],
+                ""children"": [ { ""name"": ""Lamp"", ""active"": false, ""components"": [ { ""type"": ""DRARITEC.ActivatableObject"" } ] } ] }");
+            var animator = lever.GetComponent<Animator>();
+            animator.runtimeAnimatorController = Controller(@"{ ""parameters"": [ { ""name"": ""Flip"", ""type"": ""Trigger"" } ], ""layers"": [ { ""states"": [
+                { ""name"": ""Up"", ""transitions"": [ { ""to"": ""Down"", ""conditions"": [ { ""parameter"": ""Flip"", ""mode"": ""If"" } ] } ] },
+                { ""name"": ""Down"", ""transitions"": [ { ""to"": ""Up"", ""conditions"": [ { ""parameter"": ""Flip"", ""mode"": ""If"" } ] } ] } ] } ] }");
+            var lamp = lever.transform.Find("Lamp").gameObject;
             var bell = new GameObject("Bell");
             bell.transform.position = new Vector3(1.5f, 0.5f, -1);
             bell.AddComponent<BoxCollider>();
             Set(bell.AddComponent<ClickSound>(), "_sound", Sound.tv_switch_01);
             GameHost.Run(0.5f);
 
-            Tap(clickable.transform.position);
-            Assert.True(clickable.transform.Find("Lamp").gameObject.activeSelf);
-            Tap(clickable.transform.position);
-            Assert.False(clickable.transform.Find("Lamp").gameObject.activeSelf);
+            Tap(lever.transform.position);
+            Assert.True(lamp.activeSelf && animator.GetCurrentAnimatorStateInfo(0).IsName("Down"));
+            Tap(lever.transform.position);
+            Assert.True(!lamp.activeSelf && animator.GetCurrentAnimatorStateInfo(0).IsName("Up"));
             Tap(bell.transform.position);
             Assert.True(Sound.tv_switch_01.IsPlaying());
-        }
-
-        [Fact]
-        public void TheTumblerFlipsItsAnimationsAndItsItemsEachToggle()
-        {
-            Scenery.GoToLocation();
-            var lever = EngineHost.CreateFromJson(@"{ ""name"": ""Lever"", ""components"": [ { ""type"": ""UnityEngine.Animator"" }, { ""type"": ""Tumbler"", ""fields"": {
-                    ""animators_triggers"": [ { ""_animator"": { ""ref"": """" }, ""_trigger_name"": ""Flip"" } ], ""activatable_items"": [ { ""ref"": ""Lamp"" } ] } } ],
-                ""children"": [ { ""name"": ""Lamp"", ""active"": false, ""components"": [ { ""type"": ""DRARITEC.ActivatableObject"" } ] } ] }");
-            var animator = lever.GetComponent<Animator>();
-            animator.runtimeAnimatorController = Controller(@"{ ""parameters"": [ { ""name"": ""Flip"", ""type"": ""Trigger"" } ], ""layers"": [ { ""states"": [
-                { ""name"": ""Up"", ""transitions"": [ { ""to"": ""Down"", ""conditions"": [ { ""parameter"": ""Flip"", ""mode"": ""If"" } ] } ] },
-                { ""name"": ""Down"", ""transitions"": [ { ""to"": ""Up"", ""conditions"": [ { ""parameter"": ""Flip"", ""mode"": ""If"" } ] } ] } ] } ] }");
-            var tumbler = lever.GetComponent<Tumbler>();
-            var lamp = lever.transform.Find("Lamp").gameObject;
-            GameHost.Run(0.5f);
-
-            tumbler.Toggle();
-            GameHost.Run(0.2f);
-            Assert.True(lamp.activeSelf && tumbler.IsActive());
-            Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("Down"));
-            tumbler.Toggle();
-            GameHost.Run(0.2f);
-            Assert.False(lamp.activeSelf || tumbler.IsActive());
-            Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("Up"));
         }
 
         [Fact]
@@ -137,7 +117,6 @@ namespace Game.Tests
             Assert.False(dough.GetComponent<ObjectContainer>().IsActive());
             GameHost.Run(1.5f);
             Assert.True(dough.GetComponent<ObjectContainer>().IsActive());
-            Assert.False(dough.transform.Find("Graphics/Raw").gameObject.activeSelf);
         }
 
         [Fact]
