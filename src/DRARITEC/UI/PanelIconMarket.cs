@@ -58,7 +58,6 @@ namespace DRARITEC.UI
         /// </summary>
         private void ParentControlWndClosed(Window wnd)
         {
-            UIController.CloseLastWindow();
             if (!_isAgeConfirmed)
                 return;
             _isAgeConfirmed = false;
