@@ -1,7 +1,8 @@
 using System;
-using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -18,15 +19,55 @@ namespace Game.Tests
     {
         public const float FrameTime = 1f / 30f;
 
-        /// <summary>A new engine with no saved data; returns the saved-data folder.</summary>
-        public static string Setup()
+        /// <summary>The game's static fields as a new process finds them.</summary>
+        private static readonly List<KeyValuePair<FieldInfo, object>> LaunchState = ReadLaunchState();
+
+        /// <summary>
+        /// A new launch of the app: a new engine, the game's static state as a new process has it, and
+        /// the given saved-data folder (a new empty one if none); returns the folder.
+        /// </summary>
+        public static string Setup(string savedData = null)
         {
-            string savedData = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+            savedData = savedData ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
             Start.Boot.Setup(savedData);
-            // A new launch of the app: the analytics senders GameMain adds live in a static list.
-            var senders = typeof(DRARITEC.Bears3.Stats.StatSender).GetField("_senders", BindingFlags.NonPublic | BindingFlags.Static);
-            ((IList)senders.GetValue(null)).Clear();
+            foreach (var pair in LaunchState)
+            {
+                object now = pair.Key.GetValue(null);
+                if (pair.Key.IsInitOnly)
+                {
+                    now?.GetType().GetMethod("Clear", Type.EmptyTypes)?.Invoke(now, null);
+                }
+                else if (pair.Value == null || pair.Value.GetType().IsValueType || pair.Value is string)
+                {
+                    pair.Key.SetValue(null, pair.Value);
+                }
+                else
+                {
+                    pair.Key.SetValue(null, Activator.CreateInstance(pair.Value.GetType()));
+                }
+            }
             return savedData;
+        }
+
+        private static List<KeyValuePair<FieldInfo, object>> ReadLaunchState()
+        {
+            var state = new List<KeyValuePair<FieldInfo, object>>();
+            foreach (Type type in typeof(DRARITEC.GameMain).Assembly.GetTypes())
+            {
+                if (type.ContainsGenericParameters)
+                {
+                    continue;
+                }
+                RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!field.IsLiteral)
+                    {
+                        state.Add(new KeyValuePair<FieldInfo, object>(field, field.GetValue(null)));
+                    }
+                }
+            }
+            return state;
         }
 
         /// <summary>Boots the game from its first scene and runs it until the map scene is loaded.</summary>

@@ -157,7 +157,6 @@ namespace Game.Tests
                 foreach (var (system, banner) in new[] { ("de-DE", "Unlock everything for 0.99 USD"), ("ru-RU", "Открыть всё за 0.99 USD") })
                 {
                     CultureInfo.CurrentUICulture = new CultureInfo(system);
-                    NewLanguage();
                     Launch();
                     Assert.Equal(banner, Object.FindObjectOfType<MapInterface>().transform.Find("Banner/Text").GetComponent<Text>().text);
                 }
@@ -165,7 +164,6 @@ namespace Game.Tests
             finally
             {
                 CultureInfo.CurrentUICulture = culture;
-                NewLanguage();
             }
         }
 
@@ -229,8 +227,6 @@ namespace Game.Tests
             UniAndroidPermission.Granted.Remove(AndroidPermission.WRITE_EXTERNAL_STORAGE);
             // Denied for good at the boot's own prompt, which keeps its answer under a key of its own.
             UniAndroidPermission.Answer = PermissionAnswer.DenyAndNeverAskAgain;
-            // The map asks once a launch.
-            typeof(MapInterface).GetField("_isShowPremission", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
             try
             {
                 Launch();
@@ -303,29 +299,15 @@ namespace Game.Tests
             return go.transform;
         }
 
-        /// <summary>The string table is read once a launch; the next launch reads the system's language again.</summary>
-        private static void NewLanguage()
-        {
-            typeof(UnityUi.Localization.Localization).GetField("_texts", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        }
-
         // ---- helpers shared with SettingsTests ----
 
         /// <summary>
         /// Launches the app with a fresh saved-data folder, or again on the given one, and boots it to
-        /// the map. The store layer is a singleton of the process that a launch starts afresh.
+        /// the map.
         /// </summary>
         internal static string Launch(string savedData = null)
         {
-            if (savedData == null)
-            {
-                savedData = GameHost.Setup();
-            }
-            else
-            {
-                Start.Boot.Setup(savedData);
-            }
-            typeof(IAPManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            savedData = GameHost.Setup(savedData);
             GameHost.BootToMain();
             return savedData;
         }
