@@ -1,6 +1,5 @@
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using AppodealAds.Unity.Api;
 using DRARITEC;
 using DRARITEC.Bears;
