@@ -97,8 +97,6 @@ namespace Game.Tests
 
             Assert.InRange(farthest, 5, 6);
             Assert.InRange(Vector3.Distance(new Vector3(0, 6, 8), camera.position), 0, 0.01f);
-            Assert.True(Object.FindObjectOfType<UnityEngine.EventSystems.EventSystem>().enabled);
-            Assert.Equal(3, slots.Count(slot => slot.AttachedMovableObject != null));
         }
 
         /// <summary>

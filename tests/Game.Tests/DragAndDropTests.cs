@@ -126,6 +126,40 @@ namespace Game.Tests
             Assert.True(apple.Graphics.GameObject.activeSelf);
         }
 
+        [Fact]
+        public void TheRollerCoasterSeatTakesNoOneWhileTheCarRunsAndLaysARiderDownWhenItStops()
+        {
+            Scenery.GoToLocation();
+            var bearPrefab = Bear();
+            bearPrefab.gameObject.AddComponent<Animator>();
+            bearPrefab.gameObject.AddComponent<HandLessCharAnimationController>();
+            var bear = Scenery.Spawner(bearPrefab).Spawn("CHA_Bear", new Vector3(-2, 0, 0));
+            var ride = new GameObject("Coaster");
+            ride.SetActive(false);
+            var rail = Scenery.Child(ride.transform, "Rail").transform;
+            Scenery.Child(rail, "From").transform.position = new Vector3(2, 0, 0);
+            Scenery.Child(rail, "To").transform.position = new Vector3(2, 0, -0.5f);
+            var cart = Scenery.Child(ride.transform, "Cart");
+            var roller = cart.AddComponent<FluffyUnderware.Curvy.Controllers.SplineController>();
+            EngineHost.SetSerializedField(roller, "_spline", rail);
+            EngineHost.SetSerializedField(roller, "_speed", 0.1f);
+            var seat = Scenery.Slot<RailSlotDropDetector>(cart.transform, "Seat", new Vector3(0, 0.5f, 0));
+            seat.GetComponent<BoxCollider>().size = Vector3.one;
+            EngineHost.SetSerializedField(seat, "_roller", roller);
+            EngineHost.SetSerializedField(seat, "_state", CharacterBodyState.LieOnBack);
+            ride.SetActive(true);
+            roller.Prepare();
+            roller.Play();
+            GameHost.Run(1);
+
+            GameHost.Drag(bear.transform.position + Vector3.up * 0.5f, seat.transform.position);
+            Assert.Null(seat.AttachedMovableObject);
+            GameHost.Run(3);
+            GameHost.Drag(bear.transform.position + Vector3.up * 0.5f, seat.transform.position);
+            Assert.Same(bear, seat.AttachedMovableObject);
+            Assert.Equal(CharacterBodyState.LieOnBack, bear.GetComponent<HandLessCharAnimationController>().BodyState);
+        }
+
         private static MovableObject Apple()
         {
             return Scenery.Prefab<MovableObject>("Apple", Vector3.one * 0.4f);

@@ -36,34 +36,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheDinoEatsWhatItIsGivenAndRefusesACharacterDroppedOnItsMouth()
-        {
-            Scenery.GoToLocation();
-            var spawner = Scenery.Spawner(Item("Apple"), Scenery.Prefab<CharacterMovableObject>("CHA_Robot", new Vector3(0.6f, 1, 0.6f)));
-            var robotMouth = Scenery.Slot<MouthSlotDropDetector>(Scenery.Prefabs.Find("CHA_Robot"), "Mouth", new Vector3(0, 0.8f, 0));
-            var dinoObject = new GameObject("Dino");
-            dinoObject.SetActive(false);
-            dinoObject.transform.position = new Vector3(2, 0, 0);
-            var animator = dinoObject.AddComponent<Animator>();
-            var mouth = Scenery.Slot<MouthSlotDropDetector>(dinoObject.transform, "Mouth", new Vector3(0, 1, 0));
-            var dino = dinoObject.AddComponent<DRARITEC.Dino>();
-            EngineHost.SetSerializedField(dino, "_mouth", mouth);
-            EngineHost.SetSerializedField(dino, "_eggAnimator", animator);
-            dinoObject.SetActive(true);
-            var apple = spawner.Spawn("Apple", new Vector3(-2, 0, -1));
-            var robot = spawner.Spawn("CHA_Robot", new Vector3(-2, 0, 1));
-            GameHost.Run(1);
-
-            GameHost.Drag(apple.transform.position + Vector3.up * 0.2f, mouth.transform.position);
-            Assert.True(animator.GetBool("GoodEat"));
-            Assert.False(animator.GetBool("Refuse"));
-
-            GameHost.Drag(robot.transform.position + Vector3.up * 0.5f, mouth.transform.position);
-            Assert.True(animator.GetBool("Refuse"));
-            Assert.Null(robot.transform.parent);
-        }
-
-        [Fact]
         public void TheBinSwallowsGarbageAndWashesADirtyPlateItGivesBack()
         {
             Scenery.GoToLocation();

@@ -117,6 +117,40 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AGoodFuseInTheFuseBoxLightsTheLampUntilItIsTakenOutAndABurntOneDoesNot()
+        {
+            Scenery.GoToLocation();
+            var fuse = Scenery.Prefab<MovableObject>("Fuse", Vector3.one * 0.3f);
+            var container = fuse.gameObject.AddComponent<DRARITEC.Manipulation.FuseContainer>();
+            EngineHost.SetSerializedField(container, "_activeObject", Scenery.Child(fuse.transform, "Whole"));
+            EngineHost.SetSerializedField(container, "_inavtiveObject", Scenery.Child(fuse.transform, "Burnt"));
+            var spawner = Scenery.Spawner(fuse);
+            var good = spawner.Spawn("Fuse", new Vector3(-2, 0, -1));
+            var burnt = spawner.Spawn("Fuse", new Vector3(0, 0, -2));
+            burnt.GetComponent<DRARITEC.Manipulation.FuseContainer>().Deactivate();
+            var box = new GameObject("FuseBox");
+            box.SetActive(false);
+            var socket = Scenery.Slot<SlotDropDetector>(box.transform, "Socket", new Vector3(2, 1, 0));
+            var lamp = Scenery.Child(box.transform, "Lamp");
+            lamp.AddComponent<DRARITEC.Manipulation.Activatable>();
+            lamp.SetActive(false);
+            var switcher = socket.gameObject.AddComponent<DRARITEC.Events.ObjectActivateController>();
+            switcher.Objects = new[] { lamp };
+            switcher.Activators = new[] { "Fuse" };
+            box.SetActive(true);
+            GameHost.Run(1);
+
+            GameHost.Drag(burnt.transform.position + Vector3.up * 0.15f, socket.transform.position);
+            Assert.Same(burnt, socket.AttachedMovableObject);
+            Assert.False(lamp.activeSelf);
+            GameHost.Drag(burnt.transform.position, new Vector3(0, 0, -2));
+            GameHost.Drag(good.transform.position + Vector3.up * 0.15f, socket.transform.position);
+            Assert.True(lamp.activeSelf);
+            GameHost.Drag(good.transform.position, new Vector3(-2, 0, -1));
+            Assert.False(lamp.activeSelf);
+        }
+
+        [Fact]
         public void TheHotDogMachinePutsItsHotDogOnTheEmptierSpotOfItsTray()
         {
             Scenery.GoToLocation();

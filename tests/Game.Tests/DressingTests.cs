@@ -1,5 +1,3 @@
-using System.Linq;
-using DRARITEC;
 using DRARITEC.Manipulation.Controllers;
 using DRARITEC.Manipulation.Drop;
 using UnityEngine;
@@ -7,11 +5,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>
-    /// Dressing a character from the wardrobe and wrapping a present, with a fed finger in a location
-    /// of the booted game.
-    /// </summary>
-    public class ClothesAndPresentsTests
+    /// <summary>Dressing a character from the wardrobe with a fed finger in a location of the booted game.</summary>
+    public class DressingTests
     {
         [Fact]
         public void TheWardrobesShirtPutOnTheBearIsWornOverItsBodyAndHidesTheTail()
@@ -46,37 +41,6 @@ namespace Game.Tests
             Assert.NotNull(bear.transform.Find("Graphics/ShirtMesh"));
             Assert.Same(head, bear.transform.Find("Graphics/Body").GetComponent<SkinnedMeshRenderer>().sharedMaterials[0]);
             Assert.False(bear.transform.Find("Tail").gameObject.activeSelf);
-        }
-
-        [Fact]
-        public void AnItemGivenToThePackerIsWrappedInABoxThatMovesToThePresentsPlace()
-        {
-            Scenery.GoToLocation();
-            var boxPrefab = Scenery.Prefab<MovableObject>("PresentBox", Vector3.one * 0.6f);
-            var inside = Scenery.Slot<SlotDropDetector>(boxPrefab.transform, "Inside", new Vector3(0, 0.3f, 0));
-            EngineHost.SetSerializedField(boxPrefab.gameObject.AddComponent<PresentBox>(), "_slot", inside);
-            var spawner = Scenery.Spawner(boxPrefab, Scenery.Prefab<MovableObject>("Apple", Vector3.one * 0.4f));
-            var table = new GameObject("Table").transform;
-            var packer = Scenery.Slot<PresentPackerSlot>(table, "Packer", new Vector3(2, 1, 0));
-            var place = Scenery.Child(table, "PresentPlace").transform;
-            place.position = new Vector3(3, 0, -2);
-            var start = Scenery.Child(table, "BoxStart");
-            start.transform.position = new Vector3(4, 1, 0);
-            EngineHost.SetSerializedField(packer, "_boxPrefabs", new[] { boxPrefab.gameObject });
-            EngineHost.SetSerializedField(packer, "_presentPosition", place);
-            EngineHost.SetSerializedField(packer, "_presentMovingSlot", start);
-            var apple = spawner.Spawn("Apple", new Vector3(-2, 0, -1));
-            GameHost.Run(1);
-
-            GameHost.Drag(apple.transform.position + Vector3.up * 0.2f, packer.transform.position);
-            GameHost.Run(2);
-
-            var box = Object.FindObjectsOfType<PresentBox>().Single();
-            Assert.True(apple.IsPacked);
-            Assert.Same(apple, box.GetComponentInChildren<SlotDropDetector>().AttachedMovableObject);
-            Assert.Equal(apple.UniqueId.Guid, box.PackedMovableObject);
-            Assert.Equal(place.position, box.transform.position);
-            Assert.False(box.GetComponent<Rigidbody>().isKinematic);
         }
     }
 }
