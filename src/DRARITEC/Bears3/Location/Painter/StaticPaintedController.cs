@@ -53,7 +53,7 @@ namespace DRARITEC.Bears3.Location.Painter {
 
         public SlotAcceptResult OnSlotAccept(MovableObject otherObject, SlotDropDetector slot) {
             RollerController rc = otherObject.GetComponentInChildren<RollerController>();
-            // Painting happens only when the surface is set to Self and the roller carries colour.
+            // Painting happens only when the surface is set to RollerPaint and the roller carries colour.
             if (rc != null && _paintedObject == PaintedObjectEnum.RollerPaint && rc.IsColored) {
                 ChangeColor();
                 PlayColorSound();
