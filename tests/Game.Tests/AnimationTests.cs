@@ -24,13 +24,13 @@ namespace Game.Tests
         public void AnEnteredStatePlaysItsSoundAndItsPooledEffectUntilItIsLeft()
         {
             Scenery.GoToLocation();
-            var machine = Inactive("Machine");
-            machine.AddComponent<Animator>().runtimeAnimatorController = Controller(OpenClose);
+            var machine = Scenery.Inactive("Machine");
+            machine.AddComponent<Animator>().runtimeAnimatorController = Scenery.Controller(OpenClose);
             var nozzle = Scenery.Child(machine.transform, "Nozzle");
             var sparks = Scenery.Child(Scenery.Prefabs, "Sparks");
-            Set(sparks.AddComponent<ParticleSystem>(), "_playOnAwake", false);
+            Scenery.Set(sparks.AddComponent<ParticleSystem>(), "_playOnAwake", false);
             var container = machine.AddComponent<FXContainer>();
-            Set(container, "_containerEntries", new List<FXContainerEntry>
+            Scenery.Set(container, "_containerEntries", new List<FXContainerEntry>
             {
                 new FXContainerEntry { EntryName = "Sparks", PrefabFX = sparks.AddComponent<PrefabFX>() }
             });
@@ -71,11 +71,11 @@ namespace Game.Tests
             GameHost.Run(0.5f);
             var hands = bear.GetComponent<CharacterAnimationController>();
 
-            DragItem(apple, hands.LeftHand.transform.position);
+            Scenery.DragItem(apple, hands.LeftHand.transform.position);
             Assert.Same(apple, hands.LeftHand.AttachedMovableObject);
             Assert.True(bear.Animator.GetBool("LeftHandUp") && bear.Animator.GetBool("ItemInLeftHand"));
             var saved = new ObjectState { { "ItemInLeftHand", hands.State["ItemInLeftHand"] } };
-            DragItem(apple, new Vector3(2, 0, 1));
+            Scenery.DragItem(apple, new Vector3(2, 0, 1));
             Assert.False(bear.Animator.GetBool("LeftHandUp") || bear.Animator.GetBool("ItemInLeftHand"));
 
             // As a load has it: the apple lies under the hand of the restored bear, whose state is
@@ -97,23 +97,23 @@ namespace Game.Tests
         {
             Scenery.GoToLocation();
             var spawner = Scenery.Spawner(Item("Apple"), Item("Saucepan"), Item("Key"));
-            var dino = Inactive("Dino");
+            var dino = Scenery.Inactive("Dino");
             var animator = dino.AddComponent<Animator>();
-            animator.runtimeAnimatorController = Controller(Flags("Eat", "GoodEat", "BadEat", "Refuse"));
+            animator.runtimeAnimatorController = Scenery.Controller(Flags("Eat", "GoodEat", "BadEat", "Refuse"));
             var mouth = Scenery.Slot<MouthSlotDropDetector>(dino.transform, "Mouth", new Vector3(0, 1, 0));
             mouth.AcceptedFlags = ItemType.Food | ItemType.Tableware;
             var creature = dino.AddComponent<Dino>();
-            Set(creature, "_mouth", mouth);
-            Set(creature, "_eggAnimator", Scenery.Child(dino.transform, "Egg").AddComponent<Animator>());
+            Scenery.Set(creature, "_mouth", mouth);
+            Scenery.Set(creature, "_eggAnimator", Scenery.Child(dino.transform, "Egg").AddComponent<Animator>());
             dino.SetActive(true);
             var food = new[] { "Apple", "Saucepan", "Key" }.Select((name, i) => spawner.Spawn(name, new Vector3(-3 + 1.5f * i, 0, 1))).ToArray();
             GameHost.Run(0.5f);
 
-            DragItem(food[0], mouth.transform.position);
+            Scenery.DragItem(food[0], mouth.transform.position);
             Assert.True(animator.GetBool("Eat") && animator.GetBool("GoodEat"));
-            DragItem(food[1], mouth.transform.position);
+            Scenery.DragItem(food[1], mouth.transform.position);
             Assert.True(animator.GetBool("BadEat") && !animator.GetBool("GoodEat"));
-            DragItem(food[2], mouth.transform.position);
+            Scenery.DragItem(food[2], mouth.transform.position);
             Assert.True(animator.GetBool("Refuse"));
         }
 
@@ -141,12 +141,12 @@ namespace Game.Tests
         /// <summary>The ice round the sword, with its saved state set (if any) before it starts, as a load does.</summary>
         private static Icecold Icecold(ObjectState saved)
         {
-            var block = Inactive("Icecold");
+            var block = Scenery.Inactive("Icecold");
             var animator = Scenery.Child(block.transform, "Ice").AddComponent<Animator>();
-            animator.runtimeAnimatorController = Controller(Flags("IsBroken").Replace(@"{ ""name"": ""Idle"" }", @"{ ""name"": ""Icecold_1"" }, { ""name"": ""Icecold_3"" }"));
+            animator.runtimeAnimatorController = Scenery.Controller(Flags("IsBroken").Replace(@"{ ""name"": ""Idle"" }", @"{ ""name"": ""Icecold_1"" }, { ""name"": ""Icecold_3"" }"));
             var ice = block.AddComponent<Icecold>();
-            Set(ice, "_iceAnimator", animator);
-            Set(ice, "_lockSword", block.AddComponent<BoxCollider>());
+            Scenery.Set(ice, "_iceAnimator", animator);
+            Scenery.Set(ice, "_lockSword", block.AddComponent<BoxCollider>());
             block.SetActive(true);
             if (saved != null)
             {
@@ -161,14 +161,14 @@ namespace Game.Tests
             Scenery.GoToLocation();
             var candy = Item("Apple");
             var effect = candy.gameObject.AddComponent<DRARITEC.ChangeCharacterColorSpecialEffect>();
-            Set(effect, "_color", Color.red);
-            Set(effect, "_cooldown", 2f);
+            Scenery.Set(effect, "_color", Color.red);
+            Scenery.Set(effect, "_cooldown", 2f);
             var bear = Character(Vector3.zero);
             var head = bear.Head.material;
             var apple = Scenery.Spawner(candy).Spawn("Apple", new Vector3(-2, 0, 1));
             GameHost.Run(0.5f);
 
-            DragItem(apple, bear.transform.Find("Mouth").position);
+            Scenery.DragItem(apple, bear.transform.Find("Mouth").position);
             GameHost.Run(0.5f);
             Assert.Equal(Color.red, head.GetColor("_TintColor"));
             GameHost.Run(2);
@@ -179,8 +179,8 @@ namespace Game.Tests
         public void TiltingTheDeviceTurnsTheParallaxLayerAndBack()
         {
             Scenery.GoToLocation();
-            var layer = Inactive("Mountains");
-            Set(layer.AddComponent<DRARITEC.Paralax.ParalaxController>(), "_deltaValue", 10f);
+            var layer = Scenery.Inactive("Mountains");
+            Scenery.Set(layer.AddComponent<DRARITEC.Paralax.ParalaxController>(), "_deltaValue", 10f);
             layer.SetActive(true);
 
             EngineHost.SetAcceleration(new Vector3(0.25f, 0, 0));
@@ -195,9 +195,9 @@ namespace Game.Tests
         public void TheInterfaceKeepsToTheSafeAreaAsItChanges()
         {
             Scenery.GoToLocation();
-            var root = Inactive("SafeRoot");
+            var root = Scenery.Inactive("SafeRoot");
             var rect = root.AddComponent<RectTransform>();
-            Set(root.AddComponent<DRARITEC.SafeArea.SafeArea>(), "_uiRoot", rect);
+            Scenery.Set(root.AddComponent<DRARITEC.SafeArea.SafeArea>(), "_uiRoot", rect);
             float w = Screen.width, h = Screen.height;
             EngineHost.SetSafeArea(new Rect(0, 100, w, h - 200));
             root.SetActive(true);
@@ -214,31 +214,31 @@ namespace Game.Tests
         public void EffectsAndTimedObjectsEndOrAppearOnTheirOwn()
         {
             Scenery.GoToLocation();
-            var burst = Inactive("Burst");
-            Set(burst.AddComponent<ParticleSystem>(), "_duration", 1f);
-            Set(burst.AddComponent<DRARITEC.Crafties.AutoDestroyParticles>(), "_additionalDelay", 0.5f);
+            var burst = Scenery.Inactive("Burst");
+            Scenery.Set(burst.AddComponent<ParticleSystem>(), "_duration", 1f);
+            Scenery.Set(burst.AddComponent<DRARITEC.Crafties.AutoDestroyParticles>(), "_additionalDelay", 0.5f);
             burst.SetActive(true);
             var smoke = new GameObject("Smoke");
             var puff = Scenery.Child(smoke.transform, "Puff").AddComponent<ParticleSystem>();
             var delay = smoke.AddComponent<DRARITEC.Crafties.DelayDisableParticles>();
-            Set(delay, "_delay", 1f);
+            Scenery.Set(delay, "_delay", 1f);
             bool called = false;
             delay.Callback = () => called = true;
-            var flash = Inactive("Flash");
-            flash.AddComponent<Animator>().runtimeAnimatorController = Controller(PlayOnce);
+            var flash = Scenery.Inactive("Flash");
+            flash.AddComponent<Animator>().runtimeAnimatorController = Scenery.Controller(PlayOnce);
             flash.AddComponent<DRARITEC.Crafties.AutoDestroyAnimator>();
             flash.SetActive(true);
-            var sign = Inactive("Sign");
-            var timer = Inactive("Timer");
+            var sign = Scenery.Inactive("Sign");
+            var timer = Scenery.Inactive("Timer");
             var setActive = timer.AddComponent<DRARITEC.Helpers.SetActiveDelay>();
-            Set(setActive, "_go", sign);
-            Set(setActive, "_active", true);
-            Set(setActive, "_interval", 1);
+            Scenery.Set(setActive, "_go", sign);
+            Scenery.Set(setActive, "_active", true);
+            Scenery.Set(setActive, "_interval", 1);
             timer.SetActive(true);
             // A dragged lid whose animator enters a state goes back to its hinge.
             var lid = Scenery.Child(smoke.transform, "Lid");
             lid.SetActive(false);
-            lid.AddComponent<Animator>().runtimeAnimatorController = Controller(PlayOnce.Replace("[]", "[\"DragStateMashineBehaviour\"]"));
+            lid.AddComponent<Animator>().runtimeAnimatorController = Scenery.Controller(PlayOnce.Replace("[]", "[\"DragStateMashineBehaviour\"]"));
             lid.SetActive(true);
             lid.transform.localPosition = new Vector3(1, 0, 0);
 
@@ -255,11 +255,11 @@ namespace Game.Tests
         public void ACharacterOnTheARPlaneChangesPoseUntilTakenOff()
         {
             Scenery.GoToLocation();
-            var plane = Inactive("ARPlane");
+            var plane = Scenery.Inactive("ARPlane");
             plane.transform.position = new Vector3(2, 0, 0);
             var bounds = plane.AddComponent<DRARITEC.Manipulation.Surface.ARPlane>();
-            Set(bounds, "_cube", new DRARITEC.Bears3.Location.Cube(new Vector3(2, 4, 2), new Vector3(0, 2, 0)));
-            Set(bounds, "_parent", plane.transform);
+            Scenery.Set(bounds, "_cube", new DRARITEC.Bears3.Location.Cube(new Vector3(2, 4, 2), new Vector3(0, 2, 0)));
+            Scenery.Set(bounds, "_parent", plane.transform);
             plane.AddComponent<DRARITEC.Manipulation.Surface.SurfaceAnimationController>().states = new[] { CharacterBodyState.Sit, CharacterBodyState.LieOnBack };
             plane.SetActive(true);
             GameObject.Find("STATIC").AddComponent<DRARITEC.Bears3.Location.StaticObjectReference>();
@@ -280,19 +280,19 @@ namespace Game.Tests
             Scenery.GoToLocation();
             var boxPrefab = Item("GiftBox");
             var present = boxPrefab.gameObject.AddComponent<PresentBox>();
-            Set(present, "_slot", Scenery.Slot<SlotDropDetector>(boxPrefab.transform, "Inside", new Vector3(0, 0.2f, 0)));
-            Set(present, "_unpackingFX", Scenery.Child(Scenery.Prefabs, "Confetti"));
+            Scenery.Set(present, "_slot", Scenery.Slot<SlotDropDetector>(boxPrefab.transform, "Inside", new Vector3(0, 0.2f, 0)));
+            Scenery.Set(present, "_unpackingFX", Scenery.Child(Scenery.Prefabs, "Confetti"));
             var spawner = Scenery.Spawner(Item("Apple"), boxPrefab);
-            var packer = Inactive("Packer");
+            var packer = Scenery.Inactive("Packer");
             var slot = Scenery.Slot<PresentPackerSlot>(packer.transform, "Wrapper", new Vector3(-1, 0.2f, 0));
-            Set(slot, "_boxPrefabs", new[] { boxPrefab.gameObject });
-            Set(slot, "_presentPosition", Scenery.Child(packer.transform, "Spot").transform);
-            Set(slot, "_presentMovingSlot", Scenery.Child(packer.transform, "Belt"));
+            Scenery.Set(slot, "_boxPrefabs", new[] { boxPrefab.gameObject });
+            Scenery.Set(slot, "_presentPosition", Scenery.Child(packer.transform, "Spot").transform);
+            Scenery.Set(slot, "_presentMovingSlot", Scenery.Child(packer.transform, "Belt"));
             packer.SetActive(true);
             var apple = spawner.Spawn("Apple", new Vector3(-2, 0, 1));
             GameHost.Run(0.5f);
 
-            DragItem(apple, slot.transform.position);
+            Scenery.DragItem(apple, slot.transform.position);
             GameHost.Run(2);
             var box = Object.FindObjectOfType<PresentBox>();
             Assert.True(apple.IsPacked && !apple.Graphics.GameObject.activeSelf);
@@ -314,9 +314,9 @@ namespace Game.Tests
             var blade = prefab.gameObject.AddComponent<MeshRenderer>();
             blade.sharedMaterial = new Material((Shader)null) { name = "BladeBlue" };
             var beam = prefab.gameObject.AddComponent<LineRenderer>();
-            Set(prefab, "_meshRenderer", blade);
-            Set(prefab, "_lineRenderer", beam);
-            Set(prefab, "_colorBlade", new List<ColorBlade> { new ColorBlade { material = red, color = Color.red } });
+            Scenery.Set(prefab, "_meshRenderer", blade);
+            Scenery.Set(prefab, "_lineRenderer", beam);
+            Scenery.Set(prefab, "_colorBlade", new List<ColorBlade> { new ColorBlade { material = red, color = Color.red } });
             var spawner = Scenery.Spawner(prefab, Item("Crystal"));
             var sword = (LaserSword)spawner.Spawn("LaserSword", new Vector3(-2, 0, 1));
             var crystal = spawner.Spawn("Crystal", new Vector3(1, 0, 0));
@@ -330,7 +330,7 @@ namespace Game.Tests
 
         private static CharacterMovableObject Character(Vector3 position)
         {
-            var bear = Inactive("CHA_Bear");
+            var bear = Scenery.Inactive("CHA_Bear");
             bear.transform.position = position;
             var box = Scenery.Child(bear.transform, "Collision").AddComponent<BoxCollider>();
             box.size = new Vector3(0.8f, 1.6f, 0.6f);
@@ -340,19 +340,19 @@ namespace Game.Tests
             Scenery.Slot<MouthSlotDropDetector>(bear.transform, "Mouth", new Vector3(0, 1.4f, 0.3f));
             var left = Scenery.Slot<HandSlotDropDetector>(bear.transform, "LeftHand", new Vector3(-0.7f, 1, 0.3f));
             var right = Scenery.Slot<HandSlotDropDetector>(bear.transform, "RightHand", new Vector3(0.7f, 1, 0.3f));
-            Set(left, "_otherHand", right);
-            Set(left, "_hand", HandState.LeftHand);
-            Set(right, "_otherHand", left);
-            Set(right, "_hand", HandState.RightHand);
-            bear.AddComponent<Animator>().runtimeAnimatorController = Controller(Flags("LeftHandUp", "RightHandUp", "ItemInLeftHand", "ItemInRightHand", "TwoHandedItem"));
+            Scenery.Set(left, "_otherHand", right);
+            Scenery.Set(left, "_hand", HandState.LeftHand);
+            Scenery.Set(right, "_otherHand", left);
+            Scenery.Set(right, "_hand", HandState.RightHand);
+            bear.AddComponent<Animator>().runtimeAnimatorController = Scenery.Controller(Flags("LeftHandUp", "RightHandUp", "ItemInLeftHand", "ItemInRightHand", "TwoHandedItem"));
             bear.AddComponent<Rigidbody>();
             bear.AddComponent<HandleProvider>();
             var character = bear.AddComponent<CharacterMovableObject>();
             character.Head = skin;
             character.Ears = new[] { skin };
             var controller = bear.AddComponent<CharacterAnimationController>();
-            Set(controller, "_leftHand", left);
-            Set(controller, "_rightHand", right);
+            Scenery.Set(controller, "_leftHand", left);
+            Scenery.Set(controller, "_rightHand", right);
             bear.SetActive(true);
             return character;
         }
@@ -378,30 +378,8 @@ namespace Game.Tests
             { ""name"": ""Play"", ""transitions"": [ { ""to"": ""Done"", ""hasExitTime"": true, ""exitTime"": 1 } ] },
             { ""name"": ""Done"", ""behaviours"": [] } ] } ] }";
 
-        private static RuntimeAnimatorController Controller(string json)
-        {
-            var controller = new RuntimeAnimatorController();
-            JsonConvert.PopulateObject(json, controller);
-            return controller;
-        }
 
-        /// <summary>A finger takes the small item by its middle to a point.</summary>
-        private static void DragItem(MovableObject item, Vector3 to)
-        {
-            GameHost.Drag(item.transform.position + Vector3.up * 0.15f, to);
-        }
 
-        private static void Set(Component component, string field, object value)
-        {
-            EngineHost.SetSerializedField(component, field, value);
-        }
 
-        /// <summary>An object built inactive, to be filled before it wakes up, as a scene loads it.</summary>
-        private static GameObject Inactive(string name)
-        {
-            var gameObject = new GameObject(name);
-            gameObject.SetActive(false);
-            return gameObject;
-        }
     }
 }

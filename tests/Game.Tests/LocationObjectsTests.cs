@@ -26,41 +26,41 @@ namespace Game.Tests
             Scenery.GoToLocation();
             var names = new[] { "Wheel", "CarBody", "Motor", "Driver" };
             var spawner = Scenery.Spawner(names.Select(Part).ToArray());
-            var track = Inactive("Track");
+            var track = Scenery.Inactive("Track");
             var car = Scenery.Child(track.transform, "Car");
             var path = Scenery.Child(track.transform, "Path").transform;
             Scenery.Child(path, "Start").transform.position = new Vector3(-2, 0, -1);
             Scenery.Child(path, "Finish").transform.position = new Vector3(6, 0, -1);
             var spline = car.AddComponent<SplineController>();
-            Set(spline, "_spline", path);
-            Set(spline, "_speed", 8f);
-            Set(Scenery.Child(car.transform, "Engine").AddComponent<EngineSound>(), "_sound", Sound.engine_working);
+            Scenery.Set(spline, "_spline", path);
+            Scenery.Set(spline, "_speed", 8f);
+            Scenery.Set(Scenery.Child(car.transform, "Engine").AddComponent<EngineSound>(), "_sound", Sound.engine_working);
             var slots = new[] { "Chassis_Front", "Body", "EngineBay", "Seat" }.Select((slotName, i) =>
             {
                 var slot = Scenery.Slot<SlotDropDetector>(car.transform, slotName, new Vector3(-1.5f + i, 0.3f, 0));
-                Set(slot, "_forceAcceptList", new List<string> { names[i] });
+                Scenery.Set(slot, "_forceAcceptList", new List<string> { names[i] });
                 return slot;
             }).ToArray();
             var light = Scenery.Child(track.transform, "Light");
             var stats = Scenery.Child(track.transform, "Stats").AddComponent<TrackStats>();
-            Set(stats, "_wheel", new List<Element> { new Element { obj = slots[0] } });
-            Set(stats, "_body", new Element { obj = slots[1] });
-            Set(stats, "_engine", new Element { obj = slots[2] });
-            Set(stats, "_char", new Element { obj = slots[3] });
-            Set(stats, "_lightBarrier", new Element { stateOn = light });
-            Set(stats, "_lightStats", new Element());
-            Set(stats, "_iconTable", new Element());
+            Scenery.Set(stats, "_wheel", new List<Element> { new Element { obj = slots[0] } });
+            Scenery.Set(stats, "_body", new Element { obj = slots[1] });
+            Scenery.Set(stats, "_engine", new Element { obj = slots[2] });
+            Scenery.Set(stats, "_char", new Element { obj = slots[3] });
+            Scenery.Set(stats, "_lightBarrier", new Element { stateOn = light });
+            Scenery.Set(stats, "_lightStats", new Element());
+            Scenery.Set(stats, "_iconTable", new Element());
             var arm = Triggered(Scenery.Child(track.transform, "Arm"));
             var barrier = Triggered(Scenery.Child(track.transform, "Barrier"));
             var pit = Scenery.Child(track.transform, "Pit");
             var spot = Scenery.Child(pit.transform, "Spot").AddComponent<SpaceCounter>();
             pit.AddComponent<MostFreeTrigger>();
             var race = track.AddComponent<Track>();
-            Set(race, "_track", spline);
-            Set(race, "_car", car);
-            Set(race, "_arm", arm);
-            Set(race, "_barrier", barrier);
-            Set(race, "stats", stats);
+            Scenery.Set(race, "_track", spline);
+            Scenery.Set(race, "_car", car);
+            Scenery.Set(race, "_arm", arm);
+            Scenery.Set(race, "_barrier", barrier);
+            Scenery.Set(race, "stats", stats);
             track.SetActive(true);
             car.transform.position = new Vector3(-2, 0, -1);
             // Three parts are fitted, as a restored scene has them; the driver stands by.
@@ -76,7 +76,7 @@ namespace Game.Tests
             Assert.True(Played(arm) && !Played(barrier) && !light.activeSelf);
             Assert.Equal(0, spline.AbsolutePosition);
 
-            DragItem(parts[3], slots[3].transform.position);
+            Scenery.DragItem(parts[3], slots[3].transform.position);
             Assert.True(light.activeSelf);
             race.StartMoveCar();
             GameHost.Run(1.3f);
@@ -98,18 +98,18 @@ namespace Game.Tests
             fire.AddComponent<BoxCollider>().size = Vector3.one;
             fire.AddComponent<ParticleSystem>();
             var flame = fire.AddComponent<Fire>();
-            Set(flame, "_sizeFire", new MinMaxParams { Min = 0.3f, Max = 0.3f });
-            Set(flame, "_deltaSizeFire", 0.02f);
-            Set(flame, "_foamAcceptList", new List<string> { "FireExtinguisher" });
+            Scenery.Set(flame, "_sizeFire", new MinMaxParams { Min = 0.3f, Max = 0.3f });
+            Scenery.Set(flame, "_deltaSizeFire", 0.02f);
+            Scenery.Set(flame, "_foamAcceptList", new List<string> { "FireExtinguisher" });
             var hearth = Scenery.Child(null, "Hearth");
             hearth.transform.position = new Vector3(1, 0.5f, -1);
-            var controller = Inactive("FireController");
+            var controller = Scenery.Inactive("FireController");
             var fires = controller.AddComponent<FireController>();
-            Set(fires, "_fireGo", fire);
-            Set(fires, "_positionFire", new[] { hearth });
+            Scenery.Set(fires, "_fireGo", fire);
+            Scenery.Set(fires, "_positionFire", new[] { hearth });
             controller.SetActive(true);
             var prefab = Part("FireExtinguisher");
-            Set(Scenery.Child(prefab.transform, "Foam").AddComponent<ParticleSystem>(), "_playOnAwake", false);
+            Scenery.Set(Scenery.Child(prefab.transform, "Foam").AddComponent<ParticleSystem>(), "_playOnAwake", false);
             var extinguisher = Scenery.Spawner(prefab).Spawn("FireExtinguisher", new Vector3(-2, 0, 1));
             GameHost.Run(0.5f);
 
@@ -152,9 +152,9 @@ namespace Game.Tests
             }
             var asteroid = slots[1].AttachedMovableObject;
             var wreck = ship.AddComponent<AleinsShip>();
-            Set(wreck, "_slotForWreckBody", slots[0]);
-            Set(wreck, "_slotForAsteroid", slots[1]);
-            Set(wreck, "_slotCosmoAsteroid", slots[2]);
+            Scenery.Set(wreck, "_slotForWreckBody", slots[0]);
+            Scenery.Set(wreck, "_slotForAsteroid", slots[1]);
+            Scenery.Set(wreck, "_slotCosmoAsteroid", slots[2]);
             GameHost.Run(0.5f);
 
             Assert.Null(slots[1].AttachedMovableObject);
@@ -182,7 +182,7 @@ namespace Game.Tests
             GameHost.Drag(bear.transform.position + Vector3.up, new Vector3(2, 0, -1));
             Assert.True(bear.WasDroppedToPanel);
             Assert.False(bear.Graphics.GameObject.activeInHierarchy);
-            DragItem(apple, new Vector3(2, 0, -1));
+            Scenery.DragItem(apple, new Vector3(2, 0, -1));
             Assert.True(apple == null);
         }
 
@@ -197,23 +197,23 @@ namespace Game.Tests
             var hint = hintPrefab.AddComponent<DRARITEC.Hint.Hint>();
             var icon = Scenery.Child(hint.transform, "Icon");
             icon.AddComponent<RectTransform>();
-            Set(hint, "_icon", icon.AddComponent<UnityEngine.UI.Image>());
-            var rock = Inactive("Asteroid");
+            Scenery.Set(hint, "_icon", icon.AddComponent<UnityEngine.UI.Image>());
+            var rock = Scenery.Inactive("Asteroid");
             rock.transform.position = new Vector3(1, 0, -1);
             var slot = Scenery.Slot<BatterySlotDropDetector>(rock.transform, "Battery", new Vector3(0, 0.3f, 0));
-            Set(slot, "_forceAcceptList", new List<string> { "Battery" });
+            Scenery.Set(slot, "_forceAcceptList", new List<string> { "Battery" });
             var staticHint = Scenery.Child(rock.transform, "StaticHint").AddComponent<DRARITEC.Hint.StaticHint>();
-            Set(staticHint, "_hintPrefab", hint);
-            Set(staticHint, "_targetGO", rock);
-            Set(staticHint, "_offsetHintPos", new Vector2(0, 50));
-            Set(rock.AddComponent<Asteroids>(), "_staticHint", staticHint);
+            Scenery.Set(staticHint, "_hintPrefab", hint);
+            Scenery.Set(staticHint, "_targetGO", rock);
+            Scenery.Set(staticHint, "_offsetHintPos", new Vector2(0, 50));
+            Scenery.Set(rock.AddComponent<Asteroids>(), "_staticHint", staticHint);
             rock.SetActive(true);
             GameHost.Run(0.5f);
 
             var shown = Object.FindObjectOfType<DRARITEC.UI.GameplayInterface>().GetComponentInChildren<DRARITEC.Hint.Hint>();
             Assert.True(shown.IsVisible);
             Assert.Equal((Vector2)Camera.main.WorldToScreenPoint(rock.transform.position) + new Vector2(0, 50), (Vector2)shown.transform.position);
-            DragItem(battery, slot.transform.position);
+            Scenery.DragItem(battery, slot.transform.position);
             Assert.True(shown == null);
             Assert.Equal(-1, staticHint.State["IndexHint"]);
         }
@@ -223,20 +223,20 @@ namespace Game.Tests
         {
             Scenery.GoToLocation();
             var bear = Scenery.Spawner(Bear()).Spawn("CHA_Bear", new Vector3(0, 0, -2));
-            var space = Inactive("EventSpace");
+            var space = Scenery.Inactive("EventSpace");
             var objects = new[] { "Comet", "Ufo" }.Select(name =>
             {
                 var spaceObject = Scenery.Child(space.transform, name).AddComponent<EventSpaceObject>();
-                Set(spaceObject, "_visiblePos", new Vector3(0, 0, -2));
-                Set(spaceObject, "_hidePos", new Vector3(0, -50, 0));
+                Scenery.Set(spaceObject, "_visiblePos", new Vector3(0, 0, -2));
+                Scenery.Set(spaceObject, "_hidePos", new Vector3(0, -50, 0));
                 return spaceObject;
             }).ToList();
             var seat = Scenery.Child(objects[0].transform, "Seat").AddComponent<BoundParentCollider>();
-            Set(seat, "_cube", new Cube(new Vector3(2, 4, 2), new Vector3(0, 2, 0)));
+            Scenery.Set(seat, "_cube", new Cube(new Vector3(2, 4, 2), new Vector3(0, 2, 0)));
             seat.State = Restored(new DRARITEC.State.ObjectState { { "AttachedMO", JsonConvert.SerializeObject(new[] { bear.UniqueId.Guid }) } });
             bear.transform.SetParent(seat.transform, true);
             var eventSpace = space.AddComponent<EventSpace>();
-            Set(eventSpace, "_eventSpaceObjects", objects);
+            Scenery.Set(eventSpace, "_eventSpaceObjects", objects);
             eventSpace.State = Restored(new DRARITEC.State.ObjectState
             {
                 { "SpaceObjectName", "Comet" }, { "Position", new DRARITEC.State.SerializedVector3(new Vector3(0, 0, -2)) },
@@ -256,17 +256,17 @@ namespace Game.Tests
         {
             Scenery.GoToLocation();
             Scenery.Spawner(Part("HotDog"));
-            var machine = Inactive("HotDogMachine");
+            var machine = Scenery.Inactive("HotDogMachine");
             var tray = Scenery.Child(machine.transform, "Tray");
             tray.transform.position = new Vector3(1, 0.5f, -1);
             var generator = tray.AddComponent<DRARITEC.Manipulation.Generators.ItemsGenerator>();
-            Set(generator, "_itemsToGenerate", new List<GameObject> { Scenery.Prefabs.Find("HotDog").gameObject });
-            Set(generator, "_delay", 0.5f);
+            Scenery.Set(generator, "_itemsToGenerate", new List<GameObject> { Scenery.Prefabs.Find("HotDog").gameObject });
+            Scenery.Set(generator, "_delay", 0.5f);
             tray.AddComponent<MostFreeTrigger>();
             Scenery.Child(tray.transform, "Spot").AddComponent<SpaceCounter>();
             var hotDogs = machine.AddComponent<HotDogMachine>();
-            Set(hotDogs, "_generator", generator);
-            Set(hotDogs, "_animator", Triggered(machine));
+            Scenery.Set(hotDogs, "_generator", generator);
+            Scenery.Set(hotDogs, "_animator", Triggered(machine));
             machine.SetActive(true);
             GameHost.Run(0.5f);
 
@@ -287,7 +287,7 @@ namespace Game.Tests
             var apple = spawner.Spawn("Apple", new Vector3(-1, 0, 1.5f));
             GameHost.Run(0.5f);
 
-            DragItem(apple, zone.transform.position + Vector3.right * 0.5f);
+            Scenery.DragItem(apple, zone.transform.position + Vector3.right * 0.5f);
             GameHost.Drag(bear.transform.position + Vector3.up, zone.transform.position);
             Assert.Same(zone.transform, bear.transform.parent);
             Assert.Same(zone.transform, apple.transform.parent);
@@ -310,11 +310,11 @@ namespace Game.Tests
 
         private static BoundParentCollider Zone(Vector3 position)
         {
-            var zone = Inactive("Zone");
+            var zone = Scenery.Inactive("Zone");
             zone.transform.position = position;
             var bounds = zone.AddComponent<BoundParentCollider>();
-            Set(bounds, "_cube", new Cube(new Vector3(2, 4, 2), new Vector3(0, 2, 0)));
-            Set(bounds, "_parent", zone.transform);
+            Scenery.Set(bounds, "_cube", new Cube(new Vector3(2, 4, 2), new Vector3(0, 2, 0)));
+            Scenery.Set(bounds, "_parent", zone.transform);
             zone.AddComponent<ReturnToPanel>();
             zone.SetActive(true);
             return bounds;
@@ -358,23 +358,7 @@ namespace Game.Tests
             return animator.GetCurrentAnimatorStateInfo(0).IsName("Played");
         }
 
-        /// <summary>A finger takes the small item by its middle to a point.</summary>
-        private static void DragItem(MovableObject item, Vector3 to)
-        {
-            GameHost.Drag(item.transform.position + Vector3.up * 0.15f, to);
-        }
 
-        private static void Set(Component component, string field, object value)
-        {
-            EngineHost.SetSerializedField(component, field, value);
-        }
 
-        /// <summary>An object built inactive, to be filled before it wakes up, as a scene loads it.</summary>
-        private static GameObject Inactive(string name)
-        {
-            var gameObject = new GameObject(name);
-            gameObject.SetActive(false);
-            return gameObject;
-        }
     }
 }

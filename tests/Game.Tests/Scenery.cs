@@ -1,3 +1,4 @@
+using Newtonsoft.Json;
 using System.Linq;
 using DRARITEC;
 using DRARITEC.Bears3.Location;
@@ -73,6 +74,47 @@ namespace Game.Tests
             var spawner = Object.FindObjectOfType<MovableObjectSpawner>();
             EngineHost.SetSerializedField(spawner, "_objects", prefabs.ToList());
             return spawner;
+        }
+
+        /// <summary>An object built inactive, to be filled before it wakes up, as a scene loads it.</summary>
+        public static GameObject Inactive(string name)
+        {
+            var gameObject = new GameObject(name);
+            gameObject.SetActive(false);
+            return gameObject;
+        }
+
+        public static void Set(Component component, string field, object value)
+        {
+            EngineHost.SetSerializedField(component, field, value);
+        }
+
+        /// <summary>A finger takes the small item by its middle to a point.</summary>
+        public static void DragItem(MovableObject item, Vector3 to)
+        {
+            GameHost.Drag(item.transform.position + Vector3.up * 0.15f, to);
+        }
+
+        public static void Tap(Vector3 at)
+        {
+            EngineHost.TouchDown(0, Camera.main.WorldToScreenPoint(at));
+            GameHost.Run(0.1f);
+            EngineHost.TouchUp(0);
+            GameHost.Run(0.1f);
+        }
+
+        /// <summary>Adds a component of a game type the tests can't name (an internal class), as a scene file does.</summary>
+        public static Component AddGameComponent(GameObject gameObject, string typeName)
+        {
+            var type = typeof(MovableObject).Assembly.GetType(typeName);
+            return (Component)typeof(GameObject).GetMethod("AddComponent", System.Type.EmptyTypes).MakeGenericMethod(type).Invoke(gameObject, null);
+        }
+
+        public static RuntimeAnimatorController Controller(string json)
+        {
+            var controller = new RuntimeAnimatorController();
+            JsonConvert.PopulateObject(json, controller);
+            return controller;
         }
     }
 }

@@ -80,7 +80,7 @@ namespace Game.Tests
             bulb.transform.SetParent(socket.transform);
             light = Child("Light", bulb.transform);
             light.SetActive(false);
-            var bulbSwitch = AddGameComponent(bulb.gameObject, "DRARITEC.Manipulation.Switch.InSlotStateSwitch");
+            var bulbSwitch = Scenery.AddGameComponent(bulb.gameObject, "DRARITEC.Manipulation.Switch.InSlotStateSwitch");
             EngineHost.SetSerializedField(bulbSwitch, "_attachToSlot", "Socket");
             EngineHost.SetSerializedField(bulbSwitch, "_targets", new[] { light });
             if (saved != null)
@@ -108,7 +108,7 @@ namespace Game.Tests
 
             foreach (var shown in new[] { true, false, true })
             {
-                Tap(button.transform.position);
+                Scenery.Tap(button.transform.position);
                 Assert.Equal(shown, lamp.activeSelf);
             }
         }
@@ -135,7 +135,7 @@ namespace Game.Tests
             EngineHost.SetSerializedField(generator, "_itemsToGenerate", new List<GameObject> { template.gameObject });
             generatorObject.AddComponent<MostFreeTrigger>();
             Child("Spot", generatorObject.transform).AddComponent<SpaceCounter>();
-            AddGameComponent(dragon, "DRARITEC.Dragon");
+            Scenery.AddGameComponent(dragon, "DRARITEC.Dragon");
             dragon.SetActive(true);
             MovableObject key = null;
             generator.Generated += generated => key = generated;
@@ -182,20 +182,7 @@ namespace Game.Tests
             return child;
         }
 
-        /// <summary>Adds a component of a game type the tests can't name (an internal class), as a scene file does.</summary>
-        private static Component AddGameComponent(GameObject gameObject, string typeName)
-        {
-            var type = typeof(MovableObject).Assembly.GetType(typeName);
-            return (Component)typeof(GameObject).GetMethod("AddComponent", System.Type.EmptyTypes).MakeGenericMethod(type).Invoke(gameObject, null);
-        }
 
-        private static void Tap(Vector3 at)
-        {
-            EngineHost.TouchDown(0, Camera.main.WorldToScreenPoint(at));
-            GameHost.Run(0.1f);
-            EngineHost.TouchUp(0);
-            GameHost.Run(0.1f);
-        }
 
         private static MovableObject MakeItem(string name, Vector3 position)
         {
