@@ -58,6 +58,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void GlassesDroppedOnTheEyesAreWorn()
+        {
+            Scenery.GoToLocation();
+            var eyes = Scenery.Slot<GlassesDropDetector>(new GameObject("CHA_Bear").transform, "Eyes", new Vector3(2, 1.5f, 0));
+            var glasses = Scenery.Spawner(Scenery.Prefab<MovableObject>("Glasses", new Vector3(0.5f, 0.2f, 0.2f))).Spawn("Glasses", new Vector3(-2, 0, 0));
+            GameHost.Run(1);
+
+            Scenery.DragItem(glasses, eyes.transform.position);
+            Assert.Same(glasses, eyes.AttachedMovableObject);
+        }
+
+        [Fact]
         public void PaintSourceLetsAnItemThatIsNoRollerLandBesideIt()
         {
             Scenery.GoToLocation();

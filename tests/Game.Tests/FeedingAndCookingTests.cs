@@ -164,6 +164,26 @@ namespace Game.Tests
             Assert.Null(mouth.AttachedMovableObject);
         }
 
+        [Fact]
+        public void ASaucepanThatStartsWithSoupIsFoodForAMouthThatTakesOnlyFood()
+        {
+            Scenery.GoToLocation();
+            var saucepan = Item("Saucepan");
+            var controller = saucepan.gameObject.AddComponent<SaucepanController>();
+            Scenery.Set(controller, "_liquidContainer", States(saucepan.gameObject, "Soup"));
+            Scenery.Set(controller, "_boilingEffect", Scenery.Child(saucepan.transform, "Steam"));
+            Scenery.Set(controller, "_slot", Scenery.Slot<SlotDropDetector>(saucepan.transform, "Slot", new Vector3(0, 0.3f, 0)));
+            var spawner = Scenery.Spawner(Bear(), saucepan);
+            var mouth = spawner.Spawn("CHA_Bear", Vector3.zero).GetComponentInChildren<MouthSlotDropDetector>();
+            mouth.AcceptedFlags = DRARITEC.Config.ItemType.Food;
+            saucepan = spawner.Spawn("Saucepan", new Vector3(2, 0, 0));
+            GameHost.Run(1);
+
+            GameHost.Drag(saucepan.transform.position + Vector3.up * 0.2f, mouth.transform.position);
+            GameHost.Run(1);
+            Assert.True(saucepan.GetComponent<LiquidContainer>().IsEmpty);
+        }
+
         private static MovableObject Item(string name)
         {
             return Scenery.Prefab<MovableObject>(name, Vector3.one * 0.4f);

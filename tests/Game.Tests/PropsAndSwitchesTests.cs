@@ -51,6 +51,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ATapOnTheRadiosKnobTurnsTheRadioOnAndOff()
+        {
+            Scenery.GoToLocation();
+            var radio = EngineHost.CreateFromJson(@"{ ""name"": ""Radio"", ""position"": [0, 0.5, -1], ""components"": [
+                { ""type"": ""DRARITEC.Manipulation.Switch.ActiveStateSwitch"", ""fields"": { ""_targets"": [ { ""ref"": ""Music"" } ] } } ],
+                ""children"": [ { ""name"": ""Music"", ""active"": false }, { ""name"": ""Knob"", ""components"": [
+                    { ""type"": ""UnityEngine.BoxCollider"" }, { ""type"": ""DRARITEC.Manipulation.Tap.TapDetector"" } ] } ] }");
+            var music = radio.transform.Find("Music").gameObject;
+            GameHost.Run(0.5f);
+
+            Scenery.Tap(radio.transform.position);
+            Assert.True(music.activeSelf);
+            Scenery.Tap(radio.transform.position);
+            Assert.False(music.activeSelf);
+        }
+
+        [Fact]
         public void ASlotsLampShowsOnWhileItHoldsSomething()
         {
             Scenery.GoToLocation();

@@ -81,6 +81,13 @@ namespace DRARITEC.Manipulation.StatesContainers
 			}
 		}
 
+		protected void Start()
+		{
+			// The vessels hear the starting state, the default or a restored one, as they hear a
+			// change.
+			RaiseStateChanged();
+		}
+
 		public bool IsPossibleState(string state)
 		{
 			return state == _defaultState || _states.Any(view => view.State == state);

@@ -5,7 +5,11 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 
 namespace DRARITEC.Manipulation.Tap {
-    class TapDetector : QuabeVia.Manipulation.InteractiveObject, ITapDetector {
+    class TapDetector : QuabeVia.Manipulation.InteractiveObject, ITapDetector, IPointerClickHandler {
+        public void OnPointerClick(PointerEventData eventData) {
+            OnTap();
+        }
+
         public virtual void OnTap() {
             Debug.Log("Tap on " + gameObject.name);
             // GetComponentsInParent includes this object itself. Every switch found on it or its
