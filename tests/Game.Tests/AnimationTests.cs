@@ -211,6 +211,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheBackgroundCoversTheWholeScreenBeyondTheSafeArea()
+        {
+            Scenery.GoToLocation();
+            EngineHost.SetSafeArea(new Rect(80, 0, 1200, 700));
+            var canvas = EngineHost.CreateFromJson(@"{ ""name"": ""Canvas"", ""anchorMin"": [0, 0], ""components"": [ { ""type"": ""UnityEngine.Canvas"" } ],
+                ""children"": [ { ""name"": ""SafeRoot"", ""sizeDelta"": [0, 0], ""components"": [
+                    { ""type"": ""DRARITEC.SafeArea.SafeArea"", ""fields"": { ""_uiRoot"": { ""ref"": ""SafeRoot"" } } } ],
+                    ""children"": [ { ""name"": ""Background"", ""anchorMin"": [0, 0], ""anchorMax"": [1, 1], ""sizeDelta"": [0, 0],
+                        ""components"": [ { ""type"": ""DRARITEC.SafeArea.FullScreenBackground"" } ] } ] } ] }");
+            GameHost.Run(0.1f);
+
+            var corners = new Vector3[4];
+            ((RectTransform)canvas.transform.Find("SafeRoot/Background")).GetWorldCorners(corners);
+            Assert.Equal(new Vector3(0, 0, 0), corners[0]);
+            Assert.Equal(new Vector3(1280, 720, 0), corners[2]);
+        }
+
+        [Fact]
         public void EffectsAndTimedObjectsEndOrAppearOnTheirOwn()
         {
             Scenery.GoToLocation();

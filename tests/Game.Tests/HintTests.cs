@@ -37,6 +37,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ACharacterIsStillDraggedToASeatWhileAHintHidesTheNewHintButton()
+        {
+            GoTo("LOC_Track", true);
+            var newHint = GameObject.Find("NewHint").transform;
+            EngineHost.TouchDown(0, newHint.position);
+            GameHost.Run(0.1f);
+            EngineHost.TouchUp(0);
+            GameHost.RunUntil(() => newHint.localScale == Vector3.zero, 10);
+            var robot = GameObject.Find("CHA_Robot");
+            var seat = GameObject.Find("PassengerSeat").GetComponent<SlotDropDetector>();
+
+            GameHost.Drag(robot.transform.position + Vector3.up * 0.5f, seat.transform.position);
+
+            Assert.Same(robot, seat.AttachedMovableObject.gameObject);
+        }
+
+        [Fact]
         public void RandomHintsKeepTheFramesGoingWhenNoOtherHintCanComeNext()
         {
             // The track has one random hint; on the spaceship only the sit hint has its objects.
@@ -94,12 +111,17 @@ namespace Game.Tests
                 }.ToList());
             }
 
-            var popup = UiChild("Hints", null);
+            var canvas = UiChild("Canvas", null).AddComponent<Canvas>();
+            var popup = UiChild("Hints", canvas.transform);
+            popup.GetComponent<RectTransform>().anchoredPosition = new Vector2(-500, -250);
             var manager = popup.AddComponent<HintManager>();
             var popups = popup.AddComponent<HintsPopups>();
+            var newHint = UiChild("NewHint", popup.transform);
+            newHint.AddComponent<Image>();
+            newHint.AddComponent<Button>().onClick.AddListener(popups.NewHint);
             EngineHost.SetSerializedField(popups, "_iconeCharImage", UiChild("Character", popup.transform).AddComponent<Image>());
             EngineHost.SetSerializedField(popups, "_iconHintImage", UiChild("Icon", popup.transform).AddComponent<Image>());
-            EngineHost.SetSerializedField(popups, "_changeHint", popup.GetComponent<RectTransform>());
+            EngineHost.SetSerializedField(popups, "_changeHint", newHint.GetComponent<RectTransform>());
             EngineHost.SetSerializedField(popups, "_hintManager", manager);
             EngineHost.SetSerializedField(manager, "_hintsPopups", popups);
             var prefabs = new GameObject("Prefabs");

@@ -105,6 +105,12 @@ namespace UnityEngine
                 parentRect.height * (_anchorMax.y - _anchorMin.y) + _sizeDelta.y);
         }
 
+        /// <summary>Sets sizeDelta so that the rect has the given size in the parent's rect.</summary>
+        internal void SetSize(Vector2 size)
+        {
+            _sizeDelta += size - Size();
+        }
+
         /// <summary>The point in the parent's space from which anchoredPosition is measured.</summary>
         private Vector2 AnchorReference()
         {

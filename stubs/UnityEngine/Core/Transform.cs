@@ -157,6 +157,8 @@ namespace UnityEngine
             Vector3 worldPosition = position;
             Quaternion worldRotation = rotation;
             Vector3 worldScale = lossyScale;
+            RectTransform rectTransform = this as RectTransform;
+            Vector2 rectSize = rectTransform == null ? Vector2.zero : rectTransform.rect.size;
             bool wasActive = GameObjectOwner.activeInHierarchy;
             if (ParentTransform != null)
             {
@@ -177,6 +179,11 @@ namespace UnityEngine
                 rotation = worldRotation;
                 Vector3 parentScale = parent == null ? Vector3.one : parent.lossyScale;
                 localScale = new Vector3(SafeDivide(worldScale.x, parentScale.x), SafeDivide(worldScale.y, parentScale.y), SafeDivide(worldScale.z, parentScale.z));
+                // A RectTransform keeps its world rect: its pivot where it was, its size against the new parent.
+                if (rectTransform != null)
+                {
+                    rectTransform.SetSize(rectSize);
+                }
             }
             EngineLoop.HierarchyActivityChanged(GameObjectOwner, wasActive);
         }

@@ -64,8 +64,10 @@ namespace UnityEngine
 
         public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
         {
+            // A rect scaled to nothing holds no point.
+            Vector3 scale = rect.lossyScale;
             Vector2 localPoint;
-            return ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out localPoint) && rect.rect.Contains(localPoint);
+            return scale.x != 0f && scale.y != 0f && ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out localPoint) && rect.rect.Contains(localPoint);
         }
     }
 }
