@@ -87,7 +87,8 @@ namespace Start
 
             var banner = new GameObject("BannerController");
             banner.AddComponent<BannerController>();
-            banner.AddComponent<QuaroLorMain>();
+            var quaroLor = banner.AddComponent<QuaroLorMain>();
+            EngineHost.SetSerializedField(quaroLor, "_bannerViewPrefab", Resources.Load<GameObject>("UI/BannerWindow"));
             banner.AddComponent<AppodealAdapter>();
 
             Make<MarketController>("MarketController");

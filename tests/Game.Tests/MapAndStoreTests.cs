@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using AppodealAds.Unity.Api;
 using DRARITEC;
@@ -11,6 +12,7 @@ using DRARITEC.Manipulation.Handles;
 using DRARITEC.UI;
 using DRARITEC.UserRating;
 using QuabeVia;
+using QuaroLor;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
@@ -123,6 +125,49 @@ namespace Game.Tests
             finally
             {
                 UnityPurchasing.ClearOwned();
+            }
+        }
+
+        [Fact]
+        public void APromotionBackOnTheMapClosesOrOpensItsLinkPastTheGateAndOnline()
+        {
+            const string url = "https://example.com/promo";
+            Launch();
+            Scenery.Set(QuaroLorMain.Instance, "_promos", new[] { new QuaroLorMain.Promo { Id = "promo", Picture = new Texture2D(64, 64), Url = url } });
+            Trip();
+            Trip();
+            var banner = Object.FindObjectOfType<BannerWindow>();
+            Tap("Picture/Close", banner.transform);
+            GameHost.Run(1);
+            // A closing window is removed only from the UIController's stack or its banner slot.
+            Assert.True(banner == null);
+
+            var log = new StringWriter();
+            TextWriter console = System.Console.Out;
+            System.Console.SetOut(log);
+            try
+            {
+                foreach (var (rightShape, online) in new[] { (false, true), (true, true), (true, false) })
+                {
+                    Trip();
+                    log.GetStringBuilder().Clear();
+                    EngineHost.SetReachability(online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable);
+                    Tap("Picture", Object.FindObjectOfType<BannerWindow>().transform);
+                    var gate = Object.FindObjectOfType<ParentControlWindow>();
+                    Assert.NotNull(gate);
+                    GameHost.Run(1);
+                    var right = RightShape(gate);
+                    Hold(rightShape ? right : gate.GetComponentsInChildren<ButtonListener>().First(b => b != right), 2.5f);
+                    GameHost.Run(1);
+
+                    Assert.Equal(rightShape && online, log.ToString().Contains("Application.OpenURL: " + url));
+                    bool noInternet = Object.FindObjectOfType<Dialog>() != null && DialogMessage() == Localization.Get("MESSAGE_NO_INTERNET");
+                    Assert.Equal(rightShape && !online, noInternet);
+                }
+            }
+            finally
+            {
+                System.Console.SetOut(console);
             }
         }
 
