@@ -27,6 +27,10 @@ namespace Start
             EngineHost.SetFolders(Path.Combine(AppContext.BaseDirectory, "Resources"), savedData);
             EngineHost.SetScreen(1280, 720);
             EngineHost.SetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
+            // The game's own identifier: the prefix its product ids share.
+            EngineHost.SetApplicationIdentifier("com.fenbemex.bears3");
+            // The shop config server MarketPanel downloads from, stood in by stubs/ShopConfigServer.
+            EngineHost.ServeHostFromFolder("cdn.example", Path.Combine(AppContext.BaseDirectory, "ShopConfigServer"));
             for (int i = 0; i < ProjectLayers.Length; i++)
             {
                 EngineHost.SetLayerName(8 + i, ProjectLayers[i]);

@@ -1,6 +1,7 @@
 using System;
 using DRARITEC;
 using DRARITEC.Bears3;
+using DRARITEC.Bears3.Stats;
 using DRARITEC.Config;
 using DRARITEC.InApp;
 using DRARITEC.Manipulation;
@@ -89,6 +90,7 @@ namespace Start
             banner.AddComponent<BannerController>();
             banner.AddComponent<QuaroLorMain>();
             banner.AddComponent<AppodealAdapter>();
+            banner.AddComponent<FlurryInitializer>();
 
             Make<MarketController>("MarketController");
             BuildLocationObjects();

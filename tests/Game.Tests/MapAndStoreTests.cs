@@ -127,24 +127,28 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void OurGamesOpensPastTheGateWithTheBundledGamesAndAGameLinkAsksAgain()
+        public void OurGamesOpensPastTheGateWithTheBundledThenTheServedGamesKeptForOfflineAndAGameLinkAsksAgain()
         {
-            Launch();
+            string savedData = Launch();
             Assert.True(Object.FindObjectOfType<MapInterface>().transform.Find("OurGames").gameObject.activeSelf);
-            // Offline the market lists the games bundled with the app (its download host is a placeholder).
+            // Offline, before any download, the market lists the games bundled with the app.
             EngineHost.SetReachability(NetworkReachability.NotReachable);
+            Assert.Equal(new[] { "Market_Puzzles", "Market_Cars" }, OurGames().Select(i => i.Sprite.name));
 
-            Tap("OurGames");
-            PassGate();
-
+            // Online it lists those the shop config server serves (one with no icon of its own).
+            var served = new[] { "Market_Cars", "Market_Soon", "Market_Puzzles" };
+            Launch(savedData);
+            var icons = OurGames();
+            Assert.Equal(served, icons.Select(i => i.Sprite.name));
             var market = GameObject.Find("MarketWindow(Clone)");
-            var icons = market.GetComponentsInChildren<PanelIconMarket>();
-            Assert.Equal(new[] { "Market_Puzzles", "Market_Cars" }, icons.Select(i => i.Sprite.name));
-
-            EngineHost.SetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
             Tap(null, icons[0].transform);
             PassGate();
             Assert.True(market != null);
+
+            // The download is kept for the next offline start.
+            Launch(savedData);
+            EngineHost.SetReachability(NetworkReachability.NotReachable);
+            Assert.Equal(served, OurGames().Select(i => i.Sprite.name));
         }
 
         [Fact]
@@ -245,6 +249,14 @@ namespace Game.Tests
             {
                 UniAndroidPermission.Answer = PermissionAnswer.Allow;
             }
+        }
+
+        /// <summary>Opens "our games" on the map past the parental gate; the market's icons.</summary>
+        private static PanelIconMarket[] OurGames()
+        {
+            Tap("OurGames");
+            PassGate();
+            return GameObject.Find("MarketWindow(Clone)").GetComponentsInChildren<PanelIconMarket>();
         }
 
         private static string DialogMessage()

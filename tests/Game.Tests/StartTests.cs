@@ -8,7 +8,7 @@ namespace Game.Tests
     public class StartTests
     {
         [Fact]
-        public void BootAsksPermissionStartsTheStoreUnpaidAndReachesTheMap()
+        public void BootAsksPermissionStartsTheStoreUnpaidAndTheAnalyticsSessionAndReachesTheMap()
         {
             GameHost.Setup();
             GameHost.BootToMain();
@@ -19,6 +19,7 @@ namespace Game.Tests
             var products = IAPManager.Instance.GetProducts().ToList();
             Assert.NotEmpty(products);
             Assert.All(products, p => Assert.False(p.IsPurchased));
+            Assert.True(Analytics.Flurry.Instance.IsSessionStarted);
         }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: the host API that plays the engine's part (folders, device, scenes, frames).
 using System;
 using System.Reflection;
+using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -45,6 +46,12 @@ namespace UnityEngine
         public static void SetApplicationIdentifier(string identifier)
         {
             Application.Identifier = identifier;
+        }
+
+        /// <summary>A WWW to http(s)://<paramref name="host"/>/path reads that path under <paramref name="folder"/>, a missing file as a 404.</summary>
+        public static void ServeHostFromFolder(string host, string folder)
+        {
+            WebFetch.HostFolders[host] = folder;
         }
 
         /// <summary>Registers the content of a scene: LoadScene runs <paramref name="build"/> after clearing the old scene.</summary>
@@ -99,6 +106,7 @@ namespace UnityEngine
             PlayerPrefs.Unload();
             Messages.Reset();
             Application.Reset();
+            WebFetch.HostFolders.Clear();
         }
 
         /// <summary>

@@ -1,5 +1,7 @@
-// Stand-in for the Unity engine: the download behind WWW (file:// reads the file, http(s) goes over the network).
+// Stand-in for the Unity engine: the download behind WWW (file:// reads the file, a host the host serves from a folder reads
+// the file at the URL's path there, other http(s) goes over the network).
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -10,6 +12,8 @@ namespace UnityEngine.Networking
     internal sealed class WebFetch
     {
         private static readonly HttpClient _client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+        /// <summary>The folder each web host is served from, as the host set it.</summary>
+        internal static readonly Dictionary<string, string> HostFolders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private readonly Task _task;
 
         internal WebFetch(string url)
@@ -35,6 +39,20 @@ namespace UnityEngine.Networking
             if (Application.internetReachability == NetworkReachability.NotReachable)
             {
                 Finish(null, "Cannot resolve destination host");
+                return;
+            }
+            string folder;
+            if (HostFolders.TryGetValue(uri.Host, out folder))
+            {
+                string path = Path.Combine(folder, Uri.UnescapeDataString(uri.AbsolutePath.TrimStart('/')));
+                if (File.Exists(path))
+                {
+                    Finish(File.ReadAllBytes(path), null);
+                }
+                else
+                {
+                    Finish(null, "404 Not Found");
+                }
                 return;
             }
             _task = Task.Run(async () =>
