@@ -1,6 +1,7 @@
 using System;
 using DRARITEC;
 using DRARITEC.Bears3;
+using DRARITEC.Bears3.Stats;
 using DRARITEC.Config;
 using DRARITEC.InApp;
 using DRARITEC.Manipulation;
@@ -90,6 +91,7 @@ namespace Start
             var quaroLor = banner.AddComponent<QuaroLorMain>();
             EngineHost.SetSerializedField(quaroLor, "_bannerViewPrefab", Resources.Load<GameObject>("UI/BannerWindow"));
             banner.AddComponent<AppodealAdapter>();
+            banner.AddComponent<FlurryInitializer>();
 
             Make<MarketController>("MarketController");
             BuildLocationObjects();
