@@ -10,7 +10,6 @@ using DRARITEC.Manipulation.Handles;
 using DRARITEC.Spawn;
 using DRARITEC.State;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -26,7 +25,7 @@ namespace Game.Tests
         [Fact]
         public void PlacingTheOtherHalfOfARestoredPairShowsNoHint()
         {
-            GoTo("LOC_Track", true);
+            GoToLocationWithHints("LOC_Track", true);
             var robot = GameObject.Find("CHA_Robot");
             var seat = GameObject.Find("PassengerSeat").GetComponent<SlotDropDetector>();
 
@@ -39,7 +38,7 @@ namespace Game.Tests
         [Fact]
         public void ACharacterIsStillDraggedToASeatWhileAHintHidesTheNewHintButton()
         {
-            GoTo("LOC_Track", true);
+            GoToLocationWithHints("LOC_Track", true);
             var newHint = GameObject.Find("NewHint").transform;
             EngineHost.TouchDown(0, newHint.position);
             GameHost.Run(0.1f);
@@ -59,7 +58,7 @@ namespace Game.Tests
             // The track has one random hint; on the spaceship only the sit hint has its objects.
             foreach (var scene in new[] { "LOC_Track", "LOC_Spaceship" })
             {
-                GoTo(scene, false);
+                GoToLocationWithHints(scene, false);
 
                 RunGuarded(35);
 
@@ -74,16 +73,14 @@ namespace Game.Tests
         }
 
         /// <summary>Boots the game and goes to the location, built with the hint popup and the bear (and the seats).</summary>
-        private static void GoTo(string scene, bool seats)
+        private static void GoToLocationWithHints(string scene, bool seats)
         {
-            GameHost.Setup();
-            EngineHost.RegisterScene(scene, () => Build(seats));
-            GameHost.BootToMain();
-            // The start's list of characters, from which the location's character panel fills the panel state.
-            EngineHost.SetSerializedField(Object.FindObjectOfType<ObjectIndexer>(), "_charsInfo", new[] { new DRARITEC.UI.ObjectInfo { Name = "CHA_Bear", OriginalScene = scene } });
-            Object.FindObjectOfType<SceneController>().LoadScene(scene, null);
-            GameHost.RunUntil(() => SceneManager.GetActiveScene().name == scene, 10);
-            GameHost.Run(2.5f);
+            Scenery.GoToLocation(scene, () =>
+            {
+                EngineHost.RegisterScene(scene, () => Build(seats));
+                // The start's list of characters, from which the location's character panel fills the panel state.
+                EngineHost.SetSerializedField(Object.FindObjectOfType<ObjectIndexer>(), "_charsInfo", new[] { new DRARITEC.UI.ObjectInfo { Name = "CHA_Bear", OriginalScene = scene } });
+            });
         }
 
         private static void Build(bool seats)

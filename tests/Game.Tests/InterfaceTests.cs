@@ -22,7 +22,7 @@ namespace Game.Tests
         {
             GameHost.Setup();
             GameHost.BootToMain();
-            GoTo("LOC_Spaceship");
+            Scenery.GoTo("LOC_Spaceship");
             var indexer = Object.FindObjectOfType<ObjectIndexer>();
             EngineHost.SetSerializedField(indexer, "_charsInfo", new[] { new ObjectInfo { Name = "CHA_Bear", OriginalScene = "LOC_Panel" } });
             new GameObject("CHARACTERS");
@@ -46,13 +46,13 @@ namespace Game.Tests
             GameHost.Setup();
             GameHost.BootToMain();
             // On a first run the map opens only the spaceship.
-            GoTo("LOC_Spaceship");
+            Scenery.GoTo("LOC_Spaceship");
             PressBack();
             GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "Main", 10);
             GameHost.Run(2);
 
             int offers = Offers();
-            GoTo("LOC_Pirates", WithTrial);
+            Scenery.GoTo("LOC_Pirates", WithTrial);
             DragAcross();
             Assert.NotNull(Object.FindObjectOfType<BuyFullVersionWindow>());
             int firstOffers = Offers() - offers;
@@ -60,7 +60,7 @@ namespace Game.Tests
             GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "Main", 10);
             GameHost.Run(2);
 
-            GoTo("LOC_Track", WithTrial);
+            Scenery.GoTo("LOC_Track", WithTrial);
             offers = Offers();
             DragAcross();
             Assert.Equal(firstOffers, Offers() - offers);
@@ -83,23 +83,6 @@ namespace Game.Tests
 
             Assert.True(Quaternion.Angle(Quaternion.Euler(0, 0, 90), wheel.transform.localRotation) < 0.5f);
             Assert.True(Quaternion.Angle(Quaternion.Euler(30, 0, 0) * Quaternion.Euler(0, 90, 0), lever.transform.localRotation) < 0.5f);
-        }
-
-        /// <summary>Taps a location on the map; build adds objects to the location as it loads.</summary>
-        private static void GoTo(string scene, System.Action build = null)
-        {
-            System.Action<Scene, LoadSceneMode> onLoaded = (loaded, mode) =>
-            {
-                if (loaded.name == scene && build != null)
-                {
-                    build();
-                }
-            };
-            SceneManager.sceneLoaded += onLoaded;
-            Object.FindObjectOfType<MapInterface>().GotoLoc(scene);
-            GameHost.RunUntil(() => SceneManager.GetActiveScene().name == scene, 10);
-            GameHost.Run(3);
-            SceneManager.sceneLoaded -= onLoaded;
         }
 
         /// <summary>The location's trial counter (no action left) and one item to drag.</summary>

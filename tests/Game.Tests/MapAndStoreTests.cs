@@ -220,7 +220,7 @@ namespace Game.Tests
         {
             Launch();
             Transform item = null;
-            GoTo("LOC_Spaceship", () =>
+            Scenery.GoTo("LOC_Spaceship", () =>
             {
                 var go = new GameObject("LocationController");
                 go.SetActive(false);
@@ -312,29 +312,12 @@ namespace Game.Tests
         /// <summary>From the map to the spaceship and back with the back key.</summary>
         private static void Trip()
         {
-            GoTo("LOC_Spaceship");
+            Scenery.GoTo("LOC_Spaceship");
             EngineHost.KeyDown(KeyCode.Escape);
             EngineHost.Step(GameHost.FrameTime);
             EngineHost.KeyUp(KeyCode.Escape);
             GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "Main", 10);
             GameHost.Run(2);
-        }
-
-        /// <summary>Taps a location on the map; build adds objects to the location as it loads.</summary>
-        private static void GoTo(string scene, System.Action build = null)
-        {
-            System.Action<Scene, LoadSceneMode> onLoaded = (loaded, mode) =>
-            {
-                if (loaded.name == scene && build != null)
-                {
-                    build();
-                }
-            };
-            SceneManager.sceneLoaded += onLoaded;
-            Tap(scene);
-            GameHost.RunUntil(() => SceneManager.GetActiveScene().name == scene, 10);
-            GameHost.Run(3);
-            SceneManager.sceneLoaded -= onLoaded;
         }
 
         /// <summary>An item to drag, in the middle of the location's view.</summary>

@@ -1,9 +1,5 @@
-using DRARITEC;
-using DRARITEC.Manipulation.Surface;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
-using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
@@ -44,19 +40,7 @@ namespace Game.Tests
         [Fact]
         public void RollerDippedInPaintColoursAnUnpaintedWallWithTheMixedColour()
         {
-            GameHost.Setup();
-            GameHost.BootToMain();
-            Object.FindObjectOfType<SceneController>().LoadScene("LOC_Spaceship", null);
-            GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "LOC_Spaceship", 10);
-            GameHost.Run(2.5f);
-            Camera.main.transform.position = new Vector3(0, 6, 8);
-            Camera.main.transform.rotation = Quaternion.Euler(30, 180, 0);
-            var floor = new GameObject("Floor");
-            floor.tag = "Floor";
-            var box = floor.AddComponent<BoxCollider>();
-            box.center = new Vector3(0, -0.5f, 0);
-            box.size = new Vector3(40, 1, 40);
-            floor.AddComponent<SurfaceId>();
+            Scenery.GoToLocation();
             var paint = EngineHost.CreateFromJson(Paint);
             var roller = EngineHost.CreateFromJson(Roller);
             var wall = EngineHost.CreateFromJson(Wall);

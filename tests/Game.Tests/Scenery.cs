@@ -21,16 +21,43 @@ namespace Game.Tests
         /// <summary>An inactive holder: what it holds is outside the scene's life, as prefabs are.</summary>
         public static Transform Prefabs { get; private set; }
 
-        /// <summary>Boots the game, goes to a location and lays a floor under its camera's view.</summary>
-        public static void GoToLocation(string scene = "LOC_Spaceship")
+        /// <summary>
+        /// Boots the game, goes to a location and lays a floor under its camera's view; onMap runs on
+        /// the map, before the location loads.
+        /// </summary>
+        public static void GoToLocation(string scene = "LOC_Spaceship", System.Action onMap = null)
         {
             GameHost.Setup();
             GameHost.BootToMain();
+            onMap?.Invoke();
             Object.FindObjectOfType<SceneController>().LoadScene(scene, null);
             GameHost.RunUntil(() => SceneManager.GetActiveScene().name == scene, 10);
             GameHost.Run(2.5f);
             Prefabs = new GameObject("Prefabs").transform;
             Prefabs.gameObject.SetActive(false);
+            Floor();
+        }
+
+        /// <summary>Taps a location on the map; build adds objects to the location as it loads.</summary>
+        public static void GoTo(string scene, System.Action build = null)
+        {
+            System.Action<Scene, LoadSceneMode> onLoaded = (loaded, mode) =>
+            {
+                if (loaded.name == scene && build != null)
+                {
+                    build();
+                }
+            };
+            SceneManager.sceneLoaded += onLoaded;
+            Object.FindObjectOfType<DRARITEC.UI.MapInterface>().GotoLoc(scene);
+            GameHost.RunUntil(() => SceneManager.GetActiveScene().name == scene, 10);
+            GameHost.Run(3);
+            SceneManager.sceneLoaded -= onLoaded;
+        }
+
+        /// <summary>A floor the items stand on, under the location's view.</summary>
+        public static void Floor()
+        {
             var floor = new GameObject("Floor");
             floor.tag = "Floor";
             var box = floor.AddComponent<BoxCollider>();

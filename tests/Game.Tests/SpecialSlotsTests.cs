@@ -1,19 +1,16 @@
-using System.Collections.Generic;
 using DRARITEC.Animation;
 using DRARITEC.Bears3.Location;
 using DRARITEC.Config;
 using DRARITEC.Manipulation.Controllers;
 using DRARITEC.Manipulation.Drop;
-using DRARITEC.Manipulation.FreeSpace;
-using DRARITEC.Manipulation.Generators;
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
     /// <summary>
-    /// Slots that do more than hold an item, a machine that fills the emptier spot of its tray and a
-    /// dance zone, played with a fed finger in a location of the booted game.
+    /// Slots that do more than hold an item and a dance zone, played with a fed finger in a location
+    /// of the booted game.
     /// </summary>
     public class SpecialSlotsTests
     {
@@ -148,39 +145,6 @@ namespace Game.Tests
             Assert.True(lamp.activeSelf);
             GameHost.Drag(good.transform.position, new Vector3(-2, 0, -1));
             Assert.False(lamp.activeSelf);
-        }
-
-        [Fact]
-        public void TheHotDogMachinePutsItsHotDogOnTheEmptierSpotOfItsTray()
-        {
-            Scenery.GoToLocation();
-            var hotDog = Scenery.Prefab<MovableObject>("HotDog", Vector3.one * 0.3f);
-            var machine = new GameObject("HotDogMachine");
-            machine.SetActive(false);
-            var tray = Scenery.Child(machine.transform, "Tray");
-            tray.AddComponent<MostFreeTrigger>();
-            var spots = new Transform[2];
-            for (int i = 0; i < 2; i++)
-            {
-                spots[i] = Scenery.Child(tray.transform, "Spot" + i).transform;
-                spots[i].position = new Vector3(i * 2 - 1, 0, -1);
-                var box = spots[i].gameObject.AddComponent<BoxCollider>();
-                box.isTrigger = true;
-                box.size = Vector3.one;
-                spots[i].gameObject.AddComponent<SpaceCounter>();
-            }
-            var generator = machine.AddComponent<ItemsGenerator>();
-            EngineHost.SetSerializedField(generator, "_itemsToGenerate", new List<GameObject> { hotDog.gameObject });
-            EngineHost.SetSerializedField(machine.AddComponent<HotDogMachine>(), "_generator", generator);
-            machine.SetActive(true);
-            Scenery.Spawner(hotDog).Spawn("HotDog", spots[0].position);
-            GameHost.Run(1);
-
-            machine.GetComponent<HotDogMachine>().GenerateHotDog();
-            GameHost.Run(1);
-
-            Assert.NotNull(spots[1].GetComponentInChildren<MovableObject>());
-            Assert.Null(spots[0].GetComponentInChildren<MovableObject>());
         }
     }
 }

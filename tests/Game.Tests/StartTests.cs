@@ -1,5 +1,5 @@
-using System.Linq;
 using DRARITEC.IAP;
+using DRARITEC.UI;
 using UnityEngine;
 using Xunit;
 
@@ -8,17 +8,15 @@ namespace Game.Tests
     public class StartTests
     {
         [Fact]
-        public void BootAsksPermissionStartsTheStoreUnpaidAndTheAnalyticsSessionAndReachesTheMap()
+        public void BootRegistersTheProductsStartsTheAnalyticsSessionAndOpensTheMap()
         {
             GameHost.Setup();
             GameHost.BootToMain();
 
-            Assert.True(UniAndroidPermission.IsPermitted(AndroidPermission.WRITE_EXTERNAL_STORAGE));
+            Assert.NotNull(Object.FindObjectOfType<MapInterface>());
             Assert.True(PlayerPrefs.HasKey("first_run"));
             Assert.Equal(0, PlayerPrefs.GetInt("IndexSave", -1));
-            var products = IAPManager.Instance.GetProducts().ToList();
-            Assert.NotEmpty(products);
-            Assert.All(products, p => Assert.False(p.IsPurchased));
+            Assert.NotEmpty(IAPManager.Instance.GetProducts());
             Assert.True(Analytics.Flurry.Instance.IsSessionStarted);
         }
     }

@@ -1,5 +1,4 @@
 using System;
-using UnityEngine;
 
 namespace DRARITEC.Unity.ObjectPool
 {
@@ -9,7 +8,5 @@ namespace DRARITEC.Unity.ObjectPool
 	[Serializable]
 	public class PoolPreloadData
 	{
-		public GameObject Original;
-		public int Count;
 	}
 }
