@@ -16,38 +16,6 @@ namespace UnityEngine
             _distance = -Vector3.Dot(_normal, inPoint);
         }
 
-        public Plane(Vector3 inNormal, float d)
-        {
-            _normal = inNormal.normalized;
-            _distance = d;
-        }
-
-        /// <summary>Plane through three points; its normal follows the winding a, b, c (left-handed).</summary>
-        public Plane(Vector3 a, Vector3 b, Vector3 c)
-        {
-            _normal = Vector3.Cross(b - a, c - a).normalized;
-            _distance = -Vector3.Dot(_normal, a);
-        }
-
-        public Vector3 normal { get { return _normal; } set { _normal = value; } }
-        public float distance { get { return _distance; } set { _distance = value; } }
-
-        /// <summary>Signed distance: positive on the side the normal points to.</summary>
-        public float GetDistanceToPoint(Vector3 point)
-        {
-            return Vector3.Dot(_normal, point) + _distance;
-        }
-
-        public bool GetSide(Vector3 point)
-        {
-            return GetDistanceToPoint(point) > 0f;
-        }
-
-        public Vector3 ClosestPointOnPlane(Vector3 point)
-        {
-            return point - _normal * GetDistanceToPoint(point);
-        }
-
         /// <summary>
         /// Distance along the ray to the plane. False when the ray is parallel (enter 0) or the plane
         /// lies behind the origin (enter negative).

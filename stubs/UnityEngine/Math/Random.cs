@@ -69,37 +69,5 @@ namespace UnityEngine
             }
             return min - (int)(NextUInt() % (uint)(min - max));
         }
-
-        /// <summary>A random point inside or on a sphere of radius 1.</summary>
-        public static Vector3 insideUnitSphere
-        {
-            get
-            {
-                return onUnitSphere * (float)Math.Pow(value, 1.0 / 3.0);
-            }
-        }
-
-        /// <summary>A random point on the surface of a sphere of radius 1.</summary>
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                float z = Range(-1f, 1f);
-                float angle = Range(0f, 2f * Mathf.PI);
-                float r = (float)Math.Sqrt(Math.Max(0f, 1f - z * z));
-                return new Vector3(r * (float)Math.Cos(angle), r * (float)Math.Sin(angle), z);
-            }
-        }
-
-        /// <summary>A random point inside or on a circle of radius 1.</summary>
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                float angle = Range(0f, 2f * Mathf.PI);
-                float r = (float)Math.Sqrt(value);
-                return new Vector2(r * (float)Math.Cos(angle), r * (float)Math.Sin(angle));
-            }
-        }
     }
 }

@@ -21,27 +21,9 @@ namespace UnityEngine
             _height = height;
         }
 
-        public Rect(Vector2 position, Vector2 size)
-        {
-            _xMin = position.x;
-            _yMin = position.y;
-            _width = size.x;
-            _height = size.y;
-        }
-
-        public static Rect zero { get { return new Rect(0f, 0f, 0f, 0f); } }
-
         public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax)
         {
             return new Rect(xmin, ymin, xmax - xmin, ymax - ymin);
-        }
-
-        public void Set(float x, float y, float width, float height)
-        {
-            _xMin = x;
-            _yMin = y;
-            _width = width;
-            _height = height;
         }
 
         public float x { get { return _xMin; } set { _xMin = value; } }
@@ -66,37 +48,6 @@ namespace UnityEngine
             {
                 _width = value.x;
                 _height = value.y;
-            }
-        }
-
-        /// <summary>The middle; setting it moves the rectangle and keeps its size.</summary>
-        public Vector2 center
-        {
-            get { return new Vector2(_xMin + _width / 2f, _yMin + _height / 2f); }
-            set
-            {
-                _xMin = value.x - _width / 2f;
-                _yMin = value.y - _height / 2f;
-            }
-        }
-
-        public Vector2 min
-        {
-            get { return new Vector2(xMin, yMin); }
-            set
-            {
-                xMin = value.x;
-                yMin = value.y;
-            }
-        }
-
-        public Vector2 max
-        {
-            get { return new Vector2(xMax, yMax); }
-            set
-            {
-                xMax = value.x;
-                yMax = value.y;
             }
         }
 
@@ -139,16 +90,6 @@ namespace UnityEngine
         public bool Contains(Vector2 point)
         {
             return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-        }
-
-        public bool Contains(Vector3 point)
-        {
-            return Contains(new Vector2(point.x, point.y));
-        }
-
-        public bool Overlaps(Rect other)
-        {
-            return other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax;
         }
 
         public static bool operator ==(Rect lhs, Rect rhs)
