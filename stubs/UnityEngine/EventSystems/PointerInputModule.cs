@@ -67,7 +67,7 @@ namespace UnityEngine.EventSystems
             var created = GetPointerData(input.fingerId, out data, true);
 
             pressed = created || input.phase == TouchPhase.Began;
-            released = input.phase == TouchPhase.Canceled || input.phase == TouchPhase.Ended;
+            released = input.phase == TouchPhase.Ended;
 
             if (created)
             {
@@ -77,15 +77,7 @@ namespace UnityEngine.EventSystems
             data.delta = pressed ? Vector2.zero : input.position - data.position;
             data.position = input.position;
 
-            if (input.phase == TouchPhase.Canceled)
-            {
-                data.pointerCurrentRaycast = new RaycastResult();
-            }
-            else
-            {
-                RaycastUnder(data);
-            }
-
+            RaycastUnder(data);
             return data;
         }
 

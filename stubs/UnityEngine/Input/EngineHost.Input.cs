@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: the host's input feed (touches, mouse, keys, acceleration) and
-// the input and UI steps of the frame.
+// Stand-in for the Unity engine: the host's input feed (touches, keys, acceleration) and the input
+// and UI steps of the frame.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine
@@ -29,36 +29,7 @@ namespace UnityEngine
         /// </summary>
         public static void TouchUp(int fingerId)
         {
-            Input.FeedTouchUp(fingerId, false);
-        }
-
-        /// <summary>
-        /// Cancels a finger's touch (as the system does when it takes the touch over).
-        /// </summary>
-        public static void TouchCancel(int fingerId)
-        {
-            Input.FeedTouchUp(fingerId, true);
-        }
-
-        /// <summary>
-        /// Moves the mouse pointer (pixels, origin bottom left); Input.mousePosition follows at once.
-        /// </summary>
-        public static void SetMousePosition(Vector2 position)
-        {
-            Input.FeedMousePosition(position);
-        }
-
-        /// <summary>
-        /// Presses a mouse button (0 left, 1 right, 2 middle).
-        /// </summary>
-        public static void MouseDown(int button)
-        {
-            Input.FeedMouseButton(button, true);
-        }
-
-        public static void MouseUp(int button)
-        {
-            Input.FeedMouseButton(button, false);
+            Input.FeedTouchUp(fingerId);
         }
 
         /// <summary>

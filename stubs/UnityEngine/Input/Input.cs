@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Input (touches, mouse, keys and acceleration fed by the host).
+// Stand-in for the Unity engine: Input (touches, keys and acceleration fed by the host).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -16,8 +16,7 @@ namespace UnityEngine
         {
             Down,
             Move,
-            Up,
-            Cancel
+            Up
         }
 
         private struct TouchFeed
@@ -41,14 +40,11 @@ namespace UnityEngine
         private static readonly Dictionary<int, Queue<TouchFeed>> _touchFeeds = new Dictionary<int, Queue<TouchFeed>>();
         private static readonly List<int> _fedFingers = new List<int>();
         private static readonly Dictionary<int, Vector2> _lastFedPositions = new Dictionary<int, Vector2>();
-        private static readonly Dictionary<int, ButtonState> _mouseButtons = new Dictionary<int, ButtonState>();
         private static readonly Dictionary<KeyCode, ButtonState> _keys = new Dictionary<KeyCode, ButtonState>();
         private static Vector3 _mousePosition;
-        private static bool _touchMouseHeld;
         private static bool _touchMouseDown;
         private static bool _touchMouseUp;
         private static Vector3 _acceleration;
-        private static bool _multiTouchEnabled = true;
 
         public static Touch[] touches
         {
@@ -65,48 +61,24 @@ namespace UnityEngine
             return _touches[index];
         }
 
-        /// <summary>
-        /// When false, a finger that goes down while another is on the screen is ignored.
-        /// </summary>
-        public static bool multiTouchEnabled
-        {
-            get { return _multiTouchEnabled; }
-            set { _multiTouchEnabled = value; }
-        }
-
         public static Vector3 mousePosition
         {
             get { return _mousePosition; }
         }
 
-        public static bool GetMouseButton(int button)
-        {
-            return GetButton(_mouseButtons, button).Held || (button == 0 && _touchMouseHeld);
-        }
-
         public static bool GetMouseButtonDown(int button)
         {
-            return GetButton(_mouseButtons, button).Down || (button == 0 && _touchMouseDown);
+            return button == 0 && _touchMouseDown;
         }
 
         public static bool GetMouseButtonUp(int button)
         {
-            return GetButton(_mouseButtons, button).Up || (button == 0 && _touchMouseUp);
-        }
-
-        public static bool GetKey(KeyCode key)
-        {
-            return GetButton(_keys, key).Held;
+            return button == 0 && _touchMouseUp;
         }
 
         public static bool GetKeyDown(KeyCode key)
         {
             return GetButton(_keys, key).Down;
-        }
-
-        public static bool GetKeyUp(KeyCode key)
-        {
-            return GetButton(_keys, key).Up;
         }
 
         /// <summary>
@@ -127,21 +99,11 @@ namespace UnityEngine
             FeedTouch(fingerId, FeedKind.Move, position);
         }
 
-        internal static void FeedTouchUp(int fingerId, bool canceled)
+        internal static void FeedTouchUp(int fingerId)
         {
             Vector2 position;
             _lastFedPositions.TryGetValue(fingerId, out position);
-            FeedTouch(fingerId, canceled ? FeedKind.Cancel : FeedKind.Up, position);
-        }
-
-        internal static void FeedMousePosition(Vector2 position)
-        {
-            _mousePosition = new Vector3(position.x, position.y, 0f);
-        }
-
-        internal static void FeedMouseButton(int button, bool down)
-        {
-            GetButton(_mouseButtons, button).Fed.Enqueue(down);
+            FeedTouch(fingerId, FeedKind.Up, position);
         }
 
         internal static void FeedKey(KeyCode key, bool down)
@@ -168,17 +130,7 @@ namespace UnityEngine
                 var first = _touches[0];
                 _mousePosition = new Vector3(first.position.x, first.position.y, 0f);
                 _touchMouseDown = first.phase == TouchPhase.Began;
-                _touchMouseUp = first.phase == TouchPhase.Ended || first.phase == TouchPhase.Canceled;
-                _touchMouseHeld = !_touchMouseUp;
-            }
-            else
-            {
-                _touchMouseHeld = false;
-            }
-
-            foreach (var state in _mouseButtons.Values)
-            {
-                AdvanceButton(state);
+                _touchMouseUp = first.phase == TouchPhase.Ended;
             }
 
             foreach (var state in _keys.Values)
@@ -193,14 +145,11 @@ namespace UnityEngine
             _touchFeeds.Clear();
             _fedFingers.Clear();
             _lastFedPositions.Clear();
-            _mouseButtons.Clear();
             _keys.Clear();
             _mousePosition = Vector3.zero;
-            _touchMouseHeld = false;
             _touchMouseDown = false;
             _touchMouseUp = false;
             _acceleration = Vector3.zero;
-            _multiTouchEnabled = true;
         }
 
         private static void FeedTouch(int fingerId, FeedKind kind, Vector2 position)
@@ -219,7 +168,7 @@ namespace UnityEngine
 
         private static void AdvanceTouches()
         {
-            _touches.RemoveAll(t => t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled);
+            _touches.RemoveAll(t => t.phase == TouchPhase.Ended);
 
             for (var i = 0; i < _touches.Count; i++)
             {
@@ -267,11 +216,6 @@ namespace UnityEngine
             }
 
             var down = feeds.Dequeue();
-            if (!_multiTouchEnabled && _touches.Count > 0)
-            {
-                return;
-            }
-
             _touches.Add(new Touch
             {
                 fingerId = fingerId,
@@ -297,12 +241,6 @@ namespace UnityEngine
                 if (feed.Kind == FeedKind.Up)
                 {
                     phase = TouchPhase.Ended;
-                    break;
-                }
-
-                if (feed.Kind == FeedKind.Cancel)
-                {
-                    phase = TouchPhase.Canceled;
                     break;
                 }
             }

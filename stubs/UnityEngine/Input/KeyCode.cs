@@ -6,7 +6,6 @@ namespace UnityEngine
     /// </summary>
     public enum KeyCode
     {
-        None = 0,
         Escape = 27
     }
 }
