@@ -15,34 +15,6 @@ namespace UnityEngine
 
         private readonly Dictionary<string, AnimationState> _states = new Dictionary<string, AnimationState>();
 
-        /// <summary>The default clip, played by Play().</summary>
-        public AnimationClip clip
-        {
-            get { return _clip; }
-            set { _clip = value; }
-        }
-
-        public WrapMode wrapMode
-        {
-            get { return _wrapMode; }
-            set { _wrapMode = value; }
-        }
-
-        public bool isPlaying
-        {
-            get
-            {
-                foreach (AnimationState state in States())
-                {
-                    if (state.enabled)
-                    {
-                        return true;
-                    }
-                }
-                return false;
-            }
-        }
-
         /// <summary>The state of the clip of that name, or null.</summary>
         public AnimationState this[string name]
         {
@@ -52,12 +24,6 @@ namespace UnityEngine
                 _states.TryGetValue(name, out AnimationState state);
                 return state;
             }
-        }
-
-        public bool IsPlaying(string name)
-        {
-            AnimationState state = this[name];
-            return state != null && state.enabled;
         }
 
         public bool Play()
@@ -94,11 +60,6 @@ namespace UnityEngine
             {
                 state.Halt();
             }
-        }
-
-        public void Stop(string name)
-        {
-            this[name]?.Halt();
         }
 
         internal void Step(float deltaTime)
@@ -141,28 +102,12 @@ namespace UnityEngine
             _clip = clip;
         }
 
-        public AnimationClip clip
-        {
-            get { return _clip; }
-        }
-
-        public string name
-        {
-            get { return _clip.name; }
-        }
-
         public float length
         {
             get { return _clip.length; }
         }
 
         public float time { get; set; }
-
-        public float normalizedTime
-        {
-            get { return length > 0f ? time / length : 1f; }
-            set { time = value * length; }
-        }
 
         public float speed { get; set; } = 1f;
 

@@ -10,11 +10,6 @@ namespace UnityEngine
 
         public WrapMode wrapMode { get; set; }
 
-        public bool isLooping
-        {
-            get { return wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong; }
-        }
-
         /// <summary>
         /// Builds a clip from its placeholder resource: JSON {"length": seconds, "wrapMode": "Loop"}
         /// (both optional: 1 second, Default); the name is the file's.

@@ -81,36 +81,6 @@ namespace UnityEngine
             SetValue(id, AnimatorControllerParameterType.Bool, value ? 1.0 : 0.0);
         }
 
-        public float GetFloat(string name)
-        {
-            return GetFloat(StringToHash(name));
-        }
-
-        public float GetFloat(int id)
-        {
-            return (float)GetValue(id);
-        }
-
-        public void SetFloat(string name, float value)
-        {
-            SetFloat(StringToHash(name), value);
-        }
-
-        public void SetFloat(int id, float value)
-        {
-            SetValue(id, AnimatorControllerParameterType.Float, value);
-        }
-
-        public int GetInteger(string name)
-        {
-            return GetInteger(StringToHash(name));
-        }
-
-        public int GetInteger(int id)
-        {
-            return (int)GetValue(id);
-        }
-
         public void SetInteger(string name, int value)
         {
             SetInteger(StringToHash(name), value);
@@ -132,16 +102,6 @@ namespace UnityEngine
             SetValue(id, AnimatorControllerParameterType.Trigger, 1.0);
         }
 
-        public void ResetTrigger(string name)
-        {
-            ResetTrigger(StringToHash(name));
-        }
-
-        public void ResetTrigger(int id)
-        {
-            SetValue(id, AnimatorControllerParameterType.Trigger, 0.0);
-        }
-
         /// <summary>
         /// Goes to the state (full path "Layer.State" or short name) at the next animator update.
         /// Layer -1 takes the first layer holding the state. Without a normalized time a state that is
@@ -150,36 +110,6 @@ namespace UnityEngine
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {
             QueuePlay(StringToHash(stateName), stateName, layer, normalizedTime, false);
-        }
-
-        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
-        {
-            QueuePlay(stateNameHash, null, layer, normalizedTime, false);
-        }
-
-        /// <summary>Transitions are instant here, so a cross-fade is a Play.</summary>
-        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1,
-            float normalizedTimeOffset = float.NegativeInfinity)
-        {
-            QueuePlay(StringToHash(stateName), stateName, layer, normalizedTimeOffset, false);
-        }
-
-        public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer = -1,
-            float normalizedTimeOffset = float.NegativeInfinity)
-        {
-            QueuePlay(stateHashName, null, layer, normalizedTimeOffset, false);
-        }
-
-        public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration, int layer = -1,
-            float fixedTimeOffset = 0f)
-        {
-            QueuePlay(StringToHash(stateName), stateName, layer, fixedTimeOffset, true);
-        }
-
-        public void CrossFadeInFixedTime(int stateHashName, float fixedTransitionDuration, int layer = -1,
-            float fixedTimeOffset = 0f)
-        {
-            QueuePlay(stateHashName, null, layer, fixedTimeOffset, true);
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
@@ -477,7 +407,7 @@ namespace UnityEngine
                 return default(AnimatorStateInfo);
             }
             return new AnimatorStateInfo(state.FullPathHash, state.ShortNameHash, state.TagHash,
-                NormalizedTime(layer), state.Data.length, state.Data.speed, 1f, state.Data.loop);
+                NormalizedTime(layer), state.Data.loop);
         }
 
         private static StateRuntime FindState(LayerRuntime layer, int hash)

@@ -1,43 +1,25 @@
 // Stand-in for the Unity engine: AnimatorStateInfo.
 namespace UnityEngine
 {
-    /// <summary>A snapshot of one layer's state: its hashes, time, length and looping.</summary>
+    /// <summary>A snapshot of one layer's state: its hashes, time and looping.</summary>
     public struct AnimatorStateInfo
     {
         private readonly int _fullPathHash;
         private readonly int _shortNameHash;
         private readonly int _tagHash;
         private readonly float _normalizedTime;
-        private readonly float _length;
-        private readonly float _speed;
-        private readonly float _speedMultiplier;
         private readonly bool _loop;
 
-        internal AnimatorStateInfo(int fullPathHash, int shortNameHash, int tagHash, float normalizedTime,
-            float length, float speed, float speedMultiplier, bool loop)
+        internal AnimatorStateInfo(int fullPathHash, int shortNameHash, int tagHash, float normalizedTime, bool loop)
         {
             _fullPathHash = fullPathHash;
             _shortNameHash = shortNameHash;
             _tagHash = tagHash;
             _normalizedTime = normalizedTime;
-            _length = length;
-            _speed = speed;
-            _speedMultiplier = speedMultiplier;
             _loop = loop;
         }
 
         public int fullPathHash
-        {
-            get { return _fullPathHash; }
-        }
-
-        public int shortNameHash
-        {
-            get { return _shortNameHash; }
-        }
-
-        /// <summary>The old name of fullPathHash.</summary>
-        public int nameHash
         {
             get { return _fullPathHash; }
         }
@@ -53,21 +35,6 @@ namespace UnityEngine
             get { return _normalizedTime; }
         }
 
-        public float length
-        {
-            get { return _length; }
-        }
-
-        public float speed
-        {
-            get { return _speed; }
-        }
-
-        public float speedMultiplier
-        {
-            get { return _speedMultiplier; }
-        }
-
         public bool loop
         {
             get { return _loop; }
@@ -78,11 +45,6 @@ namespace UnityEngine
         {
             int hash = Animator.StringToHash(name);
             return hash == _fullPathHash || hash == _shortNameHash;
-        }
-
-        public bool IsTag(string tag)
-        {
-            return Animator.StringToHash(tag) == _tagHash;
         }
     }
 }

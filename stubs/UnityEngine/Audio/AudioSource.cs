@@ -5,7 +5,7 @@ namespace UnityEngine
 {
     /// <summary>
     /// Plays an AudioClip: isPlaying stays true for the clip's length at its pitch (for ever when
-    /// looping); one-shots play alongside. EngineLoop.AudioStep advances the playing sources.
+    /// looping). EngineLoop.AudioStep advances the playing sources.
     /// </summary>
     public class AudioSource : Behaviour
     {
@@ -15,14 +15,10 @@ namespace UnityEngine
         [SerializeField] private float _volume = 1f;
         [SerializeField] private float _pitch = 1f;
         [SerializeField] private bool _loop;
-        [SerializeField] private bool _mute;
         [SerializeField] private bool _playOnAwake = true;
-        [SerializeField] private float _spatialBlend;
 
         private bool _playing;
-        private bool _paused;
         private float _time;
-        private readonly List<float> _oneShotsLeft = new List<float>();
 
         public AudioClip clip
         {
@@ -36,50 +32,19 @@ namespace UnityEngine
             set { _volume = Mathf.Clamp01(value); }
         }
 
-        public float pitch
-        {
-            get { return _pitch; }
-            set { _pitch = value; }
-        }
-
-        public bool loop
-        {
-            get { return _loop; }
-            set { _loop = value; }
-        }
-
-        public bool mute
-        {
-            get { return _mute; }
-            set { _mute = value; }
-        }
-
         public bool playOnAwake
         {
             get { return _playOnAwake; }
             set { _playOnAwake = value; }
         }
 
-        public float spatialBlend
-        {
-            get { return _spatialBlend; }
-            set { _spatialBlend = Mathf.Clamp01(value); }
-        }
-
-        /// <summary>Playback position in seconds in the clip.</summary>
-        public float time
-        {
-            get { return _time; }
-            set { _time = Mathf.Max(0f, value); }
-        }
-
-        /// <summary>True while the clip or a one-shot plays (not while paused).</summary>
+        /// <summary>True while the clip plays.</summary>
         public bool isPlaying
         {
-            get { return (_playing && !_paused) || _oneShotsLeft.Count > 0; }
+            get { return _playing; }
         }
 
-        /// <summary>Plays the clip from the start (a paused clip resumes only through UnPause).</summary>
+        /// <summary>Plays the clip from the start.</summary>
         public void Play()
         {
             if (_clip == null || !isActiveAndEnabled)
@@ -87,47 +52,15 @@ namespace UnityEngine
                 return;
             }
             _playing = true;
-            _paused = false;
             _time = 0f;
-            _playingSources.Add(this);
-        }
-
-        public void PlayOneShot(AudioClip clip)
-        {
-            PlayOneShot(clip, 1f);
-        }
-
-        /// <summary>Plays the clip once alongside whatever plays; Stop ends it too.</summary>
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-            if (clip == null || !isActiveAndEnabled)
-            {
-                return;
-            }
-            _oneShotsLeft.Add(clip.length);
             _playingSources.Add(this);
         }
 
         public void Stop()
         {
             _playing = false;
-            _paused = false;
             _time = 0f;
-            _oneShotsLeft.Clear();
             _playingSources.Remove(this);
-        }
-
-        public void Pause()
-        {
-            if (_playing)
-            {
-                _paused = true;
-            }
-        }
-
-        public void UnPause()
-        {
-            _paused = false;
         }
 
         private void OnEnable()
@@ -146,18 +79,9 @@ namespace UnityEngine
         /// <summary>Moves playback on by the frame's real time; a clip that does not loop ends at its length.</summary>
         internal void Advance(float deltaTime)
         {
-            float step = deltaTime * Mathf.Abs(_pitch);
-            for (int i = _oneShotsLeft.Count - 1; i >= 0; i--)
+            if (_playing)
             {
-                _oneShotsLeft[i] -= step;
-                if (_oneShotsLeft[i] <= 0f)
-                {
-                    _oneShotsLeft.RemoveAt(i);
-                }
-            }
-            if (_playing && !_paused)
-            {
-                _time += step;
+                _time += deltaTime * Mathf.Abs(_pitch);
                 float length = _clip != null ? _clip.length : 0f;
                 if (_time >= length)
                 {
@@ -185,7 +109,7 @@ namespace UnityEngine
                     continue;
                 }
                 source.Advance(deltaTime);
-                if (!source._playing && source._oneShotsLeft.Count == 0)
+                if (!source._playing)
                 {
                     _playingSources.Remove(source);
                 }

@@ -98,11 +98,6 @@ namespace UnityEngine
             return GameObjectOwner.GetComponentsInParent<T>(false);
         }
 
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            return GameObjectOwner.GetComponentsInParent<T>(includeInactive);
-        }
-
         public void SendMessage(string methodName, SendMessageOptions options)
         {
             GameObjectOwner.SendMessage(methodName, null, options);

@@ -76,18 +76,6 @@ namespace UnityEngine
             get { return Application.QuitRequested; }
         }
 
-        /// <summary>Sends OnApplicationPause(paused) to the live behaviours, as a device does.</summary>
-        public static void SetPaused(bool paused)
-        {
-            EngineLoop.BroadcastToAll("OnApplicationPause", paused);
-        }
-
-        /// <summary>Sends OnApplicationFocus(focused) to the live behaviours, as a device does.</summary>
-        public static void SetFocused(bool focused)
-        {
-            EngineLoop.BroadcastToAll("OnApplicationFocus", focused);
-        }
-
         /// <summary>Destroys everything and clears all static engine state (folders, screen, scenes, time, prefs in memory).</summary>
         public static void Reset()
         {

@@ -312,29 +312,11 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
-        }
-
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             if (!Messages.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
             {
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-            }
-        }
-
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool received = false;
-            foreach (Transform t in TransformComponent.SelfAndDescendants())
-            {
-                received |= Messages.Send(t.GameObjectOwner, methodName, parameter);
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
             }
         }
 
@@ -372,18 +354,6 @@ namespace UnityEngine
                 t = t.ParentTransform;
             }
             return !rooted || t == null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            foreach (GameObject go in EngineLoop.LiveGameObjects())
-            {
-                if (go.activeInHierarchy && go._tag == tag)
-                {
-                    return go;
-                }
-            }
-            return null;
         }
 
         public static GameObject[] FindGameObjectsWithTag(string tag)

@@ -28,32 +28,7 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time)
         {
-            Invokes.Add(this, methodName, time, -1f);
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            Invokes.Add(this, methodName, time, repeatRate);
-        }
-
-        public void CancelInvoke()
-        {
-            Invokes.Cancel(this, null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            Invokes.Cancel(this, methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return Invokes.IsInvoking(this, null);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Invokes.IsInvoking(this, methodName);
+            Invokes.Add(this, methodName, time);
         }
     }
 }

@@ -142,21 +142,6 @@ namespace UnityEngine
             return (T)Instantiator.Instantiate(original, parent, false, null, null);
         }
 
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Instantiator.Instantiate(original, parent, worldPositionStays, null, null);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)Instantiator.Instantiate(original, null, true, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Instantiator.Instantiate(original, parent, true, position, rotation);
-        }
-
         public static T FindObjectOfType<T>() where T : Object
         {
             foreach (Object o in EngineLoop.FindLiveObjects(typeof(T)))

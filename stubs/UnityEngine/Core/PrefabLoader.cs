@@ -226,14 +226,6 @@ namespace UnityEngine
                     return made;
                 }
             }
-            if (token.Type == JTokenType.Integer || token.Type == JTokenType.Float)
-            {
-                MethodInfo implicitFromInt = type.GetMethod("op_Implicit", BindingFlags.Public | BindingFlags.Static, null, new[] { typeof(int) }, null);
-                if (implicitFromInt != null && implicitFromInt.ReturnType == type)
-                {
-                    return implicitFromInt.Invoke(null, new object[] { (int)token });
-                }
-            }
             if (token is JObject typed && typed["$type"] != null)
             {
                 // A [SerializeReference] value names its own type.

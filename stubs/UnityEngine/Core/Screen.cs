@@ -19,11 +19,6 @@ namespace UnityEngine
             get { return Height; }
         }
 
-        public static float dpi
-        {
-            get { return Dpi; }
-        }
-
         /// <summary>The safe area the host set, or the whole screen.</summary>
         public static Rect safeArea
         {

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: Coroutine and the yield instructions.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -28,7 +27,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Waits the given scaled seconds.</summary>
+    /// <summary>Waits the given seconds of game time.</summary>
     public sealed class WaitForSeconds : YieldInstruction
     {
         internal readonly float Seconds;
@@ -67,7 +66,6 @@ namespace UnityEngine
     /// <summary>An operation that finishes on a later frame (scene loads, resource loads, requests).</summary>
     public class AsyncOperation : YieldInstruction
     {
-        private Action<AsyncOperation> _completed;
         private bool _isDone;
 
         public bool isDone
@@ -79,22 +77,6 @@ namespace UnityEngine
 
         public bool allowSceneActivation { get; set; } = true;
 
-        public event Action<AsyncOperation> completed
-        {
-            add
-            {
-                if (_isDone)
-                {
-                    value(this);
-                }
-                else
-                {
-                    _completed += value;
-                }
-            }
-            remove { _completed -= value; }
-        }
-
         internal void Complete()
         {
             if (_isDone)
@@ -103,12 +85,6 @@ namespace UnityEngine
             }
             progress = 1f;
             _isDone = true;
-            Action<AsyncOperation> handlers = _completed;
-            _completed = null;
-            if (handlers != null)
-            {
-                handlers(this);
-            }
         }
     }
 }

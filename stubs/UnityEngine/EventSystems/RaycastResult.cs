@@ -12,11 +12,5 @@ namespace UnityEngine.EventSystems
         /// Distance from the camera along the ray (0 for UI).
         /// </summary>
         public float distance;
-
-        public Vector3 worldPosition;
-
-        public Vector3 worldNormal;
-
-        public Vector2 screenPosition;
     }
 }

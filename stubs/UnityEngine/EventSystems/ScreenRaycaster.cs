@@ -56,10 +56,7 @@ namespace UnityEngine.EventSystems
                     results.Add(new RaycastResult
                     {
                         gameObject = hits[i].gameObject,
-                        distance = 0f,
-                        worldPosition = new Vector3(position.x, position.y, hits[i].transform.position.z),
-                        worldNormal = Vector3.back,
-                        screenPosition = position
+                        distance = 0f
                     });
                 }
             }
@@ -135,10 +132,7 @@ namespace UnityEngine.EventSystems
                 results.Add(new RaycastResult
                 {
                     gameObject = hit.collider.gameObject,
-                    distance = hit.distance,
-                    worldPosition = hit.point,
-                    worldNormal = hit.normal,
-                    screenPosition = position
+                    distance = hit.distance
                 });
             }
         }

@@ -27,9 +27,6 @@ namespace UnityEngine
         private float _farClipPlane = 1000f;
 
         [SerializeField]
-        private float _depth;
-
-        [SerializeField]
         private int _cullingMask = -1;
 
         [SerializeField]
@@ -58,19 +55,6 @@ namespace UnityEngine
             set { _fieldOfView = value; }
         }
 
-        public bool orthographic
-        {
-            get { return _orthographic; }
-            set { _orthographic = value; }
-        }
-
-        /// <summary>Half the height of the orthographic view in world units.</summary>
-        public float orthographicSize
-        {
-            get { return _orthographicSize; }
-            set { _orthographicSize = value; }
-        }
-
         public float nearClipPlane
         {
             get { return _nearClipPlane; }
@@ -81,12 +65,6 @@ namespace UnityEngine
         {
             get { return _farClipPlane; }
             set { _farClipPlane = value; }
-        }
-
-        public float depth
-        {
-            get { return _depth; }
-            set { _depth = value; }
         }
 
         public int cullingMask

@@ -21,30 +21,6 @@ namespace UnityEngine
         [SerializeField]
         private int _direction = 1;
 
-        public Vector3 center
-        {
-            get { return _center; }
-            set { _center = value; }
-        }
-
-        public float radius
-        {
-            get { return _radius; }
-            set { _radius = value; }
-        }
-
-        public float height
-        {
-            get { return _height; }
-            set { _height = value; }
-        }
-
-        public int direction
-        {
-            get { return _direction; }
-            set { _direction = value; }
-        }
-
         internal override PhysicsShape GetWorldShape()
         {
             var scale = transform.lossyScale;

@@ -39,22 +39,6 @@ namespace UnityEngine
             get { return IsActive ? GetWorldShape().GetBounds() : new Bounds(Vector3.zero, Vector3.zero); }
         }
 
-        /// <summary>Casts a ray against this collider alone.</summary>
-        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-        {
-            hitInfo = new RaycastHit();
-            if (!IsActive)
-            {
-                return false;
-            }
-            if (!GetWorldShape().Raycast(ray.origin, ray.direction, maxDistance, out var distance, out var normal))
-            {
-                return false;
-            }
-            hitInfo = new RaycastHit(this, ray.origin + ray.direction * distance, normal, distance);
-            return true;
-        }
-
         internal bool IsActive
         {
             get { return _enabled && gameObject.activeInHierarchy; }

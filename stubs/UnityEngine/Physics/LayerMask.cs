@@ -4,46 +4,16 @@ using System;
 namespace UnityEngine
 {
     /// <summary>
-    /// A bit mask of layers, and the 32 layer names: the engine's built-in ones plus the project's
-    /// own, which the host sets with EngineHost.SetLayerName.
+    /// The 32 layer names, the engine's built-in ones plus the project's own, which the host sets
+    /// with EngineHost.SetLayerName, and the bit masks made of them.
     /// </summary>
     public struct LayerMask
     {
         private static readonly string[] _names = new string[32];
 
-        private int _mask;
-
         static LayerMask()
         {
             ResetNames();
-        }
-
-        public int value
-        {
-            get { return _mask; }
-            set { _mask = value; }
-        }
-
-        public static implicit operator int(LayerMask mask)
-        {
-            return mask._mask;
-        }
-
-        public static implicit operator LayerMask(int intVal)
-        {
-            var mask = new LayerMask();
-            mask._mask = intVal;
-            return mask;
-        }
-
-        /// <summary>The name of a layer; empty for an unnamed layer or a number outside 0-31.</summary>
-        public static string LayerToName(int layer)
-        {
-            if (layer < 0 || layer >= _names.Length)
-            {
-                return "";
-            }
-            return _names[layer] ?? "";
         }
 
         /// <summary>The number of the layer with this name, or -1 when no layer has it.</summary>

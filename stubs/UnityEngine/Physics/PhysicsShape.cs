@@ -85,10 +85,9 @@ namespace UnityEngine
         /// The first point where the ray (unit direction) enters the shape, within maxDistance.
         /// A ray that starts inside the shape does not hit it.
         /// </summary>
-        public bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, out float distance, out Vector3 normal)
+        public bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, out float distance)
         {
             distance = 0f;
-            normal = Vector3.zero;
             if (IsBox)
             {
                 var o = origin - Center;
@@ -116,11 +115,7 @@ namespace UnityEngine
                         t1 = t2;
                         t2 = swap;
                     }
-                    if (t1 > tMin)
-                    {
-                        tMin = t1;
-                        normal = di > 0 ? -axes[i] : axes[i];
-                    }
+                    tMin = Math.Max(tMin, t1);
                     tMax = Math.Min(tMax, t2);
                 }
                 if (tMin > tMax || tMin < 0f || tMin > maxDistance)
@@ -168,8 +163,6 @@ namespace UnityEngine
                 return false;
             }
             distance = best;
-            var point = origin + direction * best;
-            normal = (point - ClosestOnSegment(point, P0, P1)).normalized;
             return true;
         }
 
@@ -250,15 +243,14 @@ namespace UnityEngine
         /// initialOverlap is set (and true returned) when they overlap before moving.
         /// </summary>
         public static bool Sweep(PhysicsShape a, Vector3 direction, PhysicsShape b, float maxDistance,
-            out float distance, out Vector3 point, out Vector3 normal, out bool initialOverlap)
+            out float distance, out Vector3 point, out bool initialOverlap)
         {
             distance = 0f;
             point = Vector3.zero;
-            normal = -direction;
             initialOverlap = false;
             if (a.IsBox && b.IsBox)
             {
-                if (!SweepBoxes(a, direction, b, out var tEnter, out var tExit, out var axis))
+                if (!SweepBoxes(a, direction, b, out var tEnter, out var tExit))
                 {
                     return false;
                 }
@@ -278,7 +270,6 @@ namespace UnityEngine
                 distance = tEnter;
                 if (!initialOverlap)
                 {
-                    normal = Vector3.Dot(axis, direction) > 0f ? -axis : axis;
                     point = b.ClosestPoint(a.Center + direction * distance);
                 }
                 return true;
@@ -309,8 +300,6 @@ namespace UnityEngine
                 {
                     distance = t;
                     point = b.ClosestPoint(a.Center + direction * t);
-                    var n = a.Center + direction * t - point;
-                    normal = n.sqrMagnitude > Epsilon ? n.normalized : -direction;
                     return true;
                 }
                 t += gap;
@@ -371,11 +360,10 @@ namespace UnityEngine
         }
 
         /// <summary>Separating axes with motion: the time span in which box a, moving, overlaps box b.</summary>
-        private static bool SweepBoxes(PhysicsShape a, Vector3 direction, PhysicsShape b, out float tEnter, out float tExit, out Vector3 enterAxis)
+        private static bool SweepBoxes(PhysicsShape a, Vector3 direction, PhysicsShape b, out float tEnter, out float tExit)
         {
             tEnter = float.NegativeInfinity;
             tExit = float.PositiveInfinity;
-            enterAxis = -direction;
             var d = b.Center - a.Center;
             foreach (var axis in Axes(a, b))
             {
@@ -402,11 +390,7 @@ namespace UnityEngine
                     t1 = t2;
                     t2 = swap;
                 }
-                if (t1 > tEnter)
-                {
-                    tEnter = t1;
-                    enterAxis = axis;
-                }
+                tEnter = Math.Max(tEnter, t1);
                 tExit = Math.Min(tExit, t2);
                 if (tEnter > tExit)
                 {

@@ -14,8 +14,6 @@ namespace UnityEngine
         [SerializeField]
         private bool _useGravity = true;
 
-        private Vector3 _velocity;
-
         public bool isKinematic
         {
             get { return _isKinematic; }
@@ -26,12 +24,6 @@ namespace UnityEngine
         {
             get { return _useGravity; }
             set { _useGravity = value; }
-        }
-
-        public Vector3 velocity
-        {
-            get { return _velocity; }
-            set { _velocity = value; }
         }
 
         /// <summary>The nearest collider the body would meet moving along direction; colliders it starts inside are not hit.</summary>

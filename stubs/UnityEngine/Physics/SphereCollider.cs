@@ -12,18 +12,6 @@ namespace UnityEngine
         [SerializeField]
         private float _radius = 0.5f;
 
-        public Vector3 center
-        {
-            get { return _center; }
-            set { _center = value; }
-        }
-
-        public float radius
-        {
-            get { return _radius; }
-            set { _radius = value; }
-        }
-
         internal override PhysicsShape GetWorldShape()
         {
             var scale = transform.lossyScale;

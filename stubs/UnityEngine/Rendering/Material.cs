@@ -69,12 +69,6 @@ namespace UnityEngine
             _floats[name] = value;
         }
 
-        public float GetFloat(string name)
-        {
-            _floats.TryGetValue(name, out float value);
-            return value;
-        }
-
         public void SetTexture(string name, Texture value)
         {
             _textures[name] = value;

@@ -27,13 +27,6 @@ namespace UnityEngine
             get { return _duration; }
         }
 
-        /// <summary>Seconds into the current cycle.</summary>
-        public float time
-        {
-            get { return _time; }
-            set { _time = value; }
-        }
-
         public bool enableEmission
         {
             get { return _enableEmission; }
@@ -113,24 +106,6 @@ namespace UnityEngine
                 _system = system;
             }
 
-            public float duration
-            {
-                get { return _system._duration; }
-                set { _system._duration = value; }
-            }
-
-            public bool loop
-            {
-                get { return _system._looping; }
-                set { _system._looping = value; }
-            }
-
-            public bool playOnAwake
-            {
-                get { return _system._playOnAwake; }
-                set { _system._playOnAwake = value; }
-            }
-
             public MinMaxCurve startSize
             {
                 get { return new MinMaxCurve(_system._startSize); }
@@ -147,11 +122,6 @@ namespace UnityEngine
             }
 
             public float constant { get; set; }
-
-            public static implicit operator MinMaxCurve(float constant)
-            {
-                return new MinMaxCurve(constant);
-            }
         }
     }
 }

@@ -4,9 +4,5 @@ namespace UnityEngine.Rendering
     /// <summary>How a renderer casts shadows.</summary>
     public enum ShadowCastingMode
     {
-        Off = 0,
-        On = 1,
-        TwoSided = 2,
-        ShadowsOnly = 3
     }
 }

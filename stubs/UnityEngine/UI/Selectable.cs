@@ -12,12 +12,6 @@ namespace UnityEngine.UI
         [SerializeField]
         private bool _interactable = true;
 
-        public bool interactable
-        {
-            get { return _interactable; }
-            set { _interactable = value; }
-        }
-
         public virtual bool IsInteractable()
         {
             if (!_interactable)

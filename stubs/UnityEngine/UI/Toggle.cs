@@ -24,12 +24,6 @@ namespace UnityEngine.UI
         [SerializeField]
         private ToggleEvent _onValueChanged = new ToggleEvent();
 
-        public ToggleEvent onValueChanged
-        {
-            get { return _onValueChanged; }
-            set { _onValueChanged = value; }
-        }
-
         public bool isOn
         {
             get { return _isOn; }
