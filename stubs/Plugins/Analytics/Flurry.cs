@@ -43,7 +43,6 @@ namespace Analytics
     /// </summary>
     public enum LogLevel
     {
-        None,
         All
     }
 }

@@ -1,20 +1,15 @@
-// Stand-in for the native Android alert (AndroidAlertMain): an OK dialog, pressed as the host sets it.
+// Stand-in for the native Android alert (AndroidAlertMain): an OK dialog, pressed on the next frame.
 using System;
 using Plugins;
 using UnityEngine;
 
 /// <summary>
 /// Shows a native alert with one button. No dialog is shown: the alert is kept and logged, and
-/// when the host's PressOk is set (the default) the user presses OK on the next frame.
+/// the user presses OK on the next frame.
 /// </summary>
 public class AndroidAlertMain
 {
     private static AndroidAlertMain _instance;
-
-    /// <summary>
-    /// Host setting: whether the user presses OK on every alert.
-    /// </summary>
-    public static bool PressOk = true;
 
     public static AndroidAlertMain Instance
     {
@@ -35,15 +30,12 @@ public class AndroidAlertMain
         LastTitle = title;
         LastMessage = message;
         Debug.Log("[AndroidAlertMain stand-in] alert \"" + title + "\": " + message + " [" + ok + "]");
-        if (PressOk)
+        PluginRunner.After(0f, () =>
         {
-            PluginRunner.After(0f, () =>
+            if (OkButtonPressed != null)
             {
-                if (OkButtonPressed != null)
-                {
-                    OkButtonPressed();
-                }
-            });
-        }
+                OkButtonPressed();
+            }
+        });
     }
 }

@@ -18,9 +18,9 @@ namespace AppodealAds.Unity.Api
         private const int VideoType = 128;
 
         /// <summary>
-        /// Host setting: seconds a video ad plays before it finishes.
+        /// Seconds a video ad plays before it finishes.
         /// </summary>
-        public static float VideoLength = 3f;
+        private const float VideoLength = 3f;
 
         private static readonly List<int> _shownAdTypes = new List<int>();
         private static IRewardedVideoAdListener _rewardedListener;

@@ -14,14 +14,13 @@ public class MediaPlayerCtrl : MonoBehaviour
         NOT_READY,
         READY,
         END,
-        PLAYING,
-        STOPPED
+        PLAYING
     }
 
     /// <summary>
-    /// Host setting: seconds every clip plays.
+    /// Seconds every clip plays.
     /// </summary>
-    public static float ClipLength = 5f;
+    private const float ClipLength = 5f;
 
     public string m_strFileName;
     public bool m_bAutoPlay = true;
@@ -55,20 +54,6 @@ public class MediaPlayerCtrl : MonoBehaviour
         {
             _state = MEDIAPLAYER_STATE.PLAYING;
         }
-    }
-
-    public void Stop()
-    {
-        if (_state != MEDIAPLAYER_STATE.NOT_READY)
-        {
-            _state = MEDIAPLAYER_STATE.STOPPED;
-            _time = 0f;
-        }
-    }
-
-    public MEDIAPLAYER_STATE GetCurrentState()
-    {
-        return _state;
     }
 
     private void Update()

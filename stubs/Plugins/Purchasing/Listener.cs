@@ -13,8 +13,7 @@ namespace UnityEngine.Purchasing
         void OnInitializeFailed(InitializationFailureReason error);
 
         /// <summary>
-        /// A paid (or restored) product to be granted; Pending keeps it until
-        /// ConfirmPendingPurchase.
+        /// A paid (or restored) product to be granted.
         /// </summary>
         PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
 
@@ -29,10 +28,6 @@ namespace UnityEngine.Purchasing
         ProductCollection products { get; }
 
         void InitiatePurchase(Product product);
-
-        void InitiatePurchase(string productId);
-
-        void ConfirmPendingPurchase(Product product);
     }
 
     /// <summary>
@@ -77,26 +72,19 @@ namespace UnityEngine.Purchasing
 
     public enum PurchaseProcessingResult
     {
-        Complete,
-        Pending
+        Complete
     }
 
     public enum PurchaseFailureReason
     {
-        PurchasingUnavailable,
         ExistingPurchasePending,
         ProductUnavailable,
-        SignatureInvalid,
         UserCancelled,
-        PaymentDeclined,
-        DuplicateTransaction,
-        Unknown
+        PaymentDeclined
     }
 
     public enum InitializationFailureReason
     {
-        PurchasingUnavailable,
-        NoProductsAvailable,
-        AppNotKnown
+        NoProductsAvailable
     }
 }

@@ -1,6 +1,4 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing.Security): the receipt type of the receipt validators.
-using System;
-
 namespace UnityEngine.Purchasing.Security
 {
     /// <summary>
@@ -8,10 +6,5 @@ namespace UnityEngine.Purchasing.Security
     /// </summary>
     public interface IPurchaseReceipt
     {
-        string productID { get; }
-
-        DateTime purchaseDate { get; }
-
-        string transactionID { get; }
     }
 }

@@ -16,14 +16,14 @@ namespace UnityEngine.Purchasing
     public static class UnityPurchasing
     {
         /// <summary>
-        /// Host setting: the price every product is listed at.
+        /// The price every product is listed at.
         /// </summary>
-        public static decimal Price = 0.99m;
+        private const decimal Price = 0.99m;
 
         /// <summary>
-        /// Host setting: the currency of that price (ISO code).
+        /// The currency of that price (ISO code).
         /// </summary>
-        public static string CurrencyCode = "USD";
+        private const string CurrencyCode = "USD";
 
         private static readonly HashSet<string> _owned = new HashSet<string>();
         private static Store _store;
@@ -123,18 +123,6 @@ namespace UnityEngine.Purchasing
                     Debug.Log("[Store stand-in] purchase of " + product.definition.id + " failed: not paid");
                     _listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
                 });
-            }
-
-            public void InitiatePurchase(string productId)
-            {
-                var product = products.WithID(productId) ??
-                              new Product(new ProductDefinition(productId, ProductType.Consumable), new ProductMetadata(string.Empty, string.Empty, string.Empty, string.Empty, 0m), false);
-                InitiatePurchase(product);
-            }
-
-            public void ConfirmPendingPurchase(Product product)
-            {
-                Debug.Log("[Store stand-in] pending purchase of " + (product == null ? "null" : product.definition.id) + " confirmed");
             }
 
             public T GetExtension<T>() where T : IStoreExtension
