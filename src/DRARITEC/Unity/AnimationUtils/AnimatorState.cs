@@ -45,8 +45,8 @@ namespace DRARITEC.Unity.AnimationUtils
             get
             {
                 // With no curve the speed is 0, which would halt the animator if the handler
-                // applied it.
-                return SpeedCurve != null ? SpeedCurve.Evaluate(AnimatorStateInfo.normalizedTime) : 0;
+                // applied it. A looping state reads its curve at the position within the cycle.
+                return SpeedCurve != null ? SpeedCurve.Evaluate(AnimatorStateInfo.loop ? AnimatorStateInfo.normalizedTime % 1 : AnimatorStateInfo.normalizedTime) : 0;
             }
         }
 
@@ -92,7 +92,7 @@ namespace DRARITEC.Unity.AnimationUtils
 
         public void Enter()
         {
-            foreach (var handler in _enterHandlers)
+            foreach (var handler in _enterHandlers.ToArray())
                 handler();
         }
 
@@ -110,7 +110,7 @@ namespace DRARITEC.Unity.AnimationUtils
 
         public void Leave()
         {
-            foreach (var handler in _leaveHandlers)
+            foreach (var handler in _leaveHandlers.ToArray())
                 handler();
 
             // The reset makes re-entering the state fire handlers from time 0 again.
@@ -120,7 +120,8 @@ namespace DRARITEC.Unity.AnimationUtils
         /// <summary>
         /// This splits a span that crosses a loop boundary. For (0.8, 1.3) it fires [0.8,1) and
         /// then [0,0.3). For (2.4, 2.9) it shifts the span to (0.4, 0.9). A span across more than
-        /// one boundary fires only the first and last parts.
+        /// one boundary fires only the first and last parts. Every-tick handlers run in the first
+        /// part only.
         /// </summary>
         private void FireStateEvents(float startTime, float endTime)
         {
@@ -129,7 +130,7 @@ namespace DRARITEC.Unity.AnimationUtils
             else if (startTime <= 1)
             {
                 FireStateEventsNoLoop(startTime, 1);
-                FireStateEventsNoLoop(0, endTime - (int)endTime);
+                FireStateEventsNoLoop(0, endTime - (int)endTime, false);
             }
             else
             {
@@ -139,16 +140,17 @@ namespace DRARITEC.Unity.AnimationUtils
             }
         }
 
-        private void FireStateEventsNoLoop(float startTime, float endTime)
+        private void FireStateEventsNoLoop(float startTime, float endTime, bool everyTick = true)
         {
-            // The count is taken once, so handlers added during this pass wait until the next
-            // tick. Removing entries here can throw.
-            for (int idx = 0, count = _entries.Count; idx < count; idx++)
+            // The entries are copied first, so handlers added or removed during this pass take
+            // effect from the next tick.
+            var entries = _entries.ToArray();
+            for (int idx = 0, count = entries.Length; idx < count; idx++)
             {
-                var entry = _entries[idx];
+                var entry = entries[idx];
                 // A negative time marks an every-tick entry. Timed entries fire on a half-open
                 // range: start is included, end is not.
-                if (entry.NormalizedTime < 0) entry.Handler();
+                if (entry.NormalizedTime < 0) { if (everyTick) entry.Handler(); }
                 else if (startTime <= entry.NormalizedTime && entry.NormalizedTime < endTime) entry.Handler();
             }
         }
