@@ -93,16 +93,14 @@ namespace DRARITEC.Animation
 		{
 			if (_sound.IsPlaying() == false) return;
 
-			// With IsSmooth, the fade's callback stops the sound again, but the direct Stop below
-			// still runs at once.
+			// With IsSmooth, the fade's callback stops the sound where it plays once the fade ends.
 			if (IsSmooth)
 			{
 				VolumeController.Instance.ChangeSoundVolume(
 					_sound.ToString(),
-					Smooth, () => _sound.Stop(TargetGameObject.transform));
+					Smooth, () => _sound.Stop(_parentSound ? _parentSound : TargetGameObject.transform));
 			}
-
-			if (_parentSound)
+			else if (_parentSound)
 				_sound.Stop(_parentSound);
 			else
 				_sound.Stop(TargetGameObject.transform);
@@ -116,10 +114,9 @@ namespace DRARITEC.Animation
 			if (IsSmooth)
 			{
 				VolumeController.Instance.ChangeSoundVolume(
-					_sound.ToString(), Smooth, () => _sound.Stop(TargetGameObject.transform));
+					_sound.ToString(), Smooth, () => _sound.Stop(_parentSound ? _parentSound : TargetGameObject.transform));
 			}
-
-			if (_parentSound)
+			else if (_parentSound)
 				_sound.Stop(_parentSound);
 			else
 				_sound.Stop(TargetGameObject.transform);
