@@ -107,7 +107,7 @@ namespace DRARITEC.Animation
 			const Ease INSTANCE_EASE = Ease.OutQuint;
 			const float INSTANCE_DURATION = -1F;
 
-			// The shoe fields are not cleared here, so a later call finds them set again.
+			// The shoe fields are cleared, so a later call finds no shoes to take off.
 			Spawner.Despawn(
 				_shoe1,
 				INSTANCE_EASE,
@@ -118,6 +118,8 @@ namespace DRARITEC.Animation
 				INSTANCE_EASE,
 				true,
 				INSTANCE_DURATION);
+			_shoe1 = null;
+			_shoe2 = null;
 		}
 
 		/// <summary>
