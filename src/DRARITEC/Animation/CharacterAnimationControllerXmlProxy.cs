@@ -95,8 +95,8 @@ namespace DRARITEC.Animation
 		{
 			foreach (AnimationStateInfo state in animationStateInfos)
 			{
-				// Matches on equal names or equal dot-separated segments. Both compare the whole
-				// path, so "Base.Idle" matches only "Base.Idle".
+				// Matches on equal names or when the state's dot-separated segments begin with the
+				// event's, so "Base.Sit" matches "Base.Sit" and "Base.Sit.Idle" but not "Base.Sitting".
 				if (state.FullName == eventAE.AnimationName || Contains(state.FullName.Split('.'), eventAE.AnimationName.Split('.')))
 				{
 					if (state.Child != null)
@@ -164,11 +164,12 @@ namespace DRARITEC.Animation
 		}
 
 		/// <summary>
-		/// Compares the arrays element by element; arrays of different lengths never match.
+		/// Compares the arrays element by element; fullNames matches when it begins with names, so
+		/// a parent state's name matches every state under it.
 		/// </summary>
 		private bool Contains(string[] fullNames, string[] names)
 		{
-			if (fullNames.Length != names.Length)
+			if (fullNames.Length < names.Length)
 				return false;
 
 			for (int i = 0; i < names.Length; i++)
@@ -256,7 +257,8 @@ namespace DRARITEC.Animation
 		public bool       StayOnScene;
 		[XmlAttribute("FXName")]
 		public string     FXName;
-		[XmlAttribute("MountPoints")]
+		[XmlArray("MountPoints")]
+		[XmlArrayItem("MountPoint")]
 		public string[]   MountPoints;
 
 		public CompositeFXProxy()
@@ -271,12 +273,13 @@ namespace DRARITEC.Animation
 			this.TimeToStop   = parent.TimeToStop;
 			this.StayOnScene  = parent.StayOnScene;
 			this.FXName       = parent.FXName;
-			// Mount points are saved by GameObject name; entry 0 is the single _mountPoint.
+			// Mount points are saved by GameObject name; entry 0 is the single _mountPoint. An
+			// unassigned one is saved without a name and restored as null.
 			this.MountPoints  = new string[parent.MountPointsCount];
 			
 			for (int i = 0; i < parent.MountPointsCount; i++)
 			{
-				MountPoints[i] = parent.GetMountPoint(i).name;
+				MountPoints[i] = parent.GetMountPoint(i) ? parent.GetMountPoint(i).name : null;
 			}
 		}
 

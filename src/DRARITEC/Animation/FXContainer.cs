@@ -45,7 +45,7 @@ namespace DRARITEC.Animation
 
 		/// <summary>
 		/// mountPoints is enumerated several times, so it should be a fixed collection. The first
-		/// element, which must not be null, becomes the parent of the pooled instance.
+		/// element becomes the parent of the pooled instance; without it nothing plays.
 		/// </summary>
 		public void Play(string entryName, IEnumerable<GameObject> mountPoints)
 		{
@@ -65,7 +65,7 @@ namespace DRARITEC.Animation
 				return;
 			}
 
-			if (mountPoints.Count() == 0)
+			if (mountPoints.Count() == 0 || mountPoints.First() == null)
 			{
 				Debug.LogError("Missing mount point on " + entry.EntryName);
 				return;
@@ -126,7 +126,7 @@ namespace DRARITEC.Animation
 		{
 			var entry = _containerEntries.FirstOrDefault(ci => ci.EntryName == entryName);
 
-			if (entry != null)
+			if (entry != null && entry.PrefabFX != null)
 			{
 				IMountableFX mountableFxComponent = GetMountableFX(entry);
 
@@ -134,7 +134,8 @@ namespace DRARITEC.Animation
 					return mountableFxComponent.MountPointsCount;
 			}
 
-			// An unknown entry, or a prefab without IMountableFX, counts as a single mount point.
+			// An unknown entry, an entry without a prefab, or a prefab without IMountableFX, counts
+			// as a single mount point.
 			return 1;
 		}
 
