@@ -80,9 +80,9 @@ namespace DRARITEC
                 }
             }
 
-            // The first ear stands in for the whole array; a null first entry skips every ear, and
-            // an empty array throws.
-            if (_character.Ears[0])
+            // The first ear stands in for the whole array; a null first entry or an empty array
+            // skips every ear.
+            if (_character.Ears.Length > 0 && _character.Ears[0])
             {
                 foreach (SkinnedMeshRenderer r in _character.Ears)
                 {
