@@ -4,12 +4,14 @@ using DRARITEC;
 using DRARITEC.Animation;
 using DRARITEC.Audio;
 using DRARITEC.Config;
+using DRARITEC.Generic;
 using DRARITEC.Manipulation.Controllers;
 using DRARITEC.Manipulation.Drop;
 using DRARITEC.Manipulation.Handles;
 using DRARITEC.State;
 using UnityDI.SceneObjectBinding;
 using DRARITEC.Unity;
+using DRARITEC.Unity.AnimationUtils;
 using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
@@ -346,6 +348,129 @@ namespace Game.Tests
             Assert.Equal("BladeRed", sword.State["ColorBlade"]);
         }
 
+        [Fact]
+        public void ASmoothSoundFadesOutWhenItsStopTimeComes()
+        {
+            Scenery.GoToLocation();
+            var machine = Scenery.Inactive("Machine");
+            machine.AddComponent<Animator>().runtimeAnimatorController = Scenery.Controller(OpenClose);
+            var controller = machine.AddComponent<BaseAnimationController>();
+            controller.AnimationEvents = new List<IAnimationEvent>
+            {
+                new SoundEvent { AnimationName = "Base Layer.Opened", TimeToPlay = 0, TimeToStop = 0.3f, Sound = Sound.Present_Open, IsSmooth = true, Smooth = 0.4f, TargetGameObject = machine }
+            };
+            machine.SetActive(true);
+            GameHost.Run(0.5f);
+
+            controller.Handler["IsOpened"] = true;
+            GameHost.Run(0.5f);
+            var source = machine.GetComponentInChildren<AudioSource>();
+            Assert.True(source != null && source.isPlaying && source.volume < 1);
+            GameHost.Run(0.4f);
+            Assert.False(Sound.Present_Open.IsPlaying());
+        }
+
+        [Fact]
+        public void AStatesHandlersRunOncePerUpdateThoughTheStateLoopsOrTheyRemoveThemselves()
+        {
+            Scenery.GoToLocation();
+            var wheel = Scenery.Inactive("Wheel");
+            wheel.AddComponent<Animator>().runtimeAnimatorController = Scenery.Controller(Spin);
+            var controller = wheel.AddComponent<BaseAnimationController>();
+            wheel.SetActive(true);
+            var handler = controller.Handler;
+            int entered = 0, once = 0, ticks = 0;
+            System.Action firstEnter = null, atHalf = null;
+            firstEnter = () => handler.RemoveEnterHandler("Base Layer.Spin", firstEnter);
+            atHalf = () => { once++; handler.RemoveHandler("Base Layer.Spin", atHalf); };
+            handler.AddEnterHandler("Base Layer.Spin", firstEnter);
+            handler.AddEnterHandler("Base Layer.Spin", () => entered++);
+            handler.AddHandler("Base Layer.Spin", atHalf, 0.5f);
+            handler.AddHandlerEveryTick("Base Layer.Spin", () => ticks++);
+
+            for (int frame = 0; frame < 30; frame++)
+            {
+                EngineHost.Step(GameHost.FrameTime);
+            }
+            Assert.Equal(new[] { 1, 1, 30 }, new[] { entered, once, ticks });
+        }
+
+        [Fact]
+        public void ALoopingStatesSpeedCurveIsReadWithinEachCycle()
+        {
+            Scenery.GoToLocation();
+            var animator = new GameObject("Wheel").AddComponent<Animator>();
+            animator.runtimeAnimatorController = Scenery.Controller(Spin.Replace("0.1", "1"));
+            var curve = new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 3));
+            var handler = new AnimatorStateHandler(animator, new List<SpeedCurveParameters> { new SpeedCurveParameters("Base Layer.Spin", curve) });
+
+            for (int frame = 0; frame < 90 && animator.GetCurrentAnimatorStateInfo(0).normalizedTime < 1; frame++)
+            {
+                EngineHost.Step(GameHost.FrameTime);
+                handler.Update();
+            }
+            Assert.InRange(animator.speed, 1, 1.5f);
+        }
+
+        [Fact]
+        public void ShoesPutOnComeOffOnceHoweverOftenTheCharacterIsDragged()
+        {
+            Scenery.GoToLocation();
+            Scenery.Spawner(Item("Shoe"));
+            var bear = Character(Vector3.zero);
+            var controller = bear.GetComponent<CharacterAnimationController>();
+            Scenery.Set(controller, "_leftFoot", Scenery.Slot<SlotDropDetector>(bear.transform, "LeftFoot", new Vector3(-0.3f, 0.1f, 0.3f)));
+            Scenery.Set(controller, "_rightFoot", Scenery.Slot<SlotDropDetector>(bear.transform, "RightFoot", new Vector3(0.3f, 0.1f, 0.3f)));
+            GameHost.Run(0.5f);
+            controller.PutOnShoes("Shoe");
+            GameHost.Run(1.5f);
+            var indexer = Object.FindObjectOfType<ObjectIndexer>();
+            Assert.Equal(2, indexer.CountOfExtraElement("Shoe"));
+
+            // Two short drags, the second while the shoes still shrink away.
+            Vector2 body = Camera.main.WorldToScreenPoint(bear.transform.position + Vector3.up);
+            for (int drag = 0; drag < 2; drag++)
+            {
+                EngineHost.TouchDown(0, body);
+                EngineHost.Step(GameHost.FrameTime);
+                for (int i = 1; i <= 3; i++)
+                {
+                    EngineHost.TouchMove(0, body + Vector2.right * 20 * i);
+                    EngineHost.Step(GameHost.FrameTime);
+                }
+                EngineHost.TouchUp(0);
+                EngineHost.Step(GameHost.FrameTime);
+            }
+            GameHost.Run(2);
+            Assert.Equal(0, indexer.CountOfExtraElement("Shoe"));
+        }
+
+        [Fact]
+        public void ABackupOfTheEventsRestoresThemForEveryStateUnderTheirsAndTheirMountPoints()
+        {
+            Scenery.GoToLocation();
+            var bear = new GameObject("Bear");
+            var paw = Scenery.Child(bear.transform, "Paw Left");
+            var container = bear.AddComponent<FXContainer>();
+            var controller = bear.AddComponent<BaseAnimationController>();
+            controller.AnimationEvents = new List<IAnimationEvent>
+            {
+                new SoundEvent { AnimationName = "Base Layer.Sit", Sound = Sound.Present_Open, TargetGameObject = bear },
+                new CompositeFXEvent { AnimationName = "Base Layer.Sit.Eat", FXName = "New Entry", MountPoint = paw, FXContainer = container },
+                new CompositeFXEvent { AnimationName = "Base Layer.Sit.Idle", FXName = "New Entry", FXContainer = container }
+            };
+            var states = new List<AnimationStateInfo> { new AnimationStateInfo { FullName = "Base Layer.Sit", Child = new List<AnimationStateInfo>
+            {
+                new AnimationStateInfo { FullName = "Base Layer.Sit.Idle" }, new AnimationStateInfo { FullName = "Base Layer.Sit.Eat" }
+            } } };
+
+            XmlUtils.SaveFile(Application.persistentDataPath, "Bear", new CharacterAnimationControllerXmlProxy("Bear", controller, states));
+            BaseAnimationController restored = controller;
+            XmlUtils.LoadFile<CharacterAnimationControllerXmlProxy>(Application.persistentDataPath, "Bear").LoadSettings(ref restored);
+            Assert.Equal(new[] { "Base Layer.Sit.Idle", "Base Layer.Sit.Eat" }, controller.AnimationEvents.OfType<SoundEvent>().Select(e => e.AnimationName));
+            Assert.Equal(new[] { paw, null }, controller.AnimationEvents.OfType<CompositeFXEvent>().Select(e => e.MountPoint));
+        }
+
         private static CharacterMovableObject Character(Vector3 position)
         {
             var bear = Scenery.Inactive("CHA_Bear");
@@ -391,6 +516,8 @@ namespace Game.Tests
         {
             return "{ \"parameters\": [" + string.Join(",", names.Select(n => "{ \"name\": \"" + n + "\", \"type\": \"Bool\" }")) + "], \"layers\": [ { \"states\": [ { \"name\": \"Idle\" } ] } ] }";
         }
+
+        private const string Spin = @"{ ""layers"": [ { ""states"": [ { ""name"": ""Spin"", ""length"": 0.1, ""loop"": true } ] } ] }";
 
         private const string PlayOnce = @"{ ""layers"": [ { ""states"": [
             { ""name"": ""Play"", ""transitions"": [ { ""to"": ""Done"", ""hasExitTime"": true, ""exitTime"": 1 } ] },
