@@ -1,8 +1,10 @@
 using System.Linq;
+using DRARITEC.InApp;
 using DRARITEC.Manipulation.Controllers;
 using DRARITEC.State;
 using DRARITEC.UI;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using Xunit;
 
 namespace Game.Tests
@@ -64,6 +66,52 @@ namespace Game.Tests
 
             Assert.False(shirt.IsDisable);
             Assert.Null(thread.transform.parent);
+        }
+
+        [Fact]
+        public void ATapOnTheOpenCharacterStripClosesItAndASecondTapOpensItAgain()
+        {
+            var tray = LocationWithTray("CHA_Bear", out _);
+            var icon = tray.GetComponentInChildren<PanelIcon>();
+            var console = System.Console.Out;
+            var log = new System.IO.StringWriter();
+            System.Console.SetOut(log);
+            try
+            {
+                MapAndStoreTests.Tap("Collision", tray.transform);
+                GameHost.Run(1);
+                Assert.False(icon.gameObject.activeInHierarchy);
+                MapAndStoreTests.Tap("Collision", tray.transform);
+                GameHost.Run(1);
+            }
+            finally
+            {
+                System.Console.SetOut(console);
+            }
+
+            Assert.True(icon.gameObject.activeInHierarchy);
+            Assert.DoesNotContain("NullReferenceException", log.ToString());
+        }
+
+        [Fact]
+        public void TheTrayHiddenAndShownAgainStillLetsTheBoughtRobotOut()
+        {
+            var tray = LocationWithTray("CHA_Robot", out var robot);
+            tray.gameObject.SetActive(false);
+            tray.gameObject.SetActive(true);
+
+            UnityPurchasing.MarkOwned(InAppPurchaseManager.IdTeam);
+            try
+            {
+                Object.FindObjectOfType<InAppPurchaseManager>().RestorePurchases(() => { });
+                GameHost.Run(0.5f);
+                // On the spaceship a bought team member leaves the tray.
+                Assert.Null(tray.GetComponentInChildren<PanelIcon>(true));
+            }
+            finally
+            {
+                UnityPurchasing.ClearOwned();
+            }
         }
 
         /// <summary>

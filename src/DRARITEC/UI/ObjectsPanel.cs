@@ -82,6 +82,14 @@ namespace DRARITEC.UI
 
         public virtual void Start()
         {
+        }
+
+        /// <summary>
+        /// Subscribed on every enable, as OnDisable unsubscribes, so a panel enabled again still
+        /// gets purchase events.
+        /// </summary>
+        void OnEnable()
+        {
             InAppManager.OnPurchaseSuccessObjs += OnPurchaseSuccess;
         }
 
@@ -286,10 +294,6 @@ namespace DRARITEC.UI
             _icons.Remove(movedIcon);
         }
 
-        /// <summary>
-        /// Unsubscribed on disable but subscribed only in Start, so after a re-enable the panel no
-        /// longer gets purchase events.
-        /// </summary>
         void OnDisable()
         {
             InAppManager.OnPurchaseSuccessObjs -= OnPurchaseSuccess;

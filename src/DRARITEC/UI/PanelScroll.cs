@@ -223,7 +223,8 @@ namespace DRARITEC.UI
                 return null;
             }
 
-            var scrollPanel = toRight ? panel._rightBlock.GetComponent<PanelScroll>() : panel._leftBlock.GetComponent<PanelScroll>();
+            // A strip at an end has no neighbour on that side, so there is nothing to recurse into.
+            var scrollPanel = toRight ? panel._rightBlock : panel._leftBlock;
             if (scrollPanel)
             {
                 if (toRight && scrollPanel.transform.position.x < _centrX
@@ -262,7 +263,8 @@ namespace DRARITEC.UI
             Tweener moveTween = panel.GetComponent<RectTransform>().DOLocalMoveX(moveXValue, _speedSrolling);
             moveTween.OnComplete(() =>
             {
-                var nextPanel = toRight ? panel._leftBlock.GetComponent<PanelScroll>() : panel._rightBlock.GetComponent<PanelScroll>();
+                // Null for a strip at an end; the recursive call then returns at once.
+                var nextPanel = toRight ? panel._leftBlock : panel._rightBlock;
                 if (toRight && (tapPanel != panel && tapPanel != nextPanel && nextPanel._canScrolling) || !toRight && tapPanel != panel && panel._canScrolling)
                 {
                     RecursiveScrollTap(tapPanel, nextPanel, toRight);
@@ -341,7 +343,9 @@ namespace DRARITEC.UI
                     || !toRight && scrollPanel.transform.position.x > _centrX)
                 {
 
-                    if (scrollPanel._canScrolling)
+                    // Like the dragged strip, a strip at an end is not drag-scrolled, because the
+                    // move needs both its neighbours.
+                    if (scrollPanel._canScrolling && scrollPanel._leftBlock && scrollPanel._rightBlock)
                     {
                         RecursiveScrollDrag(tapPanel, scrollPanel, toRight);
                         return;
