@@ -18,20 +18,24 @@ namespace Game.Tests
         [Fact]
         public void OneFingerScrollsTheCameraWithInertiaAndTheViewStopsAtTheBounds()
         {
-            var camera = LocationWithScrolling(out var bounds);
-
-            Slide(new Vector2(640, 400), new Vector2(670, 400));
-            float atLift = camera.position.x;
-            GameHost.Run(1);
-            Assert.True(atLift > 0.1f);
-            Assert.True(camera.position.x > atLift + 0.1f);
-
-            for (int i = 0; i < 5; i++)
+            // The bounds' side offsets given either way round, the second as the defaults have them.
+            foreach (float left in new[] { 15f, -15f })
             {
-                Slide(new Vector2(300, 400), new Vector2(1000, 400));
+                var camera = LocationWithScrolling(out var bounds, left);
+
+                Slide(new Vector2(640, 400), new Vector2(670, 400));
+                float atLift = camera.position.x;
+                GameHost.Run(1);
+                Assert.True(atLift > 0.1f);
+                Assert.True(camera.position.x > atLift + 0.1f);
+
+                for (int i = 0; i < 5; i++)
+                {
+                    Slide(new Vector2(300, 400), new Vector2(1000, 400));
+                }
+                GameHost.Run(1);
+                Assert.InRange(EdgeX(0), 10, bounds.Bounds.xMax + 0.01f);
             }
-            GameHost.Run(1);
-            Assert.InRange(EdgeX(0), 10, bounds.Bounds.xMax + 0.01f);
         }
 
         [Fact]
@@ -103,14 +107,14 @@ namespace Game.Tests
         /// A location whose camera scrolls over bounds 30 wide, its rotation axis far ahead, in place
         /// of the start's still controller.
         /// </summary>
-        private static Transform LocationWithScrolling(out CameraBounds bounds)
+        private static Transform LocationWithScrolling(out CameraBounds bounds, float left = 15f)
         {
             Scenery.GoToLocation();
             var camera = Camera.main.gameObject;
             Object.DestroyImmediate(camera.GetComponent<BaseScrollController>());
             bounds = new GameObject("Bounds").AddComponent<CameraBounds>();
-            EngineHost.SetSerializedField(bounds, "_left", 15f);
-            EngineHost.SetSerializedField(bounds, "_right", -15f);
+            EngineHost.SetSerializedField(bounds, "_left", left);
+            EngineHost.SetSerializedField(bounds, "_right", -left);
             EngineHost.SetSerializedField(bounds, "_up", 4.76f);
             EngineHost.SetSerializedField(bounds, "_down", -2f);
             EngineHost.SetSerializedField(bounds, "_axisOfRotation", new Vector2(0, -1000));

@@ -39,15 +39,14 @@ namespace QuabeVia.Controller.Camera
 
         /// <summary>
         /// Built from the offsets around the transform position; for example at x = 10 with right 1
-        /// and left -1 the rect spans x from 11 to 9, so a maintainer should check the signs
-        /// against Rect.MinMaxRect.
+        /// and left -1 (or right -1 and left 1) the rect spans x from 9 to 11.
         /// </summary>
         public Rect Bounds
         {
             get
             {
                 var pos = transform.position;
-                return Rect.MinMaxRect(pos.x + _right, pos.y + _down, pos.x + _left, pos.y + _up);
+                return Rect.MinMaxRect(pos.x + Mathf.Min(_left, _right), pos.y + _down, pos.x + Mathf.Max(_left, _right), pos.y + _up);
             }
         }
 
