@@ -11,6 +11,7 @@ using DRARITEC.UI;
 using QuabeVia;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -83,6 +84,48 @@ namespace Game.Tests
 
             Assert.True(Quaternion.Angle(Quaternion.Euler(0, 0, 90), wheel.transform.localRotation) < 0.5f);
             Assert.True(Quaternion.Angle(Quaternion.Euler(30, 0, 0) * Quaternion.Euler(0, 90, 0), lever.transform.localRotation) < 0.5f);
+        }
+
+        [Fact]
+        public void ADialogTellsItsClosingListenersTheButtonPressed()
+        {
+            MapAndStoreTests.Launch();
+            var dialog = Object.FindObjectOfType<UIController>().OpenDialog("Print", "In colour?", "Yes", "No");
+            string pressed = null;
+            dialog.DialogClosing += text => pressed = text;
+            GameHost.Run(1);
+
+            var no = dialog.GetComponentsInChildren<Button>().Single(b => b.GetComponentInChildren<Text>()?.text == "No");
+            MapAndStoreTests.Tap(null, no.transform);
+            GameHost.Run(1);
+
+            Assert.Equal("No", pressed);
+        }
+
+        [Fact]
+        public void ClosingTheLowerOfTwoDialogsLeavesTheUpperOneOpen()
+        {
+            MapAndStoreTests.Launch();
+            var ui = Object.FindObjectOfType<UIController>();
+            var lower = ui.OpenDialog("First", "first");
+            ui.OpenWindow("SettingsWindow");
+            var upper = ui.OpenDialog("Second", "second");
+            GameHost.Run(1);
+
+            lower.Close();
+            GameHost.Run(1);
+
+            Assert.True(lower == null);
+            Assert.True(upper != null);
+        }
+
+        [Fact]
+        public void ANativePopupAnsweredWithNoListenerIsTakenQuietly()
+        {
+            GameHost.Setup();
+            new GameObject("RatePopup").AddComponent<DRARITEC.UI.IOS.Messages.Popup>();
+
+            Assert.Null(Record.Exception(() => IOSMessage.Press(DRARITEC.UI.IOS.Messages.Popup.MessageState.OK)));
         }
 
         /// <summary>The location's trial counter (no action left) and one item to drag.</summary>

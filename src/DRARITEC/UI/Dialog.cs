@@ -98,9 +98,8 @@ namespace DRARITEC.UI
         
         public override void Close()
         {
-            // Listeners always receive _closedButtonText, which is never changed from empty, not
-            // the label in Result.
-            OnDialogClosing(_closedButtonText);
+            // Listeners receive the pressed button's label, "Cancel" or the default "OK".
+            OnDialogClosing(Result.PressedButtonName);
             base.Close();
         }
 

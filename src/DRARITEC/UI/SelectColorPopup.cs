@@ -96,12 +96,11 @@ namespace DRARITEC.UI
         public event Action<string> DialogClosing;
 
         /// <summary>
-        /// DialogClosing always gets an empty string; the pressed button is read from Result
-        /// instead.
+        /// DialogClosing gets the pressed button from Result: "Cancel" or the default "OK".
         /// </summary>
         public override void Close()
         {
-            OnDialogClosing(string.Empty);
+            OnDialogClosing(Result.PressedButtonName);
             base.Close();
         }
 

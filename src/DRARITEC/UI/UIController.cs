@@ -251,9 +251,9 @@ namespace DRARITEC.UI
             while (_openedWindows.Count > 0)
             {
                 var wnd = _openedWindows.Pop();
-                // Matching is by name, so the first window from the top whose name is contained in
-                // the target's name is the one destroyed.
-                if (window.name.Contains(wnd.name))
+                // Matching is by the window itself, so of two windows from the same prefab only the
+                // one asked for is destroyed.
+                if (wnd == window)
                 {
                     Destroy(wnd.gameObject);
                     break;

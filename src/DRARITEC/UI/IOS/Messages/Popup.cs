@@ -53,12 +53,12 @@ namespace DRARITEC.UI.IOS.Messages
         }
 
         /// <summary>
-        /// Every state, NO and CLOSED included, raises OnPopupComplete. It is invoked without a
-        /// null check, so a subscriber must exist first.
+        /// Every state, NO and CLOSED included, raises OnPopupComplete when it has a subscriber.
         /// </summary>
         void OnMessagePopupComplete(MessageState state)
         {
-            OnPopupComplete();
+            if (OnPopupComplete != null)
+                OnPopupComplete();
             Debug.Log("Ok button Clicked");
         }
     }
