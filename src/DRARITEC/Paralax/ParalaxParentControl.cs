@@ -16,7 +16,8 @@ namespace DRARITEC.Paralax
 
         private ParalaxParentTrigger _trigger;
         
-        private void Start()
+        // The search stops when the object is deactivated, so it starts again on every enable.
+        private void OnEnable()
         {
             StartCoroutine(GetTrigger());
         }

@@ -21,10 +21,9 @@ namespace DRARITEC.UI
 
         private void OnTriggerExit2D(Collider2D collision)
         {
-            // CollisionExit always passes null, not the object that left.
             if (CollisionExit != null)
             {
-                CollisionExit.Invoke(null);
+                CollisionExit.Invoke(collision.gameObject);
             }
         }
     }

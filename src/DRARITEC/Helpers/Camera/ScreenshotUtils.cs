@@ -56,9 +56,10 @@ namespace DRARITEC.Helpers.Camera
             screenshot.Apply();
 
             // Both must be reset, or the camera keeps drawing off screen; the render texture is
-            // not released here.
+            // then released.
             RenderTexture.active = null;
             uiCamera.targetTexture = null;
+            UnityEngine.Object.Destroy(screenRenTex);
             action(screenshot);
         }
     }

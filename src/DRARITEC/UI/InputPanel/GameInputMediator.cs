@@ -64,7 +64,7 @@ namespace DRARITEC.UI.InputPanel
             if (!_inputenabled)
                 return;
 
-            Vector2 pressPosition = Vector2.zero;
+            Vector2 pressPosition = Input.mousePosition;
             Vector2 normalized = new Vector2(pressPosition.x / Screen.width, pressPosition.y / Screen.height);
             if (isDown)
                 OnPressDown.Invoke(normalized);
@@ -85,7 +85,8 @@ namespace DRARITEC.UI.InputPanel
 
             // Example: on a 1920×1080 screen a delta of (96, 54) becomes (0.05, 0.05).
             Vector2 normalizedDelta = new Vector2(delta.x / width, delta.y / height);
-            Vector2 touchPosition = Input.touches[0].position;
+            // A mouse drag has no touch; the pointer is then the mouse.
+            Vector2 touchPosition = Input.touchCount > 0 ? Input.touches[0].position : (Vector2)Input.mousePosition;
             Vector2 normalizedPosition = new Vector2(touchPosition.x / width, touchPosition.y / height);
             OnDrag.Invoke(normalizedDelta, normalizedPosition);
         }
