@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using DRARITEC;
@@ -36,20 +37,52 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ACharacterIsStillDraggedToASeatWhileAHintHidesTheNewHintButton()
+        public void TheHintPanelShowsOnlyWithAHintAndACharacterIsStillDraggedToASeatWhileItIsHidden()
         {
             GoToLocationWithHints("LOC_Track", true);
-            var newHint = GameObject.Find("NewHint").transform;
-            EngineHost.TouchDown(0, newHint.position);
-            GameHost.Run(0.1f);
-            EngineHost.TouchUp(0);
-            GameHost.RunUntil(() => newHint.localScale == Vector3.zero, 10);
+            var panel = GameObject.Find("Panel").transform;
+            Assert.Equal(Vector3.zero, panel.localScale);
             var robot = GameObject.Find("CHA_Robot");
             var seat = GameObject.Find("PassengerSeat").GetComponent<SlotDropDetector>();
 
             GameHost.Drag(robot.transform.position + Vector3.up * 0.5f, seat.transform.position);
 
             Assert.Same(robot, seat.AttachedMovableObject.gameObject);
+            EngineHost.TouchDown(0, GameObject.Find("NewHint").transform.position);
+            GameHost.Run(0.1f);
+            EngineHost.TouchUp(0);
+            GameHost.RunUntil(() => panel.localScale == Vector3.one, 10);
+            GameHost.RunUntil(() => panel.localScale == Vector3.zero, 15);
+        }
+
+        [Fact]
+        public void TappingTheTargetOfATapHintNamedLongerThanItsTextMeetsTheHint()
+        {
+            GoToLocationWithHints("LOC_Spaceship", false, true);
+            var hint = HintManager.Instance.RandomHintsInstances.Single(h => h.GetId() == "GUI_Hints_PiratesPlanet");
+            GameHost.RunUntil(() => hint.IsVisible, 40);
+
+            Scenery.Tap(GameObject.Find("Teleport_Pirates_Gate").transform.position);
+
+            Assert.False(hint.IsVisible);
+        }
+
+        [Fact]
+        public void ARandomHintKeptForACharacterWhoIsNotHereLeavesTheOtherHintsComing()
+        {
+            GoToLocationWithHints("LOC_Spaceship", false, true);
+            var manager = HintManager.Instance;
+            // As a config that keeps the sit hint for the dog, who is not in this location.
+            manager.RandomHintsInstances.Single(h => h.GetId() == "GUI_Hints_Sit").Data.PermanentOwner =
+                new Dictionary<string, bool> { { "CHA_Dog", true }, { "CHA_Bear", false }, { "CHA_Cat", false } };
+            GameHost.Run(35);
+
+            var planet = manager.RandomHintsInstances.Single(h => h.GetId() == "GUI_Hints_PiratesPlanet");
+            // The planet hint asked for by name, through the manager's debug hint.
+            manager.DebugHint = planet;
+            GameHost.Run(1);
+
+            Assert.True(planet.IsVisible);
         }
 
         [Fact]
@@ -64,6 +97,12 @@ namespace Game.Tests
 
                 Assert.Equal("GUI_Hints_Sit", HintManager.Instance.LastHintInstance.GetId());
             }
+
+            // As a config for the spaceship without the sit and soup hints: no random hint has its target here.
+            GoToLocationWithHints("LOC_Spaceship", false);
+            HintManager.Instance.RandomHintsInstances.RemoveAll(h => h.Data is AnimationStateHintData || h.Data is ConsumeHintData);
+            RunGuarded(35);
+            Assert.Null(HintManager.Instance.LastHintInstance);
         }
 
         /// <summary>Runs frames on another thread so a game that hangs fails the test.</summary>
@@ -72,18 +111,23 @@ namespace Game.Tests
             Assert.True(Task.Run(() => GameHost.Run(seconds)).Wait(TimeSpan.FromSeconds(20)), "the frames stopped");
         }
 
-        /// <summary>Boots the game and goes to the location, built with the hint popup and the bear (and the seats).</summary>
-        private static void GoToLocationWithHints(string scene, bool seats)
+        /// <summary>
+        /// Boots the game and goes to the location, built with the hint popup and the bear (and the
+        /// seats; and the pirates' teleport, whose gate is tapped to go there, and the cat, the
+        /// panel's second character).
+        /// </summary>
+        private static void GoToLocationWithHints(string scene, bool seats, bool teleport = false)
         {
             Scenery.GoToLocation(scene, () =>
             {
-                EngineHost.RegisterScene(scene, () => Build(seats));
+                EngineHost.RegisterScene(scene, () => Build(seats, teleport));
                 // The start's list of characters, from which the location's character panel fills the panel state.
-                EngineHost.SetSerializedField(Object.FindObjectOfType<ObjectIndexer>(), "_charsInfo", new[] { new DRARITEC.UI.ObjectInfo { Name = "CHA_Bear", OriginalScene = scene } });
+                var chars = (teleport ? new[] { "CHA_Bear", "CHA_Cat" } : new[] { "CHA_Bear" }).Select(name => new DRARITEC.UI.ObjectInfo { Name = name, OriginalScene = scene });
+                EngineHost.SetSerializedField(Object.FindObjectOfType<ObjectIndexer>(), "_charsInfo", chars.ToArray());
             });
         }
 
-        private static void Build(bool seats)
+        private static void Build(bool seats, bool teleport)
         {
             var camera = new GameObject("Main Camera").AddComponent<Camera>();
             camera.tag = "MainCamera";
@@ -93,6 +137,14 @@ namespace Game.Tests
             var config = new GameObject("SCENE_SETTINGS").AddComponent<SceneConfig>();
             var statics = new GameObject("STATIC").transform;
             var bear = Character("CHA_Bear", new Vector3(-2, 0, 0));
+            if (teleport)
+            {
+                var gate = Scenery.Child(Scenery.Child(statics, "Teleport_Pirates").transform, "Teleport_Pirates_Gate");
+                gate.transform.position = new Vector3(2, 0.5f, 0);
+                gate.AddComponent<BoxCollider>();
+                gate.AddComponent<StaticObject>();
+                Character("CHA_Cat", new Vector3(0, 0, -3));
+            }
             if (seats)
             {
                 // The bear sits in the driver's seat as a restored scene has it; the robot stands by.
@@ -116,9 +168,11 @@ namespace Game.Tests
             var newHint = UiChild("NewHint", popup.transform);
             newHint.AddComponent<Image>();
             newHint.AddComponent<Button>().onClick.AddListener(popups.NewHint);
+            var panel = UiChild("Panel", popup.transform);
+            panel.AddComponent<Image>();
             EngineHost.SetSerializedField(popups, "_iconeCharImage", UiChild("Character", popup.transform).AddComponent<Image>());
             EngineHost.SetSerializedField(popups, "_iconHintImage", UiChild("Icon", popup.transform).AddComponent<Image>());
-            EngineHost.SetSerializedField(popups, "_changeHint", newHint.GetComponent<RectTransform>());
+            EngineHost.SetSerializedField(popups, "_changeHint", panel.GetComponent<RectTransform>());
             EngineHost.SetSerializedField(popups, "_hintManager", manager);
             EngineHost.SetSerializedField(manager, "_hintsPopups", popups);
             var prefabs = new GameObject("Prefabs");

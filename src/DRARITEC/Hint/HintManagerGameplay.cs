@@ -483,7 +483,12 @@ namespace DRARITEC.Hint
                         do
                         {
                             hint = this.RandomHint();
-                        } while (this._lastHintInstance == hint && ++draws < 50);
+                        } while (hint != null && this._lastHintInstance == hint && ++draws < 50);
+                    }
+
+                    if (hint == null)
+                    {
+                        continue;
                     }
 
                     if (hint.Data.Owner != null && !this._heroes.Contains(hint.Data.Owner))
@@ -536,11 +541,16 @@ namespace DRARITEC.Hint
                         }
                     }
 
+                    if (availableHeroes.Count == 0)
+                    {
+                        continue;
+                    }
+
                     CharacterMovableObject owner = null;
                     var valid = false;
                     int tries = 0;
                     // Up to 51 random draws for a hero other than the last, not disabled and
-                    // purchasable; with no candidates Range(0, 0) gives 0 and the index throws.
+                    // purchasable.
                     while (!valid)
                     {
                         if (tries > 50)
@@ -591,10 +601,15 @@ namespace DRARITEC.Hint
         
         /// <summary>
         /// Returns the given hint if its target is usable now, otherwise retries on another random
-        /// hint; if none ever qualify the recursion never ends.
+        /// hint; null when none qualified in 50 retries.
         /// </summary>
-        private Hint IsHint(Hint hint)
+        private Hint IsHint(Hint hint, int depth = 0)
         {
+            if (depth > 50)
+            {
+                return null;
+            }
+
             var data = hint.Data as RandomHintData;
 
             if (data is UseTapHintData)
@@ -606,7 +621,7 @@ namespace DRARITEC.Hint
                 }
 
                 var h = this.RandomHintsInstances[UnityEngine.Random.Range(0, this.RandomHintsInstances.Count)];
-                return this.IsHint(h);
+                return this.IsHint(h, depth + 1);
             }
 
             if (data is ConsumeHintData)
@@ -641,7 +656,7 @@ namespace DRARITEC.Hint
                 }
 
                 var h = this.RandomHintsInstances[UnityEngine.Random.Range(0, this.RandomHintsInstances.Count)];
-                return this.IsHint(h);
+                return this.IsHint(h, depth + 1);
             }
 
             if (data is UseRequiredInstrumentHintData)
@@ -670,7 +685,7 @@ namespace DRARITEC.Hint
                 }
 
                 var h = this.RandomHintsInstances[UnityEngine.Random.Range(0, this.RandomHintsInstances.Count)];
-                return this.IsHint(h);
+                return this.IsHint(h, depth + 1);
             }
 
             return hint;

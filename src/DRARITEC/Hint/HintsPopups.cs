@@ -71,10 +71,10 @@ namespace DRARITEC.Hint
 			_hintManager.LoadHints();
 		}
 
-		private Tweener ChangeVisibleNewHint(bool hide)
+		private Tweener ChangeVisibleNewHint(bool visible)
 		{
 
-			return _changeHint.DOScale(hide ? 0 : 1, _deltaChangeState);
+			return _changeHint.DOScale(visible ? 1 : 0, _deltaChangeState);
 		}
 
 		public void NewHint()

@@ -58,8 +58,8 @@ namespace DRARITEC.Hint
 
 		private void OnClick(string tapObject)
 		{
-			// The check is reversed: TapObject must contain the clicked object's name.
-			if (TapObject.Contains(tapObject))
+			// The clicked object's name contains TapObject, as the subscription picks them.
+			if (tapObject.Contains(TapObject))
 			{
 				CheckForSatisfaction(null);
 			}
@@ -67,7 +67,7 @@ namespace DRARITEC.Hint
 
 		private void OnOpen(OpenCloseController controller)
 		{
-			if (TapObject.Contains(controller.name))
+			if (controller.name.Contains(TapObject))
 			{
 				CheckForSatisfaction(controller);
 			}
