@@ -41,18 +41,21 @@ public class CraftPanelHint : PanelHint
 	}
 
 	/// <summary>
-	/// The icon parameter is dereferenced right away, so a null icon throws. The holder then moves
-	/// to the icon's x while keeping its own y and z.
+	/// Without an icon only the holder is shown or hidden. With one, the holder moves to the icon's x
+	/// while keeping its own y and z, and shows the craft item's sprite of a craft icon.
 	/// </summary>
 	public override void Activate(bool Active, PanelIcon icon = null)
 	{
-		CraftMovableObject craftMovable = icon.MovableObject as CraftMovableObject;
-		Sprite sprite = craftMovable.GetCraftItemSprite();
+		CraftMovableObject craftMovable = icon != null ? icon.MovableObject as CraftMovableObject : null;
+		Sprite sprite = craftMovable != null ? craftMovable.GetCraftItemSprite() : null;
 		if (CraftHolder != null)
 			CraftHolder.SetActive(Active);
 
 		if (sprite != null && CraftIcon != null)
 			CraftIcon.sprite = sprite;
+
+		if (icon == null)
+			return;
 
 		Vector3 holderPos = CraftHolder.transform.position;
 		holderPos.x = icon.transform.position.x;

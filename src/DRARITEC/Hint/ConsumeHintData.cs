@@ -32,7 +32,7 @@ namespace DRARITEC.Hint
 
                 if (container != null && container.PreviousState != null)
                 {
-                    // A soup hint is not met by an item whose previous state already held soup.
+                    // A drink hint is not met by an item whose previous state held soup.
                     if ((ItemTypes & ItemType.Drink) > 0 && container.PreviousState.Contains("Soup")) return;
                     // Other hints are not met by an item that did not have soup before.
                     if ((ItemTypes & ItemType.Drink) == 0  && !container.PreviousState.Contains("Soup")) return;
