@@ -90,6 +90,39 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheTracksLightStaysOffWhileNoWheelSlotIsListed()
+        {
+            Scenery.GoToLocation();
+            var names = new[] { "CarBody", "Motor", "Driver" };
+            var spawner = Scenery.Spawner(names.Select(Part).ToArray());
+            var car = Scenery.Inactive("Car");
+            var slots = names.Select((name, i) =>
+            {
+                var slot = Scenery.Slot<SlotDropDetector>(car.transform, name + "Slot", new Vector3(-1.5f + i, 0.3f, 0));
+                Scenery.Set(slot, "_forceAcceptList", new List<string> { name });
+                return slot;
+            }).ToArray();
+            var light = Scenery.Child(car.transform, "Light");
+            var stats = car.AddComponent<TrackStats>();
+            Scenery.Set(stats, "_wheel", new List<Element>());
+            Scenery.Set(stats, "_body", new Element { obj = slots[0] });
+            Scenery.Set(stats, "_engine", new Element { obj = slots[1] });
+            Scenery.Set(stats, "_char", new Element { obj = slots[2] });
+            Scenery.Set(stats, "_lightBarrier", new Element { stateOn = light });
+            Scenery.Set(stats, "_lightStats", new Element());
+            Scenery.Set(stats, "_iconTable", new Element());
+            car.SetActive(true);
+            for (int i = 0; i < 3; i++)
+            {
+                slots[i].Accept(spawner.Spawn(names[i], slots[i].transform.position), out _, new AcceptInfo { AcceptType = AcceptType.CodeAccept });
+            }
+            GameHost.Run(0.5f);
+
+            Assert.False(stats.StatsTrueAll());
+            Assert.False(light.activeSelf);
+        }
+
+        [Fact]
         public void FoamSwayedOverTheFireShrinksItUntilItGoesOut()
         {
             Scenery.GoToLocation();
@@ -116,8 +149,8 @@ namespace Game.Tests
             // The hint manager lights the fire for its hint.
             fires.CreateObject(30);
             var burning = hearth.GetComponentInChildren<Fire>();
-            bool died = false;
-            burning.EventDieFire += () => died = true;
+            int deaths = 0;
+            burning.EventDieFire += () => deaths++;
             var foam = extinguisher.GetComponentInChildren<ParticleSystem>();
             // The finger takes the extinguisher to the fire and sways it there.
             Vector2 from = Camera.main.WorldToScreenPoint(extinguisher.transform.position + Vector3.up * 0.15f);
@@ -129,13 +162,16 @@ namespace Game.Tests
                 EngineHost.Step(GameHost.FrameTime);
                 if (i == 12)
                 {
-                    Assert.True(foam.isPlaying && !died);
+                    Assert.True(foam.isPlaying && deaths == 0);
                 }
             }
             EngineHost.TouchUp(0);
             GameHost.Run(0.5f);
-            Assert.True(died && !foam.isPlaying);
+            Assert.True(deaths == 1 && !foam.isPlaying);
             Assert.Equal(new Vector3(-1000, -1000, -1000), burning.transform.position);
+            // Put out, it does not die again when its life time is over.
+            GameHost.Run(30);
+            Assert.Equal(1, deaths);
         }
 
         [Fact]
@@ -249,6 +285,22 @@ namespace Game.Tests
             Assert.Equal(new Vector3(0, 0, -2), objects[1].transform.position);
             Assert.Equal(new Vector3(0, -50, 0), objects[0].transform.position);
             Assert.True(bear.WasDroppedToPanel);
+
+            // A space whose only object has expired shows that object again, with a new expiry.
+            var lone = Scenery.Inactive("LoneSpace");
+            var moon = Scenery.Child(lone.transform, "Moon").AddComponent<EventSpaceObject>();
+            Scenery.Set(moon, "_visiblePos", new Vector3(3, 0, -2));
+            var loneSpace = lone.AddComponent<EventSpace>();
+            Scenery.Set(loneSpace, "_eventSpaceObjects", new List<EventSpaceObject> { moon });
+            loneSpace.State = Restored(new DRARITEC.State.ObjectState
+            {
+                { "SpaceObjectName", "Moon" }, { "Position", new DRARITEC.State.SerializedVector3(new Vector3(3, 0, -2)) },
+                { "DieEventSpaceObject", System.DateTime.UtcNow.AddMinutes(-1) }
+            });
+            lone.SetActive(true);
+            GameHost.Run(0.5f);
+            Assert.Same(moon, loneSpace.CurrentSpaceObject);
+            Assert.True(moon.DieEventSpaceObject > System.DateTime.UtcNow);
         }
 
         [Fact]

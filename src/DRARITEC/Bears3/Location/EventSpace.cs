@@ -83,14 +83,16 @@ namespace DRARITEC.Bears3.Location {
             }
             EventSpaceObject randSO = eventSpaceObject;
             if (!randSO) {
-                // Keeps drawing until it gets an active object different from the current one. If
-                // the list has no active object, or only the current one, this never ends.
+                // Keeps drawing until it gets an active object different from the current one; when
+                // the current one is the only active object, it is shown again. If the list has no
+                // active object, this never ends.
+                var another = _eventSpaceObjects.Any(s => s != _currentSpaceObject && s.gameObject.activeSelf);
                 do {
                     var randObj = _eventSpaceObjects[Random.Range(0, _eventSpaceObjects.Count)];
                     if (randObj.gameObject.activeSelf) {
                         randSO = randObj;
                     }
-                } while (randSO == null || randSO == _currentSpaceObject);
+                } while (randSO == null || another && randSO == _currentSpaceObject);
             }
             _currentSpaceObject = randSO;
             _currentSpaceObject.Show();

@@ -12,6 +12,7 @@ namespace DRARITEC.Bears3.Location {
         private ParticleSystem.MainModule _mainModule;
         private float _timeLife;
         private ParticleSystem _foamParticle;
+        private Coroutine _dieFireRoutine;
         [SerializeField]
         private MinMaxParams _sizeFire;
         [SerializeField]
@@ -36,7 +37,7 @@ namespace DRARITEC.Bears3.Location {
             _mainModule = _fireFX.main;
             SetStartSize();
             _timeLife = timeLife;
-            StartCoroutine(DieFire(_timeLife));
+            _dieFireRoutine = StartCoroutine(DieFire(_timeLife));
         }
 
         private void SetStartSize() {
@@ -86,6 +87,8 @@ namespace DRARITEC.Bears3.Location {
                     callbackDestroy(name);
                 }
                 StopFoam();
+                // Put out before its time: the life timer is stopped so the fire does not die twice.
+                StopCoroutine(_dieFireRoutine);
                 DieFire();
             }
         }

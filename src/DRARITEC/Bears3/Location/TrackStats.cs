@@ -72,8 +72,9 @@ namespace DRARITEC.Bears3.Location {
         }
 
         public void ChangeStats() {
-            // TrueForAll is true for an empty wheel list, so no wheels counts as complete.
-            _isWheel = _wheel.TrueForAll(HasChild);
+            // An empty wheel list counts as not complete, as an empty body, engine or character
+            // slot does.
+            _isWheel = _wheel.Count > 0 && _wheel.TrueForAll(HasChild);
             _isBody = HasChild(_body);
             _isEngine = HasChild(_engine);
             _isChar = HasChild(_char);
