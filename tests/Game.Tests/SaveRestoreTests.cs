@@ -60,11 +60,43 @@ namespace Game.Tests
             Assert.Single(Object.FindObjectsOfType<CharacterMovableObject>());
         }
 
-        /// <summary>Boots the game whose lists name the bear (kept in the location) and a scarf (kept in the tray).</summary>
-        private static void BootWithLocation()
+        [Fact]
+        public void ALocationWithNoScrollControllerComesBackWithTheItemInItsSlot()
+        {
+            BootWithLocation(false);
+            Enter();
+
+            GameHost.Drag(GameObject.Find("Apple").transform.position + Vector3.up * 0.2f, GameObject.Find("Shelf").transform.position);
+            Object.FindObjectOfType<SceneController>().LoadScene("Main", null);
+            GameHost.RunUntil(() => SceneManager.GetActiveScene().name == "Main", 10);
+            GameHost.Run(2);
+            Enter();
+
+            Assert.Equal("Apple", GameObject.Find("Shelf").GetComponent<SlotDropDetector>().AttachedMovableObject?.name);
+        }
+
+        [Fact]
+        public void ADespawnedARCharacterLeavesTheIndexersARList()
+        {
+            Scenery.GoToLocation();
+            var spawner = Scenery.Spawner(Scenery.Prefab<CharacterMovableObject>("CHA_AR_Bear", new Vector3(1, 2, 1)));
+            var bear = spawner.Spawn("CHA_AR_Bear", new Vector3(0, 0, -2));
+            var indexer = Object.FindObjectOfType<ObjectIndexer>();
+            Assert.Contains(bear, indexer.AllARCharacters);
+
+            spawner.Despawn(bear);
+            GameHost.Run(1);
+            Assert.Empty(indexer.AllARCharacters);
+        }
+
+        /// <summary>
+        /// Boots the game whose lists name the bear (kept in the location) and a scarf (kept in the
+        /// tray); the location has a scroll controller unless told otherwise.
+        /// </summary>
+        private static void BootWithLocation(bool scroll = true)
         {
             GameHost.Setup();
-            EngineHost.RegisterScene(Location, BuildLocation);
+            EngineHost.RegisterScene(Location, () => BuildLocation(scroll));
             GameHost.BootToMain();
             var indexer = Object.FindObjectOfType<ObjectIndexer>();
             EngineHost.SetSerializedField(indexer, "_charsInfo", new[] { new ObjectInfo { Name = "CHA_Bear", OriginalScene = Location } });
@@ -79,17 +111,21 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The location as its scene holds it: the camera, the floor, an apple among the props and a
-        /// shelf among the static objects (each with its id in the scene's settings), and the
-        /// spawner with the prefabs of the characters and clothes the game places.
+        /// The location as its scene holds it: the camera (with a scroll controller if asked), the
+        /// floor, an apple among the props and a shelf among the static objects (each with its id in
+        /// the scene's settings), and the spawner with the prefabs of the characters and clothes the
+        /// game places.
         /// </summary>
-        private static void BuildLocation()
+        private static void BuildLocation(bool scroll)
         {
             var camera = new GameObject("Main Camera").AddComponent<Camera>();
             camera.tag = "MainCamera";
             camera.transform.position = new Vector3(0, 6, 8);
             camera.transform.rotation = Quaternion.Euler(30, 180, 0);
-            camera.gameObject.AddComponent<MockScrollController>();
+            if (scroll)
+            {
+                camera.gameObject.AddComponent<MockScrollController>();
+            }
             Scenery.Floor();
             new GameObject("CHARACTERS");
             new GameObject("CLOTHES");

@@ -367,8 +367,10 @@ namespace DRARITEC.State
 
             if (mobject is CharacterMovableObject)
             {
-                // Removes every entry sharing this name, not just this instance.
+                // Removes every entry sharing this name, not just this instance, from the list
+                // OnSpawn put it in.
                 AllCharacters.RemoveAll(mo => mo.name == mobject.name);
+                AllARCharacters.RemoveAll(mo => mo.name == mobject.name);
             }
             if (mobject is ClothMovableObject)
             {

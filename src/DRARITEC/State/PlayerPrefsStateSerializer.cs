@@ -238,9 +238,13 @@ namespace DRARITEC.State
                 //Запоминаем все что есть на сцене из экстры, включая дизигнерские объекты
                 DataAcceptor.CountExtraObjectsFromOtherScenes(ObjectIndexer, currentScene);
 
-                // Throws if the scene has no BaseScrollController; the save step only stores a
-                // position when one exists.
-                FindObjectOfType<BaseScrollController>().transform.position = sceneState.ScrollPosition.ToVector3();
+                // As in the save step, the position is used only when the scene has a scroll
+                // controller.
+                var scrollController = FindObjectOfType<BaseScrollController>();
+                if (scrollController != null)
+                {
+                    scrollController.transform.position = sceneState.ScrollPosition.ToVector3();
+                }
 
             }
 
