@@ -45,6 +45,7 @@ namespace DRARITEC
 
         public override void Deactivate()
         {
+            _isActive = false;
             _tzypaGirlColliders.ForEach(colider => { colider.enabled = false; });
             _meshes.ForEach(colider => { colider.enabled = false; });
             _projectors.ForEach(p => { p.enabled = false; });
@@ -52,6 +53,7 @@ namespace DRARITEC
 
         public override void Activate()
         {
+            _isActive = true;
             _tzypaGirlColliders.ForEach(colider => { colider.enabled = true; });
             _meshes.ForEach(colider => { colider.enabled = true; });
             _projectors.ForEach(p => { p.enabled = true; });

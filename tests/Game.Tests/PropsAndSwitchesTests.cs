@@ -51,6 +51,30 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EachTapOnTheSwitchShowsOrHidesTheGirlWhoStaysInTheScene()
+        {
+            Scenery.GoToLocation();
+            var girl = Scenery.Inactive("Girl");
+            girl.transform.position = new Vector3(2, 0.5f, -1);
+            var body = girl.AddComponent<BoxCollider>();
+            var mesh = Scenery.Child(girl.transform, "Mesh").AddComponent<SkinnedMeshRenderer>();
+            girl.AddComponent<TzypaGirlActivatableObject>();
+            girl.SetActive(true);
+            var button = new GameObject("Switch");
+            button.transform.position = new Vector3(-1, 0.5f, -1);
+            button.AddComponent<BoxCollider>();
+            Scenery.Set(button.AddComponent<TapActivating>(), "_activatable", girl);
+            GameHost.Run(0.5f);
+
+            foreach (var shown in new[] { true, false, true })
+            {
+                Scenery.Tap(button.transform.position);
+                Assert.True(girl.activeSelf);
+                Assert.Equal(shown, body.enabled && mesh.enabled);
+            }
+        }
+
+        [Fact]
         public void ATapOnTheRadiosKnobTurnsTheRadioOnAndOff()
         {
             Scenery.GoToLocation();
