@@ -36,9 +36,10 @@ namespace DRARITEC.Config
             if (_mainConfig == null)
                 Load();
 
-            // The match is a substring test, not an exact key match, and dictionary order decides
-            // the winner. For example, the id "box" matches a key "boxLarge" if that key comes
-            // first.
+            // An exact key wins; otherwise the first key (in dictionary order) that contains the id.
+            if (_mainConfig.ItemInfos.TryGetValue(itemId, out var exactInfo))
+                return exactInfo;
+
             foreach (var info in _mainConfig.ItemInfos.Keys)
             {
                 if (info.Contains(itemId))

@@ -17,17 +17,17 @@ namespace DRARITEC.Generic
         }
 
         /// <summary>
-        /// Runs the first case whose Target is assignable from source, or the first Default met,
-        /// then stops; order matters, so a Default placed early hides later cases.
+        /// Runs the first case whose Target is assignable from the source's type, or the first
+        /// Default met, then stops; order matters, so a Default placed early hides later cases.
         /// </summary>
-        public static void Do(Type source, params CaseInfo[] cases)
+        public static void Do(object source, params CaseInfo[] cases)
         {
+            var type = source.GetType();
             foreach (var entry in cases)
             {
-                if (entry.IsDefault || entry.Target.IsAssignableFrom(source))
+                if (entry.IsDefault || entry.Target.IsAssignableFrom(type))
                 {
-                    // The Type itself is passed as the argument, so Case<T>(Action<T>) casts a
-                    // Type to T.
+                    // The source itself is passed, so Case<T>(Action<T>) gets it as a T.
                     entry.Action(source);
                     break;
                 }
