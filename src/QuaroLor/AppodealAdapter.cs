@@ -16,6 +16,8 @@ namespace QuaroLor
 
         private bool _videoActuallyStarted;
 
+        private bool _closedNotified;
+
         public event Action Shown;
 
         public event Action Closed;
@@ -43,6 +45,7 @@ namespace QuaroLor
         {
             // The flag is reset before each attempt, so the watchdog judges only the current show.
             _videoActuallyStarted = false;
+            _closedNotified = false;
 
             if (CanShowVideo())
                 if (Appodeal.show(128))
@@ -73,14 +76,18 @@ namespace QuaroLor
 
         private void NotifyClosed()
         {
+            // Closed is raised once per show, by the watchdog or by the close callback.
+            if (_closedNotified)
+                return;
+            _closedNotified = true;
             Closed?.Invoke();
         }
 
         private IEnumerator AntiHangTimer()
         {
             yield return new WaitForSeconds(5);
-            // When a video starts later than this check, Closed can be raised twice, once here and
-            // once by the real close callback.
+            // When a video starts later than this check, its close callback no longer raises
+            // Closed, since it was raised here.
             if (!_videoActuallyStarted)
             {
                 Debug.Log("Ad not started after 5 seconds");
