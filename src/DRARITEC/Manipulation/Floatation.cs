@@ -44,9 +44,10 @@ namespace DRARITEC.Manipulation
             {
                 var canCreate = true;
                 // A character floats only in the scene where the panel state records it, so a
-                // character marked in water elsewhere is left alone.
+                // character marked in water elsewhere is left alone; one missing from the map floats.
+                string characterScene;
                 if (_movable is CharacterMovableObject)
-                    canCreate = ObjectIndexer.PanelState.Characters[name] == SceneController.CurrentScene;
+                    canCreate = !ObjectIndexer.PanelState.Characters.TryGetValue(name, out characterScene) || characterScene == SceneController.CurrentScene;
                 if (!canCreate) return;
 
                 _startFloating = true;
@@ -80,7 +81,7 @@ namespace DRARITEC.Manipulation
             // SurfaceInfo is read only for Surface drops, and StayOnFloorWithoutEffect never
             // counts as entering water.
             bool isWaterDrop = dropInfo.Type == DropType.Surface && dropInfo.SurfaceInfo.InWater && _movable.FloatMethod != FloatMethod.StayOnFloorWithoutEffect;
-            // A None drop keeps an earlier in-water state, for example an item dropped back into a
+            // A NotFound drop keeps an earlier in-water state, for example an item dropped back into a
             // floating slot.
             bool isSlotWaterDrop = dropInfo.Type == DropType.NotFound && _movable.InWater;
 

@@ -134,9 +134,9 @@ namespace DRARITEC.Manipulation.Drop
                 if (targetObject is CharacterMovableObject)
                 {
                     // A saved character is not restored if the panel state records it in a
-                    // different scene. This lookup indexes by name and throws if that character is
-                    // missing from the map.
-                    if (ObjectIndexer.PanelState != null && ObjectIndexer.PanelState.Characters.Count > 0 && ObjectIndexer.PanelState.Characters[targetObject.name] != SceneController.CurrentScene)
+                    // different scene; a character missing from the map is restored.
+                    string characterScene;
+                    if (ObjectIndexer.PanelState != null && ObjectIndexer.PanelState.Characters.TryGetValue(targetObject.name, out characterScene) && characterScene != SceneController.CurrentScene)
                     {
                         targetObject = null;
                     }
