@@ -19,10 +19,10 @@ namespace DRARITEC.Manipulation.Drop
 		protected override void Start()
 		{
 			base.Start();
-			// With no copy slots the preset object stays visible and _otherObject is not set.
+			// With no copy slots the preset object stays visible; it is still the original Reject shows.
+			_otherObject = AttachedMovableObject;
 			if (AttachedMovableObject && _slots.Count > 0)
 			{
-				_otherObject = AttachedMovableObject;
 				AttachedMovableObject.SetVisible(false);
 			}
 		}
