@@ -47,11 +47,12 @@ public class TimerEventController : MonoBehaviour, IEventController
     }
 
     /// <summary>
-    /// An accept does not stop an earlier timer, so a second accept runs two coroutines against the
-    /// same countdown.
+    /// An accept stops an earlier timer, so the countdown starts again from the full time.
     /// </summary>
     public void OnSlotAccept(SlotDropDetector slotDropDetector, MovableObject movableObject)
     {
+            if (_timer != null)
+                StopCoroutine(_timer);
             _timeLeft = Time;
             _timer = StartCoroutine(StartTimer(movableObject));
     }
