@@ -21,13 +21,8 @@ namespace DRARITEC.Manipulation.Drop
 
         protected override void InnerAccept(MovableObject otherObject)
         {
-            // InnerAccept is also reached from ForceAccept on reload, so the roller check is
-            // repeated here.
-            if (_roller.IsPlaying)
-            {
-                return;
-            }
-
+            // Drops are refused in Accept while the roller moves; a rider saved in the seat is
+            // attached on reload (ForceAccept) even then.
             base.InnerAccept(otherObject);
             var animController = otherObject.GetComponentInChildren<HandLessCharAnimationController>();
             if (animController != null)
