@@ -31,8 +31,9 @@ namespace DRARITEC.Manipulation
 
         private void OnDisable()
         {
-            // The resting position is restored on disable, so re-enabling starts the loop from the
-            // original spot.
+            // The loop stops and the resting position is restored on disable, so re-enabling
+            // starts one new loop from the original spot.
+            transform.DOKill();
             transform.localPosition = _localPos;
         }
 
