@@ -18,9 +18,9 @@ namespace DRARITEC.Manipulation.Switch {
             movableObject.OnPlacedCallback += MovableObjectOnPlacedCallback;
             movableObject.OnDragStartedCallback += MovableObjectOnDragStartedCallback;
             // Syncs the state at startup when the attachment state differs and the last slot is
-            // the named one. LasSlot must not be null here.
+            // the named one or none, as on placing.
             if (movableObject.IsAttached != _state) {
-                if (movableObject.LasSlot.name == _attachToSlot) {
+                if (movableObject.LasSlot == null || movableObject.LasSlot.name == _attachToSlot) {
                     Switch();
                 }
             }
