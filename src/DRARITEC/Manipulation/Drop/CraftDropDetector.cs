@@ -160,11 +160,11 @@ namespace DRARITEC.Manipulation.Drop
                         PanelIcon iconSelected =
                             _clothPanel.Icons.Find(i => i.MovableObject.name == clothInfo.Name);
 
-                        // The first already-unlocked match ends the loop, so later matching cloths
-                        // in the list are not unlocked.
+                        // An already-unlocked match is skipped; later matching cloths are still
+                        // unlocked.
                         if (!iconSelected.MovableObject.IsDisable)
                         {
-                            break;
+                            continue;
                         }
 
                         StartCoroutine(_clothPanel.ScrollTo(iconSelected));
