@@ -1,3 +1,4 @@
+using System;
 using DRARITEC.Manipulation.Controllers;
 using DRARITEC.Manipulation.Generators;
 using UnityEngine;
@@ -13,17 +14,24 @@ namespace DRARITEC.Manipulation.Drop
         public override SlotAcceptResult Accept(MovableObject otherObject, out Vector3 resultPos, AcceptInfo info)
         {
             var result = base.Accept(otherObject, out resultPos, info);
+            if (result != SlotAcceptResult.Accept)
+            {
+                return result;
+            }
             var openCloseController = GetComponentInParent<OpenCloseController>();
             var generator =  openCloseController.GetComponentInChildren<ItemsGenerator>();
 
-            // A new handler is added on every Accept, including refused ones, and is never
-            // removed, so repeated drops stack handlers.
-            generator.Generated += (generatedItem) =>
+            // Only an accepted drop hooks the generator, and the handler removes itself once the
+            // generated item has been placed.
+            Action<MovableObject> onGenerated = null;
+            onGenerated = (generatedItem) =>
             {
+                generator.Generated -= onGenerated;
                 Vector3 pos;
                 generator.GetComponentInChildren<SlotDropDetector>().Accept(generatedItem, out pos, info);
                 openCloseController.Close();
             };
+            generator.Generated += onGenerated;
             return result;
         }
     }
