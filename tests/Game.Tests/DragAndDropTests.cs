@@ -152,6 +152,17 @@ namespace Game.Tests
             roller.Play();
             GameHost.Run(1);
 
+            // A rider saved in the back seat is seated again when the ride loads running.
+            var backSeat = Scenery.Slot<RailSlotDropDetector>(cart.transform, "BackSeat", new Vector3(1.5f, 0.5f, 0));
+            EngineHost.SetSerializedField(backSeat, "_roller", roller);
+            var rider = Scenery.Spawner(bearPrefab).Spawn("CHA_Bear", new Vector3(4, 0, 0));
+            var saved = new DRARITEC.State.ObjectState();
+            saved.Add("Attached", rider.UniqueId.Guid);
+            backSeat.State = saved;
+            backSeat.SendMessage("ManualStart");
+            Assert.Same(backSeat.transform, rider.transform.parent);
+            Assert.True(rider.IsAttached);
+
             GameHost.Drag(bear.transform.position + Vector3.up * 0.5f, seat.transform.position);
             Assert.Null(seat.AttachedMovableObject);
             GameHost.Run(3);

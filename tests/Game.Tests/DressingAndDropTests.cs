@@ -101,17 +101,29 @@ namespace Game.Tests
             box.center = new Vector3(0, -0.05f, -4);
             box.size = new Vector3(6, 0.5f, 4);
             water.AddComponent<SurfaceId>();
-            var spawner = Scenery.Spawner(Scenery.Prefab<MovableObject>("Apple", new Vector3(0.4f, 0.4f, 0.4f)));
+            var puddle = new GameObject("Puddle");
+            puddle.layer = Layers.Water.LayerIndex;
+            var shallow = puddle.AddComponent<BoxCollider>();
+            shallow.center = new Vector3(-4, -0.05f, -2);
+            shallow.size = new Vector3(2, 0.5f, 2);
+            var spawner = Scenery.Spawner(Scenery.Prefab<MovableObject>("Apple", new Vector3(0.4f, 0.4f, 0.4f)), Scenery.Prefab<MovableObject>("Stone", new Vector3(0.3f, 0.3f, 0.3f)));
             var floating = Scenery.Child(Scenery.Prefabs, "FloatingEffect");
             Scenery.Child(floating.transform, "FloatSlot").AddComponent<FloatingSlotAnimator>();
             spawner.ForestFloatingEffectPrefab = floating;
-            spawner.FloatAnimation = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 0));
+            spawner.FloatAnimation = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.5f, 0.2f), new Keyframe(1, 0));
             var apple = spawner.Spawn("Apple", new Vector3(-2, 0, 0));
+            var stone = spawner.Spawn("Stone", new Vector3(-4, 0, 0));
             GameHost.Run(0.5f);
 
             GameHost.Drag(apple.transform.position + Vector3.up * 0.2f, new Vector3(1, 0.2f, -4));
             Assert.True(apple.InWater);
             Assert.InRange(Vector3.Distance(apple.transform.position, new Vector3(1, 0.2f, -4)), 0, 1);
+
+            // A stone stays where it sinks: its float slot does not bob.
+            GameHost.Drag(stone.transform.position + Vector3.up * 0.15f, new Vector3(-4, 0.2f, -2));
+            Assert.True(stone.InWater);
+            GameHost.Run(0.3f);
+            Assert.Equal(Vector3.zero, stone.transform.parent.localPosition);
         }
 
         [Fact]

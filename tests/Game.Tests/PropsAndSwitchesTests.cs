@@ -137,6 +137,31 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheTimerOfADisplayThatReportsEachDropTwiceFiresOnceWhenItsWholeTimeIsUp()
+        {
+            Scenery.GoToLocation();
+            var dough = Scenery.Spawner(Part("Dough")).Spawn("Dough", new Vector3(-2, 0, 1));
+            var shop = Scenery.Inactive("Shop");
+            var display = Scenery.Slot<CloneSlotDropDetector>(shop.transform, "Display", new Vector3(1, 0.3f, -1));
+            var copy = Scenery.Slot<CloneDropDetector>(display.transform, "Copy", new Vector3(0, 1, 0));
+            Scenery.Set(copy, "_parent", display);
+            Scenery.Set(display, "_slots", new List<CloneDropDetector> { copy });
+            Scenery.Set(display, "_forceAcceptList", new List<string> { "Dough" });
+            var timer = display.gameObject.AddComponent<TimerEventController>();
+            timer.Time = 2;
+            var fired = 0;
+            timer.Activate += item => fired++;
+            shop.SetActive(true);
+            GameHost.Run(0.5f);
+
+            Scenery.DragItem(dough, display.transform.position);
+            Assert.Same(dough, display.AttachedMovableObject);
+            Assert.Equal(0, fired);
+            GameHost.Run(2);
+            Assert.Equal(1, fired);
+        }
+
+        [Fact]
         public void HelpersHideOrShowTheirObjectsByTimeSceneAndCamera()
         {
             Scenery.GoToLocation();

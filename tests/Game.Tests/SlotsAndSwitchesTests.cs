@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using DRARITEC.Manipulation;
 using DRARITEC.Manipulation.Controllers;
 using DRARITEC.Manipulation.Drop;
 using DRARITEC.Manipulation.FreeSpace;
@@ -55,6 +56,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AStandWithNoCopiesLetsTheItemPlacedOnItInTheSceneBeTakenOff()
+        {
+            LoadStart();
+
+            var stand = MakeSlot<CloneSlotDropDetector>("Stand", new Vector3(-3, -1, 0), null);
+            stand.GetComponent<BoxCollider>().size = Vector3.one * 0.4f;
+            EngineHost.SetSerializedField(stand, "_slots", new List<CloneDropDetector>());
+            var egg = MakeItem("Egg", stand.transform.position);
+            egg.transform.SetParent(stand.transform);
+            stand.SendMessage("ManualStart");
+            var basket = MakeSlot<SlotDropDetector>("Basket", new Vector3(-1, -1, 0), null);
+            GameHost.Run(0.5f);
+
+            GameHost.Drag(egg.transform.position, basket.transform.position);
+            Assert.Null(stand.AttachedMovableObject);
+            Assert.Equal(egg, basket.AttachedMovableObject);
+        }
+
+        [Fact]
         public void ABulbRestoredLitInItsSocketShowsItsLight()
         {
             LoadStart();
@@ -67,17 +87,27 @@ namespace Game.Tests
             GameHost.Run(1);
             BuildSocketWithBulb(saved, out light);
             Assert.True(light.activeSelf);
+
+            // Restored lit but lying beside the socket, never placed: it is dark.
+            SceneManager.LoadScene("LOC_Spaceship");
+            GameHost.Run(1);
+            BuildSocketWithBulb(saved, out light, false);
+            Assert.False(light.activeSelf);
         }
 
         /// <summary>
-        /// A bulb placed in its socket, with its light as the switch's target. As on a scene load,
-        /// the saved state (if any) is set and every scene object gets ManualStart, then frames run.
+        /// A bulb placed in its socket (or beside it), with its light as the switch's target. As on a
+        /// scene load, the saved state (if any) is set and every scene object gets ManualStart, then
+        /// frames run.
         /// </summary>
-        private static IStateSerializable BuildSocketWithBulb(ObjectState saved, out GameObject light)
+        private static IStateSerializable BuildSocketWithBulb(ObjectState saved, out GameObject light, bool placed = true)
         {
             var socket = MakeSlot<SlotDropDetector>("Socket", new Vector3(0, 1, 0), null);
-            var bulb = MakeItem("Bulb", socket.transform.position);
-            bulb.transform.SetParent(socket.transform);
+            var bulb = MakeItem("Bulb", socket.transform.position + (placed ? Vector3.zero : Vector3.right * 2));
+            if (placed)
+            {
+                bulb.transform.SetParent(socket.transform);
+            }
             light = Child("Light", bulb.transform);
             light.SetActive(false);
             var bulbSwitch = Scenery.AddGameComponent(bulb.gameObject, "DRARITEC.Manipulation.Switch.InSlotStateSwitch");
@@ -90,6 +120,31 @@ namespace Game.Tests
             socket.SendMessage("ManualStart");
             GameHost.Run(0.5f);
             return (IStateSerializable)bulbSwitch;
+        }
+
+        [Fact]
+        public void CharactersTheSavedTrayDoesNotListComeBackInTheirSeatAndAfloat()
+        {
+            Scenery.GoToLocation();
+            Object.FindObjectOfType<ObjectIndexer>().PanelState.Characters["CHA_Robot"] = "LOC_Panel";
+            var floating = Scenery.Child(Scenery.Prefabs, "FloatingEffect");
+            Scenery.Child(floating.transform, "FloatSlot").AddComponent<FloatingSlotAnimator>();
+            var spawner = Scenery.Spawner(Scenery.Prefab<CharacterMovableObject>("CHA_Bear", new Vector3(0.8f, 1, 0.8f)));
+            spawner.ForestFloatingEffectPrefab = floating;
+            spawner.FloatAnimation = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 0));
+            var seated = spawner.Spawn("CHA_Bear", new Vector3(-2, 0, 0));
+            var swimming = spawner.Spawn("CHA_Bear", new Vector3(2, 0, -3));
+            swimming.InWater = true;
+            swimming.WaterFloatationPos = swimming.transform.position;
+            var seat = Scenery.Slot<SlotDropDetector>(new GameObject("Bench").transform, "Seat", new Vector3(0, 0.5f, -2));
+            var saved = new ObjectState();
+            saved.Add("Attached", seated.UniqueId.Guid);
+            seat.State = saved;
+            seat.SendMessage("ManualStart");
+            GameHost.Run(0.5f);
+
+            Assert.Same(seat.transform, seated.transform.parent);
+            Assert.Equal("FloatSlot", swimming.transform.parent?.name);
         }
 
         [Fact]
