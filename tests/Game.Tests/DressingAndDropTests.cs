@@ -138,5 +138,28 @@ namespace Game.Tests
             Assert.Null(taken.transform.parent);
             Assert.NotNull(spots[0].GetComponentInChildren<MovableObject>());
         }
+
+        [Fact]
+        public void BallsGeneratorFillsItsEmptySlotsOnStartAndStops()
+        {
+            Scenery.GoToLocation();
+            var apple = Scenery.Prefab<MovableObject>("Apple", new Vector3(0.3f, 0.3f, 0.3f));
+            Scenery.Spawner(apple);
+            var basket = Scenery.Inactive("Basket");
+            var slots = new[] { new Vector3(-1, 0, 0), new Vector3(1, 0, 0) }.Select((at, i) =>
+            {
+                var slot = Scenery.Slot<SlotDropDetector>(basket.transform, "Slot" + i, at);
+                slot.AcceptedFlags = DRARITEC.Config.ItemType.Food;
+                return slot;
+            }).ToList();
+            var generator = basket.AddComponent<BallsGenerator>();
+            EngineHost.SetSerializedField(generator, "_itemsToGenerate", new System.Collections.Generic.List<GameObject> { apple.gameObject });
+            EngineHost.SetSerializedField(generator, "_generateOnStart", true);
+            basket.SetActive(true);
+            GameHost.Run(0.5f);
+
+            Assert.All(slots, slot => Assert.Equal("Apple", slot.AttachedMovableObject?.name));
+            Assert.Equal(2, Object.FindObjectsOfType<MovableObject>().Count(mo => mo.name == "Apple"));
+        }
     }
 }

@@ -36,6 +36,17 @@ namespace DRARITEC.Manipulation.Generators
             }
         }
 
+        /// <summary>
+        /// Free while a child slot is empty, so filling stops once every slot holds a ball.
+        /// </summary>
+        protected override bool IsFree
+        {
+            get
+            {
+                return _childSlots.Any(s => s.AttachedMovableObject == null);
+            }
+        }
+
         public override void Awake()
         {
             base.Awake();
