@@ -113,9 +113,6 @@ namespace DRARITEC.Manipulation.Generators
             // by GetFreeTransform.
             if (freeTransform == null) return null;
 
-            var generator = freeTransform.GetComponentInParent<IItemGenerator>();
-            generator?.Generate(Item);
-
             var movable = GenerateItem(animate, freeTransform);
             movable.OnDragStartedCallback += OnMovableObjectDragStartedPlaySound;
             // Start frees the spot as soon as the drag begins, while Finished waits for a drop
