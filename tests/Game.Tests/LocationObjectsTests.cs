@@ -277,6 +277,59 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheHotDogMachineKeepsToTheItemLimitsWhileAnItemIsOnItsWay()
+        {
+            Scenery.GoToLocation();
+            var spawner = Scenery.Spawner(Part("Apple"), Part("Banana"), Part("Key"));
+            var apples = Enumerable.Range(0, 4).Select(i => spawner.Spawn("Apple", new Vector3(i - 2, 0, 2))).ToList();
+            var bananaOrApple = Machine(new Vector3(-2, 0.5f, -1), out var firstTray, "Banana", "Apple");
+            var apple = Machine(new Vector3(0, 0.5f, -1), out var secondTray, "Apple");
+            var key = Machine(new Vector3(2, 0.5f, -1), out var thirdTray, "Key");
+            GameHost.Run(0.5f);
+
+            // The apple is rolled, then the fifth apple appears before it is made: the banana comes instead.
+            Random.InitState(2);
+            bananaOrApple.GenerateHotDog();
+            apples.Add(spawner.Spawn("Apple", new Vector3(2, 0, 2)));
+            GameHost.Run(1);
+            Assert.Equal("Banana", firstTray.GetComponentInChildren<MovableObject>()?.name);
+
+            // A second press while the apple is on its way makes no sixth apple.
+            spawner.Despawn(apples[0], DG.Tweening.Ease.Unset);
+            apple.GenerateHotDog();
+            spawner.Spawn("Apple", new Vector3(-2, 0, 2));
+            apple.GenerateHotDog();
+            GameHost.Run(1);
+            Assert.Null(secondTray.GetComponentInChildren<MovableObject>());
+
+            // A key found in the scene when the rolled key is due stops that one; once it is gone the machine makes one.
+            key.GenerateHotDog();
+            var found = spawner.Spawn("Key", new Vector3(0, 0, 2));
+            GameHost.Run(1);
+            spawner.Despawn(found, DG.Tweening.Ease.Unset);
+            key.GenerateHotDog();
+            GameHost.Run(1);
+            Assert.Equal("Key", thirdTray.GetComponentInChildren<MovableObject>()?.name);
+        }
+
+        /// <summary>A hot dog machine whose tray generates the given items half a second after a press.</summary>
+        private static HotDogMachine Machine(Vector3 at, out GameObject tray, params string[] items)
+        {
+            var machine = Scenery.Inactive("HotDogMachine");
+            tray = Scenery.Child(machine.transform, "Tray");
+            tray.transform.position = at;
+            var generator = tray.AddComponent<DRARITEC.Manipulation.Generators.ItemsGenerator>();
+            Scenery.Set(generator, "_itemsToGenerate", items.Select(item => Scenery.Prefabs.Find(item).gameObject).ToList());
+            Scenery.Set(generator, "_delay", 0.5f);
+            tray.AddComponent<MostFreeTrigger>();
+            Scenery.Child(tray.transform, "Spot").AddComponent<SpaceCounter>();
+            var hotDogs = machine.AddComponent<HotDogMachine>();
+            Scenery.Set(hotDogs, "_generator", generator);
+            machine.SetActive(true);
+            return hotDogs;
+        }
+
+        [Fact]
         public void AZoneKeepsTheCharactersDroppedInItARestoredOneOnlyThoseStillInsideAndLeavingSendsThemBack()
         {
             Scenery.GoToLocation();

@@ -105,9 +105,11 @@ namespace DRARITEC.Manipulation.Generators {
 
         /// <summary>
         /// Returns true only for the call that starts a new generation; while one is pending
-        /// (_isGenerate) it re-rolls the item but returns false.
+        /// (_isGenerate) it returns false and leaves the pending item as rolled.
         /// </summary>
         public bool CanGenerate() {
+            if (_isGenerate)
+                return false;
             _canGenerate = CanGenerateItem();
 
             bool _prevState = _isGenerate;
@@ -137,11 +139,13 @@ namespace DRARITEC.Manipulation.Generators {
 
         private void ActualGenerate() {
             // Reuses _randomIndex picked in CanGenerateItem; removing an entry shifts the list, so
-            // the same index then points at the next item, or past the end if it was the last.
+            // the same index then points at the next item, or wraps to the first if it was the last.
             while(_canGenerate) {
                
-                if (_itemsToGenerate.Count == 0)
+                if (_itemsToGenerate.Count == 0) {
+                    _isGenerate = false;
                     return;
+                }
 
                 GameObject i = _itemsToGenerate[_randomIndex];
                 _item = i.name;
@@ -152,12 +156,16 @@ namespace DRARITEC.Manipulation.Generators {
                     break;
 
                 _itemsToGenerate.Remove(i);
+                if (_randomIndex >= _itemsToGenerate.Count)
+                    _randomIndex = 0;
             }
 
-            // When this returns, _isGenerate stays true, so CanGenerate never starts another
-            // generation.
-            if (!ObjectIndexer.IsExtraElementAvailable(_item) && _item == "Key")
+            // The pending flag is cleared on this return too, so a later CanGenerate can start
+            // another generation.
+            if (!ObjectIndexer.IsExtraElementAvailable(_item) && _item == "Key") {
+                _isGenerate = false;
                 return;
+            }
 
             var m = GenerateItem(true);
             _isGenerate = false;
