@@ -1,3 +1,4 @@
+using System.Linq;
 using DRARITEC;
 using DRARITEC.Animation;
 using DRARITEC.Manipulation.Controllers;
@@ -158,6 +159,28 @@ namespace Game.Tests
             GameHost.Drag(bear.transform.position + Vector3.up * 0.5f, seat.transform.position);
             Assert.Same(bear, seat.AttachedMovableObject);
             Assert.Equal(CharacterBodyState.LieOnBack, bear.GetComponent<HandLessCharAnimationController>().BodyState);
+        }
+
+        [Fact]
+        public void AnItemWhoseGraphicsAreReplacedTakesTheNewOnesOutOfTheRaysWhileDragged()
+        {
+            Scenery.GoToLocation();
+            var apple = Scenery.Spawner(Apple()).Spawn("Apple", new Vector3(-2, 0, 0));
+            var gift = Scenery.Child(Scenery.Prefabs, "Gift");
+            gift.AddComponent<BoxCollider>().center = new Vector3(0, 0.5f, 0);
+            GameHost.Run(1);
+            apple.Graphics.ChangeGraphics(gift);
+            var shown = apple.GetComponentsInChildren<BoxCollider>().Single(box => box.name.StartsWith("Gift")).gameObject;
+
+            Vector2 from = Camera.main.WorldToScreenPoint(apple.transform.position + Vector3.up * 0.5f);
+            EngineHost.TouchDown(0, from);
+            EngineHost.Step(GameHost.FrameTime);
+            EngineHost.TouchMove(0, from + new Vector2(40, 0));
+            EngineHost.Step(GameHost.FrameTime);
+            Assert.Equal(QuabeVia.Layers.IgnoreRaycast.LayerIndex, shown.layer);
+            EngineHost.TouchUp(0);
+            GameHost.Run(1);
+            Assert.Equal(0, shown.layer);
         }
 
         private static MovableObject Apple()

@@ -13,7 +13,7 @@ namespace DRARITEC.Manipulation.Controllers
     public class MOGraphics
     {
         private readonly MovableObject _mo;
-        private readonly GameObject _graphics;
+        private GameObject _graphics;
         private readonly int _layer;
         private readonly RotateState _rotateState;
         private MODragState _isDraging;
@@ -40,6 +40,7 @@ namespace DRARITEC.Manipulation.Controllers
             graphicsInstance.transform.SetParent(_graphics.transform.parent);
             graphicsInstance.transform.localPosition = Vector3.zero;
             graphicsInstance.transform.localScale = Vector3.one;
+            _graphics = graphicsInstance;
         }
 
         public void Start()
