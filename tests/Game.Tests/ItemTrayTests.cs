@@ -18,9 +18,14 @@ namespace Game.Tests
         {
             var tray = LocationWithTray("CHA_Bear", out var bear);
             var icon = tray.GetComponentInChildren<PanelIcon>();
+            var parked = bear.transform.position;
+            int starts = 0;
+            MovableObject.OnMoStartDrag += movable => starts++;
 
             Slide(icon.transform.position, new Vector2(640, 400));
             Assert.True(icon == null);
+            Assert.Equal(1, starts);
+            Assert.Equal(parked, bear.LastStablePos);
             Assert.True(bear.Graphics.GameObject.activeSelf);
             Assert.InRange(Vector3.Distance(bear.transform.position, FloorAt(new Vector2(640, 400))), 0, 0.3f);
             Assert.Equal("LOC_Spaceship", Object.FindObjectOfType<ObjectIndexer>().PanelState.Characters["CHA_Bear"]);

@@ -196,11 +196,11 @@ namespace DRARITEC.Manipulation.Controllers
 		public MovableObjectSpawner Spawner { get; set; }
 
 		/// <summary>
-		/// Evaluated once per instance when it is created, so a later change of resolution does not
-		/// update these margins.
+		/// Measured once per instance in Awake, so a later change of resolution does not update
+		/// these margins.
 		/// </summary>
-		private readonly float _deltaX = Screen.width * 0.05f;
-		private readonly float _deltaY = Screen.height * 0.05f;
+		private float _deltaX;
+		private float _deltaY;
 
 		/// <summary>
 		/// Item info from config
@@ -414,6 +414,8 @@ namespace DRARITEC.Manipulation.Controllers
 			name = name.Replace("(Clone)", string.Empty);
 
 			base.Awake();
+			_deltaX = Screen.width * 0.05f;
+			_deltaY = Screen.height * 0.05f;
 			if (_waterFloationPos != null)
 			{
 				WaterFloatationPos = _waterFloationPos.gameObject.transform.position;
@@ -540,9 +542,8 @@ namespace DRARITEC.Manipulation.Controllers
 				return;
 			}
 			Vector2 delta = Vector2.zero;
-			// The edge zones are 5% of the screen size, measured in Awake through field
-			// initializers. Example: on a 1920-pixel-wide screen _deltaX is 96, so x < 96 scrolls
-			// by 96 × KoefScrollWithObject.
+			// The edge zones are 5% of the screen size, measured in Awake. Example: on a
+			// 1920-pixel-wide screen _deltaX is 96, so x < 96 scrolls by 96 × KoefScrollWithObject.
 			if (_screenPos.x < _deltaX)
 			{
 				delta.x = _deltaX * ScrollController.KoefScrollWithObject;
@@ -769,7 +770,9 @@ namespace DRARITEC.Manipulation.Controllers
 		/// <param name="eventData">Event data.</param>
 		public void OnDragStarted(PointerEventData eventData)
 		{
-			if (OnMoStartDrag != null) OnMoStartDrag(this);
+			// Runs first, so that it records LastStablePos where the item was and the start event
+			// fires once; the measured grab offset below then replaces its fixed one.
+			OnPointerDown(eventData);
 
 			// show object
 			SetVisible(true);
@@ -803,9 +806,6 @@ namespace DRARITEC.Manipulation.Controllers
 			{
 				OnDragStartedCallback(this);
 			}
-			// Runs last so that OnPointerDown records LastStablePos from the new position set
-			// above.
-			OnPointerDown(eventData);
 		}
 
 		public void OnDragFinished(DropInfo dropInfo)
@@ -1255,11 +1255,8 @@ namespace DRARITEC.Manipulation.Controllers
 			var info = new DropInfo();
 			info.Type = DropType.Panel;
 
-			// Both events are invoked without a null check, so this throws when no handler is
-			// subscribed to either OnDragStartedCallback or OnDragFinishedCallback. Subclasses
-			// that override ReturnToPanel avoid that path.
-			OnDragStartedCallback(this);
-			OnDragFinishedCallback(this, info);
+			if (OnDragStartedCallback != null) OnDragStartedCallback(this);
+			if (OnDragFinishedCallback != null) OnDragFinishedCallback(this, info);
 
 			return true;
 		}
