@@ -68,10 +68,10 @@ namespace DRARITEC.Manipulation.Handles {
         public Vector3 CheckSlotForHandle(SlotDropDetector slot) {
             var h = GetHandle(slot.transform);
             if (h != null) {
-                // Applies the pose to the item itself and reports the resulting world position, so
-                // the caller gets the snapped spot.
-                h.Extract(_movableObject.transform);
-                return _movableObject.transform.position;
+                // Applies the pose to the item once it hangs from the slot, and reports the slot's
+                // snapped spot either way.
+                if (_movableObject.transform.parent == slot.transform) h.Extract(_movableObject.transform);
+                return slot.transform.TransformPoint(h.localPosition);
             }
             return slot.transform.position;
         }
