@@ -53,6 +53,7 @@ namespace DRARITEC.Manipulation
             else
             {
                 movableObject.transform.position = location;
+                if (ZoomInFinishedCallback != null) { ZoomInFinishedCallback(movableObject); }
             }
         }
 

@@ -139,8 +139,9 @@ namespace DRARITEC.Manipulation.Controllers.Special
                 OnSpecialObjectLost(true);
             }
 
-            // Fields are cleared directly, bypassing the setters, so the drag callback on the
-            // object is left in place.
+            // Fields are cleared directly, bypassing the setters, so the loss is not reported
+            // twice; the drag callback is taken off the object first.
+            if (_specialObject != null) _specialObject.OnDragStartedCallback -= OnSpecialObjectDragStarted;
             _charController = null;
             _specialObject = null;
 
