@@ -8,6 +8,7 @@ using DRARITEC.Hint;
 using DRARITEC.Manipulation.Controllers;
 using DRARITEC.Manipulation.Drop;
 using DRARITEC.Manipulation.Handles;
+using DRARITEC.Manipulation.StatesContainers;
 using DRARITEC.Spawn;
 using DRARITEC.State;
 using UnityEngine;
@@ -105,6 +106,24 @@ namespace Game.Tests
             Assert.Null(HintManager.Instance.LastHintInstance);
         }
 
+        [Fact]
+        public void EatingSoupFromASaucepanMeetsTheSoupHint()
+        {
+            GoToLocationWithHints("LOC_Spaceship", false, build: SaucepanOfSoup);
+            var manager = HintManager.Instance;
+            var hint = manager.RandomHintsInstances.Single(h => h.GetId() == "GUI_Hints_Soup");
+            manager.DebugHint = hint;
+            GameHost.RunUntil(() => hint.IsVisible, 15);
+            var mouth = hint.Owner.GetComponentInChildren<MouthSlotDropDetector>();
+            mouth.AcceptedFlags = ItemType.Food;
+            var saucepan = GameObject.Find("Saucepan");
+
+            GameHost.Drag(saucepan.transform.position + Vector3.up * 0.2f, mouth.transform.position);
+
+            Assert.True(saucepan.GetComponent<LiquidContainer>().IsEmpty);
+            Assert.False(hint.IsVisible);
+        }
+
         /// <summary>Runs frames on another thread so a game that hangs fails the test.</summary>
         private static void RunGuarded(float seconds)
         {
@@ -114,13 +133,13 @@ namespace Game.Tests
         /// <summary>
         /// Boots the game and goes to the location, built with the hint popup and the bear (and the
         /// seats; and the pirates' teleport, whose gate is tapped to go there, and the cat, the
-        /// panel's second character).
+        /// panel's second character); build adds more to the location.
         /// </summary>
-        private static void GoToLocationWithHints(string scene, bool seats, bool teleport = false)
+        private static void GoToLocationWithHints(string scene, bool seats, bool teleport = false, Action build = null)
         {
             Scenery.GoToLocation(scene, () =>
             {
-                EngineHost.RegisterScene(scene, () => Build(seats, teleport));
+                EngineHost.RegisterScene(scene, () => { Build(seats, teleport); build?.Invoke(); });
                 // The start's list of characters, from which the location's character panel fills the panel state.
                 var chars = (teleport ? new[] { "CHA_Bear", "CHA_Cat" } : new[] { "CHA_Bear" }).Select(name => new DRARITEC.UI.ObjectInfo { Name = name, OriginalScene = scene });
                 EngineHost.SetSerializedField(Object.FindObjectOfType<ObjectIndexer>(), "_charsInfo", chars.ToArray());
@@ -180,6 +199,26 @@ namespace Game.Tests
             var hint = UiChild("Hint", prefabs.transform).AddComponent<Hint>();
             EngineHost.SetSerializedField(hint, "_icon", UiChild("Icon", hint.transform).AddComponent<Image>());
             EngineHost.SetSerializedField(manager, "_hintPrefab", hint);
+        }
+
+        /// <summary>A saucepan of soup standing in the location, wired as FeedingAndCookingTests' saucepan.</summary>
+        private static void SaucepanOfSoup()
+        {
+            var saucepan = Scenery.Inactive("Saucepan");
+            saucepan.transform.position = new Vector3(1, 0, 0);
+            var box = Scenery.Child(saucepan.transform, "Collision").AddComponent<BoxCollider>();
+            box.size = Vector3.one * 0.4f;
+            box.center = new Vector3(0, 0.2f, 0);
+            Scenery.Child(saucepan.transform, "Graphics");
+            saucepan.AddComponent<MovableObject>();
+            var soup = saucepan.AddComponent<LiquidContainer>();
+            Scenery.Set(soup, "_defaultState", "Soup");
+            Scenery.Set(soup, "_states", new List<StatesContainer.StateView> { new StatesContainer.StateView { State = "Soup" } });
+            var controller = saucepan.AddComponent<SaucepanController>();
+            Scenery.Set(controller, "_liquidContainer", soup);
+            Scenery.Set(controller, "_boilingEffect", Scenery.Child(saucepan.transform, "Steam"));
+            Scenery.Set(controller, "_slot", Scenery.Slot<SlotDropDetector>(saucepan.transform, "Slot", new Vector3(0, 0.3f, 0)));
+            saucepan.SetActive(true);
         }
 
         private static SceneConfig.GameObject2Guid Guid(UnityDI.SceneObjectBinding.SceneObject o, string guid)
