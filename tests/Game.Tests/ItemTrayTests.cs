@@ -24,7 +24,19 @@ namespace Game.Tests
             int starts = 0;
             MovableObject.OnMoStartDrag += movable => starts++;
 
-            Slide(icon.transform.position, new Vector2(640, 400));
+            // The bear has no hat slot.
+            var console = System.Console.Out;
+            var log = new System.IO.StringWriter();
+            System.Console.SetOut(log);
+            try
+            {
+                Slide(icon.transform.position, new Vector2(640, 400));
+            }
+            finally
+            {
+                System.Console.SetOut(console);
+            }
+            Assert.DoesNotContain("NullReferenceException", log.ToString());
             Assert.True(icon == null);
             Assert.Equal(1, starts);
             Assert.Equal(parked, bear.LastStablePos);

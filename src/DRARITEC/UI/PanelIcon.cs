@@ -275,7 +275,7 @@ namespace DRARITEC.UI
                     HatDropDetector hdr = _movableObject.GetComponentInChildren<HatDropDetector>();
                     // A stored previous hat is destroyed unless it is still the attached one, then
                     // cleared so it is not carried into the scene.
-                    if (hdr.PrevHat)
+                    if (hdr && hdr.PrevHat)
                     {
                         if (hdr.PrevHat != hdr.AttachedMovableObject)
                         {
