@@ -68,23 +68,27 @@ namespace Game.Tests
         [Fact]
         public void AThreadDroppedOnTheCraftSlotUnlocksTheShirtItIsNeededFor()
         {
-            Scenery.GoToLocation();
-            // The vest, listed first, is also made of thread and is already unlocked.
-            EngineHost.SetSerializedField(Object.FindObjectOfType<ObjectIndexer>(), "_clothInfo", new[] { new ObjectInfo { Name = "CLOTH_Vest", OriginalScene = "LOC_Panel" }, new ObjectInfo { Name = "CLOTH_Shirt", OriginalScene = "LOC_Panel" } });
-            var shirtPrefab = Scenery.Prefab<ClothMovableObject>("CLOTH_Shirt", new Vector3(0.6f, 0.6f, 0.2f));
-            shirtPrefab.IsDisable = true;
-            shirtPrefab.LockedSpriteForPanel = Resources.Load<Sprite>("UI/PrintingTextures/CHA_BearNoColor");
-            var spawner = Scenery.Spawner(shirtPrefab, Scenery.Prefab<ClothMovableObject>("CLOTH_Vest", new Vector3(0.6f, 0.6f, 0.2f)), Scenery.Prefab<MovableObject>("Thread", Vector3.one * 0.3f));
-            spawner.Spawn("CLOTH_Vest", Vector3.zero);
-            var shirt = spawner.Spawn("CLOTH_Shirt", Vector3.zero);
-            var thread = spawner.Spawn("Thread", new Vector3(-2, 0, 0));
-            Object.FindObjectOfType<GameplayInterface>().GetPanel<ClothPanel>().Init();
-            GameHost.Run(1);
+            // The vest, listed first, is also made of thread and is already unlocked: in the tray, or
+            // lying in the location with no icon in the tray.
+            foreach (var vestScene in new[] { "LOC_Panel", "LOC_Spaceship" })
+            {
+                Scenery.GoToLocation();
+                EngineHost.SetSerializedField(Object.FindObjectOfType<ObjectIndexer>(), "_clothInfo", new[] { new ObjectInfo { Name = "CLOTH_Vest", OriginalScene = vestScene }, new ObjectInfo { Name = "CLOTH_Shirt", OriginalScene = "LOC_Panel" } });
+                var shirtPrefab = Scenery.Prefab<ClothMovableObject>("CLOTH_Shirt", new Vector3(0.6f, 0.6f, 0.2f));
+                shirtPrefab.IsDisable = true;
+                shirtPrefab.LockedSpriteForPanel = Resources.Load<Sprite>("UI/PrintingTextures/CHA_BearNoColor");
+                var spawner = Scenery.Spawner(shirtPrefab, Scenery.Prefab<ClothMovableObject>("CLOTH_Vest", new Vector3(0.6f, 0.6f, 0.2f)), Scenery.Prefab<MovableObject>("Thread", Vector3.one * 0.3f));
+                spawner.Spawn("CLOTH_Vest", Vector3.zero);
+                var shirt = spawner.Spawn("CLOTH_Shirt", Vector3.zero);
+                var thread = spawner.Spawn("Thread", new Vector3(-2, 0, 0));
+                Object.FindObjectOfType<GameplayInterface>().GetPanel<ClothPanel>().Init();
+                GameHost.Run(1);
 
-            Slide(Camera.main.WorldToScreenPoint(thread.transform.position + Vector3.up * 0.15f), new Vector2(1180, 360));
+                Slide(Camera.main.WorldToScreenPoint(thread.transform.position + Vector3.up * 0.15f), new Vector2(1180, 360));
 
-            Assert.False(shirt.IsDisable);
-            Assert.Null(thread.transform.parent);
+                Assert.False(shirt.IsDisable);
+                Assert.Null(thread.transform.parent);
+            }
         }
 
         [Fact]

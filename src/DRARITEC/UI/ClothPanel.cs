@@ -152,9 +152,12 @@ namespace DRARITEC.UI
 
         private void CraftItem(string nameIcon)
         {
-            // Find returns null for an unknown name, and Activate then throws.
+            // Find returns null for a cloth with no icon in the tray (one lying in the scene).
             var targetIcon = _icons.Find(i => i.MovableObject.name == nameIcon);
-            targetIcon.Activate();
+            if (targetIcon)
+            {
+                targetIcon.Activate();
+            }
         }
 
         public override IEnumerator ScrollTo(PanelIcon targetIcon)

@@ -154,15 +154,15 @@ namespace DRARITEC.Manipulation.Drop
                         itemInfo.CraftItems.ToList().Exists(c => c == otherObject.name))
                     {
                         // The event fires per matching cloth before its lock is checked, so
-                        // already-unlocked items still raise it.
+                        // already-unlocked items and those not in the tray still raise it.
                         CraftItem?.Invoke(clothInfo.Name);
 
                         PanelIcon iconSelected =
                             _clothPanel.Icons.Find(i => i.MovableObject.name == clothInfo.Name);
 
-                        // An already-unlocked match is skipped; later matching cloths are still
-                        // unlocked.
-                        if (!iconSelected.MovableObject.IsDisable)
+                        // An already-unlocked match, or one with no icon in the tray (it lies in
+                        // the scene), is skipped; later matching cloths are still unlocked.
+                        if (!iconSelected || !iconSelected.MovableObject.IsDisable)
                         {
                             continue;
                         }
