@@ -85,7 +85,7 @@ public class PreloadPermission : MonoBehaviour
         // Only one pending action is held. Each alert replaces it, and the alert handler removes
         // itself after firing once.
         _onOkButtonPressed = () => RequestPermission(permission);
-        androidAlert.OkButtonPressed += OnOkButtonPressed1;
+        androidAlert.OkButtonPressed += OnOkButtonPressed;
         androidAlert.ShowAlertOk(MessageTitle, message, Ok);
     }
 
@@ -103,7 +103,7 @@ public class PreloadPermission : MonoBehaviour
 
     private void OnPermissionDenied(bool always, Permission permission)
     {
-        AndroidAlertMain.Instance.OkButtonPressed -= OnOkButtonPressed1;
+        AndroidAlertMain.Instance.OkButtonPressed -= OnOkButtonPressed;
         // A permanent denial is stored and the flow moves on. A plain denial shows the "Always"
         // text and asks again.
         if (always)
@@ -124,9 +124,9 @@ public class PreloadPermission : MonoBehaviour
         SceneManager.LoadScene(_sceneToLoad, LoadSceneMode.Additive);
     }
 
-    private void OnOkButtonPressed1()
+    private void OnOkButtonPressed()
     {
-        AndroidAlertMain.Instance.OkButtonPressed -= OnOkButtonPressed1;
+        AndroidAlertMain.Instance.OkButtonPressed -= OnOkButtonPressed;
         _onOkButtonPressed();
     }
 }
