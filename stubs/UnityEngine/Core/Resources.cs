@@ -137,14 +137,14 @@ namespace UnityEngine
     /// </summary>
     internal static partial class AssetLoaders
     {
-        static partial void LoadAnimAsset(string path, string[] files, Type type, ref Object asset);
+        static partial void LoadPlaceholderAsset(string path, string[] files, Type type, ref Object asset);
         static partial void LoadUiAsset(string path, string[] files, Type type, ref Object asset);
         static partial void LoadPhysicsAsset(string path, string[] files, Type type, ref Object asset);
 
         internal static Object Load(string path, string[] files, Type type)
         {
             Object asset = null;
-            LoadAnimAsset(path, files, type, ref asset);
+            LoadPlaceholderAsset(path, files, type, ref asset);
             if (asset == null)
             {
                 LoadUiAsset(path, files, type, ref asset);

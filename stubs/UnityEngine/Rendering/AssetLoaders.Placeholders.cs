@@ -12,7 +12,7 @@ namespace UnityEngine
         /// (AudioClip), .controller.json a RuntimeAnimatorController, .anim.json an AnimationClip,
         /// .mat.json a Material, .shader.json a Shader.
         /// </summary>
-        static partial void LoadAnimAsset(string path, string[] files, Type type, ref Object asset)
+        static partial void LoadPlaceholderAsset(string path, string[] files, Type type, ref Object asset)
         {
             foreach (string file in files)
             {
