@@ -52,8 +52,7 @@ namespace UnityEngine
         /// <summary>A float in min..max, both ends included.</summary>
         public static float Range(float min, float max)
         {
-            float t = value;
-            return min + (max - min) * t;
+            return min + (max - min) * value;
         }
 
         /// <summary>An int from min up to max, max excluded (min when they are equal; if max is below min, from max+1 up to min).</summary>
