@@ -88,8 +88,7 @@ namespace DRARITEC.Manipulation.Drop
 					|| _state == Animation.CharacterBodyState.LieLeft
 					|| _state == Animation.CharacterBodyState.LieRight)
 				{
-					var detector = otherObject.GetComponentInChildren<MouthSlotDropDetector>();
-					detector.AcceptEnabled = false;
+					otherObject.GetComponentInChildren<MouthSlotDropDetector>().AcceptEnabled = false;
 				}
 			}
 		}
@@ -118,8 +117,7 @@ namespace DRARITEC.Manipulation.Drop
 					|| _state == Animation.CharacterBodyState.LieLeft
 					|| _state == Animation.CharacterBodyState.LieRight)
 			{
-				var detector = AttachedMovableObject.GetComponentInChildren<MouthSlotDropDetector>();
-				detector.AcceptEnabled = true;
+				AttachedMovableObject.GetComponentInChildren<MouthSlotDropDetector>().AcceptEnabled = true;
 			}
 
 			// Called last, because the restoring above still needs AttachedMovableObject.

@@ -75,9 +75,7 @@ namespace DRARITEC.Manipulation.Drop
 			otherObject.Collision.GameObject.SetActive(false);
 			otherObject.GetComponent<Rigidbody>().isKinematic = true;
 
-			var charController = GetComponentInParent<CharacterMovableObject>();
-
-			SkinnedMeshTools.AddSkinnedMeshTo(_body, cloth.Body, charController.Graphics.Transform);
+			SkinnedMeshTools.AddSkinnedMeshTo(_body, cloth.Body, GetComponentInParent<CharacterMovableObject>().Graphics.Transform);
 			Material[] materials = new Material[_body.sharedMaterials.Length];
 			for (int i = 0; i < _body.sharedMaterials.Length; ++i)
 			{

@@ -8,8 +8,7 @@ namespace DRARITEC.Manipulation.Drop
 		public bool NeedToConsume(ConsumeSlotDropDetector slotDropDetector, Controllers.MovableObject otherObject)
 		{
 			// Items that can be placed on fire are kept; everything else is consumed.
-			var check = !ItemTypeHelper.HasFlag(otherObject.ItemCurrentFlags, ItemType.CanBePlacedOnFire);
-			return check;
+			return !ItemTypeHelper.HasFlag(otherObject.ItemCurrentFlags, ItemType.CanBePlacedOnFire);
 		}
 	}
 }

@@ -62,8 +62,7 @@ namespace DRARITEC.Manipulation.Drop
 		public override bool CanAccept(MovableObject otherObject)
 		{
 			// Rejects any object that carries a character anywhere inside it.
-			var canAccept = base.CanAccept(otherObject) && otherObject.GetComponentInChildren<CharacterMovableObject>() == null;
-			return canAccept;
+			return base.CanAccept(otherObject) && otherObject.GetComponentInChildren<CharacterMovableObject>() == null;
 		}
 
 		public override SlotAcceptResult Accept(MovableObject otherObject, out Vector3 resultPos, AcceptInfo info)

@@ -29,9 +29,7 @@ namespace DRARITEC.Manipulation.Drop
 
 		public override bool CanAccept(Controllers.MovableObject otherObject)
 		{
-			var canAccept = base.CanAccept(otherObject);
-
-			if (!canAccept)
+			if (!base.CanAccept(otherObject))
 			{
 				return false;
 			}
@@ -64,14 +62,12 @@ namespace DRARITEC.Manipulation.Drop
 			// Objects meant for the other hand are passed on to it after the checks here.
 			if (otherObject.HandState == HandState.AnyHand || otherObject.HandState == _hand)
 			{
-				var result = base.Accept(otherObject, out resultPos, info);
-				return result;
+				return base.Accept(otherObject, out resultPos, info);
 			}
 			if (CanAccept(otherObject))
 			{
 				// Calls the other hand's Accept directly, so its own CanAccept is not called.
-				var result = _otherHand.Accept(otherObject, out resultPos, info);
-				return result;
+				return _otherHand.Accept(otherObject, out resultPos, info);
 			}
 
 			resultPos = otherObject.LastStablePos;

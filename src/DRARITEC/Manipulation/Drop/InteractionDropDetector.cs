@@ -91,9 +91,7 @@ namespace DRARITEC.Manipulation.Drop
 
 		public override SlotAcceptResult Accept(MovableObject otherObject, out Vector3 resultPos, AcceptInfo info)
 		{
-			var result = base.Accept(otherObject, out resultPos, info);
-
-			if (result == SlotAcceptResult.DontAccept)
+			if (base.Accept(otherObject, out resultPos, info) == SlotAcceptResult.DontAccept)
 			{
 				return SlotAcceptResult.DontAccept;
 			}
@@ -102,12 +100,12 @@ namespace DRARITEC.Manipulation.Drop
 
 			// Without the Subject bit this object is despawned; without Object, the dropped one
 			// is.
-			if (((int)interactionResult.KeepStatus & (int)InteractionKeepStatus.Subject) == 0)
+			if ((interactionResult.KeepStatus & InteractionKeepStatus.Subject) == 0)
 			{
 				MovableObjectSpawner.Despawn(_movableObject);
 			}
 
-			if (((int)interactionResult.KeepStatus & (int)InteractionKeepStatus.Object) == 0)
+			if ((interactionResult.KeepStatus & InteractionKeepStatus.Object) == 0)
 			{
 				MovableObjectSpawner.Despawn(otherObject);
 			}
@@ -130,8 +128,7 @@ namespace DRARITEC.Manipulation.Drop
 
 					if (!interactionResult.ObjectState.IsEmpty())
 					{
-						var containers = go.GetComponents<StatesContainer>();
-						containers.ChangeStateOnCreation(interactionResult, null);
+						go.GetComponents<StatesContainer>().ChangeStateOnCreation(interactionResult, null);
 					}
 
 					var sourceContainers = go.GetComponents<StatesContainer>();

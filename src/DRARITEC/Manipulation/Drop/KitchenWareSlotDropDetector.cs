@@ -42,8 +42,7 @@ namespace DRARITEC.Manipulation.Drop
             var slot = movableObject.GetComponentInChildren<SlotDropDetector>();
             if (slot != null)
             {
-                var collider = slot.GetComponent<Collider>();
-                collider.enabled = enabled;
+                slot.GetComponent<Collider>().enabled = enabled;
             }
         }
     }

@@ -41,8 +41,7 @@ namespace DRARITEC.Manipulation.Drop
             var result = base.Accept(otherObject, out resultPos, info);
 
             // Objects whose name contains "Flower" never trigger OnRefuse.
-            var exception = !otherObject.name.Contains("Flower");
-            if (_acceptEnabled && result == SlotAcceptResult.DontAccept && info.AcceptType == AcceptType.AcceptByPoint && exception)
+            if (_acceptEnabled && result == SlotAcceptResult.DontAccept && info.AcceptType == AcceptType.AcceptByPoint && !otherObject.name.Contains("Flower"))
             {
                 // OnRefuse waits until the drag ends, so a refused item that is simply carried
                 // elsewhere does not count.
@@ -56,8 +55,7 @@ namespace DRARITEC.Manipulation.Drop
 		    mo.OnDragFinishedCallback -= RefuseCandidateDragFinished;
 			// A refusal counts only when the item was dropped on nothing or on a surface, not into
 			// another slot.
-			bool valid = dropInfo.Type == DropType.NotFound || dropInfo.Type == DropType.Surface ;
-			if (OnRefuse != null && valid)
+			if (OnRefuse != null && (dropInfo.Type == DropType.NotFound || dropInfo.Type == DropType.Surface))
 			{
 				OnRefuse.Invoke(mo);
 			}

@@ -120,9 +120,7 @@ namespace DRARITEC.Manipulation.Drop
             var movable = GameObject.FindGameObjectsWithTag("Present");
             foreach (var m in movable)
             {
-                var mo = m.GetComponent<MovableObject>();
-
-                if (mo.UniqueId.Guid == other.UniqueId.Guid)
+                if (m.GetComponent<MovableObject>().UniqueId.Guid == other.UniqueId.Guid)
                 {
                     return false;
                 }

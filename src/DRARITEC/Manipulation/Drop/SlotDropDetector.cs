@@ -58,8 +58,7 @@ namespace DRARITEC.Manipulation.Drop
                     return false;
                 }
 
-                var characterObj = AttachedMovableObject as CharacterMovableObject;
-                return characterObj != null;
+                return AttachedMovableObject is CharacterMovableObject;
             }
         }
 
@@ -273,8 +272,7 @@ namespace DRARITEC.Manipulation.Drop
 
         public override SlotAcceptResult Accept(MovableObject otherObject, out Vector3 resultPos, AcceptInfo info)
         {
-            SlotAcceptResult result = base.Accept(otherObject, out resultPos, info);
-            if (result == SlotAcceptResult.DontAccept)
+            if (base.Accept(otherObject, out resultPos, info) == SlotAcceptResult.DontAccept)
             {
                 return SlotAcceptResult.DontAccept;
             }

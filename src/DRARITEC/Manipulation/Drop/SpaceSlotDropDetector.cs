@@ -23,8 +23,7 @@ namespace DRARITEC.Manipulation.Drop
         protected override void InnerAccept(MovableObject otherObject)
         {
             base.InnerAccept(otherObject);
-            var animController = otherObject.GetComponentInChildren<CharacterAnimationController>();
-            if (animController != null)
+            if (otherObject.GetComponentInChildren<CharacterAnimationController>() != null)
             {
                 Debug.Log("!!!Area In");
             }

@@ -79,7 +79,7 @@ namespace DRARITEC.Manipulation.Generators
             }
 
             Vector3 resPos;
-            var result = _slot.Accept(movable, out resPos, new AcceptInfo(){ AcceptType = AcceptType.CodeAccept});
+            _slot.Accept(movable, out resPos, new AcceptInfo(){ AcceptType = AcceptType.CodeAccept});
 
             return movable;
         }

@@ -180,8 +180,7 @@ namespace DRARITEC.Manipulation.Generators {
             // Random.Range with int arguments excludes the upper bound, so the index is always
             // within the list.
             _randomIndex = UnityEngine.Random.Range(0, _itemsToGenerate.Count);
-            GameObject i = _itemsToGenerate[_randomIndex];
-            _item = i.name;
+            _item = _itemsToGenerate[_randomIndex].name;
                
             if(ObjectIndexer.IsExtraElementAvailable(_item)) {
                 return true;

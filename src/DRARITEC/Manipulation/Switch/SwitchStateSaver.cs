@@ -29,8 +29,7 @@ namespace DRARITEC.Manipulation.Switch {
         }
 
         private void SwitchState_OnSwitch(bool closed) {
-            var state = closed ? 0 : 1;
-            PlayerPrefs.SetInt(_key, state);
+            PlayerPrefs.SetInt(_key, closed ? 0 : 1);
         }
     }
 }
