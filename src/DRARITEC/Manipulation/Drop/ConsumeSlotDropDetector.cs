@@ -18,7 +18,7 @@ namespace DRARITEC.Manipulation.Drop
 	{
 		public bool controlConsume = false;
 		public Action<MovableObject> OnConsumed;
-		public Action<MovableObject> ConsumeAcсept;
+		public Action<MovableObject> ConsumeAccept;
 
 		[SerializeField]
 		protected GameObject _interactionEffectPrefab;
@@ -74,9 +74,9 @@ namespace DRARITEC.Manipulation.Drop
 				return result;
 			}
 
-			if (ConsumeAcсept != null)
+			if (ConsumeAccept != null)
 			{
-				ConsumeAcсept(otherObject);
+				ConsumeAccept(otherObject);
 			}
 
 			// One-shot handler that removes itself on first call; each accept adds another

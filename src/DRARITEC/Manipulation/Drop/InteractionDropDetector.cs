@@ -131,12 +131,12 @@ namespace DRARITEC.Manipulation.Drop
 						go.GetComponents<StatesContainer>().ChangeStateOnCreation(interactionResult, null);
 					}
 
-					var sourceContainers = go.GetComponents<StatesContainer>();
-					if (sourceContainers != null)
+					var resultContainers = go.GetComponents<StatesContainer>();
+					if (resultContainers != null)
 					{
 						// Results take their states from this object, after any states set on
 						// creation.
-						sourceContainers.CopyStates(_movableObject);
+						resultContainers.CopyStates(_movableObject);
 					}
 				}
 

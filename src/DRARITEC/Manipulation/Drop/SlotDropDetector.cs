@@ -46,7 +46,7 @@ namespace DRARITEC.Manipulation.Drop
 
         #region Properties
 
-        protected static GameObject PanelScroll { get; set; }
+        protected static GameObject PanelsObject { get; set; }
         public MovableObject LastAttachedMO { get; protected set; }
         public MovableObject AttachedMovableObject { get; protected set; }
         public bool CharacterIn
@@ -340,16 +340,16 @@ namespace DRARITEC.Manipulation.Drop
 
         private void AttachedMOAddToPanel(MovableObject moToPanel)
         {
-            if (!PanelScroll)
+            if (!PanelsObject)
             {
-                PanelScroll = GameObject.Find("Panels");
+                PanelsObject = GameObject.Find("Panels");
             }
-            if (PanelScroll == null)
+            if (PanelsObject == null)
             {
                 return;
             }
 
-            PanelScroll[] scrolls = PanelScroll.GetComponentsInChildren<PanelScroll>();
+            PanelScroll[] scrolls = PanelsObject.GetComponentsInChildren<PanelScroll>();
 
             foreach (var scroll in scrolls)
             {

@@ -30,11 +30,11 @@ namespace DRARITEC.Manipulation.Drop
             // player-placed items are never duplicated.
             if (StateSerializer.IsSceneClear(SceneController.CurrentScene) && _predinstalledCloth && !AttachedMovableObject)
             {
-                SetPredicate();
+                SpawnPredinstalledCloth();
             }
         }
 
-        private void SetPredicate()
+        private void SpawnPredinstalledCloth()
         {
             Vector3 resPos;
             MovableObject spawned = Spawner.Spawn(_predinstalledCloth.name, Vector2.zero, physicState: PhysicsSpawnState.Disabled);

@@ -26,7 +26,7 @@ namespace DRARITEC.Manipulation.Generators
         /// <summary>
         /// Taking the item pauses generation instead of freeing the spot again.
         /// </summary>
-        protected override void ReturnTransform(Transform transform1)
+        protected override void ReturnTransform(Transform freeTransform)
         {
             Paused = true;
         }

@@ -23,7 +23,7 @@ namespace DRARITEC.Manipulation.Generators
             return transform;
         }
 
-        protected override void ReturnTransform(Transform transform1)
+        protected override void ReturnTransform(Transform freeTransform)
         {
             _isFree = true;
         }

@@ -32,7 +32,7 @@ namespace DRARITEC.Manipulation.Generators
 
         protected abstract bool IsFree { get; }
 
-        protected abstract void ReturnTransform(Transform transform1);
+        protected abstract void ReturnTransform(Transform freeTransform);
 
         [SerializeField]
         private bool _animatedGeneration = true;
@@ -136,7 +136,7 @@ namespace DRARITEC.Manipulation.Generators
 
         private void OnMovableObjectDragFinished(MovableObject movable, DropInfo dropInfo)
         {
-            // A None drop keeps the item attached to its spot.
+            // A NotFound drop keeps the item attached to its spot.
             if (dropInfo.Type != DropType.NotFound)
                 DragStarted(movable, dropInfo.Type == DropType.Surface);
         }

@@ -112,11 +112,11 @@ namespace DRARITEC.Manipulation.Generators {
                 return false;
             _canGenerate = CanGenerateItem();
 
-            bool _prevState = _isGenerate;
+            bool prevState = _isGenerate;
             if (_canGenerate && !_isGenerate)
                 Generate();
             // Uses the state from before Generate, because Generate sets _isGenerate to true.
-            return _canGenerate && !_prevState;
+            return _canGenerate && !prevState;
         }
 
         public void Generate() {
@@ -147,15 +147,15 @@ namespace DRARITEC.Manipulation.Generators {
                     return;
                 }
 
-                GameObject i = _itemsToGenerate[_randomIndex];
-                _item = i.name;
+                GameObject prefab = _itemsToGenerate[_randomIndex];
+                _item = prefab.name;
 
                 // "Key" stops the loop even when it is not available; the check below then drops
                 // the generation.
                 if(ObjectIndexer.IsExtraElementAvailable(_item) || _item == "Key")
                     break;
 
-                _itemsToGenerate.Remove(i);
+                _itemsToGenerate.Remove(prefab);
                 if (_randomIndex >= _itemsToGenerate.Count)
                     _randomIndex = 0;
             }
@@ -245,8 +245,8 @@ namespace DRARITEC.Manipulation.Generators {
             return element.Transform;
         }
 
-        protected override void ReturnTransform(Transform transform1) {
-            _queue.Add(new MultiGeneratorQueueElement(transform1));
+        protected override void ReturnTransform(Transform freeTransform) {
+            _queue.Add(new MultiGeneratorQueueElement(freeTransform));
         }
 
         public void Update() {

@@ -19,7 +19,7 @@ namespace DRARITEC.Manipulation.Switch {
         /// The getter returns the inverse of _closed, so it is true while open. The setter stores
         /// the value directly.
         /// </summary>
-        public bool Closed {
+        public bool IsOpened {
             get { return !_closed; }
             set { _closed = value; }
         }
@@ -34,8 +34,8 @@ namespace DRARITEC.Manipulation.Switch {
             }
 
             if (SwitchCallback != null) {
-                // Passes Closed, which is true when the item is now open.
-                SwitchCallback(Closed);
+                // Passes IsOpened, which is true when the item is now open.
+                SwitchCallback(IsOpened);
             }
         }
 

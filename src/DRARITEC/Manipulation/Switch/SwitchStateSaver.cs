@@ -22,8 +22,8 @@ namespace DRARITEC.Manipulation.Switch {
             if (PlayerPrefs.GetInt(_key, 0) == 1) {
                 // Open also fires OnSwitch, so the value 1 is written back to the key.
                 swtch.Open();
-            } else if (swtch.Closed) {
-                // Closed is true while open; a saved closed state closes a switch that starts open.
+            } else if (swtch.IsOpened) {
+                // IsOpened is true while open; a saved closed state closes a switch that starts open.
                 swtch.Close();
             }
         }
