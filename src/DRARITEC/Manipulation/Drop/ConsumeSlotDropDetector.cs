@@ -18,7 +18,7 @@ namespace DRARITEC.Manipulation.Drop
 	{
 		public bool controlConsume = false;
 		public Action<MovableObject> OnConsumed;
-		public Action<MovableObject> ConsumeAcсept;
+		public Action<MovableObject> ConsumeAccept;
 
 		[SerializeField]
 		protected GameObject _interactionEffectPrefab;
@@ -62,8 +62,7 @@ namespace DRARITEC.Manipulation.Drop
 		public override bool CanAccept(MovableObject otherObject)
 		{
 			// Rejects any object that carries a character anywhere inside it.
-			var canAccept = base.CanAccept(otherObject) && otherObject.GetComponentInChildren<CharacterMovableObject>() == null;
-			return canAccept;
+			return base.CanAccept(otherObject) && otherObject.GetComponentInChildren<CharacterMovableObject>() == null;
 		}
 
 		public override SlotAcceptResult Accept(MovableObject otherObject, out Vector3 resultPos, AcceptInfo info)
@@ -75,9 +74,9 @@ namespace DRARITEC.Manipulation.Drop
 				return result;
 			}
 
-			if (ConsumeAcсept != null)
+			if (ConsumeAccept != null)
 			{
-				ConsumeAcсept(otherObject);
+				ConsumeAccept(otherObject);
 			}
 
 			// One-shot handler that removes itself on first call; each accept adds another

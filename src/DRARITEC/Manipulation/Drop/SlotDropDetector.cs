@@ -46,7 +46,7 @@ namespace DRARITEC.Manipulation.Drop
 
         #region Properties
 
-        protected static GameObject PanelScroll { get; set; }
+        protected static GameObject PanelsObject { get; set; }
         public MovableObject LastAttachedMO { get; protected set; }
         public MovableObject AttachedMovableObject { get; protected set; }
         public bool CharacterIn
@@ -58,8 +58,7 @@ namespace DRARITEC.Manipulation.Drop
                     return false;
                 }
 
-                var characterObj = AttachedMovableObject as CharacterMovableObject;
-                return characterObj != null;
+                return AttachedMovableObject is CharacterMovableObject;
             }
         }
 
@@ -273,8 +272,7 @@ namespace DRARITEC.Manipulation.Drop
 
         public override SlotAcceptResult Accept(MovableObject otherObject, out Vector3 resultPos, AcceptInfo info)
         {
-            SlotAcceptResult result = base.Accept(otherObject, out resultPos, info);
-            if (result == SlotAcceptResult.DontAccept)
+            if (base.Accept(otherObject, out resultPos, info) == SlotAcceptResult.DontAccept)
             {
                 return SlotAcceptResult.DontAccept;
             }
@@ -342,16 +340,16 @@ namespace DRARITEC.Manipulation.Drop
 
         private void AttachedMOAddToPanel(MovableObject moToPanel)
         {
-            if (!PanelScroll)
+            if (!PanelsObject)
             {
-                PanelScroll = GameObject.Find("Panels");
+                PanelsObject = GameObject.Find("Panels");
             }
-            if (PanelScroll == null)
+            if (PanelsObject == null)
             {
                 return;
             }
 
-            PanelScroll[] scrolls = PanelScroll.GetComponentsInChildren<PanelScroll>();
+            PanelScroll[] scrolls = PanelsObject.GetComponentsInChildren<PanelScroll>();
 
             foreach (var scroll in scrolls)
             {
