@@ -690,9 +690,8 @@ namespace DRARITEC.Manipulation.Controllers
 		/// <param name="layers">same <c>layers</c> as for find our touch in scene and it`s item.</param>
 		private Vector3 GetDragOffset(int layers)
 		{
-			CameraUtils.FindGameObjectUnder(Camera.main, _screenPos, layers, out var hitObject);
-			var dragOffset = hitObject - transform.position;
-			return dragOffset;
+			CameraUtils.FindGameObjectUnder(Camera.main, _screenPos, layers, out var hitPoint);
+			return hitPoint - transform.position;
 		}
 
 		public override void OnDrag(PointerEventData eventData)
@@ -1200,9 +1199,9 @@ namespace DRARITEC.Manipulation.Controllers
 		// Check any movable onject that lies on top of this one
 		private void MovableDragDetector()
 		{
-			var movableObject = GetComponent<IDragAboveMovableObject>();
+			var dragAboveHandler = GetComponent<IDragAboveMovableObject>();
 
-			if (movableObject == null)
+			if (dragAboveHandler == null)
 			{
 				return;
 			}
@@ -1215,7 +1214,7 @@ namespace DRARITEC.Manipulation.Controllers
 				if (foundDragAboveObject != null)
 				{
 					_lastMovableObject = foundDragAboveObject;
-					movableObject.DragAboveMovableObjectStarted(foundDragAboveObject);
+					dragAboveHandler.DragAboveMovableObjectStarted(foundDragAboveObject);
 				}
 			}
 
@@ -1223,7 +1222,7 @@ namespace DRARITEC.Manipulation.Controllers
 			// found. After the first miss, this repeats each frame until a new object is found.
 			if (_lastMovableObject != foundDragAboveObject)
 			{
-				movableObject.DragAboveMovableObjectFinished(foundDragAboveObject);
+				dragAboveHandler.DragAboveMovableObjectFinished(foundDragAboveObject);
 			}
 		}
 		#endregion

@@ -36,10 +36,9 @@ namespace DRARITEC.Manipulation.Surface {
             Debug.DrawRay(cameraPos, dir * 30, Color.magenta, 10);
             var idealIndex = -1;
             RaycastHit hit;
-            // first2 stays a default hit when no water is crossed; WaterHitPoint is then not used,
-            // as InWater is false.
-            var first = new RaycastHit();
-            var first2 = first;
+            // firstWaterHit stays a default hit when no water is crossed; WaterHitPoint is then not
+            // used, as InWater is false.
+            var firstWaterHit = new RaycastHit();
             var surfaceCount = 0;
             var waterFind = false;
             var distance = 0f;
@@ -60,7 +59,7 @@ namespace DRARITEC.Manipulation.Surface {
                 if (!waterFind) {
                     if (hits[i].collider.gameObject.layer == Layers.Water.LayerIndex) {
                         waterFind = true;
-                        first2 = hits[i];
+                        firstWaterHit = hits[i];
                     }
                 }
 
@@ -102,7 +101,7 @@ namespace DRARITEC.Manipulation.Surface {
                     Layer = hitInfo.collider.gameObject.layer,
                     Tag = hitInfo.collider.tag,
                     InWater = waterFind,
-                    WaterHitPoint = first2.point,
+                    WaterHitPoint = firstWaterHit.point,
                 };
                 Debug.DrawLine(hitInfo.point + Vector3.back, hitInfo.point + Vector3.forward, Color.black, 10);
                 Debug.DrawLine(hitInfo.point + Vector3.left, hitInfo.point + Vector3.right, Color.black, 10);
