@@ -132,9 +132,7 @@ namespace DRARITEC.Manipulation
         {
             GameObject effectPrefab = graphics ? Spawner.ForestFloatingEffectPrefab : Spawner.ForestFloatingOnlySlotEffectPrefab;
 
-            var floatingEffect = effectPrefab.InstantiatePrefab();
-
-            return floatingEffect;
+            return effectPrefab.InstantiatePrefab();
         }
     }
 }

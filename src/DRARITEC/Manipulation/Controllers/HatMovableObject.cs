@@ -42,9 +42,7 @@ namespace DRARITEC.Manipulation.Controllers
         {
             get
             {
-                ObjectState state = base.State;
-
-                return state;
+                return base.State;
             }
             set
             {

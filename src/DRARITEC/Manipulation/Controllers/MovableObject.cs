@@ -508,7 +508,7 @@ namespace DRARITEC.Manipulation.Controllers
 				transform.localScale = Vector3.zero;
 				// Runs every frame while selected and dragged, so the item follows the last
 				// clamped touch position even on frames without an OnDrag.
-				transform.position = GetDragPosition((Vector3)_screenPos);
+				transform.position = GetDragPosition(_screenPos);
 				transform.localScale = CameraUtils.getWorldScaleFactor(Camera.main);
 				// Lifts the item 0.1 units above the finger point; subclasses can change this
 				// through StaticDragOffset.
@@ -676,8 +676,7 @@ namespace DRARITEC.Manipulation.Controllers
 		
 		public Vector3 GetDragPosition(Vector3 cpos)
 		{
-			Vector3 pos = CameraUtils.GetWorldDragPosition(Camera.main, cpos, _dragOffset, DragPosZ);
-			return pos;
+			return CameraUtils.GetWorldDragPosition(Camera.main, cpos, _dragOffset, DragPosZ);
 		}
 
 		/// <summary>
@@ -1161,7 +1160,7 @@ namespace DRARITEC.Manipulation.Controllers
 			// position instead of under the finger.
 			Vector3 notifyDragOffsetScreenPos = _notifyDragOffset ? Camera.main.WorldToScreenPoint(_notifyDragOffset.position) : new Vector3(screenPos.x, screenPos.y);
 
-			_sceneObjectUnder = CameraUtils.FindGameObjectUnder(Camera.main, (Vector2)notifyDragOffsetScreenPos, Layers.Drag.Mask);
+			_sceneObjectUnder = CameraUtils.FindGameObjectUnder(Camera.main, notifyDragOffsetScreenPos, Layers.Drag.Mask);
 			if (_sceneObjectUnder != null)
 			{
 				newDragDetector = _sceneObjectUnder.GetComponentInParent<IDragDetector>();

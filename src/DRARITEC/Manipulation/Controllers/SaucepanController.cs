@@ -76,10 +76,8 @@ namespace DRARITEC.Manipulation.Controllers
 		{
 			// Liquid makes the saucepan eatable unless a non-eatable item sits in the slot;
 			// without liquid, only eatable content counts.
-			var res = !_liquidContainer.IsAnyState && SlotState == SlotState.Eatable ||
+			return !_liquidContainer.IsAnyState && SlotState == SlotState.Eatable ||
 					_liquidContainer.IsAnyState && (SlotState == SlotState.Free || SlotState == SlotState.Eatable);
-
-			return res;
 		}
 	}
 }

@@ -88,8 +88,7 @@ namespace DRARITEC.Manipulation.Surface {
 
             // Assumes the camera looks toward negative z. The object must be more than
             // ClosestObjectDistance in front of the camera.
-            var result = movableObject.transform.position.z < Camera.transform.position.z - Config.ClosestObjectDistance;
-            return result;
+            return movableObject.transform.position.z < Camera.transform.position.z - Config.ClosestObjectDistance;
         }
 
         /// <summary>
