@@ -37,10 +37,10 @@ namespace DRARITEC.Manipulation.Controllers
             foreach (var itemGuid in ItemInfo.CraftItems)
             {
                 MovableObject mo = Spawner.FindSpawnObject(itemGuid);
-                CraftComponent cardItem = mo.GetComponent<CraftComponent>();
-                if (cardItem)
+                CraftComponent craftComponent = mo.GetComponent<CraftComponent>();
+                if (craftComponent)
                 {
-                    sprite = cardItem.CraftHintIcon;
+                    sprite = craftComponent.CraftHintIcon;
                 }
             }
             return sprite;

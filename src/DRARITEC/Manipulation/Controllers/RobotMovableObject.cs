@@ -21,7 +21,7 @@ namespace DRARITEC.Manipulation.Controllers
 
 			if(_batterySlot.AttachedMovableObject)
 			{
-				ChangeActiveSlot();
+				EnableBoxColliders();
 				// Hiding both graphics and collision keeps the fitted battery from being seen or
 				// grabbed again.
 				_batterySlot.AttachedMovableObject.Graphics.GameObject.SetActive(false);
@@ -46,7 +46,7 @@ namespace DRARITEC.Manipulation.Controllers
 		/// Enables every child BoxCollider, including disabled ones, so the robot becomes fully
 		/// touchable.
 		/// </summary>
-		private void ChangeActiveSlot()
+		private void EnableBoxColliders()
 		{
 			var boxColliders = GetComponentsInChildren<BoxCollider>().ToList();
 			boxColliders.ForEach(c => c.enabled = true);
@@ -57,7 +57,7 @@ namespace DRARITEC.Manipulation.Controllers
 			var characterAnimCtrl = GetComponentInChildren<HandLessCharAnimationController>();
 			if(characterAnimCtrl != null)
 			{
-				ChangeActiveSlot();
+				EnableBoxColliders();
 				characterAnimCtrl.SetBodyState(CharacterBodyState.Stand);
 			}
 		}
