@@ -508,7 +508,7 @@ namespace DRARITEC.Manipulation.Controllers
 				transform.localScale = Vector3.zero;
 				// Runs every frame while selected and dragged, so the item follows the last
 				// clamped touch position even on frames without an OnDrag.
-				transform.position = GetDragPosition((Vector3)_screenPos);
+				transform.position = GetDragPosition(_screenPos);
 				transform.localScale = CameraUtils.getWorldScaleFactor(Camera.main);
 				// Lifts the item 0.1 units above the finger point; subclasses can change this
 				// through StaticDragOffset.
@@ -676,8 +676,7 @@ namespace DRARITEC.Manipulation.Controllers
 		
 		public Vector3 GetDragPosition(Vector3 cpos)
 		{
-			Vector3 pos = CameraUtils.GetWorldDragPosition(Camera.main, cpos, _dragOffset, DragPosZ);
-			return pos;
+			return CameraUtils.GetWorldDragPosition(Camera.main, cpos, _dragOffset, DragPosZ);
 		}
 
 		/// <summary>
@@ -690,9 +689,8 @@ namespace DRARITEC.Manipulation.Controllers
 		/// <param name="layers">same <c>layers</c> as for find our touch in scene and it`s item.</param>
 		private Vector3 GetDragOffset(int layers)
 		{
-			CameraUtils.FindGameObjectUnder(Camera.main, _screenPos, layers, out var hitObject);
-			var dragOffset = hitObject - transform.position;
-			return dragOffset;
+			CameraUtils.FindGameObjectUnder(Camera.main, _screenPos, layers, out var hitPoint);
+			return hitPoint - transform.position;
 		}
 
 		public override void OnDrag(PointerEventData eventData)
@@ -1162,7 +1160,7 @@ namespace DRARITEC.Manipulation.Controllers
 			// position instead of under the finger.
 			Vector3 notifyDragOffsetScreenPos = _notifyDragOffset ? Camera.main.WorldToScreenPoint(_notifyDragOffset.position) : new Vector3(screenPos.x, screenPos.y);
 
-			_sceneObjectUnder = CameraUtils.FindGameObjectUnder(Camera.main, (Vector2)notifyDragOffsetScreenPos, Layers.Drag.Mask);
+			_sceneObjectUnder = CameraUtils.FindGameObjectUnder(Camera.main, notifyDragOffsetScreenPos, Layers.Drag.Mask);
 			if (_sceneObjectUnder != null)
 			{
 				newDragDetector = _sceneObjectUnder.GetComponentInParent<IDragDetector>();
@@ -1200,9 +1198,9 @@ namespace DRARITEC.Manipulation.Controllers
 		// Check any movable onject that lies on top of this one
 		private void MovableDragDetector()
 		{
-			var movableObject = GetComponent<IDragAboveMovableObject>();
+			var dragAboveHandler = GetComponent<IDragAboveMovableObject>();
 
-			if (movableObject == null)
+			if (dragAboveHandler == null)
 			{
 				return;
 			}
@@ -1215,7 +1213,7 @@ namespace DRARITEC.Manipulation.Controllers
 				if (foundDragAboveObject != null)
 				{
 					_lastMovableObject = foundDragAboveObject;
-					movableObject.DragAboveMovableObjectStarted(foundDragAboveObject);
+					dragAboveHandler.DragAboveMovableObjectStarted(foundDragAboveObject);
 				}
 			}
 
@@ -1223,7 +1221,7 @@ namespace DRARITEC.Manipulation.Controllers
 			// found. After the first miss, this repeats each frame until a new object is found.
 			if (_lastMovableObject != foundDragAboveObject)
 			{
-				movableObject.DragAboveMovableObjectFinished(foundDragAboveObject);
+				dragAboveHandler.DragAboveMovableObjectFinished(foundDragAboveObject);
 			}
 		}
 		#endregion
