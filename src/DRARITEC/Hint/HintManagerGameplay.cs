@@ -504,10 +504,10 @@ namespace DRARITEC.Hint
                     if (hint.Data.CreateObject)
                     {
                         // Find returns null when no HintObjectManager's name equals NameObject.
-                        var overallinator = FindObjectsOfType<HintObjectManager>().ToList();
-                        var overalliant = overallinator.Find(m => m.name == hint.Data.NameObject);
-                        overalliant.CreateObject(hint.Data.Lifetime);
-                        HintManager.TempObjects.Add(overalliant.NameObject);
+                        var hintObjectManagers = FindObjectsOfType<HintObjectManager>().ToList();
+                        var hintObjectManager = hintObjectManagers.Find(m => m.name == hint.Data.NameObject);
+                        hintObjectManager.CreateObject(hint.Data.Lifetime);
+                        HintManager.TempObjects.Add(hintObjectManager.NameObject);
                         foreach (var hint1 in RandomHintsInstances)
                         {
                             hint1.Data.UpdateData();
