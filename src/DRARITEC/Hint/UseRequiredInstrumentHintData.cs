@@ -37,9 +37,9 @@ namespace DRARITEC.Hint
                     // тогда skip
                     // избавляет от скрытия подсказки, если объект попадает в дроп зону - шашка
                     
-                    foreach (var instruments in this.RequiredObjects)
+                    foreach (var requiredObject in this.RequiredObjects)
                     {
-                        if (this.CheckNameMatchUpwards(this.Owner.transform.parent, instruments))
+                        if (this.CheckNameMatchUpwards(this.Owner.transform.parent, requiredObject))
                         {
                             return true;
                         }

@@ -75,17 +75,17 @@ namespace DRARITEC.UI
 
             List<MovableObject> movableObjects = new List<MovableObject>();
             int sortIndex = 0;
-            foreach (string charName in keys)
+            foreach (string clothName in keys)
             {
                 // Only copies with no last slot are taken as the panel item; First throws if none
                 // exists.
-                var Cloth = ObjectIndexer.AllClothes.First(mo => mo != null && mo.name == charName && mo.LasSlot == null);
-                Cloth.SetSortIndex(sortIndex);
+                var cloth = ObjectIndexer.AllClothes.First(mo => mo != null && mo.name == clothName && mo.LasSlot == null);
+                cloth.SetSortIndex(sortIndex);
                 sortIndex++;
 
-                if (ObjectIndexer.PanelState.Clothes[charName] != SceneController.CurrentScene)
+                if (ObjectIndexer.PanelState.Clothes[clothName] != SceneController.CurrentScene)
                 {
-                    movableObjects.Add(Cloth);
+                    movableObjects.Add(cloth);
                 }
             }
 

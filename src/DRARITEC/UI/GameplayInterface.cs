@@ -125,8 +125,8 @@ namespace DRARITEC.UI
             // one.
             if (!InAppManager.IsPurchased(SceneController.CurrentScene) && InAppManager.HasInternetConnection())
             {
-                var localName = InAppManager.GetProduct(sceneName).LocalizedPrice;
-                _bannerText.text = UnityUi.Localization.Localization.Get("INAPP_BUY_" + sceneName).Replace("{0}", localName);
+                var localizedPrice = InAppManager.GetProduct(sceneName).LocalizedPrice;
+                _bannerText.text = UnityUi.Localization.Localization.Get("INAPP_BUY_" + sceneName).Replace("{0}", localizedPrice);
             }
 
             _arButton.gameObject.SetActive(false);

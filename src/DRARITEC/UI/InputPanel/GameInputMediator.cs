@@ -24,9 +24,9 @@ namespace DRARITEC.UI.InputPanel
 
         private bool _inputenabled = true;
 
-        public void SetInputEnabled(bool toTrue)
+        public void SetInputEnabled(bool inputEnabled)
         {
-            _inputenabled = toTrue;
+            _inputenabled = inputEnabled;
         }
 
         public GuiPanelID GuiPanelId

@@ -17,6 +17,6 @@ namespace DRARITEC.UI.InputPanel
 		/// <summary>
 		/// Turns all input on or off.
 		/// </summary>
-		void SetInputEnabled(bool toTrue);
+		void SetInputEnabled(bool inputEnabled);
 	}
 }
