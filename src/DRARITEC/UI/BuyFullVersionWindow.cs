@@ -108,33 +108,33 @@ namespace DRARITEC.UI
                 var products = IAPManager.Instance.GetProducts();
                 // With a connection but no matching product, the offline text is used for that
                 // pack alone, so each button falls back on its own.
-                IProduct imtProduct = products.FirstOrDefault(product => product.Id.Contains("fullversion"));
-                string fullVersionText = imtProduct != null
-                        ? UnityUi.Localization.Localization.Format("INAPP_BUY_FULLVERSION", imtProduct.LocalizedPrice)
+                IProduct matchingProduct = products.FirstOrDefault(product => product.Id.Contains("fullversion"));
+                string fullVersionText = matchingProduct != null
+                        ? UnityUi.Localization.Localization.Format("INAPP_BUY_FULLVERSION", matchingProduct.LocalizedPrice)
                         : UnityUi.Localization.Localization.Get("INAPP_BUY_FULLVERSION_NON_INTERNET");
                 // Both full-version labels get the same text, since either layout, single or
                 // paired, may be the visible one.
                 _buyFullVersionOneItemText.text = fullVersionText;
                 _buyFullVersionText.text = fullVersionText;
 
-                imtProduct = products.FirstOrDefault(product => product.Id.Contains("track"));
-                _buyTrack.text = imtProduct != null
-                        ? UnityUi.Localization.Localization.Format("INAPP_BUY_TRACK", imtProduct.LocalizedPrice)
+                matchingProduct = products.FirstOrDefault(product => product.Id.Contains("track"));
+                _buyTrack.text = matchingProduct != null
+                        ? UnityUi.Localization.Localization.Format("INAPP_BUY_TRACK", matchingProduct.LocalizedPrice)
                         : UnityUi.Localization.Localization.Get("INAPP_BUY_TRACK_NON_INTERNET");
 
-                imtProduct = products.FirstOrDefault(product => product.Id.Contains("pirates"));
-                _buyPirates.text = imtProduct != null
-                        ? UnityUi.Localization.Localization.Format("INAPP_BUY_PIRATES", imtProduct.LocalizedPrice)
+                matchingProduct = products.FirstOrDefault(product => product.Id.Contains("pirates"));
+                _buyPirates.text = matchingProduct != null
+                        ? UnityUi.Localization.Localization.Format("INAPP_BUY_PIRATES", matchingProduct.LocalizedPrice)
                         : UnityUi.Localization.Localization.Get("INAPP_BUY_PIRATES_NON_INTERNET");
 
-                imtProduct = products.FirstOrDefault(product => product.Id.Contains("setar"));
-                _buySetAR.text = imtProduct != null
-                        ? UnityUi.Localization.Localization.Format("INAPP_BUY_SETAR", imtProduct.LocalizedPrice)
+                matchingProduct = products.FirstOrDefault(product => product.Id.Contains("setar"));
+                _buySetAR.text = matchingProduct != null
+                        ? UnityUi.Localization.Localization.Format("INAPP_BUY_SETAR", matchingProduct.LocalizedPrice)
                         : UnityUi.Localization.Localization.Get("INAPP_BUY_SETAR_NON_INTERNET");
 
-                imtProduct = products.FirstOrDefault(product => product.Id.Contains("team"));
-                _buyTeam.text = imtProduct != null
-                        ? UnityUi.Localization.Localization.Format("INAPP_BUY_TEAM", imtProduct.LocalizedPrice)
+                matchingProduct = products.FirstOrDefault(product => product.Id.Contains("team"));
+                _buyTeam.text = matchingProduct != null
+                        ? UnityUi.Localization.Localization.Format("INAPP_BUY_TEAM", matchingProduct.LocalizedPrice)
                         : UnityUi.Localization.Localization.Get("INAPP_BUY_TEAM_NON_INTERNET");
             }
             else

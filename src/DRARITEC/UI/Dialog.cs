@@ -42,19 +42,19 @@ namespace DRARITEC.UI
         /// Text buttons are used only when there are two or more labels. With one or none, the
         /// button layout stays as it is in the scene.
         /// </summary>
-        public void Init(string caption, string message, params string[] _buttons)
+        public void Init(string caption, string message, params string[] buttons)
         {
             _caption.text = caption;
             _message.text = message;
 
-            if (_buttons.Length > 1)
+            if (buttons.Length > 1)
             {
                 _iconButton.gameObject.SetActive(false);
                 _textButton.gameObject.SetActive(true);
                 // The first label goes on the template button and each further label on a clone
                 // under the same parent. The clone's position and scale are reset so the layout
                 // places it.
-                for (int i = 0; i < _buttons.Length; i++)
+                for (int i = 0; i < buttons.Length; i++)
                 {
                     Button aButton = _textButton;
                     if (i > 0)
@@ -65,7 +65,7 @@ namespace DRARITEC.UI
                         aButton.transform.localScale = Vector3.one;
                     }
 
-                    aButton.GetComponentInChildren<Text>().text = _buttons[i];
+                    aButton.GetComponentInChildren<Text>().text = buttons[i];
                     // Reuses an existing ButtonEvents component, but subscribes again on each
                     // call, so calling Init twice would run the handler twice per click.
                     var eventListener = aButton.GetComponent<ButtonEvents>();

@@ -28,7 +28,7 @@ namespace DRARITEC.UI
         private bool _isActive = false;
 
 
-        private void PlayAngle(float a)
+        private void PlayAngle(float angle)
         {
             // A call made while a tween is running is dropped, not queued, so rapid calls cannot
             // stack rotations.
@@ -41,15 +41,15 @@ namespace DRARITEC.UI
             switch (_axis)
             {
                 case Axis.x:
-                    rotation = new Vector3(transform.localEulerAngles.x + a, 0, 0);
+                    rotation = new Vector3(transform.localEulerAngles.x + angle, 0, 0);
                     break;
 
                 case Axis.y:
-                    rotation = new Vector3(0, transform.localEulerAngles.y + a, 0);
+                    rotation = new Vector3(0, transform.localEulerAngles.y + angle, 0);
                     break;
 
                 case Axis.z:
-                    rotation = new Vector3(0, 0, transform.localEulerAngles.z + a);
+                    rotation = new Vector3(0, 0, transform.localEulerAngles.z + angle);
                     break;
             }
             // LocalAxisAdd treats the vector as an amount added to the current rotation, not as a
