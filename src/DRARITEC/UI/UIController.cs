@@ -148,7 +148,7 @@ namespace DRARITEC.UI
                 return _lastOpenedWindow;
             }
 
-            Window wnd = Instantiate(wndPrefab) as Window;
+            Window wnd = Instantiate(wndPrefab);
             wnd.transform.SetParent(_root);
             wnd.transform.localScale = Vector3.one;
 
@@ -280,7 +280,7 @@ namespace DRARITEC.UI
 
             // The previous interface is closed and destroyed before the new one is created.
             CloseLastInterface();
-            Interface intf = Instantiate(_loadingInterfacePrefab) as Interface;
+            Interface intf = Instantiate(_loadingInterfacePrefab);
             intf.transform.SetParent(_root);
             intf.transform.localScale = Vector3.one;
             // Keeps the fader drawn above the newly added interface.
