@@ -107,8 +107,7 @@ namespace DRARITEC.Hint
         private bool CheckNameMatchDownwards(UnityEngine.Transform obj, string name)
         {
             // Transform.Find treats slashes as a path to a child.
-            var ownerGO = obj.Find(name);
-            return ownerGO == null ? false : true;
+            return obj.Find(name) == null ? false : true;
         }
 
         private void InteractionComplete(InteractiveObject otherObject)

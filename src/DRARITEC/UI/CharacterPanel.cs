@@ -131,8 +131,7 @@ namespace DRARITEC.UI
             // the panel.
             if (movableObject.IsAttached)
             {
-                SlotDropDetector _parent = movableObject.GetComponentInParent<SlotDropDetector>();
-                _parent.Reject();
+                movableObject.GetComponentInParent<SlotDropDetector>().Reject();
             }
 
             base.TryToTransmitMovableObjectFromGame(movableObject, true);

@@ -96,8 +96,7 @@ namespace DRARITEC.UI
 
         public T GetPanel<T>() where T : PanelScroll
         {
-            T panel = GetComponentInChildren<T>(true);
-            return panel;
+            return GetComponentInChildren<T>(true);
         }
 
         T InitPanel<T>() where T : PanelScroll

@@ -200,7 +200,7 @@ namespace DRARITEC.UI
 			if (_isAgeConfirmed)
 			{
 				_isAgeConfirmed = false;
-				var settings = UIController.OpenWindow("SettingsWindow");
+				UIController.OpenWindow("SettingsWindow");
 			}
 		}
 		

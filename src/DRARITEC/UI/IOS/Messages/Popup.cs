@@ -39,7 +39,7 @@ namespace DRARITEC.UI.IOS.Messages
 
         public void MessagePopUp()
         {
-            NativeMessage msg = new NativeMessage(Caption, Text);
+            new NativeMessage(Caption, Text);
         }
 
         private void OnEnable()
