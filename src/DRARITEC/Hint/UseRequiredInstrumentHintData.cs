@@ -37,9 +37,9 @@ namespace DRARITEC.Hint
                     // тогда skip
                     // избавляет от скрытия подсказки, если объект попадает в дроп зону - шашка
                     
-                    foreach (var instruments in this.RequiredObjects)
+                    foreach (var requiredObject in this.RequiredObjects)
                     {
-                        if (this.CheckNameMatchUpwards(this.Owner.transform.parent, instruments))
+                        if (this.CheckNameMatchUpwards(this.Owner.transform.parent, requiredObject))
                         {
                             return true;
                         }
@@ -107,8 +107,7 @@ namespace DRARITEC.Hint
         private bool CheckNameMatchDownwards(UnityEngine.Transform obj, string name)
         {
             // Transform.Find treats slashes as a path to a child.
-            var ownerGO = obj.Find(name);
-            return ownerGO == null ? false : true;
+            return obj.Find(name) == null ? false : true;
         }
 
         private void InteractionComplete(InteractiveObject otherObject)
