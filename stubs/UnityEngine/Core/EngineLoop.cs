@@ -20,7 +20,6 @@ namespace UnityEngine
         static partial void AudioStep();
         static partial void AudioReset();
         static partial void UiReset();
-        static partial void MathReset();
 
         private sealed class PendingDestroy
         {
@@ -449,7 +448,6 @@ namespace UnityEngine
             AnimationReset();
             AudioReset();
             UiReset();
-            MathReset();
         }
     }
 }

@@ -8,7 +8,7 @@ namespace UnityEngine
     /// <summary>
     /// Loads assets by path (without extension) from the host's resources folder: a prefab from
     /// path.prefab.json, a ScriptableObject from path.asset.json, a picture, sound or other asset from its
-    /// placeholder file (through the other parts' loaders), a TextAsset from any other file. Loaded assets are cached.
+    /// placeholder file (through AssetLoaders), a TextAsset from any other file. Loaded assets are cached.
     /// </summary>
     public static class Resources
     {
@@ -131,28 +131,18 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Loaders of the asset types other parts own (Sprite, Texture2D, AudioClip, Font ...). Each part
-    /// implements its hook in its own file: given the resource path, its files and the requested type, it
+    /// Loaders of the placeholder asset types (Sprite, Texture2D, AudioClip ...), whose hook is in
+    /// AssetLoaders.Placeholders.cs: given the resource path, its files and the requested type, it
     /// sets <c>asset</c> when it can build one, and leaves it null otherwise.
     /// </summary>
     internal static partial class AssetLoaders
     {
         static partial void LoadPlaceholderAsset(string path, string[] files, Type type, ref Object asset);
-        static partial void LoadUiAsset(string path, string[] files, Type type, ref Object asset);
-        static partial void LoadPhysicsAsset(string path, string[] files, Type type, ref Object asset);
 
         internal static Object Load(string path, string[] files, Type type)
         {
             Object asset = null;
             LoadPlaceholderAsset(path, files, type, ref asset);
-            if (asset == null)
-            {
-                LoadUiAsset(path, files, type, ref asset);
-            }
-            if (asset == null)
-            {
-                LoadPhysicsAsset(path, files, type, ref asset);
-            }
             return asset;
         }
     }

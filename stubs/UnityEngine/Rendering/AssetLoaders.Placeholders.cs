@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: building this part's assets from their placeholder files for Resources.Load.
+// Stand-in for the Unity engine: building assets from their placeholder files for Resources.Load.
 using System;
 using System.IO;
 
