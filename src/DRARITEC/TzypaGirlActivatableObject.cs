@@ -47,7 +47,7 @@ namespace DRARITEC
         {
             _isActive = false;
             _tzypaGirlColliders.ForEach(colider => { colider.enabled = false; });
-            _meshes.ForEach(colider => { colider.enabled = false; });
+            _meshes.ForEach(mesh => { mesh.enabled = false; });
             _projectors.ForEach(p => { p.enabled = false; });
         }
 
@@ -55,7 +55,7 @@ namespace DRARITEC
         {
             _isActive = true;
             _tzypaGirlColliders.ForEach(colider => { colider.enabled = true; });
-            _meshes.ForEach(colider => { colider.enabled = true; });
+            _meshes.ForEach(mesh => { mesh.enabled = true; });
             _projectors.ForEach(p => { p.enabled = true; });
         }
     }

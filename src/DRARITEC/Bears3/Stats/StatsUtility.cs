@@ -10,23 +10,23 @@ namespace DRARITEC.Bears3.Stats
         /// </summary>
         public static string GetLocParametre(Scenes scene, bool isPurchased)
         {
-            string suffix;
+            string location;
             switch (scene)
             {
                 case Scenes.LOC_Pirates:
-                    suffix = StatConstants.EventPirate;
+                    location = StatConstants.EventPirate;
                     break;
                 case Scenes.LOC_Track:
-                    suffix = StatConstants.EventTrack;
+                    location = StatConstants.EventTrack;
                     break;
                 case Scenes.LOC_ARKIT:
-                    suffix = StatConstants.EventAr;
+                    location = StatConstants.EventAr;
                     break;
                 default:
                     return null;
             }
 
-            return GetEvent(suffix, isPurchased ? StatConstants.SuffixPaid : StatConstants.SuffixFree);
+            return GetEvent(location, isPurchased ? StatConstants.SuffixPaid : StatConstants.SuffixFree);
         }
         
         /// <summary>

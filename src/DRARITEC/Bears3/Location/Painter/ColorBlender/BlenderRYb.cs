@@ -43,33 +43,33 @@ namespace DRARITEC.Bears3.Location.Painter.ColorBlender {
             // The peak before conversion is kept to restore the original intensity after the
             // channel shuffle.
             float iMaxGreen = Mathf.Max(iR, iG, iB);
-            // The red and green overlap becomes the second RYB channel, which is named iBlue here
-            // but passed as Y.
-            float iBlue = Mathf.Min(iR, iG);
-            iR -= iBlue;
-            iG -= iBlue;
+            // The red and green overlap becomes the second RYB channel, which is named iYellow here
+            // and passed as Y.
+            float iYellow = Mathf.Min(iR, iG);
+            iR -= iYellow;
+            iG -= iYellow;
 
             // Green is split between the Y and B channels when both are present.
             if (iB > 0f && iG > 0f) {
                 iB /= 2f;
                 iG /= 2f;
             }
-            iBlue += iG;
+            iYellow += iG;
             iB += iG;
 
-            float iMaxYellow = Mathf.Max(iR, iBlue, iB);
+            float iMaxYellow = Mathf.Max(iR, iYellow, iB);
             if (iMaxYellow > 0f) {
                 float iN = iMaxGreen / iMaxYellow;
                 iR *= iN;
-                iBlue *= iN;
+                iYellow *= iN;
                 iB *= iN;
             }
 
             iR += iWhite;
-            iBlue += iWhite;
+            iYellow += iWhite;
             iB += iWhite;
 
-            return new RYB(iR, iBlue, iB);
+            return new RYB(iR, iYellow, iB);
         }
 
         public static Color Ryb2Rgb(RYB color) {
