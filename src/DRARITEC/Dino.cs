@@ -77,11 +77,9 @@ namespace DRARITEC {
         #endregion
         
         private void OnMouthConsumed(Manipulation.Controllers.MovableObject mo) {
-            var sc = mo.GetComponentsInChildren<Manipulation.StatesContainers.StatesContainer>();
             // Only an object named exactly "Saucepan" counts as bad food; anything else consumed
             // plays the good reaction.
-            bool y = mo.name == "Saucepan";
-            Eat(!y);
+            Eat(mo.name != "Saucepan");
         }
 
         private void Eat(bool yami) {

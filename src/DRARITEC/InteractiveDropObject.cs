@@ -62,8 +62,7 @@ namespace DRARITEC
         public virtual Manipulation.Drop.SlotAcceptResult Accept(MovableObject otherObject, out Vector3 resultPos, Manipulation.Drop.AcceptInfo info)
         {
             resultPos = Vector3.zero;
-            bool canAccept = CanAccept(otherObject);
-            if (!canAccept)
+            if (!CanAccept(otherObject))
             {
                 resultPos = otherObject ? otherObject.LastStablePos : Vector3.zero;
                 return Manipulation.Drop.SlotAcceptResult.DontAccept;

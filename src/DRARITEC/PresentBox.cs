@@ -78,7 +78,7 @@ namespace DRARITEC {
                 return;
             }
             _isPacking = false;
-            GameObject fx = _unpackingFX.InstantiatePrefab(transform);
+            _unpackingFX.InstantiatePrefab(transform);
             Sound.Present_Open.Play();
             StartCoroutine(Unpacking());
         }

@@ -21,7 +21,7 @@ namespace DRARITEC.Animation
 			if (_poolObject.Instance != null)
 			{
 				_prefabFx =  _poolObject.Instance.GetComponent<PrefabFX>();
-				_prefabFx.Play((IPoolManager)null);
+				_prefabFx.Play(null);
 			}
 
 			return this;

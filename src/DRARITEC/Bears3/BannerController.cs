@@ -33,8 +33,7 @@ namespace DRARITEC.Bears3
         /// </summary>
         private void BannerShown(string id, GameObject banner)
         {
-            Window w = banner.GetComponent<Window>();
-            UiController.AddBannerWindow(w);
+            UiController.AddBannerWindow(banner.GetComponent<Window>());
         }
 
         public void ShowParentalControl()

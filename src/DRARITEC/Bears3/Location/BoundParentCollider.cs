@@ -45,8 +45,7 @@ namespace DRARITEC.Bears3.Location
             }
             set
             {
-                string json = (string)value["AttachedMO"];
-                _attachedMovableObjects = JsonConvert.DeserializeObject<List<string>>(json);
+                _attachedMovableObjects = JsonConvert.DeserializeObject<List<string>>((string)value["AttachedMO"]);
             }
         }
 

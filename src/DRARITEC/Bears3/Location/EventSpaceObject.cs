@@ -28,10 +28,8 @@ namespace DRARITEC.Bears3.Location {
         #region Public Methods
 
         public void FreeMovableObjects() {
-            var attachmentses = GetComponentsInChildren<IAttachments>();
-            foreach (var attachmentse in attachmentses) {
-                var movs = attachmentse.GetAttachedMovableObjects();
-                foreach (var mov in movs) {
+            foreach (var attachments in GetComponentsInChildren<IAttachments>()) {
+                foreach (var mov in attachments.GetAttachedMovableObjects()) {
                     if (mov != null) {
                         mov.ReturnToPanel();
                     }

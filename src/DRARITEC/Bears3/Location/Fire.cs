@@ -25,8 +25,7 @@ namespace DRARITEC.Bears3.Location {
         public event Action EventDieFire;
 
         private float RandomValue(MinMaxParams param) {
-            var value = UnityEngine.Random.Range(param.Min, param.Max);
-            return value;
+            return UnityEngine.Random.Range(param.Min, param.Max);
         }
 
         /// <summary>
