@@ -1,5 +1,4 @@
 using UnityEngine;
-using ATC = UnityEngine.TextureFormat;
 
 namespace DRARITEC.Unity
 {
@@ -64,7 +63,7 @@ namespace DRARITEC.Unity
 			{
 				// LoadImage resizes the texture to the encoded image, so _width and _height here
 				// are only initial values.
-				var rgbSource = new Texture2D(_width, _height, ATC.RGB24, false);
+				var rgbSource = new Texture2D(_width, _height, TextureFormat.RGB24, false);
 				if (!rgbSource.LoadImage(_rgbData))
 					Debug.LogError("Can't load texture data for '" + name + "'");
 				var pixels = rgbSource.GetPixels32();
@@ -75,14 +74,14 @@ namespace DRARITEC.Unity
 
 				// The alpha is merged into the colour pixels, then uploaded to a new ARGB32
 				// texture.
-				var source = new Texture2D(_width, _height, ATC.ARGB32, false);
+				var source = new Texture2D(_width, _height, TextureFormat.ARGB32, false);
 				source.SetPixels32(pixels);
 				source.Apply();
 				return source;
 			}
 			else
 			{
-				var source = new Texture2D(_width, _height, ATC.RGB24, false);
+				var source = new Texture2D(_width, _height, TextureFormat.RGB24, false);
 				if (!source.LoadImage(_rgbData))
 					Debug.LogError("Can't load texture data for '" + name + "'");
 				return source;
@@ -120,7 +119,7 @@ namespace DRARITEC.Unity
 
 		private static void DecompressAlphaPng(int width, int height, byte[] compressed, Color32[] pixels)
 		{
-			var a = new Texture2D(width, height, ATC.Alpha8, false);
+			var a = new Texture2D(width, height, TextureFormat.Alpha8, false);
 			if (!a.LoadImage(compressed))
 				Debug.LogError("Can't load alpha channel");
 			var alpha = a.GetPixels32();
