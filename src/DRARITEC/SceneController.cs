@@ -106,10 +106,10 @@ namespace DRARITEC
 			// Any stored value other than 0, including the -1 default on a fresh install, wipes
 			// all saved location state once and then marks it with 0.
 			var index = PlayerPrefs.GetInt(IndexSave, -1);
-			if (index != 0)
+			if (index != GameMain.IndexSave)
 			{
 				StateSerializer.Reset();
-				PlayerPrefs.SetInt(IndexSave, 0);
+				PlayerPrefs.SetInt(IndexSave, GameMain.IndexSave);
 				PlayerPrefs.Save();
 			}
 		}
