@@ -41,9 +41,9 @@ public class CurtainController : SceneObject
         // This assumes exactly two panels, closing at the same speed.
         _curtain.ForEach(c =>
         {
-            float width = c.lossyScale.x * c.localScale.x * _halfWidth;
+            float targetX = c.lossyScale.x * c.localScale.x * _halfWidth;
 
-            c.DOMoveX(width, _timeClose).OnComplete(() =>
+            c.DOMoveX(targetX, _timeClose).OnComplete(() =>
             {
                 if (first)
                 {
@@ -70,11 +70,11 @@ public class CurtainController : SceneObject
         {
             // Moves each panel back from its current position by half the width scaled by its own
             // lossy scale.
-            float width = c.position.x - c.lossyScale.x * _halfWidth;
+            float targetX = c.position.x - c.lossyScale.x * _halfWidth;
 
-            Debug.Log(width);
+            Debug.Log(targetX);
 
-            c.DOMoveX(width, _timeOpen);
+            c.DOMoveX(targetX, _timeOpen);
         });
     }
 }

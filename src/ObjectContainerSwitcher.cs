@@ -16,11 +16,11 @@ public class ObjectContainerSwitcher : MonoBehaviour {
     }
 
     private void Activate(MovableObject movableObject) {
-        ObjectContainer os;
+        ObjectContainer container;
         // Assignment inside the test uses Unity's object truth check, so a missing or destroyed
         // container is skipped.
-        if (os = movableObject.GetComponent<ObjectContainer>()) {
-            os.Activate(true);
+        if (container = movableObject.GetComponent<ObjectContainer>()) {
+            container.Activate(true);
         }
     }
 

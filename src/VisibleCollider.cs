@@ -10,9 +10,9 @@ public class VisibleCollider : MonoBehaviour
         // Takes one corner in local space and transforms both the corner and the centre, so the
         // drawn box picks up the transform's scale. Rotation is not shown, because the wire cube
         // stays axis-aligned.
-        Vector3 v3 = c.center - c.size / 2;
-        v3 = c.transform.TransformPoint(v3);
-        Vector3 v31 = c.transform.TransformPoint(c.center);
-        Gizmos.DrawWireCube(v31, (v31 - v3) * 2);
+        Vector3 corner = c.center - c.size / 2;
+        corner = c.transform.TransformPoint(corner);
+        Vector3 center = c.transform.TransformPoint(c.center);
+        Gizmos.DrawWireCube(center, (center - corner) * 2);
     }
 }
