@@ -89,9 +89,8 @@ public class ButtonListener : MonoBehaviour, IPointerDownHandler, IPointerUpHand
         _ped.position = Input.mousePosition;
         var results = new List<RaycastResult>();
         EventSystem.current.RaycastAll(_ped, results);
-        var output = results.Where(x => x.gameObject.transform == transform).Select(obj => obj.gameObject.transform)
-            .FirstOrDefault();
-        return output != null;
+        return results.Where(x => x.gameObject.transform == transform).Select(obj => obj.gameObject.transform)
+            .FirstOrDefault() != null;
     }
 
     /// <summary>

@@ -24,11 +24,9 @@ public class EnabligObject : SceneObject
 
     private void Update()
     {
-        var objectBounds = _boxCollider.bounds;
-
         // Children are hidden whenever this box overlaps the camera's box, and re-evaluated every
         // frame.
-        bool active = !objectBounds.Intersects(_cameraBoxCollider.bounds);
+        bool active = !_boxCollider.bounds.Intersects(_cameraBoxCollider.bounds);
 
         for (int i = 0; i < transform.childCount; i++)
             transform.GetChild(i).gameObject.SetActive(active);

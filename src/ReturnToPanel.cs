@@ -51,8 +51,7 @@ public class ReturnToPanel : MonoBehaviour {
 			
 			if (release) item.Release();
 
-			var movableItem = item as CharacterMovableObject;
-			movableItem.ReturnToPanel();
+			((CharacterMovableObject)item).ReturnToPanel();
 		}
 	}
 }

@@ -7,16 +7,15 @@ namespace QuabeVia.Manipulation
     {
         public static IEnumerable<T> GetIOControllerChildrens<T>(this InteractiveObjectController interactiveObjectController) 
         {
-            var childrens = interactiveObjectController.GetComponentsInChildren<T>();
-            foreach (var children in childrens)
+            foreach (var child in interactiveObjectController.GetComponentsInChildren<T>())
             {
                 // Assumes T derives from SceneObject; otherwise this cast gives null.
-                var sceneObject = children as SceneObject;
+                var sceneObject = child as SceneObject;
                 // Keeps only children whose nearest controller is this one, leaving out those
                 // owned by a nested controller.
                 if (sceneObject.GetComponentInParent<InteractiveObjectController>() == interactiveObjectController)
                 {
-                    yield return children;
+                    yield return child;
                 }
             }
         }

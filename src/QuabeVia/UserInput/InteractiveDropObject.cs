@@ -45,9 +45,7 @@ namespace QuabeVia.UserInput
         {
             resultPos = Vector3.zero;
 
-            var result = CanAccept(otherObject);
-
-            if (!result)
+            if (!CanAccept(otherObject))
                 return SlotAcceptResult.DontAccept;
 
             // Listeners are scheduled before the null check, so a null object still counts as

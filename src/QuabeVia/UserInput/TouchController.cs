@@ -161,8 +161,7 @@ namespace QuabeVia.UserInput
 		/// </summary>
 		private PointerEventData GetPointerData(Touch touch)
 		{
-		    int fingerId = touch.fingerId;
-		    return EventSystem.current.gameObject.GetComponent<StandaloneInputModuleCustom>().GetLastPointerEventDataPublic(fingerId);
+		    return EventSystem.current.gameObject.GetComponent<StandaloneInputModuleCustom>().GetLastPointerEventDataPublic(touch.fingerId);
         }
 
 		/// <summary>
