@@ -34,7 +34,6 @@ namespace DRARITEC.Manipulation.Switch {
             }
 
             if (SwitchCallback != null) {
-                // Passes IsOpened, which is true when the item is now open.
                 SwitchCallback(IsOpened);
             }
         }

@@ -23,7 +23,7 @@ namespace DRARITEC.Manipulation.Switch {
                 // Open also fires OnSwitch, so the value 1 is written back to the key.
                 swtch.Open();
             } else if (swtch.IsOpened) {
-                // IsOpened is true while open; a saved closed state closes a switch that starts open.
+                // A saved closed state closes a switch that starts open.
                 swtch.Close();
             }
         }

@@ -43,8 +43,7 @@ namespace DRARITEC.Bears3.Location.Painter.ColorBlender {
             // The peak before conversion is kept to restore the original intensity after the
             // channel shuffle.
             float iMaxGreen = Mathf.Max(iR, iG, iB);
-            // The red and green overlap becomes the second RYB channel, which is named iYellow here
-            // and passed as Y.
+            // The red and green overlap becomes the second RYB channel, Y.
             float iYellow = Mathf.Min(iR, iG);
             iR -= iYellow;
             iG -= iYellow;
