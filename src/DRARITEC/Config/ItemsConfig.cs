@@ -21,11 +21,9 @@ namespace DRARITEC.Config
         /// </summary>
         private void Load()
         {
-            var resourceReader = new ResourceReader();
-            using (TextReader tr = resourceReader.OpenFile(Path))
+            using (TextReader tr = new ResourceReader().OpenFile(Path))
             {
-                var text = tr.ReadToEnd();
-                _mainConfig = JsonUtils.GetObjectFromJson<MainConfig>(text, TypeNameHandling.All);
+                _mainConfig = JsonUtils.GetObjectFromJson<MainConfig>(tr.ReadToEnd(), TypeNameHandling.All);
             }
 
         }
@@ -40,10 +38,10 @@ namespace DRARITEC.Config
             if (_mainConfig.ItemInfos.TryGetValue(itemId, out var exactInfo))
                 return exactInfo;
 
-            foreach (var info in _mainConfig.ItemInfos.Keys)
+            foreach (var key in _mainConfig.ItemInfos.Keys)
             {
-                if (info.Contains(itemId))
-                    return _mainConfig.ItemInfos[info];
+                if (key.Contains(itemId))
+                    return _mainConfig.ItemInfos[key];
             }
 
             Debug.LogError("Can't find info for object \"" + itemId + "\"");
