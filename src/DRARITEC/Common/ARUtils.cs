@@ -20,15 +20,15 @@ namespace DRARITEC.Common
             plane.transform.rotation = UnityARMatrixOps.GetRotation(arPlaneAnchor.transform);
 
             //после получения информации о том, где она долджна лежать, лишь немного пододвинем её, чтобы не разъезжалась от центра
-            MeshFilter mf = plane.GetComponentInChildren<MeshFilter>();
-            if (mf != null)
+            MeshFilter meshFilter = plane.GetComponentInChildren<MeshFilter>();
+            if (meshFilter != null)
             {
                 // The 0.1 factor matches extents to a mesh whose default size is ten units per
                 // side, as a Unity plane is. An extent of 2 × 1 gives a scale of 0.2 × 0.1.
-                mf.gameObject.transform.localScale = new Vector3(arPlaneAnchor.extent.x * 0.1f, arPlaneAnchor.extent.y * 0.1f, arPlaneAnchor.extent.z * 0.1f);
+                meshFilter.gameObject.transform.localScale = new Vector3(arPlaneAnchor.extent.x * 0.1f, arPlaneAnchor.extent.y * 0.1f, arPlaneAnchor.extent.z * 0.1f);
                 // Z is negated to convert the anchor's right-handed centre into Unity's
                 // left-handed space.
-                mf.gameObject.transform.localPosition = new Vector3(arPlaneAnchor.center.x, arPlaneAnchor.center.y, -arPlaneAnchor.center.z);
+                meshFilter.gameObject.transform.localPosition = new Vector3(arPlaneAnchor.center.x, arPlaneAnchor.center.y, -arPlaneAnchor.center.z);
             }
             return plane;
         }

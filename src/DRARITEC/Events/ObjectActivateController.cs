@@ -57,10 +57,10 @@ namespace DRARITEC.Events
                 var activating = movableObject.GetComponent<IActivating>();
                 if (activating != null)
                 {
-                    foreach (var a in Activatables)
+                    foreach (var activatable in Activatables)
                     {
-                        if(a!=null)
-                            activating.Dectivate(a);
+                        if(activatable!=null)
+                            activating.Dectivate(activatable);
                     }
                 }
             }
@@ -73,10 +73,10 @@ namespace DRARITEC.Events
                 var activating = movableObject.GetComponent<IActivating>();
                 if (activating != null)
                 {
-                    foreach (var a in Activatables)
+                    foreach (var activatable in Activatables)
                     {
-                        if(a != null)
-                            activating.Activate(a);
+                        if(activatable != null)
+                            activating.Activate(activatable);
                     }
                 }
             }

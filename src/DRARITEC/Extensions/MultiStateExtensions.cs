@@ -17,27 +17,27 @@ namespace DRARITEC.Extensions
         /// </summary>
         public static bool CheckState(this IEnumerable<StatesContainer> containers, string state)
         {
-            foreach (var cont in containers)
+            foreach (var container in containers)
             {
-                if (cont.CheckCondition(state)) return true;
+                if (container.CheckCondition(state)) return true;
             }
 
             return false;
         }
 
-        public static void CopyStates(this IEnumerable<StatesContainer> states, MovableObject mo)
+        public static void CopyStates(this IEnumerable<StatesContainer> containers, MovableObject mo)
         {
-            foreach (var st in states)
+            foreach (var container in containers)
             {
-                st.CopyState(mo);
+                container.CopyState(mo);
             }
         }
 
-        public static void MoveState(this IEnumerable<StatesContainer> states, MovableObject mo)
+        public static void MoveState(this IEnumerable<StatesContainer> containers, MovableObject mo)
         {
-            foreach (var st in states)
+            foreach (var container in containers)
             {
-                st.MoveState(mo, true);
+                container.MoveState(mo, true);
             }
         }
 
@@ -45,13 +45,13 @@ namespace DRARITEC.Extensions
         /// Every container that accepts the result's state changes to it, and the sound plays once
         /// per such container, so two matching containers play it twice.
         /// </summary>
-        public static void ChangeStateOnCreation(this IEnumerable<StatesContainer> states, InteractionResult result, UnityEngine.Transform soundPos = null)
+        public static void ChangeStateOnCreation(this IEnumerable<StatesContainer> containers, InteractionResult result, UnityEngine.Transform soundPos = null)
         {
-            foreach (var st in states)
+            foreach (var container in containers)
             {
-                if (st.IsPossibleState(result.ObjectState))
+                if (container.IsPossibleState(result.ObjectState))
                 {
-                    st.ChangeState(result.ObjectState);
+                    container.ChangeState(result.ObjectState);
                     // With no position given the state still changes but nothing plays.
                     if (soundPos != null)
                     {

@@ -159,21 +159,21 @@ namespace DRARITEC.State
         static void RestoreObjectsInSlots(MovableObjectSpawner spawner, MovableObject mobject,
             SceneStateBase sceneState, List<MovableObject> gameDesignerItems, SpawnReason spawnReason)
         {
-            var objectsInSlots =
+            var occupiedSlots =
                 mobject.IterateStateSerializable()
                     .Where(state => state as SlotDropDetector != null && ((SlotDropDetector)state).AttachedUniqueId != null)
                     .Cast<SlotDropDetector>();
 
-            foreach (var state in objectsInSlots)
+            foreach (var slot in occupiedSlots)
             {
                 // A designer-placed object with the attached id is reused before anything new is
                 // spawned, and is then removed from the list so no later pass touches it again.
                 var candidate = gameDesignerItems != null
-                    ? gameDesignerItems.FirstOrDefault(mo => mo.UniqueId.Guid == state.AttachedUniqueId)
+                    ? gameDesignerItems.FirstOrDefault(mo => mo.UniqueId.Guid == slot.AttachedUniqueId)
                     : null;
                 // The group is popped even when no candidate exists, so it is consumed and cannot
                 // be spawned twice.
-                var groupState = sceneState.PopGroupById(state.AttachedUniqueId);
+                var groupState = sceneState.PopGroupById(slot.AttachedUniqueId);
                 if (groupState != null)
                 {
                     if (candidate == null)
@@ -189,10 +189,10 @@ namespace DRARITEC.State
 
                 // A hat slot may also remember a previous hat; that hat is spawned as a separate
                 // object and is not recursed into.
-                var hatState = state as HatDropDetector;
-                if (hatState && !string.IsNullOrEmpty(hatState.PrevHatGuid))
+                var hatSlot = slot as HatDropDetector;
+                if (hatSlot && !string.IsNullOrEmpty(hatSlot.PrevHatGuid))
                 {
-                    var prevHatGroupState = sceneState.PopGroupById(hatState.PrevHatGuid);
+                    var prevHatGroupState = sceneState.PopGroupById(hatSlot.PrevHatGuid);
                     if (prevHatGroupState != null)
                     {
                         spawner.InitializeFromState(prevHatGroupState, spawnReason);
@@ -402,17 +402,17 @@ namespace DRARITEC.State
                 // slot.
                 if (mobj.GetComponentInParent<IDropDetector>() == null)
                 {
-                    var col = mobj.Collision.GetBounds();
+                    var bounds = mobj.Collision.GetBounds();
                     // Probes the bounds centre and four corners in the XY plane at centre depth.
                     // For example, centre (0,0,0) with extents (1,2,3) gives the corners
                     // (±1,±2,0).
                     Vector3[] positioningPoints =
                     {
-                        col.center,
-                        new Vector3(col.center.x - col.extents.x, col.center.y - col.extents.y, col.center.z),
-                        new Vector3(col.center.x - col.extents.x, col.center.y + col.extents.y, col.center.z),
-                        new Vector3(col.center.x + col.extents.x, col.center.y - col.extents.y, col.center.z),
-                        new Vector3(col.center.x + col.extents.x, col.center.y + col.extents.y, col.center.z)
+                        bounds.center,
+                        new Vector3(bounds.center.x - bounds.extents.x, bounds.center.y - bounds.extents.y, bounds.center.z),
+                        new Vector3(bounds.center.x - bounds.extents.x, bounds.center.y + bounds.extents.y, bounds.center.z),
+                        new Vector3(bounds.center.x + bounds.extents.x, bounds.center.y - bounds.extents.y, bounds.center.z),
+                        new Vector3(bounds.center.x + bounds.extents.x, bounds.center.y + bounds.extents.y, bounds.center.z)
                     };
 
                     foreach (var position in positioningPoints)

@@ -146,18 +146,18 @@ namespace DRARITEC.State
         /// given a guid, so movable parts are not indexed twice.
         /// </summary>
         private GameObject SetUniqueIndexesTo(string root) {
-            var gameObject = GameObject.Find(root);
-            if (gameObject == null) {
+            var rootObject = GameObject.Find(root);
+            if (rootObject == null) {
                 Debug.LogWarning("Can't find object \"" + root + "\"");
                 return null;
             }
-            var length = gameObject.transform.childCount;
+            var length = rootObject.transform.childCount;
             for (var i = 0; i < length; i++) {
-                var obj = gameObject.transform.GetChild(i).gameObject;
+                var obj = rootObject.transform.GetChild(i).gameObject;
                 IndexMovableObjects(obj);
                 IndexStaticObjects(obj);
             }
-            return gameObject;
+            return rootObject;
         }
 
         private void IndexMovableObjects(GameObject pgameObject) {

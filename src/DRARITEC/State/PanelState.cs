@@ -34,20 +34,20 @@ namespace DRARITEC.State
         /// Основной индексатор восстановления состояния объектов поля name и
         /// значения - имя сцены, на который его разместили
         /// </summary>
-        public Dictionary<string, string> this[StateDictKeys i]
+        public Dictionary<string, string> this[StateDictKeys key]
         {
             get
             {
                 // First access creates an empty map, so the getter never returns null.
-                if (!_stateDict.ContainsKey(i))
-                    _stateDict[i] = new Dictionary<string, string>();
-                return _stateDict[i];
+                if (!_stateDict.ContainsKey(key))
+                    _stateDict[key] = new Dictionary<string, string>();
+                return _stateDict[key];
             }
             set
             {
                 // Replaces the whole map for this key; other holders of the previous map keep the
                 // old instance.
-                _stateDict[i] = value;
+                _stateDict[key] = value;
             }
         }
         #endregion

@@ -9,7 +9,7 @@ namespace DRARITEC.Generic.Routines
 	public interface IRoutineExecutor
 	{
 		IRoutine StartRoutine(IEnumerator routine);
-		IRoutine StartRoutine(IRoutine cr);
-		void StopRoutine(IRoutine cr);
+		IRoutine StartRoutine(IRoutine routine);
+		void StopRoutine(IRoutine routine);
 	}
 }
