@@ -109,8 +109,8 @@ namespace DRARITEC.Manipulation {
 
                 c.Slot.ChangeAttachedMO(null);
                 // Spawned far off-screen; Equip moves it into the slot right away.
-                var m = MovableObjectSpawner.Spawn(_hatName, new Vector3(-1000, -1000, -1000), Ease.OutQuint, PhysicsSpawnState.Disabled, SpawnReason.User, 0f);
-                Equip(c.Slot, m);
+                var hat = MovableObjectSpawner.Spawn(_hatName, new Vector3(-1000, -1000, -1000), Ease.OutQuint, PhysicsSpawnState.Disabled, SpawnReason.User, 0f);
+                Equip(c.Slot, hat);
                 otherObject.OnDragStartedCallback += OnRelease;
             }
         }

@@ -84,7 +84,7 @@ namespace DRARITEC.Manipulation.Controllers
             _mouth.OnSlotAcceptCallback += MouthOnSlotAcceptCallback;
         }
 
-        private void MouthOnSlotAcceptCallback(SlotDropDetector arg1, MovableObject movableObject)
+        private void MouthOnSlotAcceptCallback(SlotDropDetector slotDropDetector, MovableObject movableObject)
         {
             // Only objects carrying ICharacterSpetialEffect do anything when placed in the mouth;
             // others are accepted with no effect.

@@ -940,11 +940,11 @@ namespace DRARITEC.Manipulation.Controllers
 			SetInteractionDrop(false);
 			// The drop layer detector is switched off around both raycasts so the item's own
 			// InteractionDropDetector trigger does not catch the hit, then switched back on.
-			var gameObjectUnderPoint = CameraUtils.FindGameObjectsUnder(Camera.main, _screenTouchPos, Layers.Drop.Mask, this);
+			var gameObjectsUnderPoint = CameraUtils.FindGameObjectsUnder(Camera.main, _screenTouchPos, Layers.Drop.Mask, this);
 			var gameObjectsUnderSweep = CameraUtils.FindGameObjectUnderSweep(Camera.main, _screenTouchPos, this);
 			SetInteractionDrop(true);
 			OnDragFinish();
-            if (TryToDrop(gameObjectUnderPoint, gameObjectsUnderSweep, out var result))
+            if (TryToDrop(gameObjectsUnderPoint, gameObjectsUnderSweep, out var result))
             {
 	            OnDragFinished(new DropInfo { Type = DropType.Drop});
 	            // FakeAccept and InteractionAccept keep the item loose, so it still needs a
@@ -968,7 +968,7 @@ namespace DRARITEC.Manipulation.Controllers
 		}
 
 		private bool TryToDrop(
-			IEnumerable<SceneObject> gameObjectUnderPoint,
+			IEnumerable<SceneObject> gameObjectsUnderPoint,
 			IEnumerable<SceneObject> gameObjectsUnderSweep, 
 			out SlotAcceptResult result)
 		{
@@ -976,7 +976,7 @@ namespace DRARITEC.Manipulation.Controllers
 
 			// Сначала найдем дроп-слот в той точке, где был бросок.
 
-			if (CheckObjectDrop(gameObjectUnderPoint, acceptInfo, out result))
+			if (CheckObjectDrop(gameObjectsUnderPoint, acceptInfo, out result))
 			{
 				return true;
 			}

@@ -45,8 +45,8 @@ namespace DRARITEC.Manipulation.Handles {
         }
 
         private MiniTransform GetExactHandle(Transform t) {
-            var n = GetHandleName(t, true);
-            var handle = _handles.FirstOrDefault(h => h.SlotName == n);
+            var handleName = GetHandleName(t, true);
+            var handle = _handles.FirstOrDefault(h => h.SlotName == handleName);
             if (handle != null) return handle.SlotTransform;
             return null;
         }
@@ -66,12 +66,12 @@ namespace DRARITEC.Manipulation.Handles {
         }
 
         public Vector3 CheckSlotForHandle(SlotDropDetector slot) {
-            var h = GetHandle(slot.transform);
-            if (h != null) {
+            var handle = GetHandle(slot.transform);
+            if (handle != null) {
                 // Applies the pose to the item once it hangs from the slot, and reports the slot's
                 // snapped spot either way.
-                if (_movableObject.transform.parent == slot.transform) h.Extract(_movableObject.transform);
-                return slot.transform.TransformPoint(h.localPosition);
+                if (_movableObject.transform.parent == slot.transform) handle.Extract(_movableObject.transform);
+                return slot.transform.TransformPoint(handle.localPosition);
             }
             return slot.transform.position;
         }

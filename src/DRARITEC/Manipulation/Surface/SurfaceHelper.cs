@@ -18,7 +18,7 @@ namespace DRARITEC.Manipulation.Surface {
             Wall
         }
 
-        private static HashSet<Collider> unique = new HashSet<Collider>();
+        private static HashSet<Collider> uniqueColliders = new HashSet<Collider>();
         private static HashSet<SurfaceTag> uniqueSurfaces = new HashSet<SurfaceTag>();
 
 
@@ -139,7 +139,7 @@ namespace DRARITEC.Manipulation.Surface {
             Physics.IgnoreLayerCollision(rb.gameObject.layer, Layers.Water.LayerIndex, true);
             Physics.IgnoreLayerCollision(rb.gameObject.layer, Layers.SpaceChecker.LayerIndex, false);
 
-            unique.Clear();
+            uniqueColliders.Clear();
             uniqueSurfaces.Clear();
             // Sorted by distance, so for each collider and each surface-layer pair only the
             // nearest hit is kept.
@@ -147,8 +147,8 @@ namespace DRARITEC.Manipulation.Surface {
             foreach (var hit in ordered) {
                 var process = false;
                 var coll = hit.collider;
-                if (!unique.Contains(coll)) {
-                    unique.Add(coll);
+                if (!uniqueColliders.Contains(coll)) {
+                    uniqueColliders.Add(coll);
                     process = true;
                 }
 
