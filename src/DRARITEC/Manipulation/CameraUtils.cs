@@ -85,8 +85,7 @@ namespace DRARITEC.Manipulation
         /// </summary>
         public static IGameObjectDetector Detector(this Camera camera)
         {
-            var type = camera.GetCameraVideoType();
-            if (type == CameraVideoType.ARKit)
+            if (camera.GetCameraVideoType() == CameraVideoType.ARKit)
             {
                 return GameObjectDetectorFactory<ARObjectDetector>.Instance();
             }
