@@ -1,8 +1,7 @@
 namespace DRARITEC.Manipulation.Interfaces
 {
 	/// <summary>
-	/// Activates or deactivates an IActivatable from outside; the member name Dectivate is used as
-	/// it stands.
+	/// Activates or deactivates an IActivatable from outside.
 	/// </summary>
 	public interface IActivating
 	{
