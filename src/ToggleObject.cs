@@ -69,23 +69,23 @@ public class Element
 
 public static class ElementExt
 {
-    public static void ToggleChange(this Element e, bool isChange)
+    public static void ToggleChange(this Element e, bool isOn)
     {
         if (e.stateOn)
         {
-            e.stateOn.SetActive(isChange);
+            e.stateOn.SetActive(isOn);
         }
 
         if (e.stateOff)
         {
-            e.stateOff.SetActive(!isChange);
+            e.stateOff.SetActive(!isOn);
         }
     }
 
     /// <summary>
     /// Unlike the toggle, this sets both graphics to the same visibility.
     /// </summary>
-    public static void IsVisible(this Element e, bool visible)
+    public static void SetVisible(this Element e, bool visible)
     {
         if (e.stateOn)
         {

@@ -80,9 +80,9 @@ namespace DRARITEC.Bears3.Location {
             _isChar = HasChild(_char);
             if (StatsTrueAll()) {
                 // Only the first wheel's element is hidden when complete.
-                _wheel[0].IsVisible(false);
-                _body.IsVisible(false);
-                _engine.IsVisible(false);
+                _wheel[0].SetVisible(false);
+                _body.SetVisible(false);
+                _engine.SetVisible(false);
             }
             _lightBarrier.ToggleChange(StatsTrueAll());
             _lightStats.ToggleChange(StatsTrueAll());
