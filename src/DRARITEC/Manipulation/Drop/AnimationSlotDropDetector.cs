@@ -25,17 +25,17 @@ namespace DRARITEC.Manipulation.Drop
         }
 
         /// <summary>
-        /// Refuses while its parent character has something attached.
+        /// Refuses while its parent character is attached to a slot.
         /// </summary>
         public override bool CanAccept(MovableObject otherObject)
         {
-            var isCharacterAttachedElements = false;
+            var isCharacterAttached = false;
             if (_charObject != null)
             {
-                isCharacterAttachedElements = _charObject.IsAttached;
+                isCharacterAttached = _charObject.IsAttached;
             }
 
-            return base.CanAccept(otherObject) && !isCharacterAttachedElements;
+            return base.CanAccept(otherObject) && !isCharacterAttached;
         }
 
         public override SlotAcceptResult Accept(MovableObject otherObject, out Vector3 resultPos, AcceptInfo info)
@@ -90,23 +90,23 @@ namespace DRARITEC.Manipulation.Drop
         protected virtual void OnAnimationEnd()
         {
             // A slot already emptied before the animation ends does nothing.
-            MovableObject o = AttachedMovableObject;
-            if (o == null)
+            MovableObject attachedObject = AttachedMovableObject;
+            if (attachedObject == null)
             {
                 return;
             }
 
             Reject();
 
-            o.EnablePhysics(true);
-            o.EnableInteractiveObjects();
+            attachedObject.EnablePhysics(true);
+            attachedObject.EnableInteractiveObjects();
 
-            Vector3 pos = o.transform.position;
+            Vector3 pos = attachedObject.transform.position;
 
             Debug.LogError("Какая то фигня при завершении анимации");
             // The position is reread and written back after Reject, keeping the object where the
             // animation left it.
-            o.transform.position = pos;
+            attachedObject.transform.position = pos;
 
             if (_charObject == null)
             {

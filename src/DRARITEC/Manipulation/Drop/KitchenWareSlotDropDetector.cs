@@ -16,17 +16,17 @@ namespace DRARITEC.Manipulation.Drop
         public override bool CanAccept(MovableObject otherObject)
         {
             // An item with no inner slot counts as having a free one.
-            bool otherHasslot = true;
+            bool otherHasFreeSlot = true;
 
             var slot = otherObject.GetComponentInChildren<SlotDropDetector>();
             if (slot != null)
             {
-                otherHasslot = slot.AttachedMovableObject == null;
+                otherHasFreeSlot = slot.AttachedMovableObject == null;
             }
 
             // The force accept and force reject name lists of the base CanAccept are not consulted
             // here.
-            return AttachedMovableObject == null && ItemTypeHelper.HasAnyFlag(_acceptedFlags, otherObject.ItemCurrentFlags) && otherHasslot;
+            return AttachedMovableObject == null && ItemTypeHelper.HasAnyFlag(_acceptedFlags, otherObject.ItemCurrentFlags) && otherHasFreeSlot;
         }
 
         protected override void InnerAccept(MovableObject otherObject)

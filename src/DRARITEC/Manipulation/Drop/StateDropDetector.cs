@@ -19,7 +19,7 @@ namespace DRARITEC.Manipulation.Drop
     {
         private MovableObject _movableObject;
         private SlotDropDetector _slot;
-        private List<StateChange> _stateResult;
+        private List<StateChange> _stateChanges;
         private MovableObject _otherObject;
         private MovableObject _toDespawn;
 
@@ -43,11 +43,11 @@ namespace DRARITEC.Manipulation.Drop
         {
             // The list is cached here and reused by Accept, so Accept must follow a CanAccept call
             // for the same object.
-            _stateResult = _movableObject.GetStateChangesWith(otherObject.name);
+            _stateChanges = _movableObject.GetStateChangesWith(otherObject.name);
 
             // Attached items react only if their current flags include InteractiveInSlot, and an
             // empty change list always refuses.
-            return (!_movableObject.IsAttached || ItemTypeHelper.HasFlag(_movableObject.ItemCurrentFlags, ItemType.InteractiveInSlot)) && (_stateResult.Count != 0);
+            return (!_movableObject.IsAttached || ItemTypeHelper.HasFlag(_movableObject.ItemCurrentFlags, ItemType.InteractiveInSlot)) && (_stateChanges.Count != 0);
         }
 
         public override SlotAcceptResult Accept(MovableObject otherObject, out Vector3 resultPos, AcceptInfo info)
@@ -89,9 +89,9 @@ namespace DRARITEC.Manipulation.Drop
             // From holds a comma-separated list, and any single match is enough, for example
             // "Raw,Wet" matches a container in either condition.
             var fromConditions = from.Split(',');
-            foreach (var t in fromConditions)
+            foreach (var condition in fromConditions)
             {
-                if (container.CheckCondition(t))
+                if (container.CheckCondition(condition))
                 {
                     return true;
                 }
@@ -138,7 +138,7 @@ namespace DRARITEC.Manipulation.Drop
             _currentContainers = _movableContainers;
             _toDespawn = _otherObject;
 
-            foreach (var stateChange in _stateResult)
+            foreach (var stateChange in _stateChanges)
             {
                 if (stateChange.ChangeSide == StateChangeSide.OtherObjectStateChange)
                 {
