@@ -70,25 +70,25 @@ namespace DRARITEC.Manipulation.Drop
 
 	        if (CanAccept(otherObject) && CanCreatePresentBox(otherObject))
             {
-                var smo = MovableObjectSpawner.Spawn(box.name, transform.position + Vector3.right * 2, Ease.Unset, PhysicsSpawnState.Disabled, SpawnReason.User);
-                var pb = smo.GetComponent<PresentBox>();
-                pb.Pack(otherObject);
-                pb.transform.SetParent(_presentPosition.parent);
-                pb.transform.position = _presentPosition.position;
+                var spawnedBox = MovableObjectSpawner.Spawn(box.name, transform.position + Vector3.right * 2, Ease.Unset, PhysicsSpawnState.Disabled, SpawnReason.User);
+                var presentBox = spawnedBox.GetComponent<PresentBox>();
+                presentBox.Pack(otherObject);
+                presentBox.transform.SetParent(_presentPosition.parent);
+                presentBox.transform.position = _presentPosition.position;
                 // This overwrites the position set just above; the box starts at the moving slot
                 // and tweens to _presentPosition.
-                pb.transform.position = _presentMovingSlot.transform.position;
-                pb.transform.rotation = _presentMovingSlot.transform.rotation;
+                presentBox.transform.position = _presentMovingSlot.transform.position;
+                presentBox.transform.rotation = _presentMovingSlot.transform.rotation;
                 // The box stays kinematic until the 1.5 s delay and 0.5 s move finish, so physics
                 // cannot knock it off the path.
-                pb.transform.DOMove(_presentPosition.transform.position, 0.5f).SetDelay(1.5f).OnComplete(() => pb.GetComponent<Rigidbody>().isKinematic = false);
+                presentBox.transform.DOMove(_presentPosition.transform.position, 0.5f).SetDelay(1.5f).OnComplete(() => presentBox.GetComponent<Rigidbody>().isKinematic = false);
 
                 Vector3 acceptPos;
                 // CodeAccept marks this as a scripted accept into the box's own slot, not a player
                 // drag.
-                pb.GetComponentInChildren<SlotDropDetector>().Accept(otherObject, out acceptPos, new AcceptInfo() {AcceptType = AcceptType.CodeAccept});
+                presentBox.GetComponentInChildren<SlotDropDetector>().Accept(otherObject, out acceptPos, new AcceptInfo() {AcceptType = AcceptType.CodeAccept});
 
-                _box = pb;
+                _box = presentBox;
 
                 // Before the next save the box is snapped to its final spot, in case the tween is
                 // still running. The handler then removes itself, so it runs only once.
@@ -96,7 +96,7 @@ namespace DRARITEC.Manipulation.Drop
 
 
                 // Reports the spawned box, not the packed item, as the accepted object.
-                OnAccepted(this, smo);
+                OnAccepted(this, spawnedBox);
 
                 return SlotAcceptResult.Accept;
             }
@@ -104,11 +104,11 @@ namespace DRARITEC.Manipulation.Drop
             return SlotAcceptResult.DontAccept;
         }
 
-        private IEnumerator WaitAndSpawn(PresentBox otherObject)
+        private IEnumerator WaitAndSpawn(PresentBox box)
         {
             yield return new WaitForSeconds(_spawnBoxDelay);
-            Destroy(otherObject.GetComponent<ApplyTransform>());
-            otherObject.GetComponent<Rigidbody>().isKinematic = false;
+            Destroy(box.GetComponent<ApplyTransform>());
+            box.GetComponent<Rigidbody>().isKinematic = false;
         }
 
         /// <summary>
@@ -117,10 +117,10 @@ namespace DRARITEC.Manipulation.Drop
         /// </summary>
         private bool CanCreatePresentBox(MovableObject other)
         {
-            var movable = GameObject.FindGameObjectsWithTag("Present");
-            foreach (var m in movable)
+            var presents = GameObject.FindGameObjectsWithTag("Present");
+            foreach (var present in presents)
             {
-                if (m.GetComponent<MovableObject>().UniqueId.Guid == other.UniqueId.Guid)
+                if (present.GetComponent<MovableObject>().UniqueId.Guid == other.UniqueId.Guid)
                 {
                     return false;
                 }
