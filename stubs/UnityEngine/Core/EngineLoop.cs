@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 namespace UnityEngine
 {
     /// <summary>
-    /// The engine's frame and the bookkeeping of live objects. Other parts of the stand-in hook into the
+    /// The engine's frame and the bookkeeping of live objects. Other subsystems of the stand-in hook into the
     /// frame by implementing the partial methods below in their own files.
     /// </summary>
     internal static partial class EngineLoop
@@ -428,7 +428,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Destroys everything and clears every part's static state.</summary>
+        /// <summary>Destroys everything and clears every subsystem's static state.</summary>
         internal static void Reset()
         {
             foreach (GameObject go in LiveGameObjects())

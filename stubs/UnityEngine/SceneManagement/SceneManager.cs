@@ -97,7 +97,7 @@ namespace UnityEngine.SceneManagement
             _builders[name] = build;
         }
 
-        /// <summary>Frame step 3: plain loads happen; an async load reaches 0.9 a frame later, then loads when allowed.</summary>
+        /// <summary>Plain loads happen; an async load reaches 0.9 a frame later, then loads when allowed.</summary>
         internal static void ProcessPending()
         {
             foreach (PendingLoad pending in _pending.ToArray())
