@@ -41,7 +41,7 @@ namespace UnityEngine
         public float sqrMagnitude { get { return x * x + y * y + z * z; } }
         public Vector3 normalized { get { return Normalize(this); } }
 
-        /// <summary>The unit vector of v, or zero when v is shorter than kEpsilon.</summary>
+        /// <summary>The unit vector of value, or zero when value is shorter than kEpsilon.</summary>
         public static Vector3 Normalize(Vector3 value)
         {
             float mag = value.magnitude;

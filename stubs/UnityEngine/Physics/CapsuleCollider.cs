@@ -24,11 +24,11 @@ namespace UnityEngine
         internal override PhysicsShape GetWorldShape()
         {
             var scale = transform.lossyScale;
-            var s = new[] { Math.Abs(scale.x), Math.Abs(scale.y), Math.Abs(scale.z) };
+            var absScale = new[] { Math.Abs(scale.x), Math.Abs(scale.y), Math.Abs(scale.z) };
             var axisIndex = _direction < 0 || _direction > 2 ? 1 : _direction;
             var local = axisIndex == 0 ? Vector3.right : axisIndex == 1 ? Vector3.up : Vector3.forward;
-            var radius = Math.Abs(_radius) * Math.Max(s[(axisIndex + 1) % 3], s[(axisIndex + 2) % 3]);
-            var halfHeight = Math.Max(Math.Abs(_height) * s[axisIndex] * 0.5f, radius);
+            var radius = Math.Abs(_radius) * Math.Max(absScale[(axisIndex + 1) % 3], absScale[(axisIndex + 2) % 3]);
+            var halfHeight = Math.Max(Math.Abs(_height) * absScale[axisIndex] * 0.5f, radius);
             var axis = transform.rotation * local;
             var c = transform.TransformPoint(_center);
             return PhysicsShape.Capsule(c - axis * (halfHeight - radius), c + axis * (halfHeight - radius), radius);

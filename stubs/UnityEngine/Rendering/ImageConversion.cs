@@ -45,11 +45,11 @@ namespace UnityEngine
             var pixels = new Color32[image.Width * image.Height];
             for (int i = 0; i < pixels.Length; i++)
             {
-                int o = Flipped(i, image.Width, image.Height) * 4;
-                byte[] d = image.Data;
+                int offset = Flipped(i, image.Width, image.Height) * 4;
+                byte[] rgba = image.Data;
                 pixels[i] = tex.format == TextureFormat.Alpha8
-                    ? new Color32(255, 255, 255, d[o + 3] == 255 ? d[o] : d[o + 3])
-                    : new Color32(d[o], d[o + 1], d[o + 2], d[o + 3]);
+                    ? new Color32(255, 255, 255, rgba[offset + 3] == 255 ? rgba[offset] : rgba[offset + 3])
+                    : new Color32(rgba[offset], rgba[offset + 1], rgba[offset + 2], rgba[offset + 3]);
             }
             tex.Reinitialize(image.Width, image.Height);
             tex.SetPixels32(pixels);
