@@ -94,9 +94,8 @@ namespace DRARITEC
         {
             _generator.Generated -= OnKeyGenerated;
             _key = key;
-            MechanimStateEvents mse = _animator.GetBehaviour<MechanimStateEvents>();
             // The key stays attached until the sleep state starts, then it is released once.
-            mse.StateEntered += StartSleepingAnimationStateEntered;
+            _animator.GetBehaviour<MechanimStateEvents>().StateEntered += StartSleepingAnimationStateEntered;
             Serializer.Saving += Saving;
         }
 

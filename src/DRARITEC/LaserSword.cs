@@ -46,8 +46,7 @@ namespace DRARITEC
                 ObjectState state = base.State;
                 // Unity appends " (Instance)" to copied materials; it is stripped so the saved
                 // name matches the assets in _colorBlade.
-                string colorBladeName = _meshRenderer.material.name.Replace(" (Instance)", string.Empty);
-                state.Add("ColorBlade", colorBladeName);
+                state.Add("ColorBlade", _meshRenderer.material.name.Replace(" (Instance)", string.Empty));
                 return state;
             }
             set

@@ -311,8 +311,7 @@ namespace DRARITEC
 
 		private void EnableHandsSlots()
 		{
-			var characters = FindObjectsOfType<CharacterMovableObject>();
-			foreach (var c in characters)
+			foreach (var c in FindObjectsOfType<CharacterMovableObject>())
 			{
 				c.SetHandsSlotsActive(true);
 				c.SetClothSlotActive(true);
