@@ -34,7 +34,7 @@ namespace DRARITEC {
         /// This stops a box from unpacking twice. It is not saved, so a reloaded box can unpack
         /// again.
         /// </summary>
-        private bool _isPacking = true;
+        private bool _isPacked = true;
 
         public ObjectState State
         {
@@ -47,9 +47,8 @@ namespace DRARITEC {
             set
             {
                 PackedMovableObject = value["PackedMovableObject"].ToString();
-                MovableObject mo = GetComponent<MovableObject>();
                 // A loose restored box gets physics back so it settles instead of floating.
-                if (!mo.IsAttached)
+                if (!GetComponent<MovableObject>().IsAttached)
                 {
                     GetComponent<Rigidbody>().isKinematic = false;
                 }
@@ -70,14 +69,14 @@ namespace DRARITEC {
         {
             PackedMovableObject = content.UniqueId.Guid;
             content.IsPacked = true;
-            _isPacking = true;
+            _isPacked = true;
         }
 
         public void Unpack() {
-            if (!_isPacking) {
+            if (!_isPacked) {
                 return;
             }
-            _isPacking = false;
+            _isPacked = false;
             _unpackingFX.InstantiatePrefab(transform);
             Sound.Present_Open.Play();
             StartCoroutine(Unpacking());
