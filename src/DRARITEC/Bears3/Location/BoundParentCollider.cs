@@ -62,8 +62,7 @@ namespace DRARITEC.Bears3.Location
             List<string> tempList = new List<string>(_attachedMovableObjects);
             foreach (string id in tempList)
             {
-                MovableObject mo = ObjectIndexer.GetMovableObjectById(id);
-                CharacterMovableObject cmo = mo as CharacterMovableObject;
+                CharacterMovableObject cmo = ObjectIndexer.GetMovableObjectById(id) as CharacterMovableObject;
                 if (cmo)
                 {
                     attached.Add(cmo);
@@ -82,16 +81,16 @@ namespace DRARITEC.Bears3.Location
             List<string> tempList = new List<string>(_attachedMovableObjects);
             foreach (string guid in tempList)
             {
-                MovableObject temp = ObjectIndexer.GetMovableObjectById(guid);
+                MovableObject movableObject = ObjectIndexer.GetMovableObjectById(guid);
 
-                if (!temp)
+                if (!movableObject)
                 {
                     continue;
                 }
 
-                if (!_cube.Contains(transform.position, temp.transform.position))
+                if (!_cube.Contains(transform.position, movableObject.transform.position))
                 {
-                    _attachedMovableObjects.Remove(temp.UniqueId.Guid);
+                    _attachedMovableObjects.Remove(movableObject.UniqueId.Guid);
                 }
             }
         }
@@ -226,17 +225,16 @@ namespace DRARITEC.Bears3.Location
         }
 
         /// <summary>
-        /// cubePos plus offset is the box centre; MaxMin gives the max corner in p1 and the min
-        /// corner in p2. Edges count as inside.
+        /// cubePos plus offset is the box centre. Edges count as inside.
         /// </summary>
-        public bool Contains(Vector3 cubePos, Vector3 t)
+        public bool Contains(Vector3 cubePos, Vector3 point)
         {
-            Vector3 p1 = new Vector3();
-            Vector3 p2 = new Vector3();
-            MaxMin(cubePos + _offset, ref p1, ref p2);
-            bool x = p2.x <= t.x && t.x <= p1.x;
-            bool y = p2.y <= t.y && t.y <= p1.y;
-            bool z = p2.z <= t.z && t.z <= p1.z;
+            Vector3 max = new Vector3();
+            Vector3 min = new Vector3();
+            MaxMin(cubePos + _offset, ref max, ref min);
+            bool x = min.x <= point.x && point.x <= max.x;
+            bool y = min.y <= point.y && point.y <= max.y;
+            bool z = min.z <= point.z && point.z <= max.z;
 
             return x && y && z;
         }
