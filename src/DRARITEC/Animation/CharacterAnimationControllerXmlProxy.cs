@@ -82,7 +82,7 @@ namespace DRARITEC.Animation
 					continue;
 				}
 
-				AudioEvent(eventAE, animationStateInfos);
+				AddAudioEventForStates(eventAE, animationStateInfos);
 			}
 		}
 
@@ -91,7 +91,7 @@ namespace DRARITEC.Animation
 		/// the event's AnimationName. A matching state that has children is not stored; the walk
 		/// goes on into them.
 		/// </summary>
-		private void AudioEvent(SoundEvent eventAE, List<AnimationStateInfo> animationStateInfos)
+		private void AddAudioEventForStates(SoundEvent eventAE, List<AnimationStateInfo> animationStateInfos)
 		{
 			foreach (AnimationStateInfo state in animationStateInfos)
 			{
@@ -101,7 +101,7 @@ namespace DRARITEC.Animation
 				{
 					if (state.Child != null)
 					{
-						AudioEvent(eventAE, state.Child);
+						AddAudioEventForStates(eventAE, state.Child);
 						continue;
 					}
 
@@ -117,26 +117,26 @@ namespace DRARITEC.Animation
 
 				if (state.Child != null)
 				{
-					AudioEvent(eventAE, state.Child);
+					AddAudioEventForStates(eventAE, state.Child);
 				}
 			}
 		}
 
 		private void AddCompositeFxEvents(IEnumerable<CompositeFXEvent> events, List<AnimationStateInfo> animationStateInfos)
 		{
-			foreach (CompositeFXEvent eventAE in events)
+			foreach (CompositeFXEvent eventFX in events)
 			{
-				if (eventAE.SubStateName == null)
+				if (eventFX.SubStateName == null)
 				{
-					CompositeFXEvents.Add(new CompositeFXProxy(eventAE));
+					CompositeFXEvents.Add(new CompositeFXProxy(eventFX));
 					continue;
 				}
 
-				CompositeFXEvent(eventAE, animationStateInfos);
+				AddCompositeFxEventForStates(eventFX, animationStateInfos);
 			}
 		}
 
-		private void CompositeFXEvent(CompositeFXEvent eventFX, List<AnimationStateInfo> animationStateInfos)
+		private void AddCompositeFxEventForStates(CompositeFXEvent eventFX, List<AnimationStateInfo> animationStateInfos)
 		{
 			foreach (AnimationStateInfo state in animationStateInfos)
 			{
@@ -144,7 +144,7 @@ namespace DRARITEC.Animation
 				{
 					if (state.Child != null)
 					{
-						CompositeFXEvent(eventFX, state.Child);
+						AddCompositeFxEventForStates(eventFX, state.Child);
 						continue;
 					}
 
@@ -158,7 +158,7 @@ namespace DRARITEC.Animation
 
 				if (state.Child != null)
 				{
-					CompositeFXEvent(eventFX, state.Child);
+					AddCompositeFxEventForStates(eventFX, state.Child);
 				}
 			}
 		}
@@ -295,8 +295,8 @@ namespace DRARITEC.Animation
 			int i = 0;
 			// Mount points are set in the saved order. The looked-up object is stored as returned,
 			// which may be null.
-			foreach (string mt in MountPoints)
-				target.SetMountPoint(i++, controllerTransform.gameObject.FindChildRecoursively(mt));
+			foreach (string mountPointName in MountPoints)
+				target.SetMountPoint(i++, controllerTransform.gameObject.FindChildRecoursively(mountPointName));
 
 			// FXContainer is set only after the mount points, so SetMountPoint sizes its array
 			// while FXContainer is still whatever it was.
