@@ -38,11 +38,11 @@ namespace DRARITEC.Bears3
 
         public void ShowParentalControl()
         {
-            ParentControlWindow pcw = UiController.OpenWindow("ParentControlWindow") as ParentControlWindow;
+            ParentControlWindow window = UiController.OpenWindow("ParentControlWindow") as ParentControlWindow;
             // This forwards the window's event to the current subscribers of AgeConfirmed. Anyone
             // who subscribes afterwards is not notified by this window.
-            pcw.AgeConfirmed += AgeConfirmed;
-            pcw.ShowParentalControl();
+            window.AgeConfirmed += AgeConfirmed;
+            window.ShowParentalControl();
         }
 
         private void InternetNotReachable()

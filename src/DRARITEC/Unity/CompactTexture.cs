@@ -119,11 +119,11 @@ namespace DRARITEC.Unity
 
 		private static void DecompressAlphaPng(int width, int height, byte[] compressed, Color32[] pixels)
 		{
-			var a = new Texture2D(width, height, TextureFormat.Alpha8, false);
-			if (!a.LoadImage(compressed))
+			var alphaTexture = new Texture2D(width, height, TextureFormat.Alpha8, false);
+			if (!alphaTexture.LoadImage(compressed))
 				Debug.LogError("Can't load alpha channel");
-			var alpha = a.GetPixels32();
-			DestroyImmediate(a);
+			var alpha = alphaTexture.GetPixels32();
+			DestroyImmediate(alphaTexture);
 
 			// Both images have to decode to the same size. A smaller alpha image throws
 			// IndexOutOfRange.

@@ -210,18 +210,18 @@ namespace DRARITEC.Unity.AnimationUtils
 
         private AnimatorState GetCurrentAnimatorState(int layer)
         {
-            var baseState = _animator.GetCurrentAnimatorStateInfo(layer);
+            var stateInfo = _animator.GetCurrentAnimatorStateInfo(layer);
             AnimatorState state;
-            if (_states.TryGetValue(baseState.fullPathHash, out state))
+            if (_states.TryGetValue(stateInfo.fullPathHash, out state))
             {
-                state.AnimatorStateInfo = baseState;
-                state.TagHash = baseState.tagHash;
+                state.AnimatorStateInfo = stateInfo;
+                state.TagHash = stateInfo.tagHash;
                 return state;
             }
             // Unregistered current states are added, so leave and enter can be tracked for tag
             // handlers. They carry no path or curve.
-            var newState = new AnimatorState(baseState);
-            _states.Add(baseState.fullPathHash, newState);
+            var newState = new AnimatorState(stateInfo);
+            _states.Add(stateInfo.fullPathHash, newState);
             return newState;
         }
 
@@ -230,12 +230,12 @@ namespace DRARITEC.Unity.AnimationUtils
             if (!_animator.IsInTransition(layer))
                 return null;
 
-            var baseState = _animator.GetNextAnimatorStateInfo(layer);
+            var stateInfo = _animator.GetNextAnimatorStateInfo(layer);
             AnimatorState state;
-            if (_states.TryGetValue(baseState.fullPathHash, out state))
+            if (_states.TryGetValue(stateInfo.fullPathHash, out state))
             {
-                state.AnimatorStateInfo = baseState;
-                state.TagHash = baseState.tagHash;
+                state.AnimatorStateInfo = stateInfo;
+                state.TagHash = stateInfo.tagHash;
                 return state;
             }
             // An unregistered next state is ignored. It gets no enter call until it becomes the

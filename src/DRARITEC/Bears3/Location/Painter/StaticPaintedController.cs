@@ -52,13 +52,13 @@ namespace DRARITEC.Bears3.Location.Painter {
         }
 
         public SlotAcceptResult OnSlotAccept(MovableObject otherObject, SlotDropDetector slot) {
-            RollerController rc = otherObject.GetComponentInChildren<RollerController>();
+            RollerController roller = otherObject.GetComponentInChildren<RollerController>();
             // Painting happens only when the surface is set to RollerPaint and the roller carries colour.
-            if (rc != null && _paintedObject == PaintedObjectEnum.RollerPaint && rc.IsColored) {
+            if (roller != null && _paintedObject == PaintedObjectEnum.RollerPaint && roller.IsColored) {
                 ChangeColor();
                 PlayColorSound();
                 // The roller colour replaces the surface colour instead of mixing with it.
-                _colorContainer.ApplyColor(rc.Color);
+                _colorContainer.ApplyColor(roller.Color);
             }
             return SlotAcceptResult.FakeAccept;
         }
