@@ -167,7 +167,7 @@ namespace DRARITEC.Animation
 		{
 			if (_leftHand.CanAccept(obj))
 				Handler["LeftHandUp"] = true;
-			obj.OnDragFinishedCallback += OnMobjectDragFinished;
+			obj.OnDragFinishedCallback += OnItemDragFinished;
 		}
 
 		private void OnDragAwayLeftHand(MovableObject obj)
@@ -177,14 +177,14 @@ namespace DRARITEC.Animation
 				return;
 			
 			Handler["LeftHandUp"] = false;
-			obj.OnDragFinishedCallback -= OnMobjectDragFinished;
+			obj.OnDragFinishedCallback -= OnItemDragFinished;
 		}
 
 		private void OnDragOverRightHand(MovableObject obj)
 		{
 			if (_rightHand.CanAccept(obj))
 				Handler["RightHandUp"] = true;
-			obj.OnDragFinishedCallback += OnMobjectDragFinished;
+			obj.OnDragFinishedCallback += OnItemDragFinished;
 		}
 
 		private void OnDragAwayRightHand(MovableObject obj)
@@ -193,16 +193,16 @@ namespace DRARITEC.Animation
 				return;
 			
 			Handler["RightHandUp"] = false;
-			obj.OnDragFinishedCallback -= OnMobjectDragFinished;
+			obj.OnDragFinishedCallback -= OnItemDragFinished;
 		}
 
 		/// <summary>
 		/// Runs once per drag: it unsubscribes itself, then sets each hand's flag from whether that
 		/// hand holds something now.
 		/// </summary>
-		private void OnMobjectDragFinished(MovableObject obj, DropInfo dropInfo)
+		private void OnItemDragFinished(MovableObject obj, DropInfo dropInfo)
 		{
-			obj.OnDragFinishedCallback -= OnMobjectDragFinished;
+			obj.OnDragFinishedCallback -= OnItemDragFinished;
 			Handler["RightHandUp"] = _rightHand.AttachedMovableObject != null;
 			Handler["LeftHandUp"] = _leftHand.AttachedMovableObject != null;
 		}
