@@ -81,20 +81,20 @@ namespace DRARITEC.Bears3.Location {
                 _currentSpaceObject.FreeMovableObjects();
                 _currentSpaceObject.ChangeVisible(false);
             }
-            EventSpaceObject randSO = eventSpaceObject;
-            if (!randSO) {
+            EventSpaceObject nextObject = eventSpaceObject;
+            if (!nextObject) {
                 // Keeps drawing until it gets an active object different from the current one; when
                 // the current one is the only active object, it is shown again. If the list has no
                 // active object, this never ends.
-                var another = _eventSpaceObjects.Any(s => s != _currentSpaceObject && s.gameObject.activeSelf);
+                var hasAnother = _eventSpaceObjects.Any(s => s != _currentSpaceObject && s.gameObject.activeSelf);
                 do {
                     var randObj = _eventSpaceObjects[Random.Range(0, _eventSpaceObjects.Count)];
                     if (randObj.gameObject.activeSelf) {
-                        randSO = randObj;
+                        nextObject = randObj;
                     }
-                } while (randSO == null || another && randSO == _currentSpaceObject);
+                } while (nextObject == null || hasAnother && nextObject == _currentSpaceObject);
             }
-            _currentSpaceObject = randSO;
+            _currentSpaceObject = nextObject;
             _currentSpaceObject.Show();
         }
 
