@@ -472,7 +472,7 @@ namespace DRARITEC.Hint
                             this._lastHintInstance.Hide();
                         }
 
-                        hint = this.IsHint(this.DebugHint);
+                        hint = this.PickUsableHint(this.DebugHint);
                         this.DebugHint = null;
                     }
                     else
@@ -596,14 +596,14 @@ namespace DRARITEC.Hint
             var i = UnityEngine.Random.Range(0, RandomHintsInstances.Count);
             var hint = this.RandomHintsInstances[i];
 
-            return this.IsHint(hint);
+            return this.PickUsableHint(hint);
         }
         
         /// <summary>
         /// Returns the given hint if its target is usable now, otherwise retries on another random
         /// hint; null when none qualified in 50 retries.
         /// </summary>
-        private Hint IsHint(Hint hint, int depth = 0)
+        private Hint PickUsableHint(Hint hint, int depth = 0)
         {
             if (depth > 50)
             {
@@ -621,7 +621,7 @@ namespace DRARITEC.Hint
                 }
 
                 var h = this.RandomHintsInstances[UnityEngine.Random.Range(0, this.RandomHintsInstances.Count)];
-                return this.IsHint(h, depth + 1);
+                return this.PickUsableHint(h, depth + 1);
             }
 
             if (data is ConsumeHintData)
@@ -656,7 +656,7 @@ namespace DRARITEC.Hint
                 }
 
                 var h = this.RandomHintsInstances[UnityEngine.Random.Range(0, this.RandomHintsInstances.Count)];
-                return this.IsHint(h, depth + 1);
+                return this.PickUsableHint(h, depth + 1);
             }
 
             if (data is UseRequiredInstrumentHintData)
@@ -685,7 +685,7 @@ namespace DRARITEC.Hint
                 }
 
                 var h = this.RandomHintsInstances[UnityEngine.Random.Range(0, this.RandomHintsInstances.Count)];
-                return this.IsHint(h, depth + 1);
+                return this.PickUsableHint(h, depth + 1);
             }
 
             return hint;
@@ -704,8 +704,8 @@ namespace DRARITEC.Hint
                 var eventSpaceObject = obj.GetComponentInParent<EventSpaceObject>();
                 if (eventSpaceObject)
                 {
-                    var locationPanel = obj.GetComponentInParent<EventSpace>();
-                    return eventSpaceObject.name.Equals(locationPanel.CurrentSpaceObject.name)
+                    var eventSpace = obj.GetComponentInParent<EventSpace>();
+                    return eventSpaceObject.name.Equals(eventSpace.CurrentSpaceObject.name)
                            && !this.IsHintComplete(obj);
                 }
             }

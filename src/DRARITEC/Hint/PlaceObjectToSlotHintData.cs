@@ -26,7 +26,7 @@ namespace DRARITEC.Hint
 		public bool IsCharSlot;
 		
 		private List<SlotDropDetector> _slots = new List<SlotDropDetector>();
-		private List<HintCollider> _hintCollider = new List<HintCollider>();
+		private List<HintCollider> _hintColliders = new List<HintCollider>();
 
 		public PlaceObjectToSlotHintData()
 		{
@@ -93,10 +93,10 @@ namespace DRARITEC.Hint
 					slot.Accepted += DropDetectorOnAccepted;
 				}
 
-				HintCollider[] allHintCollider = UnityEngine.Object.FindObjectsOfType<HintCollider>();
+				HintCollider[] allHintColliders = UnityEngine.Object.FindObjectsOfType<HintCollider>();
 				// Colliders are searched across the whole scene, whatever IsCharSlot says.
-				_hintCollider = allHintCollider.Where(s => _slotsNamePatterm.Any(slot => s.name.Contains(slot))).ToList();
-				foreach (var hintCollider in _hintCollider)
+				_hintColliders = allHintColliders.Where(s => _slotsNamePatterm.Any(slot => s.name.Contains(slot))).ToList();
+				foreach (var hintCollider in _hintColliders)
 				{
 					// An owner already standing inside the collider counts as placed.
 					if (hintCollider.IsContainsBound(Owner.transform.position))
@@ -134,7 +134,7 @@ namespace DRARITEC.Hint
 				if (!_objectsName.Any(obj => acceptedObject.name.Contains(obj))) return;
 			}
 			
-			foreach (var hintCollider in _hintCollider)
+			foreach (var hintCollider in _hintColliders)
 			{
 				hintCollider.DisableCollider();
 				hintCollider.Accepted -= HintColliderOnAccepted;

@@ -84,9 +84,9 @@ namespace DRARITEC.Hint
 			{
 				tapObject.OnClick -= OnClick;
 			}
-			foreach (var doors in _openDoors)
+			foreach (var openDoor in _openDoors)
 			{
-				doors.OnOpen -= OnOpen;
+				openDoor.OnOpen -= OnOpen;
 			}
 			OnSatisfied();
 		}

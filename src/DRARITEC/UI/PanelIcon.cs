@@ -272,16 +272,16 @@ namespace DRARITEC.UI
 
                 if (_movableObject is CharacterMovableObject)
                 {
-                    HatDropDetector hdr = _movableObject.GetComponentInChildren<HatDropDetector>();
+                    HatDropDetector hatDropDetector = _movableObject.GetComponentInChildren<HatDropDetector>();
                     // A stored previous hat is destroyed unless it is still the attached one, then
                     // cleared so it is not carried into the scene.
-                    if (hdr && hdr.PrevHat)
+                    if (hatDropDetector && hatDropDetector.PrevHat)
                     {
-                        if (hdr.PrevHat != hdr.AttachedMovableObject)
+                        if (hatDropDetector.PrevHat != hatDropDetector.AttachedMovableObject)
                         {
-                            Destroy(hdr.PrevHat.gameObject);
+                            Destroy(hatDropDetector.PrevHat.gameObject);
                         }
-                        hdr.PrevHat = null;
+                        hatDropDetector.PrevHat = null;
                     }
                 }
             }

@@ -70,8 +70,8 @@ namespace DRARITEC.UI
                 {
                     // The strip just before the block gets an opaque viewport, while ordinary
                     // strips get a transparent one below.
-                    var block = panels[blockIndex - 1].transform.Find("Viewport").GetComponent<Image>();
-                    block.color = new Color(1f, 1f, 1f, 1f);
+                    var previousViewport = panels[blockIndex - 1].transform.Find("Viewport").GetComponent<Image>();
+                    previousViewport.color = new Color(1f, 1f, 1f, 1f);
                     var rect = panel.GetComponent<RectTransform>();
                     var thisRect = GetComponent<RectTransform>();
 
@@ -85,13 +85,13 @@ namespace DRARITEC.UI
                 var viewport = panel.transform.Find("Viewport").GetComponent<Image>();
                 viewport.color = new Color(1f, 1f, 1f, 0f);
 
-                var groupRect = panel.GetComponent<RectTransform>();
-                groupRect.anchorMin = new Vector2(0, 0);
-                groupRect.anchorMax = new Vector2(1, 0);
-                groupRect.pivot = new Vector2(0, 0);
-                groupRect.position = new Vector3(posX * groupRect.lossyScale.x, 0);
-                groupRect.offsetMin = new Vector2(posX, m_PositionY);
-                groupRect.offsetMax = new Vector2(0, m_PositionY);
+                var panelRect = panel.GetComponent<RectTransform>();
+                panelRect.anchorMin = new Vector2(0, 0);
+                panelRect.anchorMax = new Vector2(1, 0);
+                panelRect.pivot = new Vector2(0, 0);
+                panelRect.position = new Vector3(posX * panelRect.lossyScale.x, 0);
+                panelRect.offsetMin = new Vector2(posX, m_PositionY);
+                panelRect.offsetMax = new Vector2(0, m_PositionY);
 
                 RectTransform mask = panel.GetComponentInChildren<Mask>().GetComponent<RectTransform>();
 
@@ -169,10 +169,10 @@ namespace DRARITEC.UI
             _isVisible = false;
             Sound.CharPanelHide.Play();
             var rect = GetComponent<RectTransform>();
-            var rectOver = UiController.GetComponent<RectTransform>();
+            var controllerRect = UiController.GetComponent<RectTransform>();
             // The hidden offset uses the gap between the controller height and the bar height, so
             // the bar drops clear of the screen whatever the resolution.
-            var height = rectOver.rect.height - rect.rect.height;
+            var height = controllerRect.rect.height - rect.rect.height;
             rect.DOAnchorPos(new Vector2(0, -(m_DownHeight + height)), time);
             _arrowToggle.GetComponent<RectTransform>().DOLocalRotate(Vector3.forward * -180f, time);
         }
