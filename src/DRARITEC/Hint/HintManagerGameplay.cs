@@ -119,8 +119,7 @@ namespace DRARITEC.Hint
             MovableObjects = FindObjectsOfType<MovableObject>().ToList();
             Slots = FindObjectsOfType<SlotDropDetector>().ToList();
 
-            var generators = FindObjectsOfType<ItemsGenerator>();
-            foreach (var generator in generators)
+            foreach (var generator in FindObjectsOfType<ItemsGenerator>())
             {
                 generator.OnGeneratedCallback += obj => MovableObjects.Add(obj);
             }
@@ -140,8 +139,7 @@ namespace DRARITEC.Hint
             HintManager.StaticRoot = GameObject.Find("STATIC");
             HintManager.StaticObjects = HintManager.StaticRoot.transform.GetChildren().Select(child => child.name).ToList();
 
-            var resourceReader = new ResourceReader();
-            using (var reader = resourceReader.OpenFile("Config/HintsConfig"))
+            using (var reader = new ResourceReader().OpenFile("Config/HintsConfig"))
             {
                 // TypeNameHandling.All lets the JSON carry concrete hint subclasses; the "hints"
                 // entry must deserialize as List<HintData> or the cast leaves _hints null.
@@ -735,9 +733,7 @@ namespace DRARITEC.Hint
 
         private bool IsHintComplete(string nameGo)
         {
-            var go = GameObject.Find(nameGo);
-
-            return this.IsHintComplete(go);
+            return this.IsHintComplete(GameObject.Find(nameGo));
         }
     }
 

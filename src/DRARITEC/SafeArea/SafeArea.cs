@@ -47,17 +47,7 @@ namespace DRARITEC.SafeArea
 
         private Rect RequestSafeArea()
         {
-            float x;
-            float y;
-            float width;
-            float height;
-
-            x = 0;
-            y = 0;
-            width = Screen.width;
-            height = Screen.height;
-
-            return new Rect(x, y, width, height);
+            return new Rect(0, 0, Screen.width, Screen.height);
         }
 
         private void ApplySafeArea(Rect area)

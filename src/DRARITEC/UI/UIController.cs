@@ -101,8 +101,7 @@ namespace DRARITEC.UI
         {
             // Prefabs load from Resources/UI by name. An unknown name passes null on, and
             // ShowOpeningInterface then only hides the fader and skips the callback.
-            Interface loadedContent = Resources.Load<Interface>("UI/" + interfacePrefabName);
-            OpenInterface(loadedContent, withFader, callback);
+            OpenInterface(Resources.Load<Interface>("UI/" + interfacePrefabName), withFader, callback);
             Resources.UnloadUnusedAssets();
         }
 
@@ -134,8 +133,7 @@ namespace DRARITEC.UI
 
         public Window OpenWindow(string windowPrefabName)
         {
-            Window loadedWindow = Resources.Load<Window>("UI/" + windowPrefabName);
-            return OpenWindow(loadedWindow);
+            return OpenWindow(Resources.Load<Window>("UI/" + windowPrefabName));
         }
 
         private Window OpenWindow(Window wndPrefab)
