@@ -119,8 +119,7 @@ namespace DRARITEC.Hint
             MovableObjects = FindObjectsOfType<MovableObject>().ToList();
             Slots = FindObjectsOfType<SlotDropDetector>().ToList();
 
-            var generators = FindObjectsOfType<ItemsGenerator>();
-            foreach (var generator in generators)
+            foreach (var generator in FindObjectsOfType<ItemsGenerator>())
             {
                 generator.OnGeneratedCallback += obj => MovableObjects.Add(obj);
             }
@@ -140,8 +139,7 @@ namespace DRARITEC.Hint
             HintManager.StaticRoot = GameObject.Find("STATIC");
             HintManager.StaticObjects = HintManager.StaticRoot.transform.GetChildren().Select(child => child.name).ToList();
 
-            var resourceReader = new ResourceReader();
-            using (var reader = resourceReader.OpenFile("Config/HintsConfig"))
+            using (var reader = new ResourceReader().OpenFile("Config/HintsConfig"))
             {
                 // TypeNameHandling.All lets the JSON carry concrete hint subclasses; the "hints"
                 // entry must deserialize as List<HintData> or the cast leaves _hints null.
@@ -472,7 +470,7 @@ namespace DRARITEC.Hint
                             this._lastHintInstance.Hide();
                         }
 
-                        hint = this.IsHint(this.DebugHint);
+                        hint = this.PickUsableHint(this.DebugHint);
                         this.DebugHint = null;
                     }
                     else
@@ -596,14 +594,14 @@ namespace DRARITEC.Hint
             var i = UnityEngine.Random.Range(0, RandomHintsInstances.Count);
             var hint = this.RandomHintsInstances[i];
 
-            return this.IsHint(hint);
+            return this.PickUsableHint(hint);
         }
         
         /// <summary>
         /// Returns the given hint if its target is usable now, otherwise retries on another random
         /// hint; null when none qualified in 50 retries.
         /// </summary>
-        private Hint IsHint(Hint hint, int depth = 0)
+        private Hint PickUsableHint(Hint hint, int depth = 0)
         {
             if (depth > 50)
             {
@@ -621,7 +619,7 @@ namespace DRARITEC.Hint
                 }
 
                 var h = this.RandomHintsInstances[UnityEngine.Random.Range(0, this.RandomHintsInstances.Count)];
-                return this.IsHint(h, depth + 1);
+                return this.PickUsableHint(h, depth + 1);
             }
 
             if (data is ConsumeHintData)
@@ -656,7 +654,7 @@ namespace DRARITEC.Hint
                 }
 
                 var h = this.RandomHintsInstances[UnityEngine.Random.Range(0, this.RandomHintsInstances.Count)];
-                return this.IsHint(h, depth + 1);
+                return this.PickUsableHint(h, depth + 1);
             }
 
             if (data is UseRequiredInstrumentHintData)
@@ -685,7 +683,7 @@ namespace DRARITEC.Hint
                 }
 
                 var h = this.RandomHintsInstances[UnityEngine.Random.Range(0, this.RandomHintsInstances.Count)];
-                return this.IsHint(h, depth + 1);
+                return this.PickUsableHint(h, depth + 1);
             }
 
             return hint;
@@ -704,8 +702,8 @@ namespace DRARITEC.Hint
                 var eventSpaceObject = obj.GetComponentInParent<EventSpaceObject>();
                 if (eventSpaceObject)
                 {
-                    var locationPanel = obj.GetComponentInParent<EventSpace>();
-                    return eventSpaceObject.name.Equals(locationPanel.CurrentSpaceObject.name)
+                    var eventSpace = obj.GetComponentInParent<EventSpace>();
+                    return eventSpaceObject.name.Equals(eventSpace.CurrentSpaceObject.name)
                            && !this.IsHintComplete(obj);
                 }
             }
@@ -735,9 +733,7 @@ namespace DRARITEC.Hint
 
         private bool IsHintComplete(string nameGo)
         {
-            var go = GameObject.Find(nameGo);
-
-            return this.IsHintComplete(go);
+            return this.IsHintComplete(GameObject.Find(nameGo));
         }
     }
 
