@@ -287,15 +287,15 @@ namespace DRARITEC.UI
         /// event is skipped if either value is empty.
         /// </summary>
         private void OnPurchaseSuccessId(string purchaseId) {
-            var creditsAndType = StatsUtility.GetPurchaseParametre(purchaseId);
+            var purchaseParametre = StatsUtility.GetPurchaseParametre(purchaseId);
 
-            if (string.IsNullOrEmpty(creditsAndType) || string.IsNullOrEmpty(_source))
+            if (string.IsNullOrEmpty(purchaseParametre) || string.IsNullOrEmpty(_source))
             {
                 Debug.LogError("Can't send purchase event. Incorrect parametres.");
                 return;
             }
 
-            StatSender.Instance.SendEvent("IAP", creditsAndType, new string[] { _source });
+            StatSender.Instance.SendEvent("IAP", purchaseParametre, new string[] { _source });
         }
     }
 }
