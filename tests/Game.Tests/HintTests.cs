@@ -38,22 +38,28 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheHintPanelShowsOnlyWithAHintAndACharacterIsStillDraggedToASeatWhileItIsHidden()
+        public void TheNewHintButtonShowsWithNoHintBringsOneAtOnceHidesWhileItShowsAndACharacterIsStillDraggedToASeatThroughIt()
         {
             GoToLocationWithHints("LOC_Track", true);
-            var panel = GameObject.Find("Panel").transform;
-            Assert.Equal(Vector3.zero, panel.localScale);
+            var newHint = GameObject.Find("NewHint").transform;
+            var hints = HintManager.Instance.RandomHintsInstances;
+            Assert.Equal(Vector3.one, newHint.localScale);
+
+            // Well within the config's idle lifecycle of 10 s, so only the tap can bring the hint.
+            EngineHost.TouchDown(0, newHint.position);
+            GameHost.Run(0.1f);
+            EngineHost.TouchUp(0);
+            GameHost.RunUntil(() => hints.Any(h => h.IsVisible), 1);
+            GameHost.RunUntil(() => newHint.localScale == Vector3.zero, 1);
             var robot = GameObject.Find("CHA_Robot");
             var seat = GameObject.Find("PassengerSeat").GetComponent<SlotDropDetector>();
 
             GameHost.Drag(robot.transform.position + Vector3.up * 0.5f, seat.transform.position);
 
             Assert.Same(robot, seat.AttachedMovableObject.gameObject);
-            EngineHost.TouchDown(0, GameObject.Find("NewHint").transform.position);
-            GameHost.Run(0.1f);
-            EngineHost.TouchUp(0);
-            GameHost.RunUntil(() => panel.localScale == Vector3.one, 10);
-            GameHost.RunUntil(() => panel.localScale == Vector3.zero, 15);
+            Assert.True(hints.Any(h => h.IsVisible));
+            Assert.Equal(Vector3.zero, newHint.localScale);
+            GameHost.RunUntil(() => !hints.Any(h => h.IsVisible) && newHint.localScale == Vector3.one, 15);
         }
 
         [Fact]
@@ -184,14 +190,13 @@ namespace Game.Tests
             popup.GetComponent<RectTransform>().anchoredPosition = new Vector2(-500, -250);
             var manager = popup.AddComponent<HintManager>();
             var popups = popup.AddComponent<HintsPopups>();
+            EngineHost.SetSerializedField(popups, "_iconeCharImage", UiChild("Character", popup.transform).AddComponent<Image>());
+            EngineHost.SetSerializedField(popups, "_iconHintImage", UiChild("Icon", popup.transform).AddComponent<Image>());
+            // The new-hint button, drawn over the icons.
             var newHint = UiChild("NewHint", popup.transform);
             newHint.AddComponent<Image>();
             newHint.AddComponent<Button>().onClick.AddListener(popups.NewHint);
-            var panel = UiChild("Panel", popup.transform);
-            panel.AddComponent<Image>();
-            EngineHost.SetSerializedField(popups, "_iconeCharImage", UiChild("Character", popup.transform).AddComponent<Image>());
-            EngineHost.SetSerializedField(popups, "_iconHintImage", UiChild("Icon", popup.transform).AddComponent<Image>());
-            EngineHost.SetSerializedField(popups, "_changeHint", panel.GetComponent<RectTransform>());
+            EngineHost.SetSerializedField(popups, "_changeHint", newHint.GetComponent<RectTransform>());
             EngineHost.SetSerializedField(popups, "_hintManager", manager);
             EngineHost.SetSerializedField(manager, "_hintsPopups", popups);
             var prefabs = new GameObject("Prefabs");

@@ -12,8 +12,8 @@ using Object = UnityEngine.Object;
 namespace DRARITEC.Hint
 {
 	/// <summary>
-	/// Popup for random hints: slides the character icon in and out and scales the hint panel
-	/// between 0 and 1.
+	/// Popup for random hints: slides the character icon in and out, and hides the new-hint button
+	/// while a hint shows and shows it otherwise.
 	/// </summary>
 	public class HintsPopups : SceneObject
 	{
@@ -71,10 +71,10 @@ namespace DRARITEC.Hint
 			_hintManager.LoadHints();
 		}
 
-		private Tweener ChangeVisibleNewHint(bool visible)
+		private Tweener ChangeVisibleNewHint(bool hide)
 		{
 
-			return _changeHint.DOScale(visible ? 1 : 0, _deltaChangeState);
+			return _changeHint.DOScale(hide ? 0 : 1, _deltaChangeState);
 		}
 
 		public void NewHint()
@@ -100,7 +100,7 @@ namespace DRARITEC.Hint
 
 			_iconHintImage.overrideSprite = _hint.Icon.overrideSprite;
 
-			// _isHidePopup was just set false, so this always scales the panel up to 1.
+			// _isHidePopup was just set false, so this hides the new-hint button while the hint shows.
 			ChangeVisibleNewHint(!_isHidePopup)
 				.OnComplete(() =>
 				{
