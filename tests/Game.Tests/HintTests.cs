@@ -57,7 +57,7 @@ namespace Game.Tests
             GameHost.Drag(robot.transform.position + Vector3.up * 0.5f, seat.transform.position);
 
             Assert.Same(robot, seat.AttachedMovableObject.gameObject);
-            Assert.True(hints.Any(h => h.IsVisible));
+            Assert.Contains(hints, h => h.IsVisible);
             Assert.Equal(Vector3.zero, newHint.localScale);
             GameHost.RunUntil(() => !hints.Any(h => h.IsVisible) && newHint.localScale == Vector3.one, 15);
         }
